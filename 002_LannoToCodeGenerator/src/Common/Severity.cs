@@ -1,0 +1,14 @@
+using System.Data.Linq;
+
+namespace LannoTo.CodeGenerator.Common
+{
+    /// <summary>
+    /// Message level, ordered from least to most serious.
+    /// </summary>
+    enum Severity
+    {
+        Information = 0,
+        Warning = 1,
+        Error = 2
+    }
+}

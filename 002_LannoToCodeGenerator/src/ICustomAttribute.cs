@@ -1,0 +1,19 @@
+namespace LannoTo.CodeGenerator
+{
+	using System.Collections.Generic;
+
+	/// <summary>
+	/// Extra attribute emitted on the generated code for a node.
+	/// </summary>
+	public interface ICustomAttribute
+	{
+		string Name
+		{
+			get;
+		}
+		IEnumerable<IAttributeParameter> Parameters
+		{
+			get;
+		}
+	}
+}

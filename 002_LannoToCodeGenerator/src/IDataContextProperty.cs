@@ -1,0 +1,15 @@
+namespace LannoTo.CodeGenerator
+{
+    /// <summary>
+    /// A property on the generated data context.
+    /// </summary>
+    interface IDataContextProperty : INode
+    {
+        AccessModifier AccessModifier { get; }
+        MemberModifier InheritanceModifier { get; }
+        AccessModifier SetterAccessModifier { get; }
+
+        string Name { get; }
+
+    }
+}

@@ -1,0 +1,20 @@
+namespace LannoTo.CodeGenerator
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Every model element can carry documentation and custom attributes.
+    /// </summary>
+    public interface INode
+    {
+        IDocumentation Documentation
+        {
+            get;
+        }
+
+        IEnumerable<ICustomAttribute> CustomAttributes
+        {
+            get;
+        }
+    }
+}

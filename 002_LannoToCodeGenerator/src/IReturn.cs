@@ -1,0 +1,24 @@
+namespace LannoTo.CodeGenerator
+{
+    using System;
+
+    // System.Data.Linq.Mapping.ReturnTypeAttribute
+    public interface IReturn : INode
+    {
+        /// <summary>
+        /// Database type of the return value, copied to the return mapping.
+        /// </summary>
+        string DbType
+        {
+            get;
+            set;
+        }
+        string Type
+        {
+            get;
+            set;
+        }
+
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace LannoTo.CodeGenerator
+{
+	// System.Data.Linq.Mapping.Function
+	public interface ITableFunctionReturn : INode
+	{
+		// Properties
+		string Member
+		{
+			get;
+			set;
+		}
+	}
+}

@@ -1,0 +1,31 @@
+namespace LannoTo.ORDesigner.UI
+{
+	using System.Windows.Forms;
+
+	using LannoTo.VSDesigner.Data;
+	using LannoTo.VSDesigner.Data.Schema;
+
+	using LannoTo.ORDesigner.Common;
+	using LannoTo.ORDesigner.UI.Context;
+	using LannoTo.ORDesigner.UI.Dialogs;
+
+	using VisualStudio = Microsoft.VisualStudio.VirtualTreeGrid;
+	using System.ComponentModel.Design;
+
+	/// <summary>
+	/// Three outcomes so callers can tell an ignored key from one that was consumed and also
+	/// changed state.
+	/// </summary>
+	internal enum ProcessKeyReturn { NotHandled, KeyHandledNoAction, KeyHandledActionOccurred }
+
+	internal delegate void NewAttributeCreatedEvent();
+
+	internal enum NavigationDirection
+	{
+		None,
+		Up,
+		Down,
+		Left,
+		Right
+	}
+}

@@ -1,0 +1,12 @@
+namespace LannoTo.ORDesigner.UI
+{
+    /// <summary>
+    /// Has no members, so it carries no state.
+    /// </summary>
+    internal class EmptyUiType
+    {
+        public EmptyUiType()
+        {
+        }
+    }
+}

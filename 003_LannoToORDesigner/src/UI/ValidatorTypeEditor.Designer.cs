@@ -1,0 +1,9 @@
+namespace LannoTo.ORDesigner.UI
+{
+  internal class ValidatorTypeEditor : System.Drawing.Design.UITypeEditor
+  {
+    public ValidatorTypeEditor()
+    {
+    }
+  }
+}

@@ -1,0 +1,80 @@
+#pragma warning disable 1591
+
+namespace LannoTo.ORDesigner {
+	using System;
+	using System.Collections.Generic;
+	using System.IO;
+	using System.Windows.Forms;
+	using LannoTo.ORDesigner.Common;
+	using LannoTo.ORDesigner.Extensibility;
+	using EnvDTE;
+	using Microsoft.VisualStudio.Modeling;
+
+
+	internal class UnregisterException : Exception {
+		public UnregisterException() {
+		}
+	}
+
+	[System.CLSCompliant(false)]
+	internal class DataClassDesigners : IDataClassDesigners, IValidationCache {
+		public IModelBuilder CreateModel(Partition partition) {
+			if(partition == null) {
+				throw new ArgumentNullException("partition");
+			}
+			DataContext root;
+			// The Modeling SDK requires store changes inside a transaction; without Commit,
+			// disposing it rolls the new root back.
+			using(Transaction tx = partition.Store.TransactionManager.BeginTransaction()) {
+				root = new DataContext(partition, null);
+				root.DesignConnection = new DesignConnection(partition.Store, null);
+				tx.Commit();
+			}
+			return root.ModelBuilder;
+		}
+
+		public ProjectItem CreateNewDesignerProjectItem(ProjectItems parentRoot, string name) {
+			if(parentRoot == null) {
+				throw new ArgumentNullException("parentRoot");
+			}
+			// An empty name is rejected too, since it would give a file named only ".deco".
+			if(string.IsNullOrEmpty(name)) {
+				throw new ArgumentNullException("name");
+			}
+			// Case-insensitive, so "Model.DECO" keeps its name and only names without the
+			// extension get ".deco" appended.
+			if(name.EndsWith(".deco", StringComparison.OrdinalIgnoreCase) == false) {
+				name = name + ".deco";
+			}
+
+			ProjectItem result;
+			// The blank file is written to the temp folder because AddFromFileCopy copies an
+			// existing file; an existing temp file of that name is overwritten empty.
+			var temp = Path.GetTempPath() + name;
+			using(var f = new StreamWriter(temp)) {
+			}
+			try {
+				result = parentRoot.AddFromFileCopy(temp);
+			}
+			catch(Exception ex) {
+				DiagramUtils.LogError(ex);
+				throw;
+			}
+			finally {
+				// Runs on success and failure, so the temp file never outlives the call; the
+				// project keeps its own copy.
+				File.Delete(temp);
+			}
+			return result;
+		}
+
+		public IEnumerable<ProjectItem> FindSolutionDesigners() {
+			return MyProjectUtil.FindDesigners();
+		}
+
+		private readonly Dictionary<ProjectItemIdentifier, IModelBuilder> hashtable = new Dictionary<ProjectItemIdentifier, IModelBuilder>();
+
+		private readonly Dictionary<ProjectItemIdentifier, bool> validationResultCache = new Dictionary<ProjectItemIdentifier, bool>();
+	}
+}
+#pragma warning restore 1591

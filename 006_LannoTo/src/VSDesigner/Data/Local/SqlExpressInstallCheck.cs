@@ -1,0 +1,263 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.Win32;
+namespace LannoTo.VSDesigner.Data.Local
+{
+	internal class SqlExpressInstallCheck
+	{
+		private const int INSTANCE_NAME_LENGTH = 256;
+
+		private const string EDITION_EXPRESS = "Express Edition";
+
+		internal static bool IsSSEInstalled(string instanceName)
+		{
+			Version outVersion = null;
+			return IsSSEInstalled(instanceName, out outVersion);
+		}
+
+		/// <summary>
+		/// An empty instance name means the default instance "MSSQLSERVER". The version output is
+		/// always null on return.
+		/// </summary>
+		internal static bool IsSSEInstalled(string instanceName, out Version outVersion)
+		{
+			outVersion = null;
+			if (string.IsNullOrEmpty(instanceName))
+			{
+				instanceName = "MSSQLSERVER";
+			}
+			if (IsSSEInstalledManaged(instanceName, "Software\\Microsoft\\Microsoft SQL Server"))
+			{
+				return true;
+			}
+			bool isWow64 = DesignUtil.IsWow64();
+			// A 32-bit process on 64-bit Windows sees the redirected registry through managed
+			// calls, so the native path is used to reach the 64-bit view.
+			if (isWow64 && IntPtr.Size == 4)
+			{
+				return IsSSEInstalledNative(instanceName, "Software\\Microsoft\\Microsoft SQL Server");
+			}
+			// A 64-bit process checks the 32-bit view under Wow6432Node explicitly.
+			return isWow64 && IntPtr.Size == 8 && IsSSEInstalledManaged(instanceName, "Software\\Wow6432Node\\Microsoft\\Microsoft SQL Server");
+		}
+
+		/// <summary>
+		/// Every registry failure is swallowed and treated as not installed.
+		/// </summary>
+		private static bool IsSSEInstalledManaged(string instanceName, string sqlRoot)
+		{
+			RegistryKey registryKey = null;
+			try
+			{
+				registryKey = Registry.LocalMachine.OpenSubKey(sqlRoot, false);
+			}
+			catch
+			{
+			}
+			if (registryKey != null)
+			{
+				RegistryKey registryKey2 = null;
+				try
+				{
+					registryKey2 = registryKey.OpenSubKey("Instance Names\\SQL", false);
+				}
+				catch
+				{
+				}
+				if (registryKey2 == null)
+				{
+					return false;
+				}
+				string text = null;
+				try
+				{
+					// The instance name maps to an internal instance key used to find the Setup
+					// subkey.
+					text = registryKey2.GetValue(instanceName) as string;
+				}
+				catch
+				{
+				}
+				if (string.IsNullOrEmpty(text))
+				{
+					return false;
+				}
+				RegistryKey registryKey3 = null;
+				try
+				{
+					registryKey3 = registryKey.OpenSubKey(text + "\\Setup", false);
+				}
+				catch
+				{
+				}
+				if (registryKey3 == null)
+				{
+					return false;
+				}
+				string text2 = null;
+				string text3 = null;
+				try
+				{
+					text2 = registryKey3.GetValue("Version") as string;
+					text3 = registryKey3.GetValue("Edition") as string;
+				}
+				catch
+				{
+				}
+				if (string.IsNullOrEmpty(text2))
+				{
+					return false;
+				}
+				try
+				{
+					Version version = new Version(text2);
+					// Only major version 9 and above count; an unparsable version also yields
+					// false.
+					if (version.Major < 9)
+					{
+						return false;
+					}
+				}
+				catch
+				{
+					return false;
+				}
+				if (string.Equals(text3, "Express Edition", StringComparison.OrdinalIgnoreCase))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The finally block frees every handle and buffer the inner method may have opened, even
+		/// when it returns early.
+		/// </summary>
+		private static bool IsSSEInstalledNative(string instanceName, string sqlRoot)
+		{
+			UIntPtr sqlKey = UIntPtr.Zero;
+			UIntPtr nameKey = UIntPtr.Zero;
+			UIntPtr setupKey = UIntPtr.Zero;
+			IntPtr stringMem = IntPtr.Zero;
+			bool result = false;
+			try
+			{
+				result = IsSSEInstalledNativeInternal(instanceName, sqlRoot, ref sqlKey, ref nameKey, ref setupKey, ref stringMem);
+				return result;
+			}
+			finally
+			{
+				if (sqlKey != UIntPtr.Zero)
+				{
+					NativeMethods.RegCloseKey(sqlKey);
+				}
+				if (nameKey != UIntPtr.Zero)
+				{
+					NativeMethods.RegCloseKey(nameKey);
+				}
+				if (setupKey != UIntPtr.Zero)
+				{
+					NativeMethods.RegCloseKey(setupKey);
+				}
+				if (stringMem != IntPtr.Zero)
+				{
+					Marshal.FreeCoTaskMem(stringMem);
+				}
+			}
+		}
+
+		private static bool IsSSEInstalledNativeInternal(string instanceName, string sqlRoot, ref UIntPtr sqlKey, ref UIntPtr nameKey, ref UIntPtr setupKey, ref IntPtr stringMem)
+		{
+			int num = 0;
+			try
+			{
+				// 257 is passed as the access mask for every key open.
+				num = NativeMethods.RegOpenKeyEx(NativeMethods.HKEY_LOCAL_MACHINE, sqlRoot, 0, 257, out sqlKey);
+			}
+			catch
+			{
+			}
+			if (num == 0 && sqlKey != UIntPtr.Zero)
+			{
+				try
+				{
+					num = NativeMethods.RegOpenKeyEx(sqlKey, "Instance Names\\SQL", 0, 257, out nameKey);
+				}
+				catch
+				{
+				}
+				if (num != 0 || nameKey == UIntPtr.Zero)
+				{
+					return false;
+				}
+				string text = null;
+				uint lpType = 1u;
+				int lpcbData = 256;
+				// One 256-byte buffer is reused for all three value reads; lpcbData is reset to
+				// 256 before each.
+				stringMem = Marshal.AllocCoTaskMem(256);
+				num = NativeMethods.RegQueryValueEx(nameKey, instanceName, 0u, ref lpType, stringMem, ref lpcbData);
+				if (num == 0 && lpcbData > 0 && lpcbData <= 256)
+				{
+					// The byte count includes the terminator, so one is dropped, e.g. 6 bytes give
+					// a 5-character string.
+					text = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
+				}
+				if (string.IsNullOrEmpty(text))
+				{
+					return false;
+				}
+				try
+				{
+					num = NativeMethods.RegOpenKeyEx(sqlKey, text + "\\Setup", 0, 257, out setupKey);
+				}
+				catch
+				{
+				}
+				if (num != 0 || setupKey == UIntPtr.Zero)
+				{
+					return false;
+				}
+				string text2 = null;
+				string text3 = null;
+				try
+				{
+					lpcbData = 256;
+					if (NativeMethods.RegQueryValueEx(setupKey, "Version", 0u, ref lpType, stringMem, ref lpcbData) == 0 && lpcbData > 0 && lpcbData <= 256)
+					{
+						text2 = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
+					}
+					lpcbData = 256;
+					if (NativeMethods.RegQueryValueEx(setupKey, "Edition", 0u, ref lpType, stringMem, ref lpcbData) == 0 && lpcbData > 0 && lpcbData <= 256)
+					{
+						text3 = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
+					}
+				}
+				catch
+				{
+				}
+				if (!string.IsNullOrEmpty(text2))
+				{
+					try
+					{
+						Version version = new Version(text2);
+						if (version.Major < 9)
+						{
+							return false;
+						}
+					}
+					catch
+					{
+						return false;
+					}
+					if (string.Equals(text3, "Express Edition", StringComparison.OrdinalIgnoreCase))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+	}
+}

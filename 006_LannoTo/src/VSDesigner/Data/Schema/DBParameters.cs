@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+
+using System.Linq;
+using LannoTo.VSDesigner.Common;
+using LannoTo.VSDesigner.Data;
+
+namespace LannoTo.VSDesigner.Data.Schema
+{
+    internal class DBParameters : List<IDBSchemaParameter>, IDBSchemaParameters
+    {
+        private IDBSchemaParameters source;
+
+        /// <summary>
+        /// Only keeps the source for GetNameService and Supported. No parameters are added, so the
+        /// indexer finds nothing until entries are added to this list.
+        /// </summary>
+        public DBParameters(IDBSchemaParameters source)
+        {
+            this.source = source;
+        }
+
+        #region IDBSchemaParameters Members
+
+        public INameService GetNameService()
+        {
+            return source.GetNameService();
+        }
+
+        public bool Supported
+        {
+            get { return source.Supported; }
+        }
+
+        #endregion
+
+        #region IDBSchemaCollection Members
+
+        public IDBSchemaParameter this[string key]
+        {
+            get
+            {
+                // Case-insensitive match under the current culture. Null when absent; throws if
+                // two parameters differ only by case.
+                return this.Where(o => { return string.Equals(o.Name, key, StringComparison.CurrentCultureIgnoreCase); }).SingleOrDefault();
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+using Microsoft.VisualStudio.Data.Services.RelationalObjectModel;
+
+namespace LannoTo.VSDesigner.Data.Schema
+{
+    internal class MdsSchemaConstraint : MdsSchemaObject, IDBSchemaConstraint
+    {
+        public MdsSchemaConstraint(IDBSchemaServer server, IVsDataTableConstraint constraint)
+            : base(server, constraint)
+        {
+        }
+    }
+}
