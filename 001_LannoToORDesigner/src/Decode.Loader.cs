@@ -1,6 +1,6 @@
 namespace LannoTo.ORDesigner
 {
-    using Extensibility;
+    using global::Extensibility;
     using Microsoft.VisualStudio.OLE.Interop;
     using Microsoft.VisualStudio.Shell.Interop;
     using System;
@@ -11,6 +11,7 @@ namespace LannoTo.ORDesigner
     using System.Resources;
     using Microsoft.VisualStudio.Data;
 
+#if OLDER_BRAND_CONST // the built copy is 003_LannoToORDesigner/src/Const.cs
     public static class Const
     {
         public const string Company = "LannoTo Team";
@@ -24,6 +25,7 @@ namespace LannoTo.ORDesigner
         public const string ProductVersion = "2.4.1.10";
         public static string ProductCheckUpdateUrl = "http://www.updates.example/user/lastestversion.ashx";
     }
+#endif
  
     public class ORDesignerLoader : IDTExtensibility2
     {
@@ -129,6 +131,7 @@ namespace LannoTo.ORDesigner
 
 
 
+#if LOCAL_INTEROP_COPY // served by the Microsoft.VisualStudio.Interop package
 namespace Extensibility
 {
     using System;
@@ -169,3 +172,4 @@ namespace Extensibility
         ext_dm_UserClosed = 1
     }
 }
+#endif

@@ -1,5 +1,6 @@
 using System;
 using LannoTo.CodeGenerator.Mapping;
+using LannoTo.CodeGenerator.Linq;
 
 namespace LannoTo.CodeGenerator
 {

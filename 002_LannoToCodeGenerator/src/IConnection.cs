@@ -1,4 +1,4 @@
-namespace LannoTo.CodeGenerator {
+namespace LannoTo.CodeGenerator.Linq {
 	public interface IConnection : INode{
         /// <summary>
         /// Connection settings used by the generated data context.

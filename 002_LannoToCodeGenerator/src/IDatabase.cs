@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using LannoTo.CodeGenerator;
 using System.Data.Linq;
 
-namespace LannoTo.CodeGenerator
+namespace LannoTo.CodeGenerator.Linq
 {
 	public interface IDatabase: INode
 	{

@@ -1,4 +1,4 @@
-namespace LannoTo.CodeGenerator
+namespace LannoTo.CodeGenerator.Linq
 {
 	// http://msdn2.microsoft.com/en-us/library/b2s063f7.aspx
 	public interface IDocumentation

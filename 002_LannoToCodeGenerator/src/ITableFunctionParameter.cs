@@ -1,4 +1,4 @@
-namespace LannoTo.CodeGenerator
+namespace LannoTo.CodeGenerator.Linq
 {
     using System;
 

@@ -1,4 +1,4 @@
-namespace LannoTo.CodeGenerator
+namespace LannoTo.CodeGenerator.Linq
 {
 	// System.Data.Linq.Mapping.Function
 	public interface ITableFunctionReturn : INode

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using LannoTo.CodeGenerator;
 
-namespace LannoTo.CodeGenerator
+namespace LannoTo.CodeGenerator.Linq
 {
 	// System.Data.Linq.Mapping.InheritanceMappingAttribute
 	public interface IType : INode

@@ -1,6 +1,6 @@
 using System.Data.Linq;
 
-namespace LannoTo.CodeGenerator.Common
+namespace LannoTo.CodeGenerator
 {
     /// <summary>
     /// Message level, ordered from least to most serious.

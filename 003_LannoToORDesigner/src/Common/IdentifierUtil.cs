@@ -24,10 +24,12 @@ namespace LannoTo.ORDesigner.Common
         void ElementPropertyChanged(ModelElement element, ValueChangedEventArgs args);
     }
 
+#if DUPLICATE_COPY // the built copy is Common/ITracking.cs
     interface ITracking
     {
         bool Tracking { get; set; }
     }
+#endif
 
     /// <summary>
     /// Validate checks this element. ValidateChildren does the same for ChildElements with the same

@@ -18,7 +18,9 @@ namespace LannoTo.ORDesigner.UI
 	/// </summary>
 	internal enum ProcessKeyReturn { NotHandled, KeyHandledNoAction, KeyHandledActionOccurred }
 
+#if DUPLICATE_COPY // the built copy is UI/AttributeBranch.cs
 	internal delegate void NewAttributeCreatedEvent();
+#endif
 
 	internal enum NavigationDirection
 	{
