@@ -25,7 +25,7 @@ namespace LannoTo.VSDesigner
 				{
 					if (_VSDesigner == null)
 					{
-						_VSDesigner = Assembly.Load("Microsoft.VSDesigner, Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
+						_VSDesigner = typeof(Microsoft.VSDesigner.DesignerUtil).Assembly;
 					}
 					if (_VSDesigner == null)
 					{

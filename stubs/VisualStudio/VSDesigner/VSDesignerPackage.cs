@@ -98,3 +98,12 @@ namespace Microsoft.VSDesigner.Data
         }
     }
 }
+
+namespace Microsoft.VSDesigner.Interop
+{
+    /// <summary>The help service the designer's dialogs ask to show a topic.</summary>
+    public interface IVsHelp
+    {
+        void DisplayTopicFromF1Keyword(string keyword);
+    }
+}

@@ -4,7 +4,6 @@ using System.Data;
 using System.Diagnostics.CodeAnalysis;
 using LannoTo.VSDesigner.Common;
 using LannoTo.VSDesigner.Data.Local;
-using Microsoft.VisualStudio.Data.Services.Expressions;
 using Microsoft.VisualStudio.Data.Services.RelationalObjectModel;
 using System;
 using Microsoft.VisualStudio.Data.Services;
