@@ -123,9 +123,10 @@ namespace Microsoft.VisualStudio.Data.Services
             command.Parameters.Add(parameter);
         }
 
-        internal List<Dictionary<string, object>> QueryOf(string view, string prefix, string schema, string name, string order)
+        /// <summary>The rows of an INFORMATION_SCHEMA view for one object, found by its schema and name columns (prefix) in the current database (catalogPrefix).</summary>
+        internal List<Dictionary<string, object>> QueryOf(string view, string prefix, string schema, string name, string order, string catalogPrefix = null)
         {
-            return Query(string.Format("SELECT * FROM INFORMATION_SCHEMA.{0} WHERE " + CatalogFilter + " AND {1}_SCHEMA = @schema AND {1}_NAME = @name ORDER BY {2}",
+            return Query(string.Format("SELECT * FROM INFORMATION_SCHEMA.{0} WHERE " + string.Format(CatalogFilter, catalogPrefix ?? prefix) + " AND {1}_SCHEMA = @schema AND {1}_NAME = @name ORDER BY {2}",
                 view, prefix, order), "@schema", schema, "@name", name);
         }
 
@@ -347,7 +348,7 @@ namespace Microsoft.VisualStudio.Data.Services
 
         private IEnumerable<Dictionary<string, object>> Constraints()
         {
-            return Connection.QueryOf("TABLE_CONSTRAINTS", "TABLE", Schema, Name, "CONSTRAINT_NAME")
+            return Connection.QueryOf("TABLE_CONSTRAINTS", "TABLE", Schema, Name, "CONSTRAINT_NAME", "CONSTRAINT")
                 .Where(r => (string)r["CONSTRAINT_TYPE"] != "CHECK");
         }
 
