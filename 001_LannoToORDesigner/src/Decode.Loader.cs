@@ -43,7 +43,7 @@ namespace LannoTo.ORDesigner
 
             _applicationObject = (EnvDTE80.DTE2)application;
             _addInInstance = (EnvDTE.AddIn)addInInst;
-            ServiceProvider pro = new ServiceProvider((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)application);
+            CodeGenerator.ServiceProvider pro = new CodeGenerator.ServiceProvider((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)application);
 
             IVsShell shellService = pro.GetService(typeof(SVsShell)) as IVsShell;
 

@@ -1,7 +1,5 @@
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Shell;
-using Microsoft.VisualStudio.ORDesigner;
-using Microsoft.VisualStudio.ORDesigner.Extensibility;
 using Microsoft.VSDesigner;
 using System;
 using System.Data.Linq;

@@ -4,10 +4,8 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using LannoTo.ORDesigner.Common;
-using LannoTo.ORDesigner.Designer;
 using LannoTo.ORDesigner.Extensibility;
 using LannoTo.ORDesigner.Translator;
-using Microsoft.VisualStudio.ORDesigner.DslResources;
 using System.Runtime.InteropServices;
 using System.Collections;
 
@@ -170,8 +168,8 @@ namespace LannoTo.ORDesigner
                     // any other stream the exception ends up in errors.
                     IDataClassDesigners dc_designers = Services.IDataClassDesigners;
                     if (dc_designers != null)
-                        return dc_designers.CreateModel(partition).ObjectModel as LannoTo.ORDesigner.Designer.DataContext;
-                    return new LannoTo.ORDesigner.Designer.DataContext(partition, null);
+                        return dc_designers.CreateModel(partition).ObjectModel as LannoTo.ORDesigner.DataContext;
+                    return new LannoTo.ORDesigner.DataContext(partition, null);
                 }
 
                 //2.1 Load the DBML file as an object model.

@@ -21,7 +21,6 @@ using Microsoft.VisualStudio.Modeling.Diagrams;
 namespace LannoTo.ORDesigner
 {
     using LannoTo.CodeGenerator.Linq;
-    using LannoTo.ORDesigner.Extensibility.Framework;
     using LannoTo.ORDesigner.UI;
 
     [TypeDescriptionProvider(typeof(DataClass.DataClassDescriptionProvider))]

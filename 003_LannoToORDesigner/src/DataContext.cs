@@ -15,7 +15,6 @@ using System.CodeDom.Compiler;
 using System.Linq;
 using LannoTo.ORDesigner.Common;
 using LannoTo.ORDesigner.UI;
-using LannoTo.ORDesigner.Helper;
 using LannoTo.ORDesigner.Extensibility;
 using LannoTo.VSDesigner.Data.Schema;
 using LannoTo.CodeGenerator;

@@ -1,4 +1,3 @@
-using Microsoft.VisualStudio.ORDesigner;
 namespace LannoTo.ORDesigner
 {
     /// <summary>

@@ -17,7 +17,6 @@ namespace LannoTo.ORDesigner
     using Microsoft.VisualStudio.Modeling.Design;
     using Microsoft.VisualStudio.Modeling.Diagrams;
     using Microsoft.VisualStudio.Modeling.Validation;
-    using Microsoft.VisualStudio.ORDesigner.Diagrams;
 
     using LannoTo.ORDesigner.Common;
     using LannoTo.ORDesigner.Resources;

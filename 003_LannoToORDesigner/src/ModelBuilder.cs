@@ -13,7 +13,6 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using LannoTo.CodeGenerator;
 using LannoTo.CodeGenerator.Utility;
-using LannoTo.Dynamic;
 using LannoTo.ORDesigner;
 using LannoTo.ORDesigner.Common;
 using LannoTo.ORDesigner.Extensibility;
@@ -21,11 +20,9 @@ using LannoTo.ORDesigner.MsSqlSchema;
 using LannoTo.ORDesigner.Properties;
 using LannoTo.ORDesigner.Resources;
 using LannoTo.ORDesigner.VSDesignerWrap;
-using LannoTo.ORDesigner.VSDesignerWrap.ConnectionUI;
 using LannoTo.VSDesigner.Common;
 using LannoTo.VSDesigner.Data.Schema;
 using Microsoft.VisualStudio.Modeling;
-using Microsoft.VisualStudio.ORDesigner;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 
@@ -683,16 +680,16 @@ namespace LannoTo.ORDesigner
             switch (parameter.Direction)
             {
                 case System.Data.ParameterDirection.Input:
-                    newPar.Direction = CodeGenerator.ParameterDirection.In;
+                    newPar.Direction = global::LannoTo.CodeGenerator.ParameterDirection.In;
                     break;
                 case System.Data.ParameterDirection.InputOutput:
-                    newPar.Direction = CodeGenerator.ParameterDirection.InOut;
+                    newPar.Direction = global::LannoTo.CodeGenerator.ParameterDirection.InOut;
                     break;
                 case System.Data.ParameterDirection.Output:
-                    newPar.Direction = CodeGenerator.ParameterDirection.Out;
+                    newPar.Direction = global::LannoTo.CodeGenerator.ParameterDirection.Out;
                     break;
                 case System.Data.ParameterDirection.ReturnValue:
-                    newPar.Direction = CodeGenerator.ParameterDirection.Return;
+                    newPar.Direction = global::LannoTo.CodeGenerator.ParameterDirection.Return;
                     break;
             }
             newPar.Version = PropertyVersion.Current;

@@ -1,7 +1,6 @@
 namespace LannoTo.ORDesigner 
 {
     using EnvDTE;
-    using Microsoft.VisualStudio.ORDesigner.DslDesigner;
     using System.ComponentModel.Design;
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Diagrams;

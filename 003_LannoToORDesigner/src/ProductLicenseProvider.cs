@@ -88,7 +88,7 @@ namespace LannoTo.ORDesigner {
             }
             catch (Exception ex)
             {
-                Utility.LogError(ex);
+                DiagramUtils.LogError(ex);
                 return null;
             }
         }

@@ -3,16 +3,8 @@ using System.Reflection;
 using System.Globalization;
 using LannoTo.ORDesigner;
 using LannoTo.ORDesigner.Common;
-using LannoTo.ORDesigner.CustomToolWrap;
 using LannoTo.ORDesigner.VSDesignerWrap;
-using LannoTo.ORDesigner.ToolBar;
-using LannoTo.ORDesigner.VBCodeGeneratorProxy;
-using LannoTo.ORDesigner.DataContextDriverWrapper;
-using LannoTo.ORDesigner.QuerySynthesizer;
-using LannoTo.ORDesigner.Common.Interface;
 using LannoTo.CodeGenerator;
-using LannoTo.ORDesigner.ExternalObject;
-using LannoTo.ORDesigner.Designer.Design;
 
 
 namespace LannoTo.ORDesigner

@@ -28,7 +28,7 @@ namespace LannoTo.ORDesigner
         {
             // Asking for IDataClassDesigners is done only for its side effect of loading the
             // package that provides it.
-            IServiceProvider localServiceProvider = new LannoTo.VSDesigner.ServiceProvider(LannoTo.ORDesigner.Common.MyProjectUtil.GetServiceProviderFromHierarchy(pHier));
+            IServiceProvider localServiceProvider = new LannoTo.ORDesigner.CodeGenerator.ServiceProvider(LannoTo.ORDesigner.Common.MyProjectUtil.GetServiceProviderFromHierarchy(pHier));
             if (localServiceProvider != null)
             {
                 localServiceProvider.GetService(typeof(IDataClassDesigners));
@@ -219,12 +219,12 @@ namespace LannoTo.ORDesigner
             }            
         }
 
-        public static LannoTo.VSDesigner.ServiceProvider OLEServiceProvider
+        public static LannoTo.ORDesigner.CodeGenerator.ServiceProvider OLEServiceProvider
         {
             get
             {
                 // Each read wraps the OLE provider in a new object.
-                return new LannoTo.VSDesigner.ServiceProvider(IOleServiceProvider);
+                return new LannoTo.ORDesigner.CodeGenerator.ServiceProvider(IOleServiceProvider);
             }
         }
 

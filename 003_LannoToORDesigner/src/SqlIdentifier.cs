@@ -601,7 +601,7 @@ namespace LannoTo.ORDesigner
         {
             string primaryTable = fkConstraint.ChildTable.Name;
            
-            LannoTo.VSDesigner.Data.Schema.DatabaseType type = database.GetDbType();
+            LannoTo.ORDesigner.DatabaseType type = database.GetDbType();
             if (NeedToQuote(type))
             {
                 LannoTo.SqlClient.SqlIdentifier sqlIdenitifer = database.CreateSqlIdentifier();

@@ -24,7 +24,7 @@ using LannoTo.ORDesigner.Modeling.Diagrams;
 using System.ComponentModel.Design;
 using MenuCommand = System.ComponentModel.Design.MenuCommand;
 using OleMenuCommand = Microsoft.VisualStudio.Shell.OleMenuCommand;
-using ServiceProvider = LannoTo.VSDesigner.ServiceProvider;
+using ServiceProvider = LannoTo.ORDesigner.CodeGenerator.ServiceProvider;
 using Constants = LannoTo.ORDesigner.Constants;
 using System.CodeDom.Compiler;
 using EnvDTE;
@@ -1241,7 +1241,7 @@ namespace LannoTo.ORDesigner
 			private static bool CheckVisible(DataMenuCommand menuCommand)
 			{
 				var framework = DslUtility.Framework;
-				if (framework == CodeGenerator.Framework.EntityFramework)
+				if (framework == global::LannoTo.CodeGenerator.Framework.EntityFramework)
 				{
 					return true;
 				}
@@ -1335,7 +1335,7 @@ namespace LannoTo.ORDesigner
 			private static bool CheckVisible(DataMenuCommand arg)
 			{
 				var framework = DslUtility.Framework;
-				if (framework == CodeGenerator.Framework.EntityFramework)
+				if (framework == global::LannoTo.CodeGenerator.Framework.EntityFramework)
 				{
 					return true;
 				}
@@ -1398,7 +1398,7 @@ namespace LannoTo.ORDesigner
 			private static bool CheckVisible(DataMenuCommand arg)
 			{
 				var framework = DslUtility.Framework;
-				if (framework == CodeGenerator.Framework.EntityFramework)
+				if (framework == global::LannoTo.CodeGenerator.Framework.EntityFramework)
 				{
 					return true;
 				}

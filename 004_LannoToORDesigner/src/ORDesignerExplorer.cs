@@ -36,7 +36,6 @@ namespace LannoTo.ORDesigner {
 	using LannoTo.VSDesigner;
 	using LannoTo.ORDesigner.UI;
 	using LannoTo.ORDesigner.UI.Explorer;
-	using LannoTo.VSDesigner.THelper;
 
 	internal class ORDesignerExplorer : ORDesignerExplorerBase {
 		ConfigurationContext configurationContext;

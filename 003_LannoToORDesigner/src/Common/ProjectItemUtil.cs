@@ -124,7 +124,7 @@ namespace LannoTo.ORDesigner.Common
             // empty; web site projects are always excluded.
             return
                 projItem != null &&
-                projItem.ContainingProject != null && !DTEUtil.IsWebSiteProject(projItem.ContainingProject) &&
+                projItem.ContainingProject != null && !VenusUtil.IsWebSiteProject(projItem.ContainingProject) &&
                 projItem.Properties != null &&
                 GetProperty("CustomTool", projItem) != null;
         }
@@ -884,7 +884,7 @@ namespace LannoTo.ORDesigner.Common
 
                 if (site != null)
                 {
-                    VSDesigner.ServiceProvider serviceProvider = new VSDesigner.ServiceProvider(site);
+                    CodeGenerator.ServiceProvider serviceProvider = new CodeGenerator.ServiceProvider(site);
                     return serviceProvider.GetService(typeof(ProjectItem)) as ProjectItem;
                 }
             }

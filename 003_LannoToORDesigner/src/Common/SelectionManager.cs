@@ -3,7 +3,6 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using LannoTo.ORDesigner.UI.Diagrams;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using LannoTo.ORDesigner.Model;
 using Microsoft.VisualStudio.Modeling;
 using LannoTo.ORDesigner.Resources;
 

@@ -6,9 +6,9 @@ using System.Text;
 using System.Windows.Forms;
 using LannoTo.CodeGenerator;
 using LannoTo.ORDesigner.Extensibility;
+using Message = LannoTo.ORDesigner.Extensibility.Message;
 using LannoTo.ORDesigner.UI;
 using Microsoft.VisualStudio.Modeling;
-using Microsoft.VisualStudio.Modeling.ImpliedCommands;
 using Microsoft.VisualStudio.Shell;
 
 namespace LannoTo.ORDesigner.Common {

@@ -37,7 +37,7 @@ namespace LannoTo.ORDesigner.Extensibility
                 Node node2 = GlobalExtensibility.CodeGen[guid];
                 if (node2 == null) return null;
 
-                LannoTo.VSDesigner.ServiceProvider oLEServiceProvider = Services.OLEServiceProvider;
+                LannoTo.ORDesigner.CodeGenerator.ServiceProvider oLEServiceProvider = Services.OLEServiceProvider;
 
                 object service = node2.GetService(oLEServiceProvider);
                 generator = service as IORDesignerCodeGenerator;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Validation;
-using Microsoft.VisualStudio.Modeling.DiagramRules;
 namespace LannoTo.ORDesigner.Modeling
 {
 	/// <summary>

@@ -8,6 +8,7 @@ namespace LannoTo.ORDesigner.Translator {
     using LannoTo.CodeGenerator.NHibernate;
     using LannoTo.CodeGenerator.ObjectModel;
     using LannoTo.ORDesigner.Extensibility;
+    using IParameter = LannoTo.ORDesigner.Extensibility.IParameter;
 
     /// <summary>
     /// This is the code that hooks the .NET domain model with the Xml-based DBML schema. 

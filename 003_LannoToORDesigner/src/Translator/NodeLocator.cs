@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Diagnostics;
 using LannoTo.CodeGenerator.Linq;
-using LannoTo.ORDesigner.SchemaLoading;
 using LannoTo.ORDesigner.Extensibility;
 using LannoTo.ORDesigner.Common;
 using LannoTo.ORDesigner.Translator;

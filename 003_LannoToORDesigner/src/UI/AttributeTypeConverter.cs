@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using LannoTo.ORDesigner.Common;
-using Microsoft.VisualStudio.Modeling.Diagrams.ExtensionEnablement;
 
 
 namespace LannoTo.ORDesigner.UI

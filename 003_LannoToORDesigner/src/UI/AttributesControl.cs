@@ -6,8 +6,6 @@ namespace LannoTo.ORDesigner.UI
 	using LannoTo.VSDesigner.Data.Schema;
 
 	using LannoTo.ORDesigner.Common;
-	using LannoTo.ORDesigner.UI.Context;
-	using LannoTo.ORDesigner.UI.Dialogs;
 
 	using VisualStudio = Microsoft.VisualStudio.VirtualTreeGrid;
 	using System.ComponentModel.Design;

@@ -12,7 +12,6 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.VirtualTreeGrid;
 
 using LannoTo.ORDesigner.Properties;
-using Decode.VSDesigner;
 
 #endregion
 

@@ -64,7 +64,7 @@ namespace LannoTo.ORDesigner.UI
             // Reads a non-public instance property named "Diagram" from the hosting form by
             // reflection, so this control only works inside a form that declares one.
             ORDesignerDiagram diagram = (ORDesignerDiagram)this.ParentForm.GetType().InvokeMember("Diagram", flags, null, this.ParentForm, null);
-            DataContext context = LannoTo.ORDesigner.Common.DiagramUtils.GetDataContext(diagram);
+            DataContext context = LannoTo.ORDesigner.DiagramUtils.GetDataContext(diagram);
 
             string connstr = context.DesignConnection.DesigntimeConnectionString;
             string provider = context.DesignConnection.Provider;

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using Label = System.Windows.Forms.Label;
 using System.IO;
 
 namespace LannoTo.ORDesigner.UI

@@ -11,7 +11,6 @@ using LannoTo.VSDesigner.Data;
 using LannoTo.VSDesigner.Data.Schema;
 using LannoTo.ORDesigner.VSDesignerWrap;
 using Microsoft.VisualStudio.Modeling;
-using LannoTo.VSDesigner.DslDesigner;
 
 namespace LannoTo.ORDesigner.UI
 {

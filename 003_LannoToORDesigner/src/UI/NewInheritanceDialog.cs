@@ -92,8 +92,8 @@ namespace LannoTo.ORDesigner.UI
             this.components = new System.ComponentModel.Container();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.lblParent = new System.Windows.Forms.Label();
-            this.parentList = new LannoTo.ORDesigner.ORComboBox();
-            this.childList = new LannoTo.ORDesigner.ORComboBox();
+            this.parentList = new LannoTo.ORDesigner.UI.ORComboBox();
+            this.childList = new LannoTo.ORDesigner.UI.ORComboBox();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.btnOK = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();

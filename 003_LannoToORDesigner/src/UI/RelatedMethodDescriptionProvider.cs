@@ -1,6 +1,5 @@
 using Microsoft.VisualStudio.Modeling;
 using System.ComponentModel;
-using LannoTo.ORDesigner.CommandSets;
 using Microsoft.VSDesigner.VSDesignerPackage;
 using System;
 using System.ComponentModel.Design;

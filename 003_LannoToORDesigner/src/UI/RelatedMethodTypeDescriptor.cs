@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using LannoTo.ORDesigner.Model;
 using LannoTo.ORDesigner.Resources;
 using LannoTo.ORDesigner.UI.Diagrams;
 using Microsoft.VisualStudio.Modeling;

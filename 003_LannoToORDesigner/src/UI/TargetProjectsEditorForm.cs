@@ -7,7 +7,6 @@ using EnvDTE;
 using LannoTo.ORDesigner.Properties;
 using System.Xml.Linq;
 using System.Drawing;
-using LannoTo.ORDesigner.Model;
 
 namespace LannoTo.ORDesigner.UI {
     public partial class TargetProjectsEditorForm : Form {

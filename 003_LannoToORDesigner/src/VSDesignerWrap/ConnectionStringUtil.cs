@@ -6,7 +6,6 @@ using System.ComponentModel.Design;
 using VSLangProj;
 
 using LannoTo.VSDesigner.Data;
-using LannoTo.VSDesigner.Dialogs;
 using LannoTo.VSDesigner.Data.Local;
 using System.Data.Common;
 using LannoTo.ORDesigner.Common;

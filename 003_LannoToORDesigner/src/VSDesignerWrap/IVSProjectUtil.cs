@@ -10,11 +10,9 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
 	using LannoTo.ORDesigner.Common;
 	using EnvDTE;
 	using LannoTo.VSDesigner.Data;
-	using LannoTo.VSDesigner.Data.Schema.SqlCode;
 
 	using Microsoft.VisualStudio;
 	using Microsoft.VisualStudio.Shell.Interop;
-	using Microsoft.VsDocData;
 
 	using Designer = Microsoft.VisualStudio.Designer.Interfaces;
 

@@ -43,13 +43,10 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
     using global::System.Runtime.Versioning;
     using global::LannoTo.ORDesigner.MsSqlSchema;
     using global::LannoTo.ORDesigner.Resources;
-    using global::LannoTo.ORDesigner.StoredProcedureDialog;
     using global::LannoTo.VSDesigner.Data;
     using global::LannoTo.VSDesigner.Data.Schema;
     using global::System.Reflection;
-    using Management;
     using VSDesigner.Data;
-    using VSDesigner.Utility;
 
     /// <summary>
     /// Builds provider info and schema readers from a design-time connection string and provider

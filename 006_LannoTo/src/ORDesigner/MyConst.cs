@@ -1,4 +1,3 @@
-using LannoTo.VSDesigner.Properties;
 
 namespace LannoTo.ORDesigner
 {

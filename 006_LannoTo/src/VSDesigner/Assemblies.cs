@@ -34,7 +34,7 @@ namespace LannoTo.VSDesigner
 				}
 				catch (Exception er)
 				{
-					Utility.LogError(er);
+					LannoTo.ORDesigner.DiagramUtils.LogError(er);
 					throw;
 				}
 				return _VSDesigner;

@@ -7,6 +7,7 @@ using System.Windows.Forms.Design;
 using Microsoft.VisualStudio.Shell.Interop;
 using LannoTo.VSDesigner.Common;
 using LannoTo.VSDesigner.Data;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 
 namespace LannoTo.VSDesigner
 {
@@ -240,7 +241,7 @@ namespace LannoTo.VSDesigner
                 catch (Exception e)
                 {
                     // A help failure is logged and never reaches the user.
-                    Utility.LogError(e);
+                    LannoTo.ORDesigner.DiagramUtils.LogError(e);
                 }
             }
         }

@@ -12,7 +12,6 @@ namespace LannoTo.ORDesigner.Modeling.Diagrams
     using global::System.Windows.Forms.Design;
     using global::Microsoft.VisualStudio.Modeling.Diagrams;
     using global::LannoTo.ORDesigner.Modeling.Shell;
-    using VSDesigner.Utility;
 
     /// <summary>
     /// Hosts a DiagramClientView with its own scroll bars, a corner panel and an optional

@@ -6,8 +6,6 @@ using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Shell;
 using Microsoft.VisualStudio.Modeling.Validation;
 using Microsoft.VisualStudio.Shell;
-using LannoTo.ORDesigner.Modeling.Diagram;
-using LannoTo.ORDesigner.Modeling.Shell.ModelExplorer;
 
 namespace LannoTo.ORDesigner.Modeling.Shell
 {

@@ -1,4 +1,3 @@
-using LannoTo.ORDesigner.Modeling.Design;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Shell;
-using Microsoft.VisualStudio.Modeling.Design.Toolbox;
 
  
 

@@ -11,7 +11,6 @@ using Microsoft.Win32;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Modeling.Validation;
 using Microsoft.VisualStudio;
-using Microsoft.VisualStudio.Modeling.ExtensionEnablement;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 

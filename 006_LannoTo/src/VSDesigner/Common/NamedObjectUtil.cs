@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 
 namespace LannoTo.VSDesigner.Common
 {

@@ -15,6 +15,7 @@ using LannoTo.VSDesigner.Data.Local;
 using LannoTo.VSDesigner.VSDesignerPackage;
 using EnvDTE;
 using Microsoft.VisualStudio.Data.Core;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 
 namespace LannoTo.VSDesigner.Data {
     /// <summary>

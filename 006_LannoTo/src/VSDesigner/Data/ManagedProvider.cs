@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Text.RegularExpressions;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 
 namespace LannoTo.VSDesigner.Data
 {

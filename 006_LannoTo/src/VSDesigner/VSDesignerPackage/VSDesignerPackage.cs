@@ -4,7 +4,6 @@ using System.Reflection;
 
 using Microsoft.Win32;
 
-using LannoTo.VSDesigner.Common.UIHelper;
 
 namespace LannoTo.VSDesigner.VSDesignerPackage
 {

@@ -8,6 +8,7 @@ using Microsoft.Win32;
 using LannoTo.VSDesigner.Common;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 
 namespace LannoTo.VSDesigner.Data.Local {
     /// <summary>

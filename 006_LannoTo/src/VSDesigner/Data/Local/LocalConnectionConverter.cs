@@ -164,7 +164,7 @@ namespace LannoTo.VSDesigner.Data.Local
 			}
 			else
 			{
-				return LannoTo.VSDesigner.Common.ProjectItemUtil.AddChildFile(targetCollection, filePath, true);
+				return LannoTo.ORDesigner.Common.ProjectItemUtil.AddChildFile(targetCollection, filePath, true);
 			}
 		}
 
@@ -276,7 +276,7 @@ namespace LannoTo.VSDesigner.Data.Local
 					return null;
 
 				string msgBoxText = SR.GetString(SR.LocalData_ConvertConnection);
-				if (!LannoTo.VSDesigner.Common.DTEUtil.IsWebProject(project))
+				if (!LannoTo.VSDesigner.Common.VenusUtil.IsWebProject(project))
 				{
 					if (LocalDataUtil.IsSqlLocalConnectionString(cs)
 						|| LocalDataUtil.IsAccessConnectionString(cs))

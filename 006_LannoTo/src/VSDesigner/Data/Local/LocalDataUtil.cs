@@ -10,6 +10,7 @@ using Microsoft.VisualStudio.Shell.Interop;
 
 using LannoTo.VSDesigner.Common;
 using Microsoft.VSDesigner.VSDesignerPackage;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 
 namespace LannoTo.VSDesigner.Data.Local
 {

@@ -9,6 +9,7 @@ using LannoTo.VSDesigner;
 using LannoTo.VSDesigner.Data;
 using LannoTo.VSDesigner.Common;
 using LannoTo.VSDesigner.VSDesignerPackage;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 
 namespace LannoTo.VSDesigner.Data.Local {
     /// <summary>

@@ -6,6 +6,7 @@ using Microsoft.VisualStudio.Data.Services;
 using Microsoft.VisualStudio.Data.Services.RelationalObjectModel;
 using Microsoft.VisualStudio.Data.Services.SupportEntities;
 using LannoTo.VSDesigner.Common;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 namespace LannoTo.VSDesigner.Data.Schema
 {
 	/// <summary>

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using Microsoft.VisualStudio.Data.Services;
 using Microsoft.VisualStudio.Data.Services.RelationalObjectModel;
 using LannoTo.VSDesigner.Common;
+using StringUtil = LannoTo.ORDesigner.Common.StringUtil;
 
 namespace LannoTo.VSDesigner.Data.Schema
 {
