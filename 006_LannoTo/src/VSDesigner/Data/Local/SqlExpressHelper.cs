@@ -184,7 +184,7 @@ namespace LannoTo.VSDesigner.Data.Local {
 
         internal static bool IsSqlExpressDataFile(ProjectItem projectItem) {
             // The path comes from the project item, so only its extension decides the result.
-            return IsSqlExpressDataFile(Path.GetExtension(DTEUtil.GetFilePath(projectItem))); 
+            return IsSqlExpressDataFile(Path.GetExtension(LannoTo.ORDesigner.Common.ProjectItemUtil.GetFileFullPath(projectItem))); 
         }
 
         internal static bool IsSqlExpressDataFile(string fileExtension) {

@@ -74,7 +74,7 @@ namespace LannoTo.VSDesigner.Data.Local {
         /// </summary>
         internal static bool IsSqlMobileDataFile(ProjectItem projectItem) {
             // Only the extension of the item's file path decides the result.
-            return IsSqlMobileDataFile(Path.GetExtension(DTEUtil.GetFilePath(projectItem)));
+            return IsSqlMobileDataFile(Path.GetExtension(LannoTo.ORDesigner.Common.ProjectItemUtil.GetFileFullPath(projectItem)));
         }
                 
         /// <summary>

@@ -85,6 +85,12 @@ namespace LannoTo.VSDesigner.Data.Schema
             get;
         }
     }
+    internal interface IDBSchemaConstraint : IDBSchemaObject, INamedObject
+    {
+    }
+    internal interface IDBSchemaPrimaryKeyConstraint : IDBSchemaUniqueKeyConstraint, IDBSchemaConstraint, IDBSchemaObject, INamedObject
+    {
+    }
     internal interface IDBSchemaForeignKeyConstraint : IDBSchemaConstraint, IDBSchemaObject, INamedObject
     {
         IDBSchemaColumns AllParentColumns
