@@ -72,11 +72,22 @@ namespace Microsoft.VisualStudio.Data.Services
 
         public T TryCreateObject<T>(Guid source)
         {
-            if (typeof(T) == typeof(IVsDataConnectionProperties))
-                return (T)(object)new DataConnectionProperties();
-            if (typeof(T) == typeof(IVsDataConnectionEquivalencyComparer))
-                return (T)(object)new DataConnectionProperties();
+            if (typeof(T) == typeof(IVsDataConnectionProperties) || typeof(T) == typeof(IVsDataConnectionEquivalencyComparer))
+                return (T)(object)new DataConnectionProperties(CreateConnectionStringBuilder());
             return default(T);
+        }
+
+        /// <summary>The provider's own connection string builder, or a plain one when the provider has none here.</summary>
+        private DbConnectionStringBuilder CreateConnectionStringBuilder()
+        {
+            try
+            {
+                return DbProviderFactories.GetFactory(InvariantName).CreateConnectionStringBuilder() ?? new DbConnectionStringBuilder();
+            }
+            catch (Exception)
+            {
+                return new DbConnectionStringBuilder();
+            }
         }
 
         /// <summary>The factory and connection string that serve a connection of this provider.</summary>
@@ -104,7 +115,12 @@ namespace Microsoft.VisualStudio.Data.Services
     internal class DataConnectionProperties : IVsDataConnectionProperties, IVsDataConnectionEquivalencyComparer
     {
         private static readonly string[] SensitiveKeys = { "Password", "Pwd" };
-        private readonly DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
+        private readonly DbConnectionStringBuilder builder;
+
+        public DataConnectionProperties(DbConnectionStringBuilder builder)
+        {
+            this.builder = builder;
+        }
 
         public object this[string key]
         {
@@ -129,7 +145,8 @@ namespace Microsoft.VisualStudio.Data.Services
 
         public string ToSafeString()
         {
-            var safe = new DbConnectionStringBuilder { ConnectionString = builder.ConnectionString };
+            var safe = (DbConnectionStringBuilder)Activator.CreateInstance(builder.GetType());
+            safe.ConnectionString = builder.ConnectionString;
             foreach (string key in SensitiveKeys)
                 safe.Remove(key);
             return safe.ConnectionString;
@@ -137,8 +154,11 @@ namespace Microsoft.VisualStudio.Data.Services
 
         public bool AreEquivalent(string connectionString1, string connectionString2)
         {
-            return new DbConnectionStringBuilder { ConnectionString = connectionString1 }
-                .EquivalentTo(new DbConnectionStringBuilder { ConnectionString = connectionString2 });
+            var other = (DbConnectionStringBuilder)Activator.CreateInstance(builder.GetType());
+            other.ConnectionString = connectionString2;
+            var first = (DbConnectionStringBuilder)Activator.CreateInstance(builder.GetType());
+            first.ConnectionString = connectionString1;
+            return first.EquivalentTo(other);
         }
     }
 

@@ -87,6 +87,7 @@ namespace Microsoft.VisualStudio.Data.Services.RelationalObjectModel
     public interface IVsDataExecutableObject : IVsDataMappedObject
     {
         string Schema { get; }
+        bool IsSystemObject { get; }
         IList<IVsDataParameter> Parameters { get; }
     }
 
@@ -99,6 +100,7 @@ namespace Microsoft.VisualStudio.Data.Services.RelationalObjectModel
     public interface IVsDataTabularFunction : IVsDataExecutableObject, IVsDataTabularObject
     {
         new string Schema { get; }
+        new bool IsSystemObject { get; }
     }
 
     [DataMappedObjectType("ScalarFunction")]

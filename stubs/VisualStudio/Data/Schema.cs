@@ -636,6 +636,12 @@ namespace Microsoft.VisualStudio.Data.Services
         {
         }
 
+        /// <summary>Routines are read from the current database only, where none belong to the server.</summary>
+        public bool IsSystemObject
+        {
+            get { return false; }
+        }
+
         public static Routine Create(VsDataConnection connection, Dictionary<string, object> row)
         {
             if ((string)row["ROUTINE_TYPE"] == "PROCEDURE")
@@ -700,11 +706,6 @@ namespace Microsoft.VisualStudio.Data.Services
         public TabularFunction(VsDataConnection connection, Dictionary<string, object> row)
             : base(connection, "TabularFunction", row)
         {
-        }
-
-        public bool IsSystemObject
-        {
-            get { return false; }
         }
 
         public IList<IVsDataColumn> Columns

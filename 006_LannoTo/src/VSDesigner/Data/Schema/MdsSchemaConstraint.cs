@@ -5,7 +5,7 @@ namespace LannoTo.VSDesigner.Data.Schema
     internal class MdsSchemaConstraint : MdsSchemaObject, IDBSchemaConstraint
     {
         public MdsSchemaConstraint(IDBSchemaServer server, IVsDataTableConstraint constraint)
-            : base(server, constraint)
+            : base((IMdsSchemaServer)server, constraint)
         {
         }
     }
