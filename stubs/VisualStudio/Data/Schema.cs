@@ -264,22 +264,18 @@ namespace Microsoft.VisualStudio.Data.Services
         }
     }
 
-    internal class View : MappedObject, IVsDataView
+    /// <summary>A table or view, from its INFORMATION_SCHEMA.TABLES row.</summary>
+    internal abstract class TabularObject : MappedObject
     {
         private IList<IVsDataColumn> columns;
 
-        public View(VsDataConnection connection, Dictionary<string, object> row)
-            : this(connection, "View", row["TABLE_SCHEMA"], row["TABLE_NAME"])
+        protected TabularObject(VsDataConnection connection, string typeName, Dictionary<string, object> row)
+            : base(connection, typeName, connection.Database, row["TABLE_SCHEMA"], row["TABLE_NAME"])
         {
             IsSystemObject = ((string)row["TABLE_TYPE"]).StartsWith("SYSTEM");
         }
 
-        protected View(VsDataConnection connection, string typeName, object schema, object name)
-            : base(connection, typeName, connection.Database, schema, name)
-        {
-        }
-
-        public bool IsSystemObject { get; protected set; }
+        public bool IsSystemObject { get; private set; }
 
         public IList<IVsDataColumn> Columns
         {
@@ -293,16 +289,23 @@ namespace Microsoft.VisualStudio.Data.Services
         }
     }
 
-    internal class Table : View, IVsDataTable
+    internal class View : TabularObject, IVsDataView
+    {
+        public View(VsDataConnection connection, Dictionary<string, object> row)
+            : base(connection, "View", row)
+        {
+        }
+    }
+
+    internal class Table : TabularObject, IVsDataTable
     {
         private List<Column> columns;
         private IList<IVsDataTableUniqueKey> uniqueKeys;
         private IList<IVsDataTableForeignKey> foreignKeys;
 
         public Table(VsDataConnection connection, Dictionary<string, object> row)
-            : base(connection, "Table", row["TABLE_SCHEMA"], row["TABLE_NAME"])
+            : base(connection, "Table", row)
         {
-            IsSystemObject = ((string)row["TABLE_TYPE"]).StartsWith("SYSTEM");
         }
 
         IList<IVsDataTableColumn> IVsDataTable.Columns

@@ -1,0 +1,115 @@
+using System;
+using System.ComponentModel.Design;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using LannoTo.ORDesigner.MsSqlSchema;
+using LannoTo.VSDesigner.Data;
+using LannoTo.VSDesigner.Data.Schema;
+using Microsoft.VisualStudio.Data.Core;
+using Microsoft.VisualStudio.Data.Services;
+using Xunit;
+
+namespace Tests
+{
+    // Reading tables, keys and routines from a database through the designer's schema server (MsSchemaServer over
+    // the data framework), as dragging tables onto the diagram does. The SQL Server connection is served by the
+    // server that VSDATA_SQLCLIENT_FACTORY / VSDATA_SQLCLIENT_CONNECTION name (a local MariaDB by default).
+    public class DdexTests
+    {
+        private const string DesignerConnectionString = "Data Source=.;Initial Catalog=Northwind;Integrated Security=True";
+        private static readonly IDBSchemaServer Server = CreateServer();
+
+        private static IDBSchemaServer CreateServer()
+        {
+            if (Environment.GetEnvironmentVariable("VSDATA_SQLCLIENT_FACTORY") == null)
+            {
+                Environment.SetEnvironmentVariable("VSDATA_SQLCLIENT_FACTORY", "MySqlConnector.MySqlConnectorFactory, MySqlConnector");
+                Environment.SetEnvironmentVariable("VSDATA_SQLCLIENT_CONNECTION", "Server=localhost;Database=designertest;User ID=designer;Password=designer");
+            }
+            var factory = (DbProviderFactory)Type.GetType(Environment.GetEnvironmentVariable("VSDATA_SQLCLIENT_FACTORY"), true).GetField("Instance").GetValue(null);
+            using (DbConnection connection = factory.CreateConnection())
+            {
+                connection.ConnectionString = Environment.GetEnvironmentVariable("VSDATA_SQLCLIENT_CONNECTION");
+                connection.Open();
+                foreach (string sql in new[]
+                {
+                    "DROP TABLE IF EXISTS Orders", "DROP TABLE IF EXISTS Customers", "DROP PROCEDURE IF EXISTS CountOrders",
+                    "CREATE TABLE Customers (CustomerID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CompanyName NVARCHAR(40) NOT NULL, Balance DECIMAL(10,2) NULL)",
+                    "CREATE TABLE Orders (OrderID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CustomerID INT NULL, OrderDate DATETIME NULL, " +
+                        "CONSTRAINT FK_Orders_Customers FOREIGN KEY (CustomerID) REFERENCES Customers (CustomerID) ON DELETE CASCADE)",
+                    "CREATE PROCEDURE CountOrders(IN customer INT, OUT total INT) SELECT COUNT(*) INTO total FROM Orders WHERE CustomerID = customer"
+                })
+                {
+                    DbCommand command = connection.CreateCommand();
+                    command.CommandText = sql;
+                    command.ExecuteNonQuery();
+                }
+            }
+            var services = new ServiceContainer();
+            services.AddService(typeof(IVsDataProviderManager), new DataProviderManager());
+            services.AddService(typeof(IVsDataConnectionManager), new DataConnectionManager());
+            Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider = services;
+            return new MsSchemaServer(new ConfigurationContext(DesignerConnectionString, "System.Data.SqlClient", services, false));
+        }
+
+        [Fact]
+        public void TableWithPrimaryAndForeignKeyIsRead()
+        {
+            IDBSchemaTable orders = Server.Tables["designertest.Orders"];
+            Assert.Equal(new[] { "OrderID", "CustomerID", "OrderDate" }, orders.Columns.Select(c => c.Name));
+            IDBSchemaColumn id = orders.Columns["OrderID"];
+            Assert.False(id.IsNullable);
+            Assert.Equal(typeof(int), id.UrtType);
+            Assert.True((bool)id.UnderlyingProperties["IsIdentity"]);
+            Assert.True(orders.Columns["CustomerID"].IsNullable);
+
+            var primaryKey = orders.Constraints.OfType<IDBSchemaPrimaryKeyConstraint>().Single();
+            Assert.Equal("OrderID", primaryKey.Columns.Single().Name);
+            var foreignKey = orders.Constraints.OfType<IDBSchemaForeignKeyConstraint>().Single();
+            Assert.Equal("FK_Orders_Customers", foreignKey.Name);
+            Assert.Equal("Customers", foreignKey.ParentTable.Name);
+            Assert.Equal("CustomerID", foreignKey.ChildColumns.Single().Name);
+            Assert.Equal("CustomerID", foreignKey.ParentColumns.Single().Name);
+            Assert.Equal(Rule.Cascade, foreignKey.DeleteRule);
+            Assert.Equal(Rule.None, foreignKey.UpdateRule);
+        }
+
+        [Fact]
+        public void ColumnTypesAreDeclaredWithLengthPrecisionAndScale()
+        {
+            IDBSchemaColumns columns = Server.Tables["designertest.Customers"].Columns;
+            Assert.Equal("Int", columns["CustomerID"].NativeType);
+            Assert.Equal("VarChar(40)", columns["CompanyName"].NativeType);
+            Assert.Equal("Decimal(10,2)", columns["Balance"].NativeType);
+            Assert.Equal(DbType.Decimal, columns["Balance"].DbType);
+        }
+
+        [Fact]
+        public void TablesAreFoundByShortOrQualifiedNameAndMissingOnesAreNull()
+        {
+            Assert.Equal("designertest.Customers", Server.Tables["Customers"].DisplayName);
+            Assert.Equal("designertest.Customers", Server.Tables["designertest.customers"].DisplayName);
+            Assert.Null(Server.Tables["NoSuchTable"]);
+        }
+
+        [Fact]
+        public void ProcedureParametersKeepTheirDirections()
+        {
+            IDBSchemaProcedure procedure = Server.Procedures["designertest.CountOrders"];
+            Assert.False(procedure.IsFunction);
+            Assert.Equal(new[] { ParameterDirection.Input, ParameterDirection.Output }, procedure.Parameters.Select(p => p.Direction).ToArray());
+            Assert.Equal("customer", procedure.Parameters.First().Name);
+        }
+
+        [Fact]
+        public void SafeConnectionStringLeavesOutThePassword()
+        {
+            var connectionString = new ConnectionString("System.Data.SqlClient", "Data Source=.;Initial Catalog=Northwind;User ID=sa;Password=secret");
+            Assert.DoesNotContain("secret", connectionString.ToString());
+            Assert.Contains("Password=secret", connectionString.ToFullString());
+            Assert.True(connectionString.ContainsSensitiveData);
+            Assert.True(connectionString.Equivalent(new ConnectionString("System.Data.SqlClient", "Password=secret;User ID=sa;Initial Catalog=Northwind;Data Source=.")));
+        }
+    }
+}
