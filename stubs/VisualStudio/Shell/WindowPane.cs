@@ -1,0 +1,78 @@
+// Stand-in for Visual Studio's managed package framework (Microsoft.VisualStudio.Shell).
+using System;
+using System.Windows.Forms;
+
+namespace Microsoft.VisualStudio.Shell
+{
+    /// <summary>
+    /// A pane hosted in a shell window frame: it shows its Window and answers service requests
+    /// through the provider it was created with.
+    /// </summary>
+    public abstract class WindowPane : IServiceProvider, IDisposable
+    {
+        private IServiceProvider provider;
+
+        protected WindowPane(IServiceProvider provider)
+        {
+            this.provider = provider;
+        }
+
+        public virtual IWin32Window Window
+        {
+            get { return null; }
+        }
+
+        protected virtual object GetService(Type serviceType)
+        {
+            return provider == null ? null : provider.GetService(serviceType);
+        }
+
+        object IServiceProvider.GetService(Type serviceType)
+        {
+            return GetService(serviceType);
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                provider = null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A tool window's pane: the package creates it, and the shell frame shows its caption and
+    /// window.
+    /// </summary>
+    public class ToolWindowPane : WindowPane
+    {
+        public ToolWindowPane()
+            : base(null)
+        {
+        }
+
+        public ToolWindowPane(IServiceProvider provider)
+            : base(provider)
+        {
+        }
+
+        public string Caption { get; set; }
+
+        /// <summary>The shell's IVsWindowFrame holding this pane, set once created.</summary>
+        public object Frame { get; set; }
+
+        public object Package { get; set; }
+
+        /// <summary>Runs once the shell has created the pane's frame.</summary>
+        public virtual void OnToolWindowCreated()
+        {
+        }
+    }
+}
