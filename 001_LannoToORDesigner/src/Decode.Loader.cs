@@ -10,6 +10,7 @@ namespace LannoTo.ORDesigner
     using System.Windows.Forms;
     using System.Resources;
     using Microsoft.VisualStudio.Data;
+    using ServiceProvider = Microsoft.VisualStudio.Shell.ServiceProvider;
 
 #if OLDER_BRAND_CONST // the built copy is 003_LannoToORDesigner/src/Const.cs
     public static class Const

@@ -22,7 +22,6 @@ namespace LannoTo.ORDesigner {
 	using Microsoft.VisualStudio.Modeling.Shell;
 
 	using Microsoft.VisualStudio.TextManager.Interop;
-	using Microsoft.VisualStudio.Package;
 	using Microsoft.VisualStudio.Data;
 	using Microsoft.VisualStudio.Data.Services;
 	using Microsoft.VisualStudio.VirtualTreeGrid;

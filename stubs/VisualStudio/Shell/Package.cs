@@ -30,6 +30,7 @@ namespace Microsoft.VisualStudio.Shell
         private readonly Dictionary<Type, DialogPage> pages = new Dictionary<Type, DialogPage>();
         private readonly Dictionary<string, ToolWindowPane> toolWindows = new Dictionary<string, ToolWindowPane>();
         private PageContainer pageContainer;
+        private OleMenuCommandService menuService;
 
         protected Package()
         {
@@ -42,13 +43,13 @@ namespace Microsoft.VisualStudio.Shell
 
         public event EventHandler ToolboxUpgraded;
 
+        /// <summary>One menu command service answers both IMenuCommandService and IOleCommandTarget.</summary>
         private object CreateMenuService(IServiceContainer container, Type serviceType)
         {
-            OleMenuCommandService menuService = new OleMenuCommandService(this);
-            container.RemoveService(typeof(IMenuCommandService));
-            container.RemoveService(typeof(IOleCommandTarget));
-            container.AddService(typeof(IMenuCommandService), menuService);
-            container.AddService(typeof(IOleCommandTarget), menuService);
+            if (menuService == null)
+            {
+                menuService = new OleMenuCommandService(this);
+            }
             return menuService;
         }
 

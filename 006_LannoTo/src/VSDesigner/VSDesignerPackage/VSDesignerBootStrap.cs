@@ -14,6 +14,7 @@ using Microsoft.VisualStudio.Data.Services;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell;
 using System.Diagnostics.CodeAnalysis;
+using IServiceProvider = System.IServiceProvider;
 
 namespace LannoTo.VSDesigner.VSDesignerPackage
 {
