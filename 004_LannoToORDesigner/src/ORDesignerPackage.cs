@@ -364,6 +364,16 @@ namespace LannoTo.ORDesigner
 			return VSConstants.S_OK;
 		}
 
+		int IVsUpdateSolutionEvents2.UpdateProjectCfg_Begin(IVsHierarchy pHierProj, IVsCfg pCfgProj, IVsCfg pCfgSln, uint dwAction, ref int pfCancel)
+		{
+			return VSConstants.S_OK;
+		}
+
+		int IVsUpdateSolutionEvents2.UpdateProjectCfg_Done(IVsHierarchy pHierProj, IVsCfg pCfgProj, IVsCfg pCfgSln, uint dwAction, int fSuccess, int fCancel)
+		{
+			return VSConstants.S_OK;
+		}
+
 		#endregion
 
 		#region IVsTrackProjectDocumentsEvents2 Members
