@@ -164,12 +164,12 @@ namespace LannoTo.ORDesigner.Common
             public Dictionary<string, string> Properties;
             public Guid ServiceId;
 
-            public object GetService(ServiceProvider sp)
+            public object GetService(CodeGenerator.ServiceProvider sp)
             {
                 return GetService<object>(sp);
             }
 
-            public T GetService<T>(ServiceProvider sp) where T : class
+            public T GetService<T>(CodeGenerator.ServiceProvider sp) where T : class
             {
                 if (sp != null && !RegistryUtils.IsEmptyGuid(ServiceId))
                     return sp.GetService(ServiceId) as T;
