@@ -3,7 +3,7 @@ namespace LannoTo.CodeGenerator.Linq
     /// <summary>
     /// A property on the generated data context.
     /// </summary>
-    interface IDataContextProperty : INode
+    public interface IDataContextProperty : INode
     {
         AccessModifier AccessModifier { get; }
         MemberModifier InheritanceModifier { get; }

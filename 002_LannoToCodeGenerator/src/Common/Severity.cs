@@ -5,7 +5,7 @@ namespace LannoTo.CodeGenerator
     /// <summary>
     /// Message level, ordered from least to most serious.
     /// </summary>
-    enum Severity
+    public enum Severity
     {
         Information = 0,
         Warning = 1,
