@@ -33,8 +33,8 @@ namespace LannoTo.CodeGenerator.ObjectModel
         public bool ShowSql { get; set; }
         public string AssemblyName { get; set; }
         public int CommandTimeout { get; set; }
-        public List<Table> Tables { get; private set; }
-        public List<Function> Functions { get; private set; }
+        public List<Table> Tables { get; internal set; }
+        public List<Function> Functions { get; internal set; }
 
         IConnection IDatabase.Connection
         {

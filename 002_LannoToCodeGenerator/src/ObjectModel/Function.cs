@@ -21,9 +21,9 @@ namespace LannoTo.CodeGenerator.ObjectModel
         public string Method { get; set; }
         public MemberModifier Modifier { get; set; }
         public string Name { get; set; }
-        public List<Parameter> Parameters { get; private set; }
+        public List<Parameter> Parameters { get; internal set; }
         public Return Return { get; set; }
-        public List<Type> Types { get; private set; }
+        public List<Type> Types { get; internal set; }
 
         IEnumerable<IParameter> IFunction.Parameters
         {
@@ -84,7 +84,7 @@ namespace LannoTo.CodeGenerator.ObjectModel
         public AccessModifier AccessModifier { get; set; }
         public MemberModifier Modifier { get; set; }
         public Function MappedFunction { get; set; }
-        public List<TableFunctionParameter> Arguments { get; private set; }
+        public List<TableFunctionParameter> Arguments { get; internal set; }
         public TableFunctionReturn Return { get; set; }
 
         IEnumerable<ITableFunctionParameter> ITableFunction.Arguments

@@ -11,5 +11,10 @@ namespace LannoTo.CodeGenerator.ObjectModel
         public IDocumentation Documentation { get; set; }
 
         public IEnumerable<ICustomAttribute> CustomAttributes { get; set; }
+
+        internal Node Clone()
+        {
+            return (Node)this.MemberwiseClone();
+        }
     }
 }

@@ -68,9 +68,9 @@ namespace LannoTo.CodeGenerator.ObjectModel
         public bool IsInheritanceDefault { get; set; }
         public ClassModifier InheritanceModifier { get; set; }
         public NHibernate.Lazy Lazy { get; set; }
-        public List<Association> Associations { get; private set; }
-        public List<Column> Columns { get; private set; }
-        public List<Type> SubTypes { get; private set; }
+        public List<Association> Associations { get; internal set; }
+        public List<Column> Columns { get; internal set; }
+        public List<Type> SubTypes { get; internal set; }
 
         IEnumerable<IAssociation> IType.Associations
         {
