@@ -52,7 +52,7 @@ namespace LannoTo.ORDesigner
                 NamedElement.AddCustomAttributesToProperties(descriptors);
                 DataContext dc = DiagramUtils.GetDataContext(ModelElement);
                 // The collection type setting is exposed only when the model targets NHibernate.
-                if (dc.Framework == CodeGenerator.Framework.NHibernate)
+                if (dc.Framework == global::LannoTo.CodeGenerator.Framework.NHibernate)
                 {
                     AssociationProperty association = ModelElement as AssociationProperty;
                     // The forward association is preferred, and the reverse one is used when there

@@ -824,7 +824,7 @@ namespace LannoTo.ORDesigner
 			}
 			// OneToMany is the implied cardinality, so the attribute appears only for other
 			// values. Nothing in this reader restores Cardinality.
-			if (association.Cardinality != Cardinality.OneToMany)
+			if (association.Cardinality != CardinalityEnum.OneToMany)
 			{
 				writer.WriteAttributeString("Cardinality", association.Cardinality.ToString());
 			}

@@ -2871,6 +2871,11 @@ namespace LannoTo.ORDesigner
             }
         }
 
+        LannoTo.CodeGenerator.SerializationMode IDatabase.Serialization
+        {
+            get { return (LannoTo.CodeGenerator.SerializationMode)this.Serialization; }
+        }
+
         ClassModifier IDatabase.InheritanceModifier
         {
             get { return this.InheritanceModifier; }

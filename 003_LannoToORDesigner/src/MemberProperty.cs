@@ -5,7 +5,6 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Validation;
 using LannoTo.CodeGenerator.Linq;
-using LannoTo.CodeGenerator.NHibernate.Mapping;
 using LannoTo.ORDesigner.Common;
 using LannoTo.ORDesigner.Resources;
 using System.Globalization;
@@ -368,7 +367,7 @@ namespace LannoTo.ORDesigner
 				var context = DiagramUtils.GetDataContext(ModelElement);
 				// Only for NHibernate is the ServerType text swapped for separate Length and Scale
 				// entries in the Data category, and Source is shown again as "Column".
-				if (context.Framework == CodeGenerator.Framework.NHibernate)
+				if (context.Framework == global::LannoTo.CodeGenerator.Framework.NHibernate)
 				{
 					// SingleOrDefault throws if more than one descriptor has this name.
 					var serverType = baseProps.Cast<PropertyDescriptor>().SingleOrDefault(o => o.Name == "ServerType");
@@ -911,7 +910,7 @@ namespace LannoTo.ORDesigner
 			}
 			public static readonly ReadOnlyPropertyHandler Instance = new ReadOnlyPropertyHandler();
 		}
-		internal sealed class UpdateCheckPropertyHandler : DomainPropertyValueHandler<MemberProperty, CodeGenerator.UpdateCheck>
+		internal sealed class UpdateCheckPropertyHandler : DomainPropertyValueHandler<MemberProperty, global::LannoTo.CodeGenerator.UpdateCheck>
 		{
 			private UpdateCheckPropertyHandler()
 			{
@@ -925,15 +924,15 @@ namespace LannoTo.ORDesigner
 				}
 			}
 
-			public sealed override CodeGenerator.UpdateCheck GetValue(MemberProperty element)
+			public sealed override global::LannoTo.CodeGenerator.UpdateCheck GetValue(MemberProperty element)
 			{
 				if (element == null) throw new ArgumentNullException("element");
 				return element.GetUpdateCheckValue();
 			}
-			public sealed override void SetValue(MemberProperty element, CodeGenerator.UpdateCheck newValue)
+			public sealed override void SetValue(MemberProperty element, global::LannoTo.CodeGenerator.UpdateCheck newValue)
 			{
 				if (element == null) throw new ArgumentNullException("element");
-				CodeGenerator.UpdateCheck oldValue = GetValue(element);
+				global::LannoTo.CodeGenerator.UpdateCheck oldValue = GetValue(element);
 				if (newValue != oldValue)
 				{
 					this.ValueChanging(element, oldValue, newValue);
@@ -945,7 +944,7 @@ namespace LannoTo.ORDesigner
 			}
 			public static readonly UpdateCheckPropertyHandler Instance = new UpdateCheckPropertyHandler();
 		}
-		internal sealed class AutoSyncPropertyHandler : DomainPropertyValueHandler<MemberProperty, CodeGenerator.AutoSync>
+		internal sealed class AutoSyncPropertyHandler : DomainPropertyValueHandler<MemberProperty, global::LannoTo.CodeGenerator.AutoSync>
 		{
 			private AutoSyncPropertyHandler()
 			{
@@ -959,15 +958,15 @@ namespace LannoTo.ORDesigner
 				}
 			}
 
-			public sealed override CodeGenerator.AutoSync GetValue(MemberProperty element)
+			public sealed override global::LannoTo.CodeGenerator.AutoSync GetValue(MemberProperty element)
 			{
 				if (element == null) throw new ArgumentNullException("element");
 				return element.autoSyncPropertyStorage;
 			}
-			public sealed override void SetValue(MemberProperty element, CodeGenerator.AutoSync newValue)
+			public sealed override void SetValue(MemberProperty element, global::LannoTo.CodeGenerator.AutoSync newValue)
 			{
 				if (element == null) throw new ArgumentNullException("element");
-				CodeGenerator.AutoSync oldValue = GetValue(element);
+				global::LannoTo.CodeGenerator.AutoSync oldValue = GetValue(element);
 				if (newValue != oldValue)
 				{
 					this.ValueChanging(element, oldValue, newValue);
@@ -1237,14 +1236,14 @@ namespace LannoTo.ORDesigner
 		/// UpdateCheck uses custom storage, so its value lives in this field and goes through
 		/// GetUpdateCheckValue and SetUpdateCheckValue.
 		/// </summary>
-		private CodeGenerator.UpdateCheck updateCheckValue = DesignerOptions.DefaultUpdateCheck;
+		private global::LannoTo.CodeGenerator.UpdateCheck updateCheckValue = DesignerOptions.DefaultUpdateCheck;
 		[DomainObjectId("22d1b05e-fecf-453e-af10-267f50875e70")]
 		[DisplayNameResource("LannoTo.ORDesigner.MemberProperty/UpdateCheck.DisplayName", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
 		[CategoryResource("LannoTo.ORDesigner.MemberProperty/UpdateCheck.Category", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
 		[DomainPropertyAttribute(Kind = DomainPropertyKind.CustomStorage)]
 		[DescriptionResource("LannoTo.ORDesigner.MemberProperty/UpdateCheck.Description", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
 		#region DomainProperty UpdateCheck (CLR backing property for MemberProperty.UpdateCheck)
-		public CodeGenerator.UpdateCheck UpdateCheck
+		public global::LannoTo.CodeGenerator.UpdateCheck UpdateCheck
 		{
 		[global::System.Diagnostics.DebuggerStepThrough]
 		get
@@ -1258,12 +1257,12 @@ namespace LannoTo.ORDesigner
 		}
 		}
 
-		internal CodeGenerator.UpdateCheck GetUpdateCheckValue()
+		internal global::LannoTo.CodeGenerator.UpdateCheck GetUpdateCheckValue()
 		{
 			return this.updateCheckValue;
 		}
 
-		internal void SetUpdateCheckValue(CodeGenerator.UpdateCheck newValue)
+		internal void SetUpdateCheckValue(global::LannoTo.CodeGenerator.UpdateCheck newValue)
 		{
 			this.updateCheckValue = newValue;
 		}
@@ -1272,14 +1271,14 @@ namespace LannoTo.ORDesigner
 		/// <summary>
 		/// AutoSync starts as Never, matching the grid default.
 		/// </summary>
-		private CodeGenerator.AutoSync autoSyncPropertyStorage = SerializationUtilities.GetValue<global::LannoTo.CodeGenerator.AutoSync>("Never");
+		private global::LannoTo.CodeGenerator.AutoSync autoSyncPropertyStorage = SerializationUtilities.GetValue<global::LannoTo.CodeGenerator.AutoSync>("Never");
 		[DomainObjectId("e5d96ebc-652d-40b1-b249-90801855d353")]
 		[DisplayNameResource("LannoTo.ORDesigner.MemberProperty/AutoSync.DisplayName", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
 		[DefaultValueAttribute(typeof(global::LannoTo.CodeGenerator.AutoSync), "Never")]
 		[CategoryResource("LannoTo.ORDesigner.MemberProperty/AutoSync.Category", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
 		[DescriptionResource("LannoTo.ORDesigner.MemberProperty/AutoSync.Description", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
 		#region DomainProperty AutoSync (CLR backing property for MemberProperty.AutoSync)
-		public CodeGenerator.AutoSync AutoSync
+		public global::LannoTo.CodeGenerator.AutoSync AutoSync
 		{
 		[global::System.Diagnostics.DebuggerStepThrough]
 		get
@@ -1466,7 +1465,7 @@ namespace LannoTo.ORDesigner
 			}
 		}
 
-		CodeGenerator.MemberModifier IColumn.InheritanceModifier
+		global::LannoTo.CodeGenerator.MemberModifier IColumn.InheritanceModifier
 		{
 			get { return InheritanceModifier; }
 		}
@@ -1504,17 +1503,17 @@ namespace LannoTo.ORDesigner
 			}
 		}
 
-		CodeGenerator.AccessModifier IColumn.AccessModifier
+		global::LannoTo.CodeGenerator.AccessModifier IColumn.AccessModifier
 		{
 			get { return this.AccessModifier; }
 		}
 
-		CodeGenerator.AccessModifier IColumn.SetterAccessModifier
+		global::LannoTo.CodeGenerator.AccessModifier IColumn.SetterAccessModifier
 		{
 			get { return this.SetterAccessModifier; }
 		}
 
-		CodeGenerator.AutoSync IColumn.AutoSync
+		global::LannoTo.CodeGenerator.AutoSync IColumn.AutoSync
 		{
 			get { return this.AutoSync; }
 		}

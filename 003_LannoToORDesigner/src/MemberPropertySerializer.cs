@@ -313,14 +313,14 @@ namespace LannoTo.ORDesigner
                 string value = reader.GetAttribute("UpdateCheck");
                 if (value != null)
                 {
-                    CodeGenerator.UpdateCheck propertyValue;
-                    if (SerializationUtilities.TryGetValue<CodeGenerator.UpdateCheck>(SerializationUtilities.UnescapeXmlString(value), out propertyValue))
+                    global::LannoTo.CodeGenerator.UpdateCheck propertyValue;
+                    if (SerializationUtilities.TryGetValue<global::LannoTo.CodeGenerator.UpdateCheck>(SerializationUtilities.UnescapeXmlString(value), out propertyValue))
                     {
                         member.UpdateCheck = propertyValue;
                     }
                     else
                     {
-                        ORDesignerSerializationBehaviorSerializationMessages.IgnoredPropertyValue(serializationContext, reader, "UpdateCheck", typeof(CodeGenerator.UpdateCheck), value);
+                        ORDesignerSerializationBehaviorSerializationMessages.IgnoredPropertyValue(serializationContext, reader, "UpdateCheck", typeof(global::LannoTo.CodeGenerator.UpdateCheck), value);
                     }
                 }
             }
@@ -329,14 +329,14 @@ namespace LannoTo.ORDesigner
                 string value = reader.GetAttribute("Autosync");
                 if (value != null)
                 {
-                    CodeGenerator.AutoSync propertyValue;
-                    if (SerializationUtilities.TryGetValue<CodeGenerator.AutoSync>(SerializationUtilities.UnescapeXmlString(value), out propertyValue))
+                    global::LannoTo.CodeGenerator.AutoSync propertyValue;
+                    if (SerializationUtilities.TryGetValue<global::LannoTo.CodeGenerator.AutoSync>(SerializationUtilities.UnescapeXmlString(value), out propertyValue))
                     {
                         member.AutoSync = propertyValue;
                     }
                     else
                     {
-                        ORDesignerSerializationBehaviorSerializationMessages.IgnoredPropertyValue(serializationContext, reader, "Autosync", typeof(CodeGenerator.AutoSync), value);
+                        ORDesignerSerializationBehaviorSerializationMessages.IgnoredPropertyValue(serializationContext, reader, "Autosync", typeof(global::LannoTo.CodeGenerator.AutoSync), value);
                     }
                 }
             }
@@ -899,7 +899,7 @@ namespace LannoTo.ORDesigner
             }
             if (!serializationContext.Result.Failed)
             {
-                CodeGenerator.UpdateCheck value = member.UpdateCheck;
+                global::LannoTo.CodeGenerator.UpdateCheck value = member.UpdateCheck;
                 string valueString = SerializationUtilities.GetString(serializationContext, value);
                 if (!serializationContext.Result.Failed)
                 {
@@ -913,7 +913,7 @@ namespace LannoTo.ORDesigner
             }
             if (!serializationContext.Result.Failed)
             {
-                CodeGenerator.AutoSync value = member.AutoSync;
+                global::LannoTo.CodeGenerator.AutoSync value = member.AutoSync;
                 string valueString = SerializationUtilities.GetString(serializationContext, value);
                 if (!serializationContext.Result.Failed)
                 {
@@ -1170,7 +1170,7 @@ namespace LannoTo.ORDesigner
             string attribute = "";
             attribute = reader.GetAttribute("AccessModifier");
             if (string.IsNullOrEmpty(attribute) == false)
-                member.AccessModifier = (CodeGenerator.AccessModifier)Enum.Parse(typeof(CodeGenerator.AccessModifier), attribute);
+                member.AccessModifier = (global::LannoTo.CodeGenerator.AccessModifier)Enum.Parse(typeof(global::LannoTo.CodeGenerator.AccessModifier), attribute);
 
             // The setter access level defaults to the getter's. The writer leaves out
             // SetterAccessModifier whenever the two are equal, so this default is what restores
@@ -1180,7 +1180,7 @@ namespace LannoTo.ORDesigner
 
             attribute = reader.GetAttribute("SetterAccessModifier");
             if (string.IsNullOrEmpty(attribute) == false)
-                member.SetterAccessModifier = (CodeGenerator.AccessModifier)Enum.Parse(typeof(CodeGenerator.AccessModifier), attribute);
+                member.SetterAccessModifier = (global::LannoTo.CodeGenerator.AccessModifier)Enum.Parse(typeof(global::LannoTo.CodeGenerator.AccessModifier), attribute);
 
             attribute = reader.GetAttribute("IsDbGenerated");
             if (string.IsNullOrEmpty(attribute) == false)
@@ -1189,8 +1189,8 @@ namespace LannoTo.ORDesigner
             // Unlike most flags here, an unparseable AutoSync value is silently ignored, and the
             // property keeps its current value.
             attribute = reader.GetAttribute("AutoSync");
-            CodeGenerator.AutoSync autoSyncValue;
-            if (!string.IsNullOrEmpty(attribute) && SerializationUtilities.TryGetValue<CodeGenerator.AutoSync>(SerializationUtilities.UnescapeXmlString(attribute), out autoSyncValue))
+            global::LannoTo.CodeGenerator.AutoSync autoSyncValue;
+            if (!string.IsNullOrEmpty(attribute) && SerializationUtilities.TryGetValue<global::LannoTo.CodeGenerator.AutoSync>(SerializationUtilities.UnescapeXmlString(attribute), out autoSyncValue))
                 member.AutoSync = autoSyncValue;
 
             // CanBeNull is always assigned. A missing or empty attribute means false, so a file
@@ -1245,7 +1245,7 @@ namespace LannoTo.ORDesigner
             // NotSpecified.
             attribute = reader.GetAttribute("Modifier");
             if (string.IsNullOrEmpty(attribute) == false)
-                member.InheritanceModifier = (CodeGenerator.MemberModifier)Enum.Parse(typeof(CodeGenerator.MemberModifier), attribute);
+                member.InheritanceModifier = (global::LannoTo.CodeGenerator.MemberModifier)Enum.Parse(typeof(global::LannoTo.CodeGenerator.MemberModifier), attribute);
 
             // Name carries the database column name and fills Source. The same attribute also
             // serves as the moniker attribute, so references to a column are written with this
@@ -1270,8 +1270,8 @@ namespace LannoTo.ORDesigner
             // As with AutoSync, an UpdateCheck value that cannot be parsed is ignored without a
             // message.
             attribute = reader.GetAttribute("UpdateCheck");
-            CodeGenerator.UpdateCheck updateCheckValue;
-            if (!string.IsNullOrEmpty(attribute) && SerializationUtilities.TryGetValue<CodeGenerator.UpdateCheck>(SerializationUtilities.UnescapeXmlString(attribute), out updateCheckValue))
+            global::LannoTo.CodeGenerator.UpdateCheck updateCheckValue;
+            if (!string.IsNullOrEmpty(attribute) && SerializationUtilities.TryGetValue<global::LannoTo.CodeGenerator.UpdateCheck>(SerializationUtilities.UnescapeXmlString(attribute), out updateCheckValue))
                 member.UpdateCheck = updateCheckValue;
         }
 
@@ -1301,7 +1301,7 @@ namespace LannoTo.ORDesigner
             MemberProperty member = (MemberProperty)element;
             DiagramUtils.GetDataContext(element);
 
-            if (member.AccessModifier != CodeGenerator.AccessModifier.NotSpecified)
+            if (member.AccessModifier != global::LannoTo.CodeGenerator.AccessModifier.NotSpecified)
                 writer.WriteAttributeString("AccessModifier", member.AccessModifier.ToString());
 
             // Written only when it differs from AccessModifier. The reader copies AccessModifier
@@ -1314,7 +1314,7 @@ namespace LannoTo.ORDesigner
 
             // OnSelect is treated as the default and is not written. When AutoSync is absent, the
             // reader leaves the property's existing value in place.
-            if (member.AutoSync != CodeGenerator.AutoSync.OnSelect)
+            if (member.AutoSync != global::LannoTo.CodeGenerator.AutoSync.OnSelect)
                 writer.WriteAttributeString("AutoSync", member.AutoSync.ToString());
 
             // Only IsDelayLoaded is written. The reader also accepts DelayLoaded.
@@ -1349,7 +1349,7 @@ namespace LannoTo.ORDesigner
             if (!string.IsNullOrEmpty(member.Name))
                 writer.WriteAttributeString("Member", member.Name);
 
-            if (member.InheritanceModifier != CodeGenerator.MemberModifier.NotSpecified)
+            if (member.InheritanceModifier != global::LannoTo.CodeGenerator.MemberModifier.NotSpecified)
                 writer.WriteAttributeString("Modifier", member.InheritanceModifier.ToString());
 
             if (!string.IsNullOrEmpty(member.Source))

@@ -683,16 +683,16 @@ namespace LannoTo.ORDesigner
             switch (parameter.Direction)
             {
                 case System.Data.ParameterDirection.Input:
-                    newPar.Direction = CodeGenerator.ParameterDirection.In;
+                    newPar.Direction = global::LannoTo.CodeGenerator.ParameterDirection.In;
                     break;
                 case System.Data.ParameterDirection.InputOutput:
-                    newPar.Direction = CodeGenerator.ParameterDirection.InOut;
+                    newPar.Direction = global::LannoTo.CodeGenerator.ParameterDirection.InOut;
                     break;
                 case System.Data.ParameterDirection.Output:
-                    newPar.Direction = CodeGenerator.ParameterDirection.Out;
+                    newPar.Direction = global::LannoTo.CodeGenerator.ParameterDirection.Out;
                     break;
                 case System.Data.ParameterDirection.ReturnValue:
-                    newPar.Direction = CodeGenerator.ParameterDirection.Return;
+                    newPar.Direction = global::LannoTo.CodeGenerator.ParameterDirection.Return;
                     break;
             }
             newPar.Version = PropertyVersion.Current;

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.VisualStudio.Modeling;
-using LannoTo.Mapping;
 
 namespace LannoTo.ORDesigner
 {

@@ -1241,7 +1241,7 @@ namespace LannoTo.ORDesigner
 			private static bool CheckVisible(DataMenuCommand menuCommand)
 			{
 				var framework = DslUtility.Framework;
-				if (framework == CodeGenerator.Framework.EntityFramework)
+				if (framework == global::LannoTo.CodeGenerator.Framework.EntityFramework)
 				{
 					return true;
 				}
@@ -1335,7 +1335,7 @@ namespace LannoTo.ORDesigner
 			private static bool CheckVisible(DataMenuCommand arg)
 			{
 				var framework = DslUtility.Framework;
-				if (framework == CodeGenerator.Framework.EntityFramework)
+				if (framework == global::LannoTo.CodeGenerator.Framework.EntityFramework)
 				{
 					return true;
 				}
@@ -1398,7 +1398,7 @@ namespace LannoTo.ORDesigner
 			private static bool CheckVisible(DataMenuCommand arg)
 			{
 				var framework = DslUtility.Framework;
-				if (framework == CodeGenerator.Framework.EntityFramework)
+				if (framework == global::LannoTo.CodeGenerator.Framework.EntityFramework)
 				{
 					return true;
 				}

@@ -54,11 +54,11 @@ namespace LannoTo.ORDesigner.Translator {
 							newAssociation.ParentReferenceProperty.Name(TranslatorUtils.DenullifyString(association.Member));
 							newAssociation.ParentReferenceProperty.InheritanceModifier(TranslatorUtils.ConvertMemberModifier(association.InheritanceModifier));
 							TranslatorUtils.SetPropertyValue(newAssociation.ParentReferenceProperty, "Storage", association.Storage);
-							string otherKey = Dbml.BuildKeyField(association.OtherKey);
-							string thisKey = Dbml.BuildKeyField(association.ThisKey);
+							string otherKey = association.OtherKey;
+							string thisKey = association.ThisKey;
 							// Key lists of different lengths cannot pair columns one to one, so
 							// the FK source and target stay unset.
-							if (otherKey.Length == thisKey.Length) {
+							if (Dbml.ParseKeyField(otherKey).Length == Dbml.ParseKeyField(thisKey).Length) {
 								newAssociation.FKSource(TranslatorUtils.DenullifyString(thisKey));
 								newAssociation.FKTarget(TranslatorUtils.DenullifyString(otherKey));
 							}

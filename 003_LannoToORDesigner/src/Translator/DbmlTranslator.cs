@@ -8,6 +8,8 @@ namespace LannoTo.ORDesigner.Translator {
     using LannoTo.CodeGenerator.NHibernate;
     using LannoTo.CodeGenerator.ObjectModel;
     using LannoTo.ORDesigner.Extensibility;
+    using IAssociation = LannoTo.ORDesigner.Extensibility.IAssociation;
+    using IParameter = LannoTo.ORDesigner.Extensibility.IParameter;
 
     /// <summary>
     /// This is the code that hooks the .NET domain model with the Xml-based DBML schema. 
@@ -233,7 +235,7 @@ namespace LannoTo.ORDesigner.Translator {
             result.ExternalMapping = dataContext.ExternalMapping;
             result.InheritanceModifier = dataContext.InheritanceModifier;
             result.Provider = dataContext.Provider;
-            result.Serialization = dataContext.Serialization;
+            result.Serialization = (SerializationMode)dataContext.Serialization;
             result.Name = dataContext.DatabaseName().NullifyString();
             result.Documentation = dataContext.Document;
             result.CustomAttributes = dataContext.ClrAttributes.Cast<LannoTo.CodeGenerator.Linq.ICustomAttribute>().ToArray();

@@ -7,7 +7,6 @@ using Microsoft.VisualStudio.Modeling.Diagrams;
 using LannoTo.CodeGenerator;
 using LannoTo.ORDesigner.VSDesignerWrap;
 using LannoTo.ORDesigner.Resources;
-using LannoTo.Mapping;
 
 
 namespace LannoTo.ORDesigner.UI
