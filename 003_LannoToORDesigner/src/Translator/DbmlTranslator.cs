@@ -3,12 +3,12 @@ using System.Linq;
 using System;
 
 namespace LannoTo.ORDesigner.Translator {
+    using IAssociation = LannoTo.ORDesigner.Extensibility.IAssociation;
     using LannoTo.CodeGenerator;
     using LannoTo.CodeGenerator.Linq;
     using LannoTo.CodeGenerator.NHibernate;
     using LannoTo.CodeGenerator.ObjectModel;
     using LannoTo.ORDesigner.Extensibility;
-    using IAssociation = LannoTo.ORDesigner.Extensibility.IAssociation;
     using IParameter = LannoTo.ORDesigner.Extensibility.IParameter;
 
     /// <summary>

@@ -525,7 +525,7 @@ namespace LannoTo.ORDesigner.Translator
     /// Only a setter exists for Cardinality; reading it has to go through Get with
     /// CardinalityDomainPropertyId.
     /// </summary>
-    public static void Cardinality(this IAssociation ithis, Cardinality value)
+    public static void Cardinality(this IAssociation ithis, CardinalityEnum value)
     {
       ithis.Set(Association.CardinalityDomainPropertyId, value);
     }
