@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using LannoTo.CodeGenerator.Linq;
@@ -109,11 +110,14 @@ namespace LannoTo.CodeGenerator.ObjectModel
             }
         }
 
+        /// <summary>
+        /// An enum value is written by its first declared name, so aliases give one name.
+        /// </summary>
         static void Set<T>(XElement e, string name, T v) where T : struct
         {
             if (!v.Equals(default(T)))
             {
-                e.SetAttributeValue(name, v.ToString());
+                e.SetAttributeValue(name, typeof(T).IsEnum ? typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static).First(o => v.Equals(o.GetValue(null))).Name : v.ToString());
             }
         }
 
