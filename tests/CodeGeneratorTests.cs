@@ -87,7 +87,7 @@ public class CodeGeneratorTests
     }
 
     [Fact]
-    public void NulledOutDefaultsLeaveOutNamesEqualToTheirDefaults()
+    public void NulledOutDefaultsLeaveOutColumnNamesEqualToTheirMembers()
     {
         Database db = Load(Model);
 
@@ -95,7 +95,7 @@ public class CodeGeneratorTests
 
         Assert.Null(nulled.Tables[0].Type.Columns[1].Name);
         Assert.Equal("CustomerID", nulled.Tables[0].Type.Columns[0].Name);
-        Assert.Null(nulled.Functions[0].Parameters[0].ParameterName);
+        Assert.Equal("kind", nulled.Functions[0].Parameters[0].ParameterName);
         Assert.Same(nulled.Functions[0], nulled.Tables[0].InsertFunction.MappedFunction);
         Assert.Equal("Kind", db.Tables[0].Type.Columns[1].Name);
     }

@@ -68,8 +68,8 @@ namespace LannoTo.CodeGenerator.ObjectModel
         }
 
         /// <summary>
-        /// A copy without the names that equal their defaults (column name equal to its member,
-        /// parameter name equal to its database name, method equal to the function name).
+        /// A copy without the column names that equal their member names; the names validators
+        /// read (members, methods, parameter names) stay.
         /// </summary>
         public static Database CopyWithNulledOutDefaults(Database db)
         {
@@ -568,15 +568,6 @@ namespace LannoTo.CodeGenerator.ObjectModel
                 return true;
             }
 
-            string Default(string value, string defaultValue)
-            {
-                if (this.fill)
-                {
-                    return value ?? defaultValue;
-                }
-                return value == defaultValue ? null : value;
-            }
-
             internal Database CopyDatabase(Database db)
             {
                 Database r;
@@ -627,8 +618,12 @@ namespace LannoTo.CodeGenerator.ObjectModel
                 if (this.fill)
                 {
                     r.Member = r.Member ?? r.Name;
+                    r.Name = r.Name ?? r.Member;
                 }
-                r.Name = this.Default(r.Name, r.Member);
+                else if (r.Name == r.Member)
+                {
+                    r.Name = null;
+                }
                 return r;
             }
 
@@ -637,19 +632,22 @@ namespace LannoTo.CodeGenerator.ObjectModel
                 Function r;
                 if (this.Copy(f, out r))
                 {
-                    r.Method = this.Default(r.Method, r.Name);
+                    if (this.fill)
+                    {
+                        r.Method = r.Method ?? r.Name;
+                    }
                     r.Parameters = f.Parameters.Select(o =>
                     {
                         Parameter p;
                         this.Copy(o, out p);
-                        p.ParameterName = this.Default(p.ParameterName, p.Name);
                         if (this.fill)
                         {
+                            p.ParameterName = p.ParameterName ?? p.Name;
                             p.Type = p.Type ?? "System.Object";
                         }
                         return p;
                     }).ToList();
-                    r.Types = f.Types.Select(o => this.CopyType(o, (r.Method ?? r.Name) + "Result")).ToList();
+                    r.Types = f.Types.Select(o => this.CopyType(o, r.Method + "Result")).ToList();
                     Return ret;
                     this.Copy(f.Return, out ret);
                     if (this.fill && ret != null)
