@@ -3,6 +3,7 @@ using System.Linq;
 using System;
 
 namespace LannoTo.ORDesigner.Translator {
+    using IAssociation = LannoTo.ORDesigner.Extensibility.IAssociation;
     using LannoTo.CodeGenerator;
     using LannoTo.CodeGenerator.Linq;
     using LannoTo.CodeGenerator.NHibernate;
@@ -234,7 +235,7 @@ namespace LannoTo.ORDesigner.Translator {
             result.ExternalMapping = dataContext.ExternalMapping;
             result.InheritanceModifier = dataContext.InheritanceModifier;
             result.Provider = dataContext.Provider;
-            result.Serialization = dataContext.Serialization;
+            result.Serialization = (SerializationMode)dataContext.Serialization;
             result.Name = dataContext.DatabaseName().NullifyString();
             result.Documentation = dataContext.Document;
             result.CustomAttributes = dataContext.ClrAttributes.Cast<LannoTo.CodeGenerator.Linq.ICustomAttribute>().ToArray();
