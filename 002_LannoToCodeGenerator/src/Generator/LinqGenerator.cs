@@ -398,7 +398,7 @@ namespace LannoTo.CodeGenerator.Generator
 
         static XElement Association(XNamespace ns, Func<string, object, XAttribute> a, AssociationMapping m)
         {
-            return new XElement(ns + "Association", a("Name", m.DbName), a("Member", m.MemberName), a("Storage", m.StorageMemberName),
+            return new XElement(ns + "Association", a("Name", m.DbName), a("Member", m.MemberName), a("Storage", m.StorageMemberName ?? "_" + m.MemberName),
                 a("ThisKey", m.ThisKey), a("OtherKey", m.OtherKey), a("IsForeignKey", m.IsForeignKey), a("DeleteRule", m.DeleteRule), a("DeleteOnNull", m.DeleteOnNull));
         }
     }
