@@ -141,7 +141,7 @@ namespace LannoTo.CodeGenerator.Generator
         /// </summary>
         void AddAssociation(CodeTypeDeclaration entity, CodeConstructor constructor, IAssociation association)
         {
-            bool many = association.Cardinality == Cardinality.Many;
+            bool many = association.Cardinality == Cardinality.Many && !association.IsForeignKey;
             string storage = association.Storage ?? "_" + association.Member;
             var storageType = new CodeTypeReference(many ? "System.Data.Linq.EntitySet" : "System.Data.Linq.EntityRef", new CodeTypeReference(association.Type));
             entity.Members.Add(new CodeMemberField(storageType, storage));
