@@ -216,7 +216,7 @@ namespace LannoTo.CodeGenerator.Generator
                 constructor.BaseConstructorArgs.Add(new CodeArgumentReferenceExpression("mappingSource"));
                 context.Members.Add(constructor);
             }
-            foreach (ITable table in this.db.Tables ?? Enumerable.Empty<ITable>())
+            foreach (ITable table in (this.db.Tables ?? Enumerable.Empty<ITable>()).Where(t => t.Type != null))
             {
                 var rowType = new CodeTypeReference(entityPrefix + table.Type.Name);
                 var property = new CodeMemberProperty
