@@ -13,6 +13,14 @@ namespace LannoTo.ORDesigner.Translator
     /// </summary>
     internal static class TranslatorUtils
     {
+        /// <summary>
+        /// An empty string becomes null, so that it is left out of the DBML.
+        /// </summary>
+        internal static string NullifyString(this string value)
+        {
+            return string.IsNullOrEmpty(value) ? null : value;
+        }
+
         internal static MemberAttributes ConvertAccessModifier(AccessModifier value)
         {
             switch (value)
