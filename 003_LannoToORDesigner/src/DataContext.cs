@@ -2870,6 +2870,11 @@ namespace LannoTo.ORDesigner
             }
         }
 
+        LannoTo.CodeGenerator.SerializationMode IDatabase.Serialization
+        {
+            get { return (LannoTo.CodeGenerator.SerializationMode)this.Serialization; }
+        }
+
         ClassModifier IDatabase.InheritanceModifier
         {
             get { return this.InheritanceModifier; }
