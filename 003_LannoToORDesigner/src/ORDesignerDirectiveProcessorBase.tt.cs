@@ -12,7 +12,6 @@ using Microsoft.VisualStudio.TextTemplating;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.TextTemplating.VSHost;
-using Microsoft.VisualStudio.TextTemplating.Modeling;
 using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Shell.Interop;
 
