@@ -107,3 +107,43 @@ namespace Microsoft.VSDesigner.Interop
         void DisplayTopicFromF1Keyword(string keyword);
     }
 }
+
+namespace Microsoft.VSDesigner.Common
+{
+    using System.ComponentModel.Design;
+    using System.Windows.Forms;
+    using System.Windows.Forms.Design;
+
+    /// <summary>Shows the data designer's errors: through the host's IUIService, or a message box without one.</summary>
+    internal static class ErrorReport
+    {
+        private const string Caption = "Microsoft Visual Studio";
+
+        internal static bool IsUserCanelException(Exception er)
+        {
+            var checkout = er as CheckoutException;
+            return er is OperationCanceledException || (checkout != null && checkout.ErrorCode == CheckoutException.Canceled.ErrorCode);
+        }
+
+        internal static void ShowError(IServiceProvider serviceProvider, string errorMsg, string errorTitleSRId, string helpId, Exception er)
+        {
+            ShowError2(serviceProvider, errorMsg, Caption, helpId, er);
+        }
+
+        internal static void ShowError2(IServiceProvider serviceProvider, string errorMsg, string errorTitle, string helpId, Exception er)
+        {
+            if (IsUserCanelException(er))
+                return;
+            var ui = serviceProvider == null ? null : serviceProvider.GetService(typeof(IUIService)) as IUIService;
+            if (ui != null)
+                ui.ShowMessage(errorMsg, errorTitle, MessageBoxButtons.OK);
+            else
+                MessageBox.Show(errorMsg, errorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        internal static void ShowInternalException(IServiceProvider serviceProvider, Exception er)
+        {
+            ShowError2(serviceProvider, er.Message, Caption, null, er);
+        }
+    }
+}
