@@ -221,6 +221,7 @@ namespace Microsoft.VisualStudio.Data.Services
     public interface IVsDataExplorerConnectionManager
     {
         IDictionary<string, IVsDataExplorerConnection> Connections { get; }
+        IVsDataExplorerConnection AddConnection(string connectionName, Guid provider, string connectionString, bool encrypted);
         IVsDataExplorerConnection FindConnection(Guid provider, string connectionString, bool encrypted);
     }
 
