@@ -182,22 +182,24 @@ namespace Microsoft.VisualStudio.Modeling
             return t;
         }
 
+        public event EventHandler<TransactionCommitEventArgs> TransactionCommitting;
         public event EventHandler<TransactionCommitEventArgs> TransactionCommitted;
         public event EventHandler<TransactionEventArgs> TransactionRolledBack;
 
+        internal void OnCommitting(Transaction t) => TransactionCommitting?.Invoke(this, new TransactionCommitEventArgs(t));
         internal void OnCommitted(Transaction t) => TransactionCommitted?.Invoke(this, new TransactionCommitEventArgs(t));
         internal void OnRolledBack(Transaction t) => TransactionRolledBack?.Invoke(this, new TransactionEventArgs(t));
     }
 
     public class TransactionEventArgs : EventArgs
     {
-        internal TransactionEventArgs(Transaction t) { Transaction = t; }
+        public TransactionEventArgs(Transaction t) { Transaction = t; }
         public Transaction Transaction { get; }
     }
 
     public class TransactionCommitEventArgs : TransactionEventArgs
     {
-        internal TransactionCommitEventArgs(Transaction t) : base(t) { }
+        public TransactionCommitEventArgs(Transaction t) : base(t) { }
     }
 
     /// <summary>A unit of change: committed it hands its changes to its parent (or raises the events at the top);
@@ -235,7 +237,12 @@ namespace Microsoft.VisualStudio.Modeling
             if (store.TransactionManager.CurrentTransaction != this) throw new InvalidOperationException("A nested transaction is still open.");
             if (IsSerializing && (Parent == null || !Parent.IsSerializing)) store.ResolveMonikers();
             Drain(localRules);
-            if (Parent == null) Drain(topRules);
+            if (Parent == null)
+            {
+                Drain(topRules);
+                store.TransactionManager.OnCommitting(this);
+                Drain(topRules);
+            }
             IsActive = false;
             store.TransactionManager.CurrentTransaction = Parent;
             if (Parent != null)
