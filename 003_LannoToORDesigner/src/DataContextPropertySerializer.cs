@@ -14,7 +14,7 @@ namespace LannoTo.ORDesigner
 	/// Serializer DataContextPropertySerializer for DomainClass DataContextProperty.
 	/// 
 	/// </summary>
-	internal class DataContextPropertySerializer : global::Microsoft.VisualStudio.Modeling.MemberSerializer
+	internal class DataContextPropertySerializer : global::LannoTo.ORDesigner.MemberSerializer
 	{		
 		#region Constructor, domain class key
 		/// <summary>
