@@ -2,7 +2,7 @@ using Microsoft.VisualStudio.Modeling;
 
 namespace LannoTo.ORDesigner.Modeling
 {
-    public interface IElementVisitor
+    public interface IElementVisitor : Microsoft.VisualStudio.Modeling.IElementVisitor
     {
         /// <summary>
         /// StartTraverse and EndTraverse bracket one walk, and Visit is called for each element in
@@ -13,7 +13,7 @@ namespace LannoTo.ORDesigner.Modeling
         bool Visit(ElementWalker walker, ModelElement element);
     }
 
-    public interface IElementVisitorFilter
+    public interface IElementVisitorFilter : Microsoft.VisualStudio.Modeling.IElementVisitorFilter
     {
         VisitorFilterResult ShouldVisitRelationship(ElementWalker walker, ModelElement sourceElement, DomainRoleInfo sourceRoleInfo, DomainRelationshipInfo domainRelationshipInfo, ElementLink targetRelationship);
         VisitorFilterResult ShouldVisitRolePlayer(ElementWalker walker, ModelElement sourceElement, ElementLink elementLink, DomainRoleInfo targetDomainRole, ModelElement targetRolePlayer);
