@@ -33,7 +33,7 @@ namespace Microsoft.VisualStudio.Modeling.Design
         public string ResourceId { get; }
         public Type ResourceType { get; }
         public string ResourceName { get; }
-        public override string DisplayName => ResourceText.Get(ResourceType, ResourceName, ResourceId) ?? ResourceId.Substring(ResourceId.LastIndexOfAny(new[] { '.', '/' }, ResourceId.Length - 13) + 1).Replace(".DisplayName", string.Empty);
+        public override string DisplayName => ResourceText.Get(ResourceType, ResourceName, ResourceId) ?? ResourceId.Replace(".DisplayName", string.Empty).Substring(ResourceId.Replace(".DisplayName", string.Empty).LastIndexOfAny(new[] { '.', '/' }) + 1);
     }
 
     [AttributeUsage(AttributeTargets.All)]

@@ -341,15 +341,21 @@ namespace Microsoft.VisualStudio.Modeling
         public static ModelElement GetLinkedElement(ModelElement element, Guid domainRoleId)
             => element.Store.DomainDataDirectory.GetDomainRole(domainRoleId).GetLinkedElement(element);
 
-        /// <summary>Links the element (playing the given role) to newLinkedElement; for a role with one link the old link is replaced.</summary>
+        /// <summary>Links the element (playing the given role) to newLinkedElement: for a role with one link the existing link
+        /// gets the new role player; null removes the links (without deleting the element itself).</summary>
         public static void SetLinkedElement(ModelElement element, Guid domainRoleId, ModelElement newLinkedElement)
         {
             var role = element.Store.DomainDataDirectory.GetDomainRole(domainRoleId);
             var existing = element.LinksOf(domainRoleId).ToList();
             if (existing.Count == 1 && newLinkedElement != null && role.OppositeDomainRole.GetRolePlayer(existing[0]) == newLinkedElement) return;
-            if (role.IsOne || newLinkedElement == null)
+            if (role.IsOne && existing.Count > 0 && newLinkedElement != null)
             {
-                foreach (var l in existing) l.Delete();
+                role.OppositeDomainRole.SetRolePlayer(existing[0], newLinkedElement);
+                return;
+            }
+            if (newLinkedElement == null)
+            {
+                foreach (var l in existing) l.Delete(role.Id);
             }
             if (newLinkedElement != null) role.CreateLink(element, newLinkedElement);
         }

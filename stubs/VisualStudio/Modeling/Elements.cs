@@ -153,7 +153,7 @@ namespace Microsoft.VisualStudio.Modeling
                 var list = old.LinkList(role.Id);
                 int i = list.IndexOf(this);
                 list.Remove(this);
-                Store.Record(() => list.Insert(i, this), null);
+                Store.Record(() => { list.Insert(i, this); players[role.Index] = old; }, null);
                 players[role.Index] = null;
             }
             if (player != null) Connect(role, player, -1);

@@ -381,17 +381,23 @@ namespace Microsoft.VisualStudio.Modeling
             return cls.Id + name;
         }
 
+        private int indexedRound = -1;
+
         public ModelElement ResolveMoniker(Moniker moniker)
         {
-            names.Clear();
-            foreach (var e in Store.ElementDirectory.AllElements)
+            if (indexedRound != Store.monikerRound)
             {
-                try
+                indexedRound = Store.monikerRound;
+                names.Clear();
+                foreach (var e in Store.ElementDirectory.AllElements)
                 {
-                    ProcessAddedElement(e);
-                }
-                catch (AmbiguousMonikerException)
-                {
+                    try
+                    {
+                        ProcessAddedElement(e);
+                    }
+                    catch (AmbiguousMonikerException)
+                    {
+                    }
                 }
             }
             var cls = Store.DomainDataDirectory.FindDomainClass(moniker.Key.DomainClassId) ?? moniker.Role?.RolePlayer;

@@ -13,6 +13,7 @@ namespace Microsoft.VisualStudio.Modeling
         private readonly Dictionary<Guid, IMonikerResolver> resolvers = new Dictionary<Guid, IMonikerResolver>();
         internal readonly List<Moniker> pendingMonikers = new List<Moniker>();
         internal bool inRollback;
+        internal int monikerRound;
 
         public Store(IServiceProvider serviceProvider) : this(serviceProvider, null) { }
 
@@ -137,6 +138,7 @@ namespace Microsoft.VisualStudio.Modeling
             {
                 var monikers = pendingMonikers.ToList();
                 pendingMonikers.Clear();
+                monikerRound++;
                 foreach (var m in monikers)
                 {
                     if (m.Link.IsDeleted) continue;
