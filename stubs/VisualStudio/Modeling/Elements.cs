@@ -49,7 +49,7 @@ namespace Microsoft.VisualStudio.Modeling
                 if (pa.PropertyId == ElementFactory.IdPropertyAssignment) Id = (Guid)pa.Value;
             }
             Store.ElementDirectory.Add(this);
-            Store.Record(() => Store.ElementDirectory.Remove(this), null);
+            Store.Record(() => Store.ElementDirectory.Remove(this));
             initializing = true;
             var cls = GetDomainClass();
             foreach (var pa in propertyAssignments)
@@ -99,7 +99,7 @@ namespace Microsoft.VisualStudio.Modeling
             Store.ElementDirectory.Remove(this);
             IsDeleting = false;
             IsDeleted = true;
-            Store.Record(() => { IsDeleted = false; Store.ElementDirectory.Add(this); }, null);
+            Store.Record(() => { IsDeleted = false; Store.ElementDirectory.Add(this); });
             var args = new ElementDeletedEventArgs(this);
             Store.FireRules<DeleteRule>(this, r => r.ElementDeleted(args), false);
             Store.QueueEvent(m => m.ElementDeleted.Raise(args));
@@ -140,7 +140,7 @@ namespace Microsoft.VisualStudio.Modeling
             players[role.Index] = player;
             var list = player.LinkList(role.Id);
             if (index < 0 || index > list.Count) list.Add(this); else list.Insert(index, this);
-            Store.Record(() => { players[role.Index] = null; list.Remove(this); }, null);
+            Store.Record(() => { players[role.Index] = null; list.Remove(this); });
         }
 
         internal void SetPlayer(DomainRoleInfo role, ModelElement player)
@@ -153,7 +153,7 @@ namespace Microsoft.VisualStudio.Modeling
                 var list = old.LinkList(role.Id);
                 int i = list.IndexOf(this);
                 list.Remove(this);
-                Store.Record(() => { list.Insert(i, this); players[role.Index] = old; }, null);
+                Store.Record(() => { list.Insert(i, this); players[role.Index] = old; });
                 players[role.Index] = null;
             }
             if (player != null) Connect(role, player, -1);
@@ -180,7 +180,7 @@ namespace Microsoft.VisualStudio.Modeling
                 if (i >= 0)
                 {
                     list.RemoveAt(i);
-                    Store.Record(() => list.Insert(i, this), null);
+                    Store.Record(() => list.Insert(i, this));
                 }
             }
             foreach (var role in rel.DomainRoles)
@@ -248,7 +248,7 @@ namespace Microsoft.VisualStudio.Modeling
             var link = list[oldIndex];
             list.RemoveAt(oldIndex);
             list.Insert(newIndex, link);
-            store.Record(() => { list.Remove(link); list.Insert(oldIndex, link); }, null);
+            store.Record(() => { list.Remove(link); list.Insert(oldIndex, link); });
             var args = new RolePlayerOrderChangedEventArgs(link, role, source, At(link), oldIndex, newIndex);
             store.FireRules<RolePlayerPositionChangeRule>(link, r => r.RolePlayerPositionChanged(args), false);
             store.QueueEvent(m => m.RolePlayerOrderChanged.Raise(args));

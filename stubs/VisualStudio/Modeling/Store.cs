@@ -81,7 +81,7 @@ namespace Microsoft.VisualStudio.Modeling
         }
 
         /// <summary>Records how to undo a change in the current transaction (nothing while rolling back).</summary>
-        internal void Record(Action undo, object unused)
+        internal void Record(Action undo)
         {
             if (inRollback) return;
             TransactionManager.CurrentTransaction?.undo.Add(undo);
@@ -103,7 +103,7 @@ namespace Microsoft.VisualStudio.Modeling
         internal void OnPropertyChanged(ModelElement element, DomainPropertyValueHandler handler, object oldValue, object newValue)
         {
             if (element.initializing || inRollback || element.Partition == null) return;
-            Record(() => handler.SetValueAsObject(element, oldValue), null);
+            Record(() => handler.SetValueAsObject(element, oldValue));
             var prop = DomainDataDirectory.FindDomainProperty(handler.DomainPropertyId);
             if (prop == null) return;
             var args = new ElementPropertyChangedEventArgs(element, prop, oldValue, newValue);
