@@ -381,6 +381,7 @@ namespace Microsoft.VisualStudio.Modeling
     public class ElementOperations
     {
         public ElementOperations(IServiceProvider serviceProvider, Partition partition) { ServiceProvider = serviceProvider; Partition = partition; }
+        public ElementOperations(IServiceProvider serviceProvider, Store store) : this(serviceProvider, store.DefaultPartition) { }
         public IServiceProvider ServiceProvider { get; }
         public Partition Partition { get; }
 
