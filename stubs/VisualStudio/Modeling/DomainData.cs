@@ -96,6 +96,7 @@ namespace Microsoft.VisualStudio.Modeling
         internal readonly List<DomainClassInfo> children = new List<DomainClassInfo>();
         internal readonly List<DomainPropertyInfo> properties = new List<DomainPropertyInfo>();
         internal readonly List<DomainRoleInfo> rolesPlayed = new List<DomainRoleInfo>();
+        internal DomainDataDirectory Directory;
 
         internal DomainClassInfo(DomainModelInfo model, Guid id, Type type, DomainClassInfo baseClass) : base(model, id, type.Name)
         {
@@ -141,6 +142,7 @@ namespace Microsoft.VisualStudio.Modeling
             {
                 var list = new List<DomainRoleInfo>();
                 for (var c = this; c != null; c = c.BaseDomainClass) list.AddRange(c.rolesPlayed);
+                list.AddRange(Directory.anyElementRoles);
                 return list.AsReadOnly();
             }
         }
@@ -373,6 +375,7 @@ namespace Microsoft.VisualStudio.Modeling
         private readonly Dictionary<Guid, DomainObjectInfo> byId = new Dictionary<Guid, DomainObjectInfo>();
         private readonly Dictionary<Type, DomainClassInfo> byType = new Dictionary<Type, DomainClassInfo>();
         internal readonly List<DomainModel> models = new List<DomainModel>();
+        internal readonly List<DomainRoleInfo> anyElementRoles = new List<DomainRoleInfo>();
         internal static readonly Dictionary<Guid, DomainClassInfo> Known = new Dictionary<Guid, DomainClassInfo>();
 
         public DomainClassInfo FindDomainClass(Guid id) => byId.TryGetValue(id, out var o) ? o as DomainClassInfo : null;
@@ -425,6 +428,7 @@ namespace Microsoft.VisualStudio.Modeling
                 ? new DomainRelationshipInfo(model, id, t, baseClass)
                 : new DomainClassInfo(model, id, t, baseClass);
             c.DisplayNameKey = t.GetCustomAttribute<Design.DisplayNameResourceAttribute>(false)?.ResourceId;
+            c.Directory = this;
             byType[t] = c;
             byId[id] = c;
             lock (Known) Known[id] = c;
@@ -460,7 +464,7 @@ namespace Microsoft.VisualStudio.Modeling
                 var role = new DomainRoleInfo(rel, r.DomainRoleId, r.PropertyName, a, player);
                 role.DisplayNameKey = clr.GetCustomAttribute<Design.DisplayNameResourceAttribute>(true)?.ResourceId;
                 rel.roles[role.Index] = role;
-                player?.rolesPlayed.Add(role);
+                (player?.rolesPlayed ?? anyElementRoles).Add(role);
                 byId[r.DomainRoleId] = role;
             }
         }

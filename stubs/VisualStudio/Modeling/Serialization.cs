@@ -330,7 +330,7 @@ namespace Microsoft.VisualStudio.Modeling
         public ModelElement Element { get; }
     }
 
-    /// <summary>Resolves monikers by the qualified names of the store's elements.</summary>
+    /// <summary>Resolves monikers by the qualified names of the store's elements (or by element id).</summary>
     public class SimpleMonikerResolver : IMonikerResolver, IDisposable
     {
         private readonly Dictionary<string, ModelElement> names = new Dictionary<string, ModelElement>(StringComparer.Ordinal);
@@ -401,7 +401,9 @@ namespace Microsoft.VisualStudio.Modeling
                 }
             }
             var cls = Store.DomainDataDirectory.FindDomainClass(moniker.Key.DomainClassId) ?? moniker.Role?.RolePlayer;
-            if (cls == null || !names.TryGetValue(KeyOf(cls, moniker.MonikerName), out var found) || !found.GetDomainClass().IsDerivedFrom(cls.Id)) return null;
+            if (cls == null) return null;
+            if (!names.TryGetValue(KeyOf(cls, moniker.MonikerName), out var found) && Guid.TryParse(moniker.MonikerName, out var id)) found = Store.ElementDirectory.FindElement(id);
+            if (found == null || !found.GetDomainClass().IsDerivedFrom(cls.Id)) return null;
             var link = moniker.Link;
             if (link != null && !link.GetDomainRelationship().AllowsDuplicates)
             {

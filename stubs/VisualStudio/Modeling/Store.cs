@@ -142,7 +142,8 @@ namespace Microsoft.VisualStudio.Modeling
                 foreach (var m in monikers)
                 {
                     if (m.Link.IsDeleted) continue;
-                    var resolver = FindMonikerResolver(m.Role.RolePlayer?.DomainModel.Id ?? Guid.Empty) ?? resolvers.Values.FirstOrDefault();
+                    var cls = DomainDataDirectory.FindDomainClass(m.Key.DomainClassId) ?? m.Role.RolePlayer;
+                    var resolver = FindMonikerResolver(cls?.DomainModel.Id ?? Guid.Empty) ?? resolvers.Values.FirstOrDefault();
                     var target = resolver?.ResolveMoniker(m);
                     if (target != null)
                     {
