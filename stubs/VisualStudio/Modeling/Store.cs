@@ -266,9 +266,12 @@ namespace Microsoft.VisualStudio.Modeling
             while (rules.Count > 0 || localRules.Count > 0)
             {
                 var list = rules.Count > 0 ? rules : localRules;
-                var next = list.OrderByDescending(p => p.Registration.Priority).First();
-                list.Remove(next);
-                if (!next.Element.IsDeleted || next.Registration.Rule is DeleteRule) next.Fire();
+                var batch = list.OrderBy(p => p.Registration.Priority).ToList();
+                list.Clear();
+                foreach (var next in batch)
+                {
+                    if (!next.Element.IsDeleted || next.Registration.Rule is DeleteRule) next.Fire();
+                }
             }
         }
 
