@@ -187,7 +187,8 @@ namespace Microsoft.VisualStudio.Modeling
             return true;
         }
 
-        /// <summary>Gives the element a name unique among its siblings (the elements embedded by the same parent).</summary>
+        /// <summary>Gives the element a name unique among its siblings (the elements embedded by the same parent): the given
+        /// base name if free, else the base name (or class name) with the first free number.</summary>
         public static void SetUniqueName(ModelElement element) => SetUniqueName(element, null);
 
         public static void SetUniqueName(ModelElement element, string baseName)
@@ -195,7 +196,8 @@ namespace Microsoft.VisualStudio.Modeling
             var cls = element.GetDomainClass();
             var p = cls.NameDomainProperty;
             if (p == null) throw new InvalidOperationException("No name property on " + cls.Name);
-            if (string.IsNullOrEmpty(baseName)) baseName = cls.Name;
+            bool explicitBase = !string.IsNullOrEmpty(baseName);
+            if (!explicitBase) baseName = cls.Name;
             var used = new HashSet<string>(StringComparer.Ordinal);
             var parent = FindEmbeddingElement(element);
             IEnumerable<ModelElement> siblings = parent != null
@@ -204,6 +206,11 @@ namespace Microsoft.VisualStudio.Modeling
             foreach (var s in siblings)
             {
                 if (s != null && s != element && HasNameProperty(s) && TryGetName(s, out var n) && n != null) used.Add(n);
+            }
+            if (explicitBase && !used.Contains(baseName))
+            {
+                p.SetValue(element, baseName);
+                return;
             }
             int i = 1;
             while (used.Contains(baseName + i)) i++;
