@@ -246,6 +246,7 @@ namespace Microsoft.VisualStudio.Modeling
                 store.TransactionManager.OnCommitting(this);
                 Drain(topRules);
             }
+            if (!IsActive) return;
             IsActive = false;
             store.TransactionManager.CurrentTransaction = Parent;
             if (Parent != null)
