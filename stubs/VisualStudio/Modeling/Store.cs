@@ -428,14 +428,24 @@ namespace Microsoft.VisualStudio.Modeling
     }
 
     /// <summary>Handlers called after a top-level transaction commits, once per recorded change.</summary>
-    public class EventManager<T> where T : EventArgs
+    public class EventManager<T> where T : ElementEventArgs
     {
-        private readonly List<EventHandler<T>> handlers = new List<EventHandler<T>>();
-        public void Add(EventHandler<T> handler) => handlers.Add(handler);
-        public void Remove(EventHandler<T> handler) => handlers.Remove(handler);
-        public void Add(DomainClassInfo domainClass, EventHandler<T> handler) => Add(handler);
-        public void Remove(DomainClassInfo domainClass, EventHandler<T> handler) => Remove(handler);
-        internal void Raise(T args) { foreach (var h in handlers.ToList()) h(this, args); }
+        private readonly List<KeyValuePair<DomainClassInfo, EventHandler<T>>> handlers = new List<KeyValuePair<DomainClassInfo, EventHandler<T>>>();
+        public void Add(EventHandler<T> handler) => Add(null, handler);
+        public void Remove(EventHandler<T> handler) => Remove(null, handler);
+        public void Add(DomainClassInfo domainClass, EventHandler<T> handler) => handlers.Add(new KeyValuePair<DomainClassInfo, EventHandler<T>>(domainClass, handler));
+        public void Remove(DomainClassInfo domainClass, EventHandler<T> handler)
+        {
+            int i = handlers.FindIndex(h => h.Key == domainClass && h.Value == handler);
+            if (i >= 0) handlers.RemoveAt(i);
+        }
+        internal void Raise(T args)
+        {
+            foreach (var h in handlers.ToList())
+            {
+                if (h.Key == null || args.ModelElement.GetDomainClass().IsDerivedFrom(h.Key)) h.Value(this, args);
+            }
+        }
     }
 
     public class ElementAddedEventManager : EventManager<ElementAddedEventArgs> { }
