@@ -15,8 +15,6 @@ namespace LannoTo.ORDesigner
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Design;
     using Microsoft.VisualStudio.Modeling.Validation;
-    using Common = LannoTo.ORDesigner.Common;
-    using UI = LannoTo.ORDesigner.UI;
     
     #endregion
     

@@ -78,7 +78,7 @@ namespace LannoTo.ORDesigner {
 		/// <param name="element">The element to be deserialized in to.</param>
 		/// <param name="reader">XmlReader to read the element from.</param>
 		protected virtual void ReadPropertiesFromAttributes(SerializationContext serializationContext, ModelElement element, global::System.Xml.XmlReader reader) {
-			this.CustomReadPropertiesFromAttributes(serializationContext, element, reader);
+			CustomReadPropertiesFromAttributes(serializationContext, element, reader);
 		}
 
 		/// <summary>
@@ -120,7 +120,7 @@ namespace LannoTo.ORDesigner {
 		/// <param name="element">The element to be deserialized in to.</param>
 		/// <param name="reader">XmlReader to read the element from.</param>
 		protected virtual void ReadElements(SerializationContext serializationContext, ModelElement element, global::System.Xml.XmlReader reader) {
-			this.CustomReadElements(serializationContext, element, reader);
+			CustomReadElements(serializationContext, element, reader);
 		}
 
 		/// <summary>
@@ -573,7 +573,7 @@ private static void ReadNamedElementReferencesClrAttributesInstances(Serializati
 		/// <param name="element">The element being serialized.</param>
 		/// <param name="writer">Writer to which the child nodes have to be written as XML elements.</param>
 		protected virtual void WriteElements(SerializationContext serializationContext, ModelElement element, global::System.Xml.XmlWriter writer) {
-			this.CustomWriteElements(serializationContext, element, writer);
+			CustomWriteElements(serializationContext, element, writer);
 		}
 
 		/// <summary>
