@@ -1117,7 +1117,7 @@ namespace LannoTo.ORDesigner
         {
             // DeleteOnNull is set only for cascading deletes where every child key column is
             // non-nullable. A single nullable column turns it off.
-            if (relation.DeleteRule != Rule.Cascade)
+            if (relation.DeleteRule != System.Data.Rule.Cascade)
             {
                 return false;
             }
