@@ -87,14 +87,7 @@ namespace Microsoft.VisualStudio.Modeling
             Store.CheckTransaction();
             IsDeleting = true;
             Store.FireRules<DeletingRule>(this, r => r.ElementDeleting(new ElementDeletingEventArgs(this)), true);
-            foreach (var entry in links.ToList())
-            {
-                foreach (var link in entry.Value.ToList())
-                {
-                    var role = Store.DomainDataDirectory.GetDomainRole(entry.Key);
-                    link.DeleteFrom(role, domainRolesToNotPropagate);
-                }
-            }
+            foreach (var link in links.Values.SelectMany(l => l).ToList()) link.Delete(domainRolesToNotPropagate);
             if (this is ElementLink self) self.Disconnect(domainRolesToNotPropagate);
             Store.ElementDirectory.Remove(this);
             IsDeleting = false;
@@ -120,11 +113,10 @@ namespace Microsoft.VisualStudio.Modeling
         protected ElementLink(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
             : base(partition, propertyAssignments)
         {
-            var rel = GetDomainRelationship();
             foreach (var ra in roleAssignments ?? new RoleAssignment[0])
             {
                 var role = Store.DomainDataDirectory.GetDomainRole(ra.DomainRoleId);
-                if (ra.RolePlayer != null) Connect(role, ra.RolePlayer, -1);
+                if (ra.RolePlayer != null) Connect(role, ra.RolePlayer);
                 else if (ra.Moniker != null) DomainRoleInfo.SetRolePlayerMoniker(this, role.Id, ra.Moniker);
             }
             Store.OnElementAdded(this);
@@ -134,12 +126,11 @@ namespace Microsoft.VisualStudio.Modeling
 
         public ReadOnlyCollection<ModelElement> LinkedElements => players.Where(p => p != null).ToList().AsReadOnly();
 
-        internal void Connect(DomainRoleInfo role, ModelElement player, int index)
+        internal void Connect(DomainRoleInfo role, ModelElement player)
         {
-            var rel = GetDomainRelationship();
             players[role.Index] = player;
             var list = player.LinkList(role.Id);
-            if (index < 0 || index > list.Count) list.Add(this); else list.Insert(index, this);
+            list.Add(this);
             Store.Record(() => { players[role.Index] = null; list.Remove(this); });
         }
 
@@ -156,7 +147,7 @@ namespace Microsoft.VisualStudio.Modeling
                 Store.Record(() => { list.Insert(i, this); players[role.Index] = old; });
                 players[role.Index] = null;
             }
-            if (player != null) Connect(role, player, -1);
+            if (player != null) Connect(role, player);
             if (old != null && player != null)
             {
                 var args = new RolePlayerChangedEventArgs(this, role, old, player);
@@ -164,9 +155,6 @@ namespace Microsoft.VisualStudio.Modeling
                 Store.QueueEvent(m => m.RolePlayerChanged.Raise(args));
             }
         }
-
-        /// <summary>Deletes this link on behalf of the player of the given role.</summary>
-        internal void DeleteFrom(DomainRoleInfo role, Guid[] notPropagate) => Delete(notPropagate);
 
         internal void Disconnect(Guid[] notPropagate)
         {
