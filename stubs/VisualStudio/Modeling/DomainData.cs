@@ -88,7 +88,6 @@ namespace Microsoft.VisualStudio.Modeling
     {
         internal DomainModelInfo(DomainModel instance, Guid id) : base(null, id, instance.GetType().Name) { Instance = instance; }
         internal DomainModel Instance { get; }
-        public Type ImplementationType => Instance.GetType();
     }
 
     public class DomainClassInfo : DomainObjectInfo
@@ -123,8 +122,6 @@ namespace Microsoft.VisualStudio.Modeling
                 return list.AsReadOnly();
             }
         }
-
-        public ReadOnlyCollection<DomainPropertyInfo> LocalDomainProperties => properties.AsReadOnly();
 
         public ReadOnlyCollection<DomainPropertyInfo> AllDomainProperties
         {
@@ -294,7 +291,6 @@ namespace Microsoft.VisualStudio.Modeling
         public bool IsSource { get; }
         internal int Index => IsSource ? 0 : 1;
         public bool IsOne => Multiplicity == Multiplicity.One || Multiplicity == Multiplicity.ZeroOne;
-        public bool IsMany => !IsOne;
         public bool IsEmbedding => DomainRelationship.IsEmbedding && IsSource;
         public bool IsEmbedded => DomainRelationship.IsEmbedding && !IsSource;
         public DomainRoleInfo OppositeDomainRole => DomainRelationship.roles[1 - Index];
@@ -401,13 +397,10 @@ namespace Microsoft.VisualStudio.Modeling
         }
         public DomainClassInfo GetDomainClass(Guid id) => FindDomainClass(id) ?? throw new ArgumentException("Unknown domain class " + id);
         public DomainClassInfo GetDomainClass(Type type) => FindDomainClass(type) ?? throw new ArgumentException("Unknown domain class " + type);
-        public DomainRelationshipInfo FindDomainRelationship(Guid id) => FindDomainClass(id) as DomainRelationshipInfo;
-        public DomainRelationshipInfo GetDomainRelationship(Guid id) => FindDomainRelationship(id) ?? throw new ArgumentException("Unknown domain relationship " + id);
         public DomainPropertyInfo FindDomainProperty(Guid id) => byId.TryGetValue(id, out var o) ? o as DomainPropertyInfo : null;
         public DomainPropertyInfo GetDomainProperty(Guid id) => FindDomainProperty(id) ?? throw new ArgumentException("Unknown domain property " + id);
         public DomainRoleInfo FindDomainRole(Guid id) => byId.TryGetValue(id, out var o) ? o as DomainRoleInfo : null;
         public DomainRoleInfo GetDomainRole(Guid id) => FindDomainRole(id) ?? throw new ArgumentException("Unknown domain role " + id);
-        public ReadOnlyCollection<DomainModelInfo> DomainModels => models.Select(m => m.Info).ToList().AsReadOnly();
 
         internal static Guid IdOf(MemberInfo member)
         {

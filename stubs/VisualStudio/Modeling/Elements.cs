@@ -194,7 +194,6 @@ namespace Microsoft.VisualStudio.Modeling
         private List<ElementLink> Links => source.LinkList(role.Id);
         private T At(ElementLink l) => (T)role.OppositeDomainRole.GetRolePlayer(l);
 
-        public ModelElement SourceElement => source;
         public int Count => Links.Count;
         public bool IsReadOnly => false;
         public T this[int index] { get => At(Links[index]); set => throw new NotSupportedException(); }
@@ -217,14 +216,10 @@ namespace Microsoft.VisualStudio.Modeling
         public void RemoveAt(int index) => Links[index].Delete();
         public void RemoveRange(int index, int count) { foreach (var l in Links.GetRange(index, count)) l.Delete(); }
         public void Clear() { foreach (var l in Links.ToList()) l.Delete(); }
-        public int FindIndex(Predicate<T> match) => Links.FindIndex(l => match(At(l)));
         public int FindIndex(Func<T, bool> match) => Links.FindIndex(l => match(At(l)));
-        public T Find(Predicate<T> match) => this.FirstOrDefault(x => match(x));
         public void CopyTo(T[] array, int arrayIndex) { foreach (var x in this) array[arrayIndex++] = x; }
         public IEnumerator<T> GetEnumerator() => Links.Select(At).ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-        public void Move(T item, int newIndex) => Move(IndexOf(item), newIndex);
 
         /// <summary>Moves the link at oldIndex to newIndex and fires the position-change rules.</summary>
         public void Move(int oldIndex, int newIndex)
@@ -274,7 +269,6 @@ namespace Microsoft.VisualStudio.Modeling
 
         public ICollection<ModelElement> AllElements => elements.Values.ToList();
         public ModelElement FindElement(Guid id) => elements.TryGetValue(id, out var e) ? e : null;
-        public ModelElement GetElement(Guid id) => FindElement(id) ?? throw new ArgumentException("No element " + id);
 
         public ReadOnlyCollection<ModelElement> FindElements(Guid domainClassId) => FindElements(domainClassId, true);
 
@@ -331,12 +325,10 @@ namespace Microsoft.VisualStudio.Modeling
     public class ElementGroup
     {
         private readonly List<ModelElement> elements = new List<ModelElement>();
-        private readonly List<ModelElement> roots = new List<ModelElement>();
+        internal readonly List<ModelElement> roots = new List<ModelElement>();
         public ElementGroup(Partition partition) { Partition = partition; }
         public ElementGroup(Store store) : this(store.DefaultPartition) { }
         public Partition Partition { get; }
-        public ReadOnlyCollection<ModelElement> Elements => elements.AsReadOnly();
-        public ReadOnlyCollection<ModelElement> RootElements => roots.AsReadOnly();
         public void Add(ModelElement element) { if (!elements.Contains(element)) elements.Add(element); }
         public void AddRange(IEnumerable<ModelElement> items) { foreach (var e in items) Add(e); }
         public void AddGraph(ModelElement element, bool isRoot) { Add(element); if (isRoot) MarkAsRoot(element); }
@@ -362,7 +354,6 @@ namespace Microsoft.VisualStudio.Modeling
         {
             if (rootElementDomainClassId != Guid.Empty) roots.Add(new ProtoElement(rootElementDomainClassId));
         }
-        public ReadOnlyCollection<ProtoElementBase> RootProtoElements => roots.AsReadOnly();
     }
 
     /// <summary>Merges element group prototypes (toolbox items, pasted elements) into a target element.</summary>
@@ -396,8 +387,8 @@ namespace Microsoft.VisualStudio.Modeling
                 }
                 group.MarkAsRoot(e);
             }
-            foreach (var e in group.RootElements) targetElement.MergeRelate(e, group);
-            foreach (var e in group.RootElements) e.MergeConfigure(group);
+            foreach (var e in group.roots) targetElement.MergeRelate(e, group);
+            foreach (var e in group.roots) e.MergeConfigure(group);
             return group;
         }
     }

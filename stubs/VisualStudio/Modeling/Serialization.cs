@@ -219,7 +219,6 @@ namespace Microsoft.VisualStudio.Modeling
             while (!reader.EOF && reader.NodeType != XmlNodeType.Element && reader.NodeType != XmlNodeType.EndElement) reader.Read();
         }
 
-        public static string EscapeXmlString(string value) => value;
         public static string UnescapeXmlString(string value) => value;
     }
 

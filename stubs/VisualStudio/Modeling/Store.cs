@@ -44,8 +44,6 @@ namespace Microsoft.VisualStudio.Modeling
         public bool InUndo => false;
         public bool InRedo => false;
         public bool InUndoRedoOrRollback => inRollback;
-        public bool InSerializationTransaction => TransactionManager.CurrentTransaction?.IsSerializing ?? false;
-        public IEnumerable<DomainModel> DomainModels => DomainDataDirectory.models;
 
         /// <summary>Loads the domain models of the given types (not yet loaded) and registers their rules.</summary>
         public void LoadDomainModels(params Type[] domainModelTypes)
@@ -173,7 +171,6 @@ namespace Microsoft.VisualStudio.Modeling
         internal TransactionManager(Store store) { this.store = store; }
 
         public Transaction CurrentTransaction { get; internal set; }
-        public Transaction TopLevelTransaction { get { var t = CurrentTransaction; while (t?.Parent != null) t = t.Parent; return t; } }
         public bool InTransaction => CurrentTransaction != null;
 
         public Transaction BeginTransaction() => BeginTransaction(string.Empty, false);
@@ -187,11 +184,9 @@ namespace Microsoft.VisualStudio.Modeling
 
         public event EventHandler<TransactionCommitEventArgs> TransactionCommitting;
         public event EventHandler<TransactionCommitEventArgs> TransactionCommitted;
-        public event EventHandler<TransactionEventArgs> TransactionRolledBack;
 
         internal void OnCommitting(Transaction t) => TransactionCommitting?.Invoke(this, new TransactionCommitEventArgs(t));
         internal void OnCommitted(Transaction t) => TransactionCommitted?.Invoke(this, new TransactionCommitEventArgs(t));
-        internal void OnRolledBack(Transaction t) => TransactionRolledBack?.Invoke(this, new TransactionEventArgs(t));
     }
 
     public class TransactionEventArgs : EventArgs
@@ -232,7 +227,6 @@ namespace Microsoft.VisualStudio.Modeling
         public int TransactionDepth { get; }
         public Store Store => store;
         public bool HasPendingChanges => undo.Count > 0;
-        public IDictionary<object, object> Context { get; } = new Dictionary<object, object>();
 
         public void Commit()
         {
@@ -300,7 +294,6 @@ namespace Microsoft.VisualStudio.Modeling
             topRules.Clear();
             IsActive = false;
             store.TransactionManager.CurrentTransaction = Parent;
-            store.TransactionManager.OnRolledBack(this);
         }
 
         public void Dispose()
@@ -312,8 +305,6 @@ namespace Microsoft.VisualStudio.Modeling
     public class UndoManager
     {
         public void Flush() { }
-        public bool CanUndo => false;
-        public bool CanRedo => false;
     }
 
     public enum TimeToFire { TopLevelCommit, LocalCommit, Inline }
@@ -371,11 +362,10 @@ namespace Microsoft.VisualStudio.Modeling
         }
 
         internal IEnumerable<Registration> For(ModelElement element)
-            => registrations.Where(r => r.Rule.IsEnabled && r.Target.IsInstanceOfType(element)).ToList();
+            => registrations.Where(r => r.Rule.IsEnabled && r.Target.IsInstanceOfType(element)).GroupBy(r => r.Rule).Select(g => g.First()).ToList();
 
         public void EnableRule(Type ruleType) { if (rules.TryGetValue(ruleType, out var r)) r.IsEnabled = true; }
         public void DisableRule(Type ruleType) { if (rules.TryGetValue(ruleType, out var r)) r.IsEnabled = false; }
-        public bool IsRuleEnabled(Type ruleType) => rules.TryGetValue(ruleType, out var r) && r.IsEnabled;
     }
 
     public class ElementEventArgs : EventArgs

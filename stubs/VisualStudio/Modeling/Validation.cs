@@ -44,30 +44,23 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
     public class ValidationContext
     {
-        private readonly List<ValidationMessage> messages = new List<ValidationMessage>();
         private readonly ValidationController controller;
 
         internal ValidationContext(ValidationController controller, ValidationCategories categories) { this.controller = controller; Categories = categories; }
 
         public ValidationCategories Categories { get; }
-        public IList<ValidationMessage> CurrentViolations => messages.AsReadOnly();
 
         public void LogViolation(ViolationType type, string description, string code, params ModelElement[] elements)
         {
-            var m = new ValidationMessage(type, description, code, elements ?? new ModelElement[0]);
-            messages.Add(m);
-            controller.Notify(m);
+            controller.Notify(new ValidationMessage(type, description, code, elements ?? new ModelElement[0]));
         }
 
         public void LogError(string description, string code, params ModelElement[] elements) => LogViolation(ViolationType.Error, description, code, elements);
-        public void LogWarning(string description, string code, params ModelElement[] elements) => LogViolation(ViolationType.Warning, description, code, elements);
-        public void LogMessage(string description, string code, params ModelElement[] elements) => LogViolation(ViolationType.Message, description, code, elements);
     }
 
     public class ValidationMessageObserver
     {
         protected virtual void OnValidationMessageAdded(ValidationMessage addedMessage) { }
-        protected virtual void OnValidationMessagesCleared() { }
         internal void Added(ValidationMessage m) => OnValidationMessageAdded(m);
     }
 
@@ -77,8 +70,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
         private readonly List<ValidationMessageObserver> observers = new List<ValidationMessageObserver>();
         private readonly List<ValidationMessage> messages = new List<ValidationMessage>();
 
-        public IEnumerable<ValidationMessage> ValidationMessages => messages;
-        public IEnumerable<ValidationMessage> ErrorMessages => messages.Where(m => m.Type == ViolationType.Error);
 
         public void AddObserver(ValidationMessageObserver observer) { if (!observers.Contains(observer)) observers.Add(observer); }
         public void RemoveObserver(ValidationMessageObserver observer) => observers.Remove(observer);
@@ -104,7 +95,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
                 if (e.IsDeleted) continue;
                 foreach (var m in MethodsOf(e.GetType(), categories)) m.Invoke(e, new object[] { context });
             }
-            return !ErrorMessages.Any();
+            return !messages.Any(m => m.Type == ViolationType.Error);
         }
 
         private static IEnumerable<MethodInfo> MethodsOf(Type type, ValidationCategories categories)
