@@ -244,7 +244,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             ToolboxItem item = Toolbox == null ? null : Toolbox.GetSelectedToolboxItem();
             if (item != null)
             {
-                foreach (ToolboxItemFilterAttribute filter in item.Filter)
+                foreach (System.ComponentModel.ToolboxItemFilterAttribute filter in item.Filter)
                 {
                     if (filter.FilterString == filterString)
                     {
