@@ -1,5 +1,6 @@
 namespace LannoTo.ORDesigner
 {
+    using LannoTo.ORDesigner.Modeling.Diagrams;
     using LannoTo.ORDesigner.UI;
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Diagrams;

@@ -66,6 +66,14 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public static readonly StyleSetResourceId ShapeText = new StyleSetResourceId(string.Empty, "ShapeText");
     }
 
+    public struct AreaFieldCornerRadius
+    {
+        public double NorthWestCornerRadius { get; set; }
+        public double NorthEastCornerRadius { get; set; }
+        public double SouthWestCornerRadius { get; set; }
+        public double SouthEastCornerRadius { get; set; }
+    }
+
     public abstract class ShapeGeometry
     {
     }

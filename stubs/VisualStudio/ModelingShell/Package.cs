@@ -1,5 +1,5 @@
 // Stand-in for the DSL Tools shell package support (Microsoft.VisualStudio.Modeling.Shell ModelingPackage,
-// ModelingToolboxItem, IMonitorSelectionService, ModelElementLocator, ProvideRelatedFileAttribute, PackageUtility).
+// Modeling.Design.ModelingToolboxItem, IMonitorSelectionService, ModelElementLocator, ProvideRelatedFileAttribute, PackageUtility).
 // The package offers its toolbox items when the shell initializes the toolbox, registers its tool windows, and
 // follows the active document window through the shell's selection monitor.
 using System;
@@ -11,7 +11,7 @@ using System.Drawing.Design;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 
-namespace Microsoft.VisualStudio.Modeling.Shell
+namespace Microsoft.VisualStudio.Modeling.Design
 {
     /// <summary>A toolbox item that creates elements from its prototype when dropped.</summary>
     [Serializable]
@@ -38,6 +38,11 @@ namespace Microsoft.VisualStudio.Modeling.Shell
         public string F1Keyword { get; private set; }
         public ElementGroupPrototype Prototype { get; private set; }
     }
+}
+
+namespace Microsoft.VisualStudio.Modeling.Shell
+{
+    using Microsoft.VisualStudio.Modeling.Design;
 
     public interface IMonitorSelectionService
     {
