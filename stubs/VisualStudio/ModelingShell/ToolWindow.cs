@@ -24,6 +24,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
         public abstract string WindowTitle { get; }
         protected virtual int BitmapResource { get { return 0; } }
+        protected virtual int BitmapIndex { get { return 0; } }
         protected virtual bool EnableUndo { get { return false; } }
         public Font ToolWindowFont { get { return Control.DefaultFont; } }
         public object PrimarySelection { get; protected set; }
