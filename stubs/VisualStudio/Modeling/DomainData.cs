@@ -96,6 +96,7 @@ namespace Microsoft.VisualStudio.Modeling
         internal readonly List<DomainClassInfo> children = new List<DomainClassInfo>();
         internal readonly List<DomainPropertyInfo> properties = new List<DomainPropertyInfo>();
         internal readonly List<DomainRoleInfo> rolesPlayed = new List<DomainRoleInfo>();
+        internal DomainDataDirectory Directory;
 
         internal DomainClassInfo(DomainModelInfo model, Guid id, Type type, DomainClassInfo baseClass) : base(model, id, type.Name)
         {
@@ -141,6 +142,7 @@ namespace Microsoft.VisualStudio.Modeling
             {
                 var list = new List<DomainRoleInfo>();
                 for (var c = this; c != null; c = c.BaseDomainClass) list.AddRange(c.rolesPlayed);
+                list.AddRange(Directory.anyElementRoles);
                 return list.AsReadOnly();
             }
         }
@@ -185,7 +187,8 @@ namespace Microsoft.VisualStudio.Modeling
             return true;
         }
 
-        /// <summary>Gives the element a name unique among its siblings (the elements embedded by the same parent).</summary>
+        /// <summary>Gives the element a name unique among its siblings (the elements embedded by the same parent): the given
+        /// base name if free, else the base name (or class name) with the first free number.</summary>
         public static void SetUniqueName(ModelElement element) => SetUniqueName(element, null);
 
         public static void SetUniqueName(ModelElement element, string baseName)
@@ -193,7 +196,8 @@ namespace Microsoft.VisualStudio.Modeling
             var cls = element.GetDomainClass();
             var p = cls.NameDomainProperty;
             if (p == null) throw new InvalidOperationException("No name property on " + cls.Name);
-            if (string.IsNullOrEmpty(baseName)) baseName = cls.Name;
+            bool explicitBase = !string.IsNullOrEmpty(baseName);
+            if (!explicitBase) baseName = cls.Name;
             var used = new HashSet<string>(StringComparer.Ordinal);
             var parent = FindEmbeddingElement(element);
             IEnumerable<ModelElement> siblings = parent != null
@@ -202,6 +206,11 @@ namespace Microsoft.VisualStudio.Modeling
             foreach (var s in siblings)
             {
                 if (s != null && s != element && HasNameProperty(s) && TryGetName(s, out var n) && n != null) used.Add(n);
+            }
+            if (explicitBase && !used.Contains(baseName))
+            {
+                p.SetValue(element, baseName);
+                return;
             }
             int i = 1;
             while (used.Contains(baseName + i)) i++;
@@ -341,15 +350,21 @@ namespace Microsoft.VisualStudio.Modeling
         public static ModelElement GetLinkedElement(ModelElement element, Guid domainRoleId)
             => element.Store.DomainDataDirectory.GetDomainRole(domainRoleId).GetLinkedElement(element);
 
-        /// <summary>Links the element (playing the given role) to newLinkedElement; for a role with one link the old link is replaced.</summary>
+        /// <summary>Links the element (playing the given role) to newLinkedElement: for a role with one link the existing link
+        /// gets the new role player; null removes the links (without deleting the element itself).</summary>
         public static void SetLinkedElement(ModelElement element, Guid domainRoleId, ModelElement newLinkedElement)
         {
             var role = element.Store.DomainDataDirectory.GetDomainRole(domainRoleId);
             var existing = element.LinksOf(domainRoleId).ToList();
             if (existing.Count == 1 && newLinkedElement != null && role.OppositeDomainRole.GetRolePlayer(existing[0]) == newLinkedElement) return;
-            if (role.IsOne || newLinkedElement == null)
+            if (role.IsOne && existing.Count > 0 && newLinkedElement != null)
             {
-                foreach (var l in existing) l.Delete();
+                role.OppositeDomainRole.SetRolePlayer(existing[0], newLinkedElement);
+                return;
+            }
+            if (newLinkedElement == null)
+            {
+                foreach (var l in existing) l.Delete(role.Id);
             }
             if (newLinkedElement != null) role.CreateLink(element, newLinkedElement);
         }
@@ -367,6 +382,7 @@ namespace Microsoft.VisualStudio.Modeling
         private readonly Dictionary<Guid, DomainObjectInfo> byId = new Dictionary<Guid, DomainObjectInfo>();
         private readonly Dictionary<Type, DomainClassInfo> byType = new Dictionary<Type, DomainClassInfo>();
         internal readonly List<DomainModel> models = new List<DomainModel>();
+        internal readonly List<DomainRoleInfo> anyElementRoles = new List<DomainRoleInfo>();
         internal static readonly Dictionary<Guid, DomainClassInfo> Known = new Dictionary<Guid, DomainClassInfo>();
 
         public DomainClassInfo FindDomainClass(Guid id) => byId.TryGetValue(id, out var o) ? o as DomainClassInfo : null;
@@ -419,6 +435,7 @@ namespace Microsoft.VisualStudio.Modeling
                 ? new DomainRelationshipInfo(model, id, t, baseClass)
                 : new DomainClassInfo(model, id, t, baseClass);
             c.DisplayNameKey = t.GetCustomAttribute<Design.DisplayNameResourceAttribute>(false)?.ResourceId;
+            c.Directory = this;
             byType[t] = c;
             byId[id] = c;
             lock (Known) Known[id] = c;
@@ -454,7 +471,7 @@ namespace Microsoft.VisualStudio.Modeling
                 var role = new DomainRoleInfo(rel, r.DomainRoleId, r.PropertyName, a, player);
                 role.DisplayNameKey = clr.GetCustomAttribute<Design.DisplayNameResourceAttribute>(true)?.ResourceId;
                 rel.roles[role.Index] = role;
-                player?.rolesPlayed.Add(role);
+                (player?.rolesPlayed ?? anyElementRoles).Add(role);
                 byId[r.DomainRoleId] = role;
             }
         }

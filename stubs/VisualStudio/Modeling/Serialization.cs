@@ -330,7 +330,7 @@ namespace Microsoft.VisualStudio.Modeling
         public ModelElement Element { get; }
     }
 
-    /// <summary>Resolves monikers by the qualified names of the store's elements.</summary>
+    /// <summary>Resolves monikers by the qualified names of the store's elements (or by element id).</summary>
     public class SimpleMonikerResolver : IMonikerResolver, IDisposable
     {
         private readonly Dictionary<string, ModelElement> names = new Dictionary<string, ModelElement>(StringComparer.Ordinal);
@@ -381,21 +381,29 @@ namespace Microsoft.VisualStudio.Modeling
             return cls.Id + name;
         }
 
+        private int indexedRound = -1;
+
         public ModelElement ResolveMoniker(Moniker moniker)
         {
-            names.Clear();
-            foreach (var e in Store.ElementDirectory.AllElements)
+            if (indexedRound != Store.monikerRound)
             {
-                try
+                indexedRound = Store.monikerRound;
+                names.Clear();
+                foreach (var e in Store.ElementDirectory.AllElements)
                 {
-                    ProcessAddedElement(e);
-                }
-                catch (AmbiguousMonikerException)
-                {
+                    try
+                    {
+                        ProcessAddedElement(e);
+                    }
+                    catch (AmbiguousMonikerException)
+                    {
+                    }
                 }
             }
             var cls = Store.DomainDataDirectory.FindDomainClass(moniker.Key.DomainClassId) ?? moniker.Role?.RolePlayer;
-            if (cls == null || !names.TryGetValue(KeyOf(cls, moniker.MonikerName), out var found) || !found.GetDomainClass().IsDerivedFrom(cls.Id)) return null;
+            if (cls == null) return null;
+            if (!names.TryGetValue(KeyOf(cls, moniker.MonikerName), out var found) && Guid.TryParse(moniker.MonikerName, out var id)) found = Store.ElementDirectory.FindElement(id);
+            if (found == null || !found.GetDomainClass().IsDerivedFrom(cls.Id)) return null;
             var link = moniker.Link;
             if (link != null && !link.GetDomainRelationship().AllowsDuplicates)
             {

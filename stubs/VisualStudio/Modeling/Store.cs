@@ -13,6 +13,7 @@ namespace Microsoft.VisualStudio.Modeling
         private readonly Dictionary<Guid, IMonikerResolver> resolvers = new Dictionary<Guid, IMonikerResolver>();
         internal readonly List<Moniker> pendingMonikers = new List<Moniker>();
         internal bool inRollback;
+        internal int monikerRound;
 
         public Store(IServiceProvider serviceProvider) : this(serviceProvider, null) { }
 
@@ -80,7 +81,7 @@ namespace Microsoft.VisualStudio.Modeling
         }
 
         /// <summary>Records how to undo a change in the current transaction (nothing while rolling back).</summary>
-        internal void Record(Action undo, object unused)
+        internal void Record(Action undo)
         {
             if (inRollback) return;
             TransactionManager.CurrentTransaction?.undo.Add(undo);
@@ -102,7 +103,7 @@ namespace Microsoft.VisualStudio.Modeling
         internal void OnPropertyChanged(ModelElement element, DomainPropertyValueHandler handler, object oldValue, object newValue)
         {
             if (element.initializing || inRollback || element.Partition == null) return;
-            Record(() => handler.SetValueAsObject(element, oldValue), null);
+            Record(() => handler.SetValueAsObject(element, oldValue));
             var prop = DomainDataDirectory.FindDomainProperty(handler.DomainPropertyId);
             if (prop == null) return;
             var args = new ElementPropertyChangedEventArgs(element, prop, oldValue, newValue);
@@ -137,10 +138,12 @@ namespace Microsoft.VisualStudio.Modeling
             {
                 var monikers = pendingMonikers.ToList();
                 pendingMonikers.Clear();
+                monikerRound++;
                 foreach (var m in monikers)
                 {
                     if (m.Link.IsDeleted) continue;
-                    var resolver = FindMonikerResolver(m.Role.RolePlayer?.DomainModel.Id ?? Guid.Empty) ?? resolvers.Values.FirstOrDefault();
+                    var cls = DomainDataDirectory.FindDomainClass(m.Key.DomainClassId) ?? m.Role.RolePlayer;
+                    var resolver = FindMonikerResolver(cls?.DomainModel.Id ?? Guid.Empty) ?? resolvers.Values.FirstOrDefault();
                     var target = resolver?.ResolveMoniker(m);
                     if (target != null)
                     {
@@ -182,22 +185,24 @@ namespace Microsoft.VisualStudio.Modeling
             return t;
         }
 
+        public event EventHandler<TransactionCommitEventArgs> TransactionCommitting;
         public event EventHandler<TransactionCommitEventArgs> TransactionCommitted;
         public event EventHandler<TransactionEventArgs> TransactionRolledBack;
 
+        internal void OnCommitting(Transaction t) => TransactionCommitting?.Invoke(this, new TransactionCommitEventArgs(t));
         internal void OnCommitted(Transaction t) => TransactionCommitted?.Invoke(this, new TransactionCommitEventArgs(t));
         internal void OnRolledBack(Transaction t) => TransactionRolledBack?.Invoke(this, new TransactionEventArgs(t));
     }
 
     public class TransactionEventArgs : EventArgs
     {
-        internal TransactionEventArgs(Transaction t) { Transaction = t; }
+        public TransactionEventArgs(Transaction t) { Transaction = t; }
         public Transaction Transaction { get; }
     }
 
     public class TransactionCommitEventArgs : TransactionEventArgs
     {
-        internal TransactionCommitEventArgs(Transaction t) : base(t) { }
+        public TransactionCommitEventArgs(Transaction t) : base(t) { }
     }
 
     /// <summary>A unit of change: committed it hands its changes to its parent (or raises the events at the top);
@@ -235,7 +240,13 @@ namespace Microsoft.VisualStudio.Modeling
             if (store.TransactionManager.CurrentTransaction != this) throw new InvalidOperationException("A nested transaction is still open.");
             if (IsSerializing && (Parent == null || !Parent.IsSerializing)) store.ResolveMonikers();
             Drain(localRules);
-            if (Parent == null) Drain(topRules);
+            if (Parent == null)
+            {
+                Drain(topRules);
+                store.TransactionManager.OnCommitting(this);
+                Drain(topRules);
+            }
+            if (!IsActive) return;
             IsActive = false;
             store.TransactionManager.CurrentTransaction = Parent;
             if (Parent != null)
@@ -256,9 +267,12 @@ namespace Microsoft.VisualStudio.Modeling
             while (rules.Count > 0 || localRules.Count > 0)
             {
                 var list = rules.Count > 0 ? rules : localRules;
-                var next = list.OrderByDescending(p => p.Registration.Priority).First();
-                list.Remove(next);
-                if (!next.Element.IsDeleted || next.Registration.Rule is DeleteRule) next.Fire();
+                var batch = list.OrderBy(p => p.Registration.Priority).ToList();
+                list.Clear();
+                foreach (var next in batch)
+                {
+                    if (!next.Element.IsDeleted || next.Registration.Rule is DeleteRule) next.Fire();
+                }
             }
         }
 
@@ -414,14 +428,24 @@ namespace Microsoft.VisualStudio.Modeling
     }
 
     /// <summary>Handlers called after a top-level transaction commits, once per recorded change.</summary>
-    public class EventManager<T> where T : EventArgs
+    public class EventManager<T> where T : ElementEventArgs
     {
-        private readonly List<EventHandler<T>> handlers = new List<EventHandler<T>>();
-        public void Add(EventHandler<T> handler) => handlers.Add(handler);
-        public void Remove(EventHandler<T> handler) => handlers.Remove(handler);
-        public void Add(DomainClassInfo domainClass, EventHandler<T> handler) => Add(handler);
-        public void Remove(DomainClassInfo domainClass, EventHandler<T> handler) => Remove(handler);
-        internal void Raise(T args) { foreach (var h in handlers.ToList()) h(this, args); }
+        private readonly List<KeyValuePair<DomainClassInfo, EventHandler<T>>> handlers = new List<KeyValuePair<DomainClassInfo, EventHandler<T>>>();
+        public void Add(EventHandler<T> handler) => Add(null, handler);
+        public void Remove(EventHandler<T> handler) => Remove(null, handler);
+        public void Add(DomainClassInfo domainClass, EventHandler<T> handler) => handlers.Add(new KeyValuePair<DomainClassInfo, EventHandler<T>>(domainClass, handler));
+        public void Remove(DomainClassInfo domainClass, EventHandler<T> handler)
+        {
+            int i = handlers.FindIndex(h => h.Key == domainClass && h.Value == handler);
+            if (i >= 0) handlers.RemoveAt(i);
+        }
+        internal void Raise(T args)
+        {
+            foreach (var h in handlers.ToList())
+            {
+                if (h.Key == null || args.ModelElement.GetDomainClass().IsDerivedFrom(h.Key)) h.Value(this, args);
+            }
+        }
     }
 
     public class ElementAddedEventManager : EventManager<ElementAddedEventArgs> { }
