@@ -388,6 +388,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         {
             AbsoluteBoundingBox = new RectangleD(0, 0, 11, 8.5);
             Store.EventManagerDirectory.ElementDeleted.Add(OnElementDeleted);
+            Store.TransactionManager.TransactionCommitting += OnCommitting;
         }
 
         public event EventHandler<ElementDeletedEventArgs> DiagramRemoved;
@@ -562,7 +563,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public void Print(Graphics graphics, Rectangle bounds, PointD offset, float zoom) { }
 
+        /// <summary>Called before each top-level transaction of the store commits.</summary>
         public virtual void OnTransactionCommitting(TransactionCommitEventArgs e) { }
+
+        private void OnCommitting(object sender, TransactionCommitEventArgs e)
+        {
+            if (!IsDeleted)
+            {
+                OnTransactionCommitting(e);
+            }
+        }
 
         private void OnElementDeleted(object sender, ElementDeletedEventArgs e)
         {
@@ -587,6 +597,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             if (disposing && !Store.Disposed)
             {
                 Store.EventManagerDirectory.ElementDeleted.Remove(OnElementDeleted);
+                Store.TransactionManager.TransactionCommitting -= OnCommitting;
             }
         }
     }
