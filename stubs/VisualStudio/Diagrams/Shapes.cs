@@ -777,7 +777,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public RectangleD HeaderBounds { get { return new RectangleD(0, 0, Size.Width, 0.2); } }
         public ListFieldSnakingInfo SnakingInfo { get { return snakingInfo; } }
 
-        private ShapeField HeaderBackgroundField { get { return ShapeFields[0]; } }
+        protected ShapeField HeaderBackgroundField { get { return ShapeFields[0]; } }
 
         /// <summary>Header background, header text, expand button, list background, then the list.</summary>
         protected override void InitializeShapeFields(IList<ShapeField> shapeFields)

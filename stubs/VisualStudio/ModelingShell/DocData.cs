@@ -200,7 +200,10 @@ namespace Microsoft.VisualStudio.Modeling.Shell
             return new Type[0];
         }
 
-        /// <summary>Loads inside one serializing transaction; a reload starts from a fresh store.</summary>
+        /// <summary>
+        /// Loads inside one transaction (not itself serializing, so the serializing transactions the loading opens
+        /// resolve their monikers as they end); a reload starts from a fresh store.
+        /// </summary>
         internal override void LoadFile(string fileName, bool isReload)
         {
             if (isReload && store != null)
@@ -208,7 +211,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
                 store.Dispose();
                 store = null;
             }
-            using (Transaction t = Store.TransactionManager.BeginTransaction("Load " + Path.GetFileName(fileName), true))
+            using (Transaction t = Store.TransactionManager.BeginTransaction("Load " + Path.GetFileName(fileName)))
             {
                 base.LoadFile(fileName, isReload);
                 if (t.IsActive)
