@@ -224,17 +224,19 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
                 return null;
             }
             child.ModelElement = childElement;
+            PointD location = FreeLocation();
+            NestedChildShapes.Add(child);
             if (ShouldAutoPlaceChildShapes && child is NodeShape)
             {
-                child.Location = FreeLocation(child.Size);
+                child.Location = location;
             }
-            NestedChildShapes.Add(child);
             OnChildConfiguring(child, true);
             child.OnInitialize();
             return child;
         }
 
-        private PointD FreeLocation(SizeD size)
+        /// <summary>Right of the last node shape, wrapping to a new row past 10 inches.</summary>
+        private PointD FreeLocation()
         {
             const double margin = 0.5;
             double x = margin;
