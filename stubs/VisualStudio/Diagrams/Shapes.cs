@@ -892,7 +892,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
     }
 
-    /// <summary>The items selected in a view; the first is the primary and focused item.</summary>
+    /// <summary>The items selected in a view; the first is the primary and focused item. Changes are reported to the view's doc view.</summary>
     public class SelectedShapesCollection : IEnumerable<DiagramItem>
     {
         private readonly List<DiagramItem> items = new List<DiagramItem>();
@@ -906,9 +906,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             return items.Contains(item);
         }
 
+        internal event EventHandler Changed;
+
         public void Clear()
         {
             items.Clear();
+            OnChanged();
         }
 
         public void Set(DiagramItem item)
@@ -918,12 +921,23 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             {
                 items.Add(item);
             }
+            OnChanged();
         }
 
         public void Set(DiagramItemCollection collection)
         {
             items.Clear();
             items.AddRange(collection);
+            OnChanged();
+        }
+
+        private void OnChanged()
+        {
+            EventHandler handler = Changed;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
         }
 
         public void SelectFocusedItemOrAncestor() { }

@@ -297,9 +297,12 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
         public IHelpService HelpService { get { return GetService(typeof(IHelpService)) as IHelpService; } }
 
+        /// <summary>A new designer; its selection changes reach OnSelectionChanged.</summary>
         public virtual VSDiagramView CreateDiagramView()
         {
-            return new VSDiagramView();
+            VSDiagramView view = new VSDiagramView();
+            view.Selection.Changed += (sender, e) => OnSelectionChanged(e);
+            return view;
         }
 
         /// <summary>The shapes selected in the designer.</summary>
