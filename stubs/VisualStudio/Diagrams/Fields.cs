@@ -29,7 +29,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public void SetLeftAnchor(Edge edge, double offset) { HasLeftAnchor = true; }
         public void SetRightAnchor(Edge edge, double offset) { HasRightAnchor = true; }
         public void SetTopAnchor(ShapeField target, Edge edge, double offset) { HasTopAnchor = true; }
-        public void SetBottomAnchor(Edge edge, double offset) { HasBottomAnchor = true; }
     }
 
     public abstract class ShapeField

@@ -41,7 +41,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public double Width { get; set; }
         public double Height { get; set; }
-        public bool IsEmpty { get { return Width == 0 && Height == 0; } }
 
         public static bool operator ==(SizeD a, SizeD b) { return a.Width == b.Width && a.Height == b.Height; }
         public static bool operator !=(SizeD a, SizeD b) { return !(a == b); }
@@ -75,7 +74,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public double Top { get { return Y; } }
         public double Right { get { return X + Width; } }
         public double Bottom { get { return Y + Height; } }
-        public bool IsEmpty { get { return Width == 0 && Height == 0 && X == 0 && Y == 0; } }
         public PointD Center { get { return new PointD(X + Width / 2, Y + Height / 2); } }
 
         public PointD Location

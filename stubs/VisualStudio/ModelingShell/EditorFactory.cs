@@ -128,10 +128,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
         internal ModelingErrorListProvider(IServiceProvider serviceProvider, ModelingEditorFactory editorFactory, ModelingDocDataIdentity identity)
             : base(serviceProvider)
         {
-            EditorFactory = editorFactory;
         }
-
-        public ModelingEditorFactory EditorFactory { get; private set; }
 
         public void AddItem(ModelingErrorListItem item)
         {
