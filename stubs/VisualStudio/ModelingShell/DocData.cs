@@ -5,8 +5,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Shell;
@@ -297,12 +299,73 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
         public IHelpService HelpService { get { return GetService(typeof(IHelpService)) as IHelpService; } }
 
-        /// <summary>A new designer; its selection changes reach OnSelectionChanged.</summary>
+        /// <summary>A new designer, its client view sited in this view; its selection changes reach OnSelectionChanged.</summary>
         public virtual VSDiagramView CreateDiagramView()
         {
             VSDiagramView view = new VSDiagramView();
+            view.DiagramClientView.Site = new DesignerSite(this);
             view.Selection.Changed += (sender, e) => OnSelectionChanged(e);
             return view;
+        }
+
+        /// <summary>
+        /// The site of a designer's client view: its ISelectionService keeps the components selected in the
+        /// document (what the properties window shows); other services come from the doc view.
+        /// </summary>
+        private sealed class DesignerSite : ISite, ISelectionService
+        {
+            private readonly DiagramDocView view;
+            private ICollection selected = new object[0];
+
+            public DesignerSite(DiagramDocView view)
+            {
+                this.view = view;
+            }
+
+            public event EventHandler SelectionChanging;
+            public event EventHandler SelectionChanged;
+
+            public IComponent Component { get { return null; } }
+            public IContainer Container { get { return null; } }
+            public bool DesignMode { get { return false; } }
+            public string Name { get; set; }
+            public object PrimarySelection { get { return selected.Cast<object>().FirstOrDefault(); } }
+            public int SelectionCount { get { return selected.Count; } }
+
+            public object GetService(Type serviceType)
+            {
+                return serviceType == typeof(ISelectionService) ? this : ((IServiceProvider)view).GetService(serviceType);
+            }
+
+            public bool GetComponentSelected(object component)
+            {
+                return selected.Cast<object>().Contains(component);
+            }
+
+            public ICollection GetSelectedComponents()
+            {
+                return selected;
+            }
+
+            public void SetSelectedComponents(ICollection components)
+            {
+                SetSelectedComponents(components, SelectionTypes.Replace);
+            }
+
+            public void SetSelectedComponents(ICollection components, SelectionTypes selectionType)
+            {
+                Raise(SelectionChanging);
+                selected = components ?? new object[0];
+                Raise(SelectionChanged);
+            }
+
+            private void Raise(EventHandler handler)
+            {
+                if (handler != null)
+                {
+                    handler(this, EventArgs.Empty);
+                }
+            }
         }
 
         /// <summary>The shapes selected in the designer.</summary>
