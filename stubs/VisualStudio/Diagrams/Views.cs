@@ -132,8 +132,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     }
 
     public delegate void DiagramKeyEventHandler(object sender, DiagramKeyEventArgs e);
-    public delegate void ScrollPositionChangedEventHandler(object sender, EventArgs e);
-    public delegate void ScrollRangeChangedEventHandler(object sender, EventArgs e);
+    public delegate void ScrollPositionChangedEventHandler(object sender, DiagramEventArgs e);
+    public delegate void ScrollRangeChangedEventHandler(object sender, DiagramEventArgs e);
     public delegate void EditValueEndedEventHandler(object sender, EventArgs e);
 
     public class DiagramHitTestInfo
