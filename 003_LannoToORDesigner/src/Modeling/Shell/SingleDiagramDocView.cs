@@ -3,7 +3,6 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Shell;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Shell;
-using Microsoft.VisualStudio.PlatformUI;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
 using System.Drawing;
