@@ -1,4 +1,4 @@
-using LannoTo.ORDesigner.Modeling.Design;
+using Microsoft.VisualStudio.Modeling.Design;
 using System;
 using System.Collections;
 using System.Collections.Generic;
