@@ -13,6 +13,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell {
 	using System.Runtime.Versioning;
 	using System.Windows.Forms;
 	using LannoTo.ORDesigner;
+	using Microsoft.VisualStudio.Modeling.Design;
 	using Microsoft.VisualStudio;
 	using Microsoft.VisualStudio.Modeling.Shell;
 	using Microsoft.VisualStudio.OLE.Interop;

@@ -1,3 +1,4 @@
+using Microsoft.VisualStudio.Modeling.Design;
 using System;
 using System.Collections;
 using System.Collections.Generic;
