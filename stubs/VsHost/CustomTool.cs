@@ -1,0 +1,105 @@
+// Stand-in for Visual Studio itself: "Run Custom Tool". The generator is found by name in the
+// registry keys its package wrote (Generators\{C# project}\NAME → CLSID → Assembly/Class), sited
+// on the project item, run on the file's text, and its output written beside the file and nested
+// under it in the project.
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio.Shell.Interop;
+using Microsoft.Win32;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
+
+namespace VsHost
+{
+    public partial class VsShell
+    {
+        public const string CustomToolName = "VECodeGenerator";
+        private const string CSharpGenerators = @"\Generators\{FAE04EC1-301F-11D3-BF4B-00C04F79EFBC}\";
+
+        /// <summary>The class of the generator registered under this name, or null.</summary>
+        public static Type FindGenerator(string name)
+        {
+            using (RegistryKey generator = Registry.LocalMachine.OpenSubKey(RegistryRoot + CSharpGenerators + name))
+            {
+                string clsid = generator == null ? null : generator.GetValue("CLSID") as string;
+                using (RegistryKey server = clsid == null ? null : Registry.LocalMachine.OpenSubKey(RegistryRoot + @"\CLSID\" + clsid))
+                {
+                    return server == null ? null : Type.GetType(server.GetValue("Class") + ", " + server.GetValue("Assembly"), false);
+                }
+            }
+        }
+
+        /// <summary>Runs the custom tool on the file; false when it is not registered or fails.</summary>
+        public bool RunCustomTool(string path)
+        {
+            path = Path.GetFullPath(path);
+            Type type = FindGenerator(CustomToolName);
+            if (type == null)
+            {
+                WriteLine("The custom tool '" + CustomToolName + "' is not registered.");
+                return false;
+            }
+            ProjectItem item = (ProjectItem)Dte.Solution.FindProjectItem(path) ?? (ProjectItem)Dte.Project.ProjectItems.AddFromFile(path);
+            IVsSingleFileGenerator generator = (IVsSingleFileGenerator)Activator.CreateInstance(type);
+            IObjectWithSite sited = generator as IObjectWithSite;
+            if (sited != null)
+            {
+                sited.SetSite(new GeneratorSite(this, item));
+            }
+            string extension;
+            Marshal.ThrowExceptionForHR(generator.DefaultExtension(out extension));
+            string ns = item.Properties.Item("CustomToolNamespace").Value as string;
+            GeneratorProgress progress = new GeneratorProgress(this, path);
+            IntPtr[] output = new IntPtr[1];
+            uint size;
+            int hr = generator.Generate(path, File.ReadAllText(path), string.IsNullOrEmpty(ns) ? Dte.Project.Name : ns, output, out size, progress);
+            if (output[0] == IntPtr.Zero)
+            {
+                WriteLine("The custom tool '" + CustomToolName + "' produced no output (0x" + hr.ToString("X8") + ").");
+                return false;
+            }
+            byte[] bytes = new byte[size];
+            Marshal.Copy(output[0], bytes, 0, bytes.Length);
+            Marshal.FreeCoTaskMem(output[0]);
+            string outputPath = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + extension);
+            File.WriteAllBytes(outputPath, bytes);
+            if (Dte.Solution.FindProjectItem(outputPath) == null)
+            {
+                item.ProjectItems.AddFromFile(outputPath);
+            }
+            WriteLine("The custom tool '" + CustomToolName + "' wrote " + outputPath + " (" + progress.Errors + " errors).");
+            return hr == 0 && progress.Errors == 0;
+        }
+    }
+
+    /// <summary>
+    /// The site a custom tool gets: its project item and the hierarchy item's services, the rest
+    /// from the shell.
+    /// </summary>
+    public class GeneratorSite : System.IServiceProvider, IOleServiceProvider
+    {
+        private readonly VsShell shell;
+        private readonly ProjectItem item;
+
+        public GeneratorSite(VsShell shell, ProjectItem item)
+        {
+            this.shell = shell;
+            this.item = item;
+        }
+
+        public object GetService(Type serviceType)
+        {
+            if (serviceType == typeof(EnvDTE.ProjectItem))
+            {
+                return item;
+            }
+            return serviceType == typeof(IOleServiceProvider) ? this : shell.GetService(serviceType.GUID);
+        }
+
+        int IOleServiceProvider.QueryService(ref Guid guidService, ref Guid riid, out IntPtr ppvObject)
+        {
+            return ((IOleServiceProvider)shell).QueryService(ref guidService, ref riid, out ppvObject);
+        }
+    }
+}
