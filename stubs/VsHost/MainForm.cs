@@ -43,15 +43,20 @@ namespace VsHost
             TabControl bottom = new TabControl { Dock = DockStyle.Fill };
             bottom.TabPages.Add(new TabPage("Output") { Controls = { output } });
             bottom.TabPages.Add(new TabPage("Error List") { Controls = { errors } });
-            SplitContainer right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal, SplitterDistance = 480 };
+            SplitContainer right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             right.Panel1.Controls.Add(documents);
             right.Panel2.Controls.Add(bottom);
-            SplitContainer main = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 240 };
+            SplitContainer main = new SplitContainer { Dock = DockStyle.Fill };
             main.Panel1.Controls.Add(solution);
             main.Panel2.Controls.Add(right);
             Controls.Add(main);
             Controls.Add(menu);
             MainMenuStrip = menu;
+            Load += (s, e) =>
+            {
+                main.SplitterDistance = 240;
+                right.SplitterDistance = right.Height - 200;
+            };
             solution.NodeMouseDoubleClick += (s, e) => Run(() => shell.OpenDocument((string)e.Node.Tag));
             shell.Window = this;
             shell.Log = Append;
