@@ -90,16 +90,19 @@ namespace VsHost
 
         public object GetService(Type serviceType)
         {
-            if (serviceType == typeof(EnvDTE.ProjectItem))
-            {
-                return item;
-            }
-            return serviceType == typeof(IOleServiceProvider) ? this : shell.GetService(serviceType.GUID);
+            return serviceType == typeof(IOleServiceProvider) ? this : GetService(serviceType.GUID);
+        }
+
+        private object GetService(Guid guid)
+        {
+            return guid == typeof(EnvDTE.ProjectItem).GUID ? item : shell.GetService(guid);
         }
 
         int IOleServiceProvider.QueryService(ref Guid guidService, ref Guid riid, out IntPtr ppvObject)
         {
-            return ((IOleServiceProvider)shell).QueryService(ref guidService, ref riid, out ppvObject);
+            object service = GetService(guidService);
+            ppvObject = service == null ? IntPtr.Zero : Marshal.GetIUnknownForObject(service);
+            return service == null ? unchecked((int)0x80004002) : 0;
         }
     }
 }

@@ -71,6 +71,11 @@ namespace VsHost
             Marshal.Release(docViewPointer);
             Marshal.Release(docDataPointer);
             WindowFrame frame = new WindowFrame(this, Path.GetFileName(path) + caption, docView) { Document = path, DocData = docData };
+            System.Reflection.PropertyInfo frameProperty = docView.GetType().GetProperty("Frame", typeof(IVsWindowFrame));
+            if (frameProperty != null)
+            {
+                frameProperty.SetValue(docView, frame, null);
+            }
             uint cookie = nextCookie++;
             documents[cookie] = frame;
             IVsPersistDocData persist = docData as IVsPersistDocData;
