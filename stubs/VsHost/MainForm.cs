@@ -60,6 +60,7 @@ namespace VsHost
             solution.NodeMouseDoubleClick += (s, e) => Run(() => shell.OpenDocument((string)e.Node.Tag));
             shell.Window = this;
             shell.Log = Append;
+            shell.ClearLog = output.Clear;
             shell.ShowErrors = lines => { errors.Items.Clear(); errors.Items.AddRange(lines.ToArray()); };
         }
 

@@ -15,6 +15,15 @@ namespace VsHost
         /// <summary>Shows the lines of the error list; the shell's log when there is no window.</summary>
         public Action<IList<string>> ShowErrors;
 
+        /// <summary>Empties the output window, when there is one.</summary>
+        public Action ClearLog = () => { };
+
+        /// <summary>The Build pane, which the output window always has.</summary>
+        private void CreateBuildPane()
+        {
+            panes[new Guid("1BD8A850-02D1-11D1-BEE7-00A0C913D1F8")] = new OutputPane(this, "Build");
+        }
+
         int IVsOutputWindow.GetPane(ref Guid rguidPane, out IVsOutputWindowPane ppPane)
         {
             OutputPane pane;
@@ -126,6 +135,12 @@ namespace VsHost
             return 0;
         }
 
+        int IVsOutputWindowPane.Clear()
+        {
+            shell.ClearLog();
+            return 0;
+        }
+
         int IVsOutputWindowPane.Activate()
         {
             return 0;
@@ -138,7 +153,6 @@ namespace VsHost
         }
 
         int IVsOutputWindowPane.Hide() => throw new NotImplementedException();
-        int IVsOutputWindowPane.Clear() => throw new NotImplementedException();
         int IVsOutputWindowPane.FlushToTaskList() => throw new NotImplementedException();
         int IVsOutputWindowPane.OutputTaskItemStringEx(string pszOutputString, VSTASKPRIORITY nPriority, VSTASKCATEGORY nCategory, string pszSubcategory, int nBitmap, string pszFilename, uint nLineNum, string pszTaskItemText, string pszLookupKwd) => throw new NotImplementedException();
         int IVsOutputWindowPane.SetName(string pszPaneName) => throw new NotImplementedException();

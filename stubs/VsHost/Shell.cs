@@ -39,6 +39,7 @@ namespace VsHost
                 services[service.GUID] = this;
             }
             services[typeof(SDTE).GUID] = Dte;
+            CreateBuildPane();
         }
 
         /// <summary>Where the shell writes what it reports (the output window's text).</summary>
