@@ -314,10 +314,11 @@ namespace VsHost
             this.project = project;
             Collection = collection;
             Children = new ProjectItems(project, this);
+            // BuildAction holds a prjBuildAction value: 1 compiles the file, 0 leaves it out.
             properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
             {
                 { "FullPath", path }, { "FileName", System.IO.Path.GetFileName(path) }, { "CustomTool", "" }, { "CustomToolNamespace", "" },
-                { "ItemType", path.EndsWith(".cs", StringComparison.OrdinalIgnoreCase) ? "Compile" : "None" }, { "CopyToOutputDirectory", 0u },
+                { "BuildAction", path.EndsWith(".cs", StringComparison.OrdinalIgnoreCase) ? 1 : 0 }, { "CopyToOutputDirectory", 0u },
             };
             Properties = new Properties(this, properties);
         }
@@ -357,7 +358,7 @@ namespace VsHost
 
         public string Kind => "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}";
 
-        public object Object => this;
+        public object Object { get => throw new NotImplementedException(); }
 
         /// <summary>Takes the item (and its nested items) out of the project.</summary>
         public void Remove() => ((ProjectItems)Collection).List.Remove(this);
