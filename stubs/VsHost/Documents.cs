@@ -156,18 +156,6 @@ namespace VsHost
             return 0;
         }
 
-        int IVsQueryEditQuerySave2.QuerySaveFile(string pszMkDocument, uint rgf, VSQEQS_FILE_ATTRIBUTE_DATA[] pFileInfo, out uint pdwQSResult)
-        {
-            pdwQSResult = (uint)tagVSQuerySaveResult.QSR_SaveOK;
-            return 0;
-        }
-
-        int IVsQueryEditQuerySave2.QuerySaveFiles(uint rgfQuerySave, int cFiles, string[] rgpszMkDocuments, uint[] rgrgf, VSQEQS_FILE_ATTRIBUTE_DATA[] rgFileInfo, out uint pdwQSResult)
-        {
-            pdwQSResult = (uint)tagVSQuerySaveResult.QSR_SaveOK;
-            return 0;
-        }
-
         int IVsTrackProjectDocuments2.AdviseTrackProjectDocumentsEvents(IVsTrackProjectDocumentsEvents2 pEventSink, out uint pdwCookie)
         {
             pdwCookie = nextCookie++;
@@ -175,30 +163,10 @@ namespace VsHost
             return 0;
         }
 
-        int IVsTrackProjectDocuments2.UnadviseTrackProjectDocumentsEvents(uint dwCookie)
-        {
-            trackSinks.Remove(dwCookie);
-            return 0;
-        }
-
         int IVsSolution.AdviseSolutionEvents(IVsSolutionEvents pSink, out uint pdwCookie)
         {
             pdwCookie = nextCookie++;
             solutionSinks[pdwCookie] = pSink;
-            return 0;
-        }
-
-        int IVsSolution.UnadviseSolutionEvents(uint dwCookie)
-        {
-            solutionSinks.Remove(dwCookie);
-            return 0;
-        }
-
-        int IVsSolution.GetSolutionInfo(out string pbstrSolutionDirectory, out string pbstrSolutionFile, out string pbstrUserOptsFile)
-        {
-            pbstrSolutionDirectory = Dte.Folder + Path.DirectorySeparatorChar;
-            pbstrSolutionFile = Dte.Solution.FullName;
-            pbstrUserOptsFile = null;
             return 0;
         }
 
@@ -223,6 +191,8 @@ namespace VsHost
         int IVsQueryEditQuerySave2.IsReloadable(string pszMkDocument, out int pbResult) => throw new NotImplementedException();
         int IVsQueryEditQuerySave2.BeginQuerySaveBatch() => throw new NotImplementedException();
         int IVsQueryEditQuerySave2.EndQuerySaveBatch() => throw new NotImplementedException();
+        int IVsQueryEditQuerySave2.QuerySaveFile(string pszMkDocument, uint rgf, VSQEQS_FILE_ATTRIBUTE_DATA[] pFileInfo, out uint pdwQSResult) => throw new NotImplementedException();
+        int IVsQueryEditQuerySave2.QuerySaveFiles(uint rgfQuerySave, int cFiles, string[] rgpszMkDocuments, uint[] rgrgf, VSQEQS_FILE_ATTRIBUTE_DATA[] rgFileInfo, out uint pdwQSResult) => throw new NotImplementedException();
         int IVsTrackProjectDocuments2.BeginBatch() => throw new NotImplementedException();
         int IVsTrackProjectDocuments2.EndBatch() => throw new NotImplementedException();
         int IVsTrackProjectDocuments2.Flush() => throw new NotImplementedException();
@@ -243,6 +213,7 @@ namespace VsHost
         int IVsTrackProjectDocuments2.OnQueryRemoveFiles(IVsProject pProject, int cFiles, string[] rgpszMkDocuments, VSQUERYREMOVEFILEFLAGS[] rgFlags, VSQUERYREMOVEFILERESULTS[] pSummaryResult, VSQUERYREMOVEFILERESULTS[] rgResults) => throw new NotImplementedException();
         int IVsTrackProjectDocuments2.OnQueryRemoveDirectories(IVsProject pProject, int cDirectories, string[] rgpszMkDocuments, VSQUERYREMOVEDIRECTORYFLAGS[] rgFlags, VSQUERYREMOVEDIRECTORYRESULTS[] pSummaryResult, VSQUERYREMOVEDIRECTORYRESULTS[] rgResults) => throw new NotImplementedException();
         int IVsTrackProjectDocuments2.OnAfterSccStatusChanged(IVsProject pProject, int cFiles, string[] rgpszMkDocuments, uint[] rgdwSccStatus) => throw new NotImplementedException();
+        int IVsTrackProjectDocuments2.UnadviseTrackProjectDocumentsEvents(uint dwCookie) => throw new NotImplementedException();
         int IVsSolution.GetProjectEnum(uint grfEnumFlags, ref Guid rguidEnumOnlyThisType, out IEnumHierarchies ppenum) => throw new NotImplementedException();
         int IVsSolution.CreateProject(ref Guid rguidProjectType, string lpszMoniker, string lpszLocation, string lpszName, uint grfCreateFlags, ref Guid iidProject, out IntPtr ppProject) => throw new NotImplementedException();
         int IVsSolution.GenerateUniqueProjectName(string lpszRoot, out string pbstrProjectName) => throw new NotImplementedException();
@@ -276,5 +247,7 @@ namespace VsHost
         int IVsSolution.GenerateNextDefaultProjectName(string pszBaseName, string pszLocation, out string pbstrProjectName) => throw new NotImplementedException();
         int IVsSolution.GetProjectFilesInSolution(uint grfGetOpts, uint cProjects, string[] rgbstrProjectNames, out uint pcProjectsFetched) => throw new NotImplementedException();
         int IVsSolution.CanCreateNewProjectAtLocation(int fCreateNewSolution, string pszFullProjectFilePath, out int pfCanCreate) => throw new NotImplementedException();
+        int IVsSolution.UnadviseSolutionEvents(uint dwCookie) => throw new NotImplementedException();
+        int IVsSolution.GetSolutionInfo(out string pbstrSolutionDirectory, out string pbstrSolutionFile, out string pbstrUserOptsFile) => throw new NotImplementedException();
     }
 }

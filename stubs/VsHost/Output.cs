@@ -123,12 +123,6 @@ namespace VsHost
             return 0;
         }
 
-        int IVsOutputWindowPane.OutputStringThreadSafe(string pszOutputString)
-        {
-            shell.Log(pszOutputString);
-            return 0;
-        }
-
         int IVsOutputWindowPane.OutputTaskItemString(string pszOutputString, VSTASKPRIORITY nPriority, VSTASKCATEGORY nCategory, string pszSubcategory, int nBitmap, string pszFilename, uint nLineNum, string pszTaskItemText)
         {
             shell.Log(pszOutputString);
@@ -141,21 +135,13 @@ namespace VsHost
             return 0;
         }
 
-        int IVsOutputWindowPane.Activate()
-        {
-            return 0;
-        }
-
-        int IVsOutputWindowPane.GetName(ref string pbstrPaneName)
-        {
-            pbstrPaneName = name;
-            return 0;
-        }
-
         int IVsOutputWindowPane.Hide() => throw new NotImplementedException();
         int IVsOutputWindowPane.FlushToTaskList() => throw new NotImplementedException();
         int IVsOutputWindowPane.OutputTaskItemStringEx(string pszOutputString, VSTASKPRIORITY nPriority, VSTASKCATEGORY nCategory, string pszSubcategory, int nBitmap, string pszFilename, uint nLineNum, string pszTaskItemText, string pszLookupKwd) => throw new NotImplementedException();
         int IVsOutputWindowPane.SetName(string pszPaneName) => throw new NotImplementedException();
+        int IVsOutputWindowPane.OutputStringThreadSafe(string pszOutputString) => throw new NotImplementedException();
+        int IVsOutputWindowPane.Activate() => throw new NotImplementedException();
+        int IVsOutputWindowPane.GetName(ref string pbstrPaneName) => throw new NotImplementedException();
     }
 
     /// <summary>The progress sink of a custom tool run: its errors and warnings go to the output.</summary>

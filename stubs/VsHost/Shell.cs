@@ -188,11 +188,6 @@ namespace VsHost
             return pvar == null ? E_FAIL : 0;
         }
 
-        int IVsShell.IsPackageLoaded(ref Guid guidPackage, out IVsPackage ppPackage)
-        {
-            return packages.TryGetValue(guidPackage, out ppPackage) ? 0 : 1;
-        }
-
         int IProfferService.ProfferService(ref Guid rguidService, IOleServiceProvider psp, out uint pdwCookie)
         {
             pdwCookie = nextCookie++;
@@ -215,5 +210,6 @@ namespace VsHost
         int IVsShell.LoadPackageString(ref Guid guidPackage, uint resid, out string pbstrOut) => throw new NotImplementedException();
         int IVsShell.LoadUILibrary(ref Guid guidPackage, uint dwExFlags, out IntPtr phinstOut) => throw new NotImplementedException();
         int IVsShell.IsPackageInstalled(ref Guid guidPackage, out int pfInstalled) => throw new NotImplementedException();
+        int IVsShell.IsPackageLoaded(ref Guid guidPackage, out IVsPackage ppPackage) => throw new NotImplementedException();
     }
 }

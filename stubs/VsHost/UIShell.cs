@@ -170,7 +170,7 @@ namespace VsHost
             return ((IVsWindowFrame)this).Show();
         }
 
-        int IVsWindowFrame.Hide()
+        int IVsWindowFrame.CloseFrame(uint grfSaveOptions)
         {
             if (shell.Window != null)
             {
@@ -179,15 +179,9 @@ namespace VsHost
             return 0;
         }
 
-        int IVsWindowFrame.CloseFrame(uint grfSaveOptions)
-        {
-            return ((IVsWindowFrame)this).Hide();
-        }
-
         int IVsWindowFrame.GetProperty(int propid, out object pvar)
         {
-            pvar = propid == (int)__VSFPROPID.VSFPROPID_DocView ? Pane : propid == (int)__VSFPROPID.VSFPROPID_Caption ? Caption
-                : propid == (int)__VSFPROPID.VSFPROPID_DocData ? DocData : propid == (int)__VSFPROPID.VSFPROPID_pszMkDocument ? Document : null;
+            pvar = propid == (int)__VSFPROPID.VSFPROPID_DocView ? Pane : null;
             return pvar == null ? unchecked((int)0x80004005) : 0;
         }
 
@@ -199,5 +193,6 @@ namespace VsHost
         int IVsWindowFrame.SetGuidProperty(int propid, ref Guid rguid) => throw new NotImplementedException();
         int IVsWindowFrame.QueryViewInterface(ref Guid riid, out IntPtr ppv) => throw new NotImplementedException();
         int IVsWindowFrame.IsOnScreen(out int pfOnScreen) => throw new NotImplementedException();
+        int IVsWindowFrame.Hide() => throw new NotImplementedException();
     }
 }
