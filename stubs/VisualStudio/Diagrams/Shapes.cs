@@ -224,17 +224,19 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
                 return null;
             }
             child.ModelElement = childElement;
+            PointD location = FreeLocation();
+            NestedChildShapes.Add(child);
             if (ShouldAutoPlaceChildShapes && child is NodeShape)
             {
-                child.Location = FreeLocation(child.Size);
+                child.Location = location;
             }
-            NestedChildShapes.Add(child);
             OnChildConfiguring(child, true);
             child.OnInitialize();
             return child;
         }
 
-        private PointD FreeLocation(SizeD size)
+        /// <summary>Right of the last node shape, wrapping to a new row past 10 inches.</summary>
+        private PointD FreeLocation()
         {
             const double margin = 0.5;
             double x = margin;
@@ -388,6 +390,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         {
             AbsoluteBoundingBox = new RectangleD(0, 0, 11, 8.5);
             Store.EventManagerDirectory.ElementDeleted.Add(OnElementDeleted);
+            Store.TransactionManager.TransactionCommitting += OnCommitting;
         }
 
         public event EventHandler<ElementDeletedEventArgs> DiagramRemoved;
@@ -562,7 +565,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public void Print(Graphics graphics, Rectangle bounds, PointD offset, float zoom) { }
 
+        /// <summary>Called before each top-level transaction of the store commits.</summary>
         public virtual void OnTransactionCommitting(TransactionCommitEventArgs e) { }
+
+        private void OnCommitting(object sender, TransactionCommitEventArgs e)
+        {
+            if (!IsDeleted)
+            {
+                OnTransactionCommitting(e);
+            }
+        }
 
         private void OnElementDeleted(object sender, ElementDeletedEventArgs e)
         {
@@ -587,6 +599,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             if (disposing && !Store.Disposed)
             {
                 Store.EventManagerDirectory.ElementDeleted.Remove(OnElementDeleted);
+                Store.TransactionManager.TransactionCommitting -= OnCommitting;
             }
         }
     }
@@ -766,7 +779,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public RectangleD HeaderBounds { get { return new RectangleD(0, 0, Size.Width, 0.2); } }
         public ListFieldSnakingInfo SnakingInfo { get { return snakingInfo; } }
 
-        private ShapeField HeaderBackgroundField { get { return ShapeFields[0]; } }
+        protected ShapeField HeaderBackgroundField { get { return ShapeFields[0]; } }
 
         /// <summary>Header background, header text, expand button, list background, then the list.</summary>
         protected override void InitializeShapeFields(IList<ShapeField> shapeFields)
@@ -879,7 +892,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
     }
 
-    /// <summary>The items selected in a view; the first is the primary and focused item.</summary>
+    /// <summary>The items selected in a view; the first is the primary and focused item. Changes are reported to the view's doc view.</summary>
     public class SelectedShapesCollection : IEnumerable<DiagramItem>
     {
         private readonly List<DiagramItem> items = new List<DiagramItem>();
@@ -893,9 +906,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             return items.Contains(item);
         }
 
+        internal event EventHandler Changed;
+
         public void Clear()
         {
             items.Clear();
+            OnChanged();
         }
 
         public void Set(DiagramItem item)
@@ -905,12 +921,23 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             {
                 items.Add(item);
             }
+            OnChanged();
         }
 
         public void Set(DiagramItemCollection collection)
         {
             items.Clear();
             items.AddRange(collection);
+            OnChanged();
+        }
+
+        private void OnChanged()
+        {
+            EventHandler handler = Changed;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
         }
 
         public void SelectFocusedItemOrAncestor() { }
