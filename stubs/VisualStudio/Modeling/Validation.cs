@@ -69,6 +69,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
     {
         private readonly List<ValidationMessageObserver> observers = new List<ValidationMessageObserver>();
         private readonly List<ValidationMessage> messages = new List<ValidationMessage>();
+        public IEnumerable<ValidationMessage> ValidationMessages => messages;
 
 
         public void AddObserver(ValidationMessageObserver observer) { if (!observers.Contains(observer)) observers.Add(observer); }
