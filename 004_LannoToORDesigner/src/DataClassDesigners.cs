@@ -72,6 +72,60 @@ namespace LannoTo.ORDesigner {
 			return MyProjectUtil.FindDesigners();
 		}
 
+		/// <summary>
+		/// The model of the designer that has the item open, or null when no designer has it open.
+		/// </summary>
+		public IModelBuilder OpenModel(ProjectItem designerId) {
+			ProjectItemIdentifier key = new ProjectItemIdentifier(designerId);
+			IModelBuilder builder;
+			DataContext model = GetOpenModel(designerId);
+			if(model == null) {
+				hashtable.Remove(key);
+				return null;
+			}
+			if(!hashtable.TryGetValue(key, out builder) || builder.ObjectModel != model) {
+				builder = model.ModelBuilder;
+				hashtable[key] = builder;
+			}
+			return builder;
+		}
+
+		public bool IsDesignerActive(ProjectItem designerId) {
+			return GetOpenModel(designerId) != null;
+		}
+
+		public bool? GetLastValidationResult(ProjectItem pi) {
+			bool result;
+			return validationResultCache.TryGetValue(new ProjectItemIdentifier(pi), out result) ? result : (bool?)null;
+		}
+
+		public void SetLastValidationResult(ProjectItem pi, bool result) {
+			validationResultCache[new ProjectItemIdentifier(pi)] = result;
+		}
+
+		/// <summary>
+		/// The model of the item's file in the running document table, when a designer has it.
+		/// </summary>
+		private static DataContext GetOpenModel(ProjectItem item) {
+			Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable table = Services.IVsRunningDocumentTable;
+			if(item == null || table == null) {
+				return null;
+			}
+			Microsoft.VisualStudio.Shell.Interop.IVsHierarchy hierarchy;
+			uint itemId, cookie;
+			IntPtr docData;
+			if(table.FindAndLockDocument((uint)Microsoft.VisualStudio.Shell.Interop._VSRDTFLAGS.RDT_NoLock, item.get_FileNames(0), out hierarchy, out itemId, out docData, out cookie) != 0 || docData == IntPtr.Zero) {
+				return null;
+			}
+			try {
+				ORDesignerDocData designer = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(docData) as ORDesignerDocData;
+				return designer == null ? null : designer.RootElement as DataContext;
+			}
+			finally {
+				System.Runtime.InteropServices.Marshal.Release(docData);
+			}
+		}
+
 		private readonly Dictionary<ProjectItemIdentifier, IModelBuilder> hashtable = new Dictionary<ProjectItemIdentifier, IModelBuilder>();
 
 		private readonly Dictionary<ProjectItemIdentifier, bool> validationResultCache = new Dictionary<ProjectItemIdentifier, bool>();

@@ -317,7 +317,7 @@ namespace VsHost
             // BuildAction holds a prjBuildAction value: 1 compiles the file, 0 leaves it out.
             properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
             {
-                { "FullPath", path }, { "FileName", System.IO.Path.GetFileName(path) }, { "CustomTool", "" }, { "CustomToolNamespace", "" },
+                { "FullPath", path }, { "FileName", System.IO.Path.GetFileName(path) }, { "CustomTool", "" }, { "CustomToolNamespace", "" }, { "SubType", "" },
                 { "BuildAction", path.EndsWith(".cs", StringComparison.OrdinalIgnoreCase) ? 1 : 0 }, { "CopyToOutputDirectory", 0u },
             };
             Properties = new Properties(this, properties);

@@ -777,6 +777,19 @@ namespace LannoTo.ORDesigner.CodeGenerator
             }
         }
 
+        /// <summary>
+        /// Adds the assemblies the generated code needs to the project; a failure becomes a
+        /// warning of the custom tool.
+        /// </summary>
+        private void AddReferenceDLLsToProject(ICollection<string> referenceDLLs)
+        {
+            string error = CodeGenUtils.AddReferenceDLLToProject(SiteServiceProvider, referenceDLLs);
+            if (!string.IsNullOrEmpty(error) && CodeGeneratorProgress != null)
+            {
+                CodeGeneratorProgress.GeneratorError(1, 0, error, 0, 0);
+            }
+        }
+
         private void SetErrorInfo(int hr, string errorMessage)
         {
             if (GetService(typeof(IVsUIShell)) is IVsUIShell)
