@@ -1,6 +1,6 @@
 namespace LannoTo.ORDesigner.UI
 {
-    partial class MyUpdateModelForm
+    partial class UpdateModelForm
     {
         private System.ComponentModel.IContainer components = null;
 
@@ -16,7 +16,7 @@ namespace LannoTo.ORDesigner.UI
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MyUpdateModelForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UpdateModelForm));
             this.panel1 = new System.Windows.Forms.Panel();
             this.checkBox1 = new System.Windows.Forms.CheckBox();
             this.btnCancle = new System.Windows.Forms.Button();
@@ -30,6 +30,7 @@ namespace LannoTo.ORDesigner.UI
             this.tabRemove = new System.Windows.Forms.TabPage();
             this.trvRemove = new System.Windows.Forms.TreeView();
             this.tabSQL = new System.Windows.Forms.TabPage();
+            this.txtSQL = new System.Windows.Forms.TextBox();
             this.panel1.SuspendLayout();
             this.tabControl.SuspendLayout();
             this.tabAdd.SuspendLayout();
@@ -97,6 +98,7 @@ namespace LannoTo.ORDesigner.UI
             this.tabControl.SelectedIndex = 0;
             this.tabControl.Size = new System.Drawing.Size(542, 306);
             this.tabControl.TabIndex = 1;
+            this.tabControl.SelectedIndexChanged += new System.EventHandler(this.tabControl_SelectedIndexChanged);
             // 
             // tabAdd
             // 
@@ -179,6 +181,7 @@ namespace LannoTo.ORDesigner.UI
             // 
             // tabSQL
             // 
+            this.tabSQL.Controls.Add(this.txtSQL);
             this.tabSQL.Location = new System.Drawing.Point(4, 23);
             this.tabSQL.Name = "tabSQL";
             this.tabSQL.Padding = new System.Windows.Forms.Padding(3);
@@ -187,7 +190,16 @@ namespace LannoTo.ORDesigner.UI
             this.tabSQL.Text = "Executed SQL";
             this.tabSQL.UseVisualStyleBackColor = true;
             // 
-            // MyUpdateModelForm
+            // txtSQL
+            // 
+            this.txtSQL.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.txtSQL.Multiline = true;
+            this.txtSQL.Name = "txtSQL";
+            this.txtSQL.ReadOnly = true;
+            this.txtSQL.ScrollBars = System.Windows.Forms.ScrollBars.Both;
+            this.txtSQL.TabIndex = 0;
+            // 
+            // UpdateModelForm
             // 
             this.AcceptButton = this.btnOK;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
@@ -200,9 +212,9 @@ namespace LannoTo.ORDesigner.UI
             this.Location = global::LannoTo.ORDesigner.Properties.Settings.Default.UpdateModelDialogLocation;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.Name = "MyUpdateModelForm";
+            this.Name = "UpdateModelForm";
             this.Text = "Update Model Dialog";
-            this.Load += new System.EventHandler(this.MyUpdateModelForm_Load);
+            this.Load += new System.EventHandler(this.UpdateModelForm_Load);
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();
             this.tabControl.ResumeLayout(false);
@@ -225,5 +237,6 @@ namespace LannoTo.ORDesigner.UI
         private System.Windows.Forms.CheckBox checkBox1;
         private System.Windows.Forms.Button btnCancle;
         private System.Windows.Forms.TabPage tabSQL;
+        private System.Windows.Forms.TextBox txtSQL;
     }
 }

@@ -14,7 +14,7 @@ using Microsoft.VisualStudio.Modeling;
 
 namespace LannoTo.ORDesigner.UI
 {
-    internal partial class MyUpdateModelForm : Form
+    internal partial class UpdateModelForm : Form
     {
         /// <summary>
         /// Each value is both an index into imageList1 (0 Tables.gif through 4 Column.gif) and, for
@@ -50,9 +50,22 @@ namespace LannoTo.ORDesigner.UI
             public MemberProperty New;
         }
 
-        internal ORDesignerDiagram Diagram { get; set; }
+        /// <summary>
+        /// DatabaseToModel changes the model from the schema; ModelToDatabase runs DDL on the
+        /// database so that it matches the model.
+        /// </summary>
+        internal enum Direction
+        {
+            DatabaseToModel,
+            ModelToDatabase
+        }
 
-        public MyUpdateModelForm(ORDesignerDiagram diagram)
+        internal DataContext DataContext { get; set; }
+
+        private readonly IDBSchemaServer database;
+        private readonly Direction direction;
+
+        public UpdateModelForm(DataContext dataContext, IDBSchemaServer server, Direction direction)
         {
             InitializeComponent();
             // The binding writes Size back to the setting as the user resizes, and the next line
@@ -133,12 +146,15 @@ namespace LannoTo.ORDesigner.UI
             trvRefresh.AfterCheck += checkedHandler;
             trvRemove.AfterCheck += checkedHandler;
 
-            Diagram = diagram;
-            DataContext dataContext = DiagramUtils.GetDataContext(diagram);
-            var cntx = new ConfigurationContext(dataContext.DesignConnection.DesigntimeConnectionString,
-                dataContext.DesignConnection.Provider, Services.ServiceProvider, false);
-            cntx.EnsureConnectionOpen();
-            IDBSchemaServer server = SchemaServerUtil.CreateMetadata(dataContext.DesignConnection.DesigntimeConnectionString, dataContext.DesignConnection.Provider);
+            DataContext = dataContext;
+            database = server;
+            this.direction = direction;
+            // Tables with no class are added to the model, or dropped from the database; classes
+            // with no table are removed from the model, or created in the database.
+            TreeView tablesTree = direction == Direction.DatabaseToModel ? trvAdd : trvRemove;
+            TreeView classesTree = direction == Direction.DatabaseToModel ? trvRemove : trvAdd;
+            FontStyle columnOnlyStyle = direction == Direction.DatabaseToModel ? FontStyle.Bold : FontStyle.Strikeout;
+            FontStyle memberOnlyStyle = direction == Direction.DatabaseToModel ? FontStyle.Strikeout : FontStyle.Bold;
             IDBSchemaTables tables = server.Tables;
             //wash out all existing tables
             var dataClassList = dataContext.Elements.OfType<DataClass>();
@@ -175,11 +191,11 @@ namespace LannoTo.ORDesigner.UI
                 }
                 if (!table.IsView)
                 {
-                    trvAdd.Nodes[(int) ImageIndex.Tables].Nodes.Add(tableNode);
+                    tablesTree.Nodes[(int) ImageIndex.Tables].Nodes.Add(tableNode);
                 }
                 else
                 {
-                    trvAdd.Nodes[(int) ImageIndex.Views].Nodes.Add(tableNode);
+                    tablesTree.Nodes[(int) ImageIndex.Views].Nodes.Add(tableNode);
                 }
             }
             // A root is checked only when it has children. Setting it fires checkedHandler, so
@@ -198,7 +214,7 @@ namespace LannoTo.ORDesigner.UI
                         SelectedImageIndex = (int) ImageIndex.Table,
                         Tag = dataClass
                     };
-                trvRemove.Nodes[(int) ImageIndex.Tables].Nodes.Add(dataNode);
+                classesTree.Nodes[(int) ImageIndex.Tables].Nodes.Add(dataNode);
             }
             // Classes are only ever placed under the Tables root, so the Views root here has no
             // children and stays unchecked.
@@ -245,7 +261,7 @@ namespace LannoTo.ORDesigner.UI
                     // NodeFont is set only after the Add, because node.TreeView is null until the
                     // node belongs to a tree. The bold style is also the marker btnOK_Click reads
                     // to pick the columns to add, so changing the style changes what gets added.
-                    node.NodeFont = new Font(node.TreeView.Font, FontStyle.Bold);
+                    node.NodeFont = new Font(node.TreeView.Font, columnOnlyStyle);
                 }
                 foreach (var memberProperty in pair.DataClass.MemberProperty.Except(washOutColumns.Select(o => o.member)))
                 {
@@ -259,7 +275,7 @@ namespace LannoTo.ORDesigner.UI
                     tableNode.Nodes.Add(node);
                     // Strikeout marks a member with no matching column, and btnOK_Click removes
                     // the members it finds with this style.
-                    node.NodeFont = new Font(node.TreeView.Font, FontStyle.Strikeout);
+                    node.NodeFont = new Font(node.TreeView.Font, memberOnlyStyle);
                 }
                 foreach (var a in washOutColumns)
                 {
@@ -421,7 +437,25 @@ namespace LannoTo.ORDesigner.UI
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
-            var dataContext = DiagramUtils.GetDataContext(Diagram);
+            if (direction == Direction.ModelToDatabase)
+            {
+                var writer = new System.IO.StringWriter();
+                try
+                {
+                    database.ExecuteCommand(GetScripts(), writer);
+                }
+                catch (Exception ex)
+                {
+                    // Nothing was changed (the scripts run in one transaction): the log and the
+                    // error stay on the SQL tab.
+                    txtSQL.Text = writer + Environment.NewLine + ex.Message;
+                    tabControl.SelectedTab = tabSQL;
+                    return;
+                }
+                DialogResult = DialogResult.OK;
+                return;
+            }
+            var dataContext = DataContext;
             var dataClasses = new List<DataClass>();
             foreach (TreeNode node in trvAdd.Nodes[(int) ImageIndex.Tables].Nodes)
             {
@@ -469,7 +503,46 @@ namespace LannoTo.ORDesigner.UI
                 }
                 trans.Commit();
             }
-            Close();
+            DialogResult = DialogResult.OK;
+        }
+
+        /// <summary>
+        /// The DDL that makes the database match the model: CREATE TABLE for each checked class
+        /// with no table, DROP TABLE for each checked table with no class, and one ALTER TABLE
+        /// per checked table for the bold (new), red (changed) and struck-out (dropped) columns.
+        /// </summary>
+        internal string[] GetScripts()
+        {
+            var scripts = new List<string>();
+            foreach (TreeNode node in trvAdd.Nodes[(int) ImageIndex.Tables].Nodes)
+            {
+                if (node.Checked)
+                    scripts.Add(database.GenerateCreateTableSQL((DataClass) node.Tag));
+            }
+            foreach (TreeNode node in trvRemove.Nodes[(int) ImageIndex.Tables].Nodes.Cast<TreeNode>().Union(
+                trvRemove.Nodes[(int) ImageIndex.Views].Nodes.Cast<TreeNode>()))
+            {
+                if (node.Checked)
+                    scripts.Add(database.GenerateDropTableSQL((IDBSchemaTable) node.Tag));
+            }
+            foreach (TreeNode tableNode in trvRefresh.Nodes[(int) ImageIndex.Tables].Nodes)
+            {
+                if (!tableNode.Checked)
+                    continue;
+                var nodes = tableNode.Nodes.Cast<TreeNode>().ToList();
+                var addMembers = nodes.Where(o => o.NodeFont != null && o.NodeFont.Bold).Select(o => (MemberProperty) o.Tag).ToArray();
+                var updateMembers = nodes.Where(o => o.ForeColor == Color.Red).Select(o => ((MemberPropertyPair) o.Tag).Old).ToArray();
+                var dropColumns = nodes.Where(o => o.NodeFont != null && o.NodeFont.Strikeout).Select(o => (IDBSchemaColumn) o.Tag).ToArray();
+                if (addMembers.Length + updateMembers.Length + dropColumns.Length > 0)
+                    scripts.Add(database.GenerateUpdateTableSQL(((TableDataClassPair) tableNode.Tag).Table, addMembers, updateMembers, dropColumns));
+            }
+            return scripts.ToArray();
+        }
+
+        private void tabControl_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (tabControl.SelectedTab == tabSQL && direction == Direction.ModelToDatabase)
+                txtSQL.Text = string.Join(Environment.NewLine, GetScripts());
         }
 
         /// <summary>
@@ -489,7 +562,7 @@ namespace LannoTo.ORDesigner.UI
         }
 
 
-        private void MyUpdateModelForm_Load(object sender, EventArgs e)
+        private void UpdateModelForm_Load(object sender, EventArgs e)
         {
 
         }
