@@ -11,6 +11,11 @@ namespace Microsoft.VSDesigner
     public static class DesignerUtil
     {
     }
+
+    /// <summary>The designer's view of the target framework of a project.</summary>
+    public class MultiTargetService
+    {
+    }
 }
 
 namespace Microsoft.VSDesigner.VSDesignerPackage

@@ -27,6 +27,11 @@ namespace LannoTo.VSDesigner.Data.Schema
 
         #region IDBSchemaColumn Members
 
+        public string Comment
+        {
+            get { return source.Comment; }
+        }
+
         public DbType DbType
         {
             get { return source.DbType; }
