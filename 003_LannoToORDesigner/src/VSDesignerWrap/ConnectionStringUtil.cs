@@ -30,6 +30,10 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
         }
 
         #region defaunt implementation
+        public string ConvertLocalConnection(string ProviderName, string RuntimeConnectionString)
+        {
+            return (string)InvokePublicMethod("ConvertLocalConnection", new object[] { ProviderName, RuntimeConnectionString });
+        }
         public bool HasSensitiveInfo(string ProviderName, string ConnectionString)
         {
             return (bool)InvokePublicMethod("HasSensitiveInfo", new object[] { ProviderName, ConnectionString });

@@ -92,6 +92,26 @@ namespace Microsoft.VSDesigner.VSDesignerPackage
 
 namespace Microsoft.VSDesigner.Data
 {
+    using System.CodeDom.Compiler;
+
+    internal static class DesignUtil
+    {
+        private const string VBProjectKind = "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}";
+
+        /// <summary>The code provider of the project's language: Visual Basic for a VB project, C# otherwise.</summary>
+        internal static CodeDomProvider GetCodeDomProvider(IServiceProvider provider, Project project)
+        {
+            bool vb = project != null && string.Equals(project.Kind, VBProjectKind, StringComparison.OrdinalIgnoreCase);
+            return CodeDomProvider.CreateProvider(vb ? "VisualBasic" : "CSharp");
+        }
+
+        /// <summary>The host serves every project from its one service provider.</summary>
+        internal static IServiceProvider GetServiceProviderForProject(IServiceProvider provider, Project project)
+        {
+            return provider;
+        }
+    }
+
     public static class DataDesignUtil
     {
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
