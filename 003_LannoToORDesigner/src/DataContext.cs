@@ -930,7 +930,7 @@ namespace LannoTo.ORDesigner
 
         #region ImportNamespaces Domain Property code
 
-        [Editor(typeof(StringCollectionEditor), typeof(UITypeEditor))]
+        [Editor("System.Windows.Forms.Design.StringCollectionEditor, System.Design, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(UITypeEditor))]
         [Browsable(false)]
         [ReadOnly(true)]
         [DisplayNameResource("LannoTo.ORDesigner.DataContext/ImportNamespaces.DisplayName", typeof(ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]

@@ -264,4 +264,22 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public ConnectorDecoratorPosition Position { get; private set; }
     }
+
+    public enum ShapeDecoratorPosition
+    {
+        InnerTopCenter,
+        InnerTopLeft,
+        Center
+    }
+
+    public class ShapeDecorator : Decorator
+    {
+        public ShapeDecorator(ShapeField field, ShapeDecoratorPosition position, PointD offset)
+            : base(field)
+        {
+            Position = position;
+        }
+
+        public ShapeDecoratorPosition Position { get; private set; }
+    }
 }
