@@ -20,7 +20,8 @@ namespace LannoTo.ORDesigner
         ResultSet = 0x80,
         MethodPaneBackground = 0x100,
         Association = 0x200,
-        Inheritance = 0x400
+        Inheritance = 0x400,
+        Function = 0x800
     }
 
 }

@@ -57,7 +57,7 @@ namespace LannoTo.ORDesigner
 				{
 					return;
 				}
-				Document document = dte.ActiveDocument;
+				EnvDTE.Document document = dte.ActiveDocument;
 				document.Save(document.FullName);
 				Directory.CreateDirectory(ApplicationInfo.TemplatesPath);
 				string target = Path.Combine(ApplicationInfo.TemplatesPath, document.Name);

@@ -1197,7 +1197,7 @@ namespace LannoTo.ORDesigner
 
 			private static string GetText()
 			{
-				return Resources.OpenTemplatesFolder;
+				return Properties.Resources.OpenTemplatesFolder;
 			}
 
 			private static void OnCommandClick(object sender, EventArgs args)

@@ -18,7 +18,7 @@ namespace LannoTo.ORDesigner
 			IVsHierarchy hierarchy = VSProjectUtil.GetHierarchyFromProject(ServiceProvider, item.ContainingProject);
 			object services;
 			if (hierarchy != null
-				&& ErrorHandler.Succeeded(hierarchy.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID2.VSHPROPID_StartupServices, out services))
+				&& ErrorHandler.Succeeded(hierarchy.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_StartupServices, out services))
 				&& services is IVsProjectStartupServices)
 			{
 				Guid package = typeof(ORDesignerPackage).GUID;

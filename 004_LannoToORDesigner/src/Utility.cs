@@ -124,7 +124,7 @@ namespace LannoTo.ORDesigner {
                 }
 
                 // The item's first file name is used to find its directory for the scan below.
-                string computeTrueDesignerFile = ((DTE.ProjectItem)item.ProjectItem)[0];
+                string computeTrueDesignerFile = ((DTE.ProjectItem)item.ProjectItem).get_FileNames(0);
                 FileInfo designerInfo = new FileInfo(computeTrueDesignerFile);
                 foreach (FileInfo f in designerInfo.Directory.GetFiles()) {
                     string[] tmp = f.Name.ToLower().Split('.');

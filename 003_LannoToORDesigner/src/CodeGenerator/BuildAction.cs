@@ -22,5 +22,6 @@ namespace LannoTo.ORDesigner.CodeGenerator
         Never = 0,
         Always = 1,
         IfNewer = 2,
+        CopyIfNewer = IfNewer,
     }
 }

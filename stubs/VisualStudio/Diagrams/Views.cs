@@ -158,7 +158,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         private readonly SelectedShapesCollection selection = new SelectedShapesCollection();
         private Diagram diagram;
 
-        public event EventHandler ZoomChanged;
+        public event EventHandler<DiagramEventArgs> ZoomChanged;
         public event ScrollPositionChangedEventHandler ScrollPositionChanged;
         public event ScrollRangeChangedEventHandler ScrollRangeChanged;
 

@@ -16,3 +16,11 @@ namespace VsWebSite
     {
     }
 }
+
+namespace VsWebSite90
+{
+    public interface VSWebProjectItem2
+    {
+        void RunCustomTool();
+    }
+}

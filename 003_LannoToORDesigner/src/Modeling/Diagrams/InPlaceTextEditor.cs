@@ -15,6 +15,7 @@ namespace LannoTo.ORDesigner.Modeling.Diagrams {
 		public bool WordWrap { get; set; }
 		public StringAlignment HorizontalAlignment { get; set; }
 		public Font Font { get; private set; }
+		public System.Windows.Forms.TextBox EditorControl { get; } = new System.Windows.Forms.TextBox();
 
 		/// <summary>
 		/// The shape, field and sub-field being edited; null when no edit is open.

@@ -7,7 +7,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
     /// The model explorer's walk: from an element down its embedding relationships to the
     /// elements it embeds.
     /// </summary>
-    internal class DslModelExplorerFilter : IElementVisitorFilter
+    internal class DslModelExplorerFilter : LannoTo.ORDesigner.Modeling.IElementVisitorFilter
     {
         public VisitorFilterResult ShouldVisitRelationship(ElementWalker walker, ModelElement sourceElement, DomainRoleInfo sourceRoleInfo, DomainRelationshipInfo domainRelationshipInfo, ElementLink targetRelationship)
         {

@@ -8,6 +8,8 @@ namespace LannoTo.ORDesigner.Modeling.Shell
 	using System.Diagnostics;
 	using Microsoft.VisualStudio.Modeling;
     using System.Collections.ObjectModel;
+    using IElementVisitor = LannoTo.ORDesigner.Modeling.IElementVisitor;
+    using IElementVisitorFilter = LannoTo.ORDesigner.Modeling.IElementVisitorFilter;
 
 	/// <summary>
 	/// Class that walks the ModelExplorer tree. This is used by the DslModelExplorerViewModel.

@@ -15,7 +15,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
     /// relationships from the root elements after each change to the store. Selecting a node
     /// selects its element; the commands add, delete and show the properties of elements.
     /// </summary>
-    public abstract class ModelExplorerTreeContainer : UserControl
+    public class ModelExplorerTreeContainer : UserControl
     {
         private readonly IServiceProvider serviceProvider;
         private readonly TreeView objectModelBrowser;
@@ -23,7 +23,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
         private ModelingDocData modelingDocData;
         private LannoTo.ORDesigner.Modeling.IElementVisitor visitor;
 
-        protected ModelExplorerTreeContainer(IServiceProvider serviceProvider)
+        public ModelExplorerTreeContainer(IServiceProvider serviceProvider)
         {
             this.serviceProvider = serviceProvider;
             objectModelBrowser = new TreeView { Dock = DockStyle.Fill, HideSelection = false, ImageList = new ImageList() };
@@ -39,11 +39,21 @@ namespace LannoTo.ORDesigner.Modeling.Shell
 
         public GetModelElementDisplayNameEventHandler GetModelElementDisplayNameEventHandler { get; set; }
 
-        protected abstract CommandID ContextMenuCommandId { get; }
+        /// <summary>The context menu of the tree's nodes; none by default.</summary>
+        protected virtual CommandID ContextMenuCommandId
+        {
+            get { return null; }
+        }
 
-        protected abstract Guid RootElementDomainClassId { get; }
+        protected virtual Guid RootElementDomainClassId
+        {
+            get { return Guid.Empty; }
+        }
 
-        protected abstract IList FindRootElements(Store store);
+        protected virtual IList FindRootElements(Store store)
+        {
+            return new ArrayList();
+        }
 
         /// <summary>The document shown; the tree follows the changes committed to its store.</summary>
         public ModelingDocData ModelingDocData
@@ -82,6 +92,12 @@ namespace LannoTo.ORDesigner.Modeling.Shell
                 RoleTreeNode roleNode = objectModelBrowser.SelectedNode as RoleTreeNode;
                 return roleNode == null ? null : roleNode.RolePlayer;
             }
+        }
+
+        /// <summary>The merge operations of the document's store, or null without a document.</summary>
+        protected ElementOperations ElementOperations
+        {
+            get { return modelingDocData == null ? null : new ElementOperations(serviceProvider, modelingDocData.Store); }
         }
 
         protected ISelectionService SelectionService
@@ -225,7 +241,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
             }
             objectModelBrowser.SelectedNode = e.Node;
             IMenuCommandService menuService = serviceProvider.GetService(typeof(IMenuCommandService)) as IMenuCommandService;
-            if (menuService != null)
+            if (menuService != null && ContextMenuCommandId != null)
             {
                 Point point = objectModelBrowser.PointToScreen(e.Location);
                 menuService.ShowContextMenu(ContextMenuCommandId, point.X, point.Y);
