@@ -15,7 +15,6 @@ using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Validation;
 using LannoTo.ORDesigner.Common;
 using LannoTo.ORDesigner.UI;
-using Decode.MsSqlSchema;
 
 namespace LannoTo.ORDesigner
 {
