@@ -14,13 +14,13 @@ namespace LannoTo.ORDesigner
         /// Casts the raw property value straight to the enum, so a missing item or a value of
         /// another type throws instead of returning a default.
         /// </summary>
-        public static CopyToOutputDirectory CopyToOutputDirectory(this Properties properties)
+        public static CopyToOutputDirectory CopyToOutputDirectory(this EnvDTE.Properties properties)
         {
             Property prop = properties.Item("CopyToOutputDirectory");
             return (CodeGenerator.CopyToOutputDirectory)prop.Value;
         }
 
-        public static string CustomToolNamespace(this Properties properties)
+        public static string CustomToolNamespace(this EnvDTE.Properties properties)
         {
             // Stays null when the item is absent or its value is not a string, so callers must
             // handle null as well as empty.
@@ -33,7 +33,7 @@ namespace LannoTo.ORDesigner
             return customToolNamespace;
         }
 
-        public static string RootNamespace(this Properties properties)
+        public static string RootNamespace(this EnvDTE.Properties properties)
         {
             String rootNamespace = null;
             Property rootNamespaceProp = properties.Item("RootNamespace");
@@ -48,19 +48,19 @@ namespace LannoTo.ORDesigner
         /// Setter and getter share the name BuildAction and differ only by the extra parameter; the
         /// getter returns the raw object uncast.
         /// </summary>
-        public static void BuildAction(this Properties properties, BuildAction buildAction)
+        public static void BuildAction(this EnvDTE.Properties properties, BuildAction buildAction)
         {
             Property prop = properties.Item("BuildAction");
             prop.Value = buildAction;
         }
 
-        public static object BuildAction(this Properties properties)
+        public static object BuildAction(this EnvDTE.Properties properties)
         {
             Property prop = properties.Item("BuildAction");
             return prop.Value;
         }
 
-        public static void CopyToOutputDirectory(this Properties properties, CopyToOutputDirectory value)
+        public static void CopyToOutputDirectory(this EnvDTE.Properties properties, CopyToOutputDirectory value)
         {
             Property prop = properties.Item("CopyToOutputDirectory");
             prop.Value = value;
