@@ -45,6 +45,7 @@ namespace LannoTo.ORDesigner.UI
         /// | SupportsKeyboardNavigation, so test bits rather than compare whole values.
         /// </summary>
         Default = 0x00000000,
+        NotSupported = 0x00000000,
         DisplayReadOnly = 0x00000001,
         Unsupported = 0x00000001,
         SupportsInPlaceEdit = 0x00000002,

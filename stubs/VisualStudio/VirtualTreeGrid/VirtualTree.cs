@@ -41,6 +41,7 @@ namespace Microsoft.VisualStudio.VirtualTreeGrid
         public Color BackColor;
         public bool Bold;
         public bool GrayText;
+        public ImageList ImageList;
     }
 
     public enum TreeNavigation
@@ -305,6 +306,9 @@ namespace Microsoft.VisualStudio.VirtualTreeGrid
         private const int Indent = 16;
         private IMultiColumnTree tree;
         private int currentIndex = -1;
+        private TextBox editor;
+        private int editRow;
+        private int editColumn;
 
         public VirtualTreeControl()
         {
@@ -313,6 +317,14 @@ namespace Microsoft.VisualStudio.VirtualTreeGrid
         }
 
         public VirtualTreeLabelEditActivationStyles LabelEditSupport { get; set; }
+        public SelectionMode SelectionMode { get; set; }
+        public ImageList ImageList { get; set; }
+        public bool HasHorizontalGridLines { get; set; }
+        public bool HasVerticalGridLines { get; set; }
+        public bool ShowToolTips { get; set; }
+        public bool IsDragSource { get; set; }
+        public bool MultiColumnHighlight { get; set; }
+        public bool StandardCheckBoxes { get; set; }
 
         public ITree Tree
         {
@@ -371,8 +383,65 @@ namespace Microsoft.VisualStudio.VirtualTreeGrid
             base.OnMouseDown(e);
             Focus();
             int row = e.Y / (Font.Height + 4);
-            if (tree != null && row < tree.VisibleItemCount)
-                CurrentIndex = row;
+            if (tree == null || row >= tree.VisibleItemCount)
+                return;
+            bool again = row == currentIndex;
+            CurrentIndex = row;
+            if (again && (LabelEditSupport & VirtualTreeLabelEditActivationStyles.ImmediateMouse) != 0)
+                BeginLabelEdit(row, Math.Min(tree.ColumnCount - 1, e.X / (ClientSize.Width / Math.Max(1, tree.ColumnCount))));
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (!e.Handled && e.KeyCode == Keys.F2 && tree != null && currentIndex >= 0 && currentIndex < tree.VisibleItemCount)
+                BeginLabelEdit(currentIndex, 0);
+        }
+
+        public bool InLabelEdit
+        {
+            get { return editor != null; }
+        }
+
+        /// <summary>Edits a cell's text in a text box over it; Enter commits it to the row's branch, Escape cancels.</summary>
+        public void BeginLabelEdit(int row, int column)
+        {
+            EndLabelEdit(true);
+            int branchRow, level;
+            IBranch branch = tree.LocateRow(row, out branchRow, out level);
+            int height = Font.Height + 4;
+            int width = ClientSize.Width / Math.Max(1, tree.ColumnCount);
+            editRow = row;
+            editColumn = column;
+            editor = new TextBox { Text = branch.GetText(branchRow, column), Bounds = new Rectangle(column * width, row * height, width, height) };
+            editor.KeyDown += delegate(object sender, KeyEventArgs e)
+            {
+                if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape)
+                {
+                    EndLabelEdit(e.KeyCode == Keys.Escape);
+                    e.Handled = true;
+                }
+            };
+            Controls.Add(editor);
+            editor.Focus();
+        }
+
+        public void EndLabelEdit(bool cancel)
+        {
+            TextBox ended = editor;
+            if (ended == null)
+                return;
+            editor = null;
+            string text = ended.Text;
+            Controls.Remove(ended);
+            ended.Dispose();
+            if (!cancel && editRow < tree.VisibleItemCount)
+            {
+                int branchRow, level;
+                tree.LocateRow(editRow, out branchRow, out level).CommitLabelEdit(branchRow, editColumn, text);
+            }
+            Focus();
+            Invalidate();
         }
 
         protected override void OnDoubleClick(EventArgs e)
