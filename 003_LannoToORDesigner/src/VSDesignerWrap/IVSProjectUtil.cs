@@ -20,6 +20,7 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
 	{
 		#region Methods & Properties 
 
+		Project CurrentProject { get; }
 		VSProjectItem CurrentProjectItem { get; }
 		/// <summary>
 		/// Write-only, so it can replace the item that CurrentProjectItem reports without exposing
@@ -38,10 +39,14 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
 		/// <summary>
 		/// This overload walks the given ProjectItems collection instead of the whole project.
 		/// </summary>
+		IEnumerable<ProjectItem> FindAllProjectItems(Project p);
 		IEnumerable<ProjectItem> FindAllProjectItems(ProjectItems pItems);
+		IEnumerable<Project> FindAllProjects();
+		Project GetProjectFromHierarchy(IVsHierarchy hier);
 		ProjectItem GetProjectItem(IVsProject project, string filename);
 		string GetProjectItemFilename(ProjectItem pi);
 		Font GetShellFont(System.IServiceProvider sp);
+		bool IsWebProject(Project p);
 		/// <summary>
 		/// Takes a help link in addition to the usual message box options.
 		/// </summary>
