@@ -304,7 +304,7 @@ namespace LannoTo.ORDesigner
 		{
 			// Tags are compared by culture, the same way as in TryCreateInstance. Add throws if
 			// two concrete descendants report the same XmlTagName.
-			derivedClasses = new Dictionary<string, DomainClassInfo>(StringComparer.CurrentCulture);
+			this.derivedClasses = new Dictionary<string, DomainClassInfo>(StringComparer.CurrentCulture);
 			DomainClassInfo domainClass = domainDataDirectory.GetDomainClass(ClrAttribute.DomainClassId);
 			// This local hides the field of the same name, which is why the field is reached
 			// through this.derivedClasses below.

@@ -19,6 +19,8 @@ namespace LannoTo.ORDesigner
         OneToMany = 0,
         OneToOne = 1,
         ManyToMany = 2,
+        OneToZeroOrOne = 3,
+        Unknown = 4,
     }
 
     /// <summary>

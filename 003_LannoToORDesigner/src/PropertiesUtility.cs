@@ -74,5 +74,35 @@ namespace LannoTo.ORDesigner
             Property prop = project.Properties.Item("AssemblyName");
             return (string)prop.Value;
         }
+
+        /// <summary>
+        /// Size and scale of a server type such as "Decimal(18,2)" or "NVarChar(50) NOT NULL"; -1 where absent.
+        /// </summary>
+        public static DbTypeInfo ParseDbType(string serverType)
+        {
+            DbTypeInfo info = new DbTypeInfo { Size = -1, Scale = -1 };
+            int open = serverType == null ? -1 : serverType.IndexOf('(');
+            int close = open < 0 ? -1 : serverType.IndexOf(')', open);
+            if (close > open)
+            {
+                string[] parts = serverType.Substring(open + 1, close - open - 1).Split(',');
+                int value;
+                if (int.TryParse(parts[0].Trim(), out value))
+                {
+                    info.Size = value;
+                }
+                if (parts.Length > 1 && int.TryParse(parts[1].Trim(), out value))
+                {
+                    info.Scale = value;
+                }
+            }
+            return info;
+        }
+
+        public struct DbTypeInfo
+        {
+            public int Size;
+            public int Scale;
+        }
     }
 }
