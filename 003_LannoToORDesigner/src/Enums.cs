@@ -65,6 +65,8 @@ namespace LannoTo.ORDesigner
         DeleteMethod = 3,
         SelectMethod = 4,
         Any = 5,
+        Query = 6,
+        Command = 7,
     }
 
     public enum SerializationMode

@@ -26,7 +26,7 @@ namespace LannoTo.ORDesigner
             if (this._parentDataClass != null && this._childDataClass != null)
             {
                 this._existingAssociations = new Dictionary<string, Association>();
-                foreach (var ass in this._parentDataClass.AssociationsToChild(this._childDataClass))
+                foreach (Association ass in this._parentDataClass.AssociationsToChild(this._childDataClass))
                 {
                     // Names are used as keys, so two existing associations with the same name make
                     // Add throw ArgumentException.
@@ -42,7 +42,7 @@ namespace LannoTo.ORDesigner
                 {
                     // Returns the first association whose name was not recorded. Renaming an
                     // existing association would also make it match.
-                    foreach (var ass in this._parentDataClass.AssociationsToChild(this._childDataClass))
+                    foreach (Association ass in this._parentDataClass.AssociationsToChild(this._childDataClass))
                     {
                         if (this._existingAssociations == null || !this._existingAssociations.ContainsKey(ass.Name))
                         {

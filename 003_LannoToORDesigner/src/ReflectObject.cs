@@ -43,7 +43,7 @@ namespace LannoTo.ORDesigner
         /// <summary>
         /// Only public constructors whose parameters match args are bound.
         /// </summary>
-        public ReflectObject(Assembly assembly, string typeName, Object[] args)
+        public ReflectObject(Assembly assembly, string typeName, params Object[] args)
             : this(CreateSource(assembly, typeName, args))
         {
 
@@ -248,12 +248,12 @@ namespace LannoTo.ORDesigner
         }
         #endregion
         #region public method
-        public object InvokeNonePublicMethod(string methodName, object[] args)
+        public object InvokeNonePublicMethod(string methodName, params object[] args)
         {
             var bf = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod;
             return this.type.InvokeMember(methodName, bf, null, this.source, args);
         }
-        public object InvokePublicMethod(string methodName, object[] args)
+        public object InvokePublicMethod(string methodName, params object[] args)
         {
             var bf = BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod;
             var value = this.type.InvokeMember(methodName, bf, null, this.source, args);

@@ -30,6 +30,31 @@ namespace LannoTo.CodeGenerator.Utility
         }
 
         /// <summary>
+        /// English singular, the reverse of MakePluralName: "Categories" gives "Category", "Boxes" "Box", "Orders" "Order".
+        /// </summary>
+        public static string MakeSingularName(this string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return name;
+            }
+            string lower = name.ToLowerInvariant();
+            if (lower.Length > 3 && lower.EndsWith("ies"))
+            {
+                return name.Substring(0, name.Length - 3) + "y";
+            }
+            if (lower.EndsWith("ses") || lower.EndsWith("xes") || lower.EndsWith("zes") || lower.EndsWith("ches") || lower.EndsWith("shes"))
+            {
+                return name.Substring(0, name.Length - 2);
+            }
+            if (lower.Length > 1 && lower.EndsWith("s") && !lower.EndsWith("ss"))
+            {
+                return name.Substring(0, name.Length - 1);
+            }
+            return name;
+        }
+
+        /// <summary>
         /// Joins the words of a database name, each starting upper-case: "order_id" and
         /// "ORDER ID" give "OrderId"; a word in mixed case keeps its case ("CustomerID").
         /// </summary>

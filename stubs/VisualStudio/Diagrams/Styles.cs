@@ -68,10 +68,10 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
     public struct AreaFieldCornerRadius
     {
-        public double NorthWestCornerRadius { get; set; }
-        public double NorthEastCornerRadius { get; set; }
-        public double SouthWestCornerRadius { get; set; }
-        public double SouthEastCornerRadius { get; set; }
+        public float NorthWestCornerRadius { get; set; }
+        public float NorthEastCornerRadius { get; set; }
+        public float SouthWestCornerRadius { get; set; }
+        public float SouthEastCornerRadius { get; set; }
     }
 
     public abstract class ShapeGeometry

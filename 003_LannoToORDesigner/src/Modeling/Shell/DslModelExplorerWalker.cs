@@ -32,7 +32,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
 		/// </summary>
 		/// <param name="visitor">Visitor in charge of visiting model tree</param>
         /// <param name="filter">Filter in charge omitting certain child for different elements</param>
-        public DslModelExplorerWalker(IElementVisitor visitor, IElementVisitorFilter filter)
+        public DslModelExplorerWalker(LannoTo.ORDesigner.Modeling.IElementVisitor visitor, LannoTo.ORDesigner.Modeling.IElementVisitorFilter filter)
             : base(visitor, filter)
         {
 		    // Both constructors must create the path list; BeginTraverseElement adds to it without
@@ -46,7 +46,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
 		/// <param name="visitor">Visitor in charge of visiting model tree</param>
 		/// <param name="filter">Filter in charge omitting certain child for different elements</param>
 		/// <param name="includeLinks">specifies whether to visit links as well as model elements. Default is true</param>
-        public DslModelExplorerWalker(IElementVisitor visitor, IElementVisitorFilter filter, bool includeLinks)
+        public DslModelExplorerWalker(LannoTo.ORDesigner.Modeling.IElementVisitor visitor, LannoTo.ORDesigner.Modeling.IElementVisitorFilter filter, bool includeLinks)
             : base(visitor, filter, includeLinks)
         {
 		    // Path storage is set up the same way whatever includeLinks is.

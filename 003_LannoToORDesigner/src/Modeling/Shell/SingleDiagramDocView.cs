@@ -106,7 +106,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
         void docData_DocumentClosing(object sender, EventArgs e)
         {
             // An in-place text edit still open at close is cancelled before the view closes.
-            if ( this.diagram != null && InPlaceTextEditor.Instance.InUse ) {
+            if ( this.diagram != null && LannoTo.ORDesigner.Modeling.Diagrams.InPlaceTextEditor.Instance.InUse ) {
                 LannoTo.ORDesigner.Modeling.Diagrams.InPlaceTextEditor.Instance.CancelPendingEdit();
             }
 
