@@ -55,11 +55,7 @@ namespace LannoTo.ORDesigner
         public bool MethodsPaneVisible
         {
             get { return !splitContainer.Panel2Collapsed; }
-            set
-            {
-                splitContainer.Panel2Collapsed = !value;
-                DesignerOptions.MethodsPaneVisible = value;
-            }
+            set { splitContainer.Panel2Collapsed = !value; }
         }
 
         public void SetFocusToMethodPane(bool toFirst)
