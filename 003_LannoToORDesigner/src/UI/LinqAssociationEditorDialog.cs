@@ -22,7 +22,6 @@ namespace LannoTo.ORDesigner.UI
         public LinqAssociationEditorDialog()
         {
             InitializeComponent();
-            F1Keyword = "Microsoft.VisualStudio.LinqSQLDesigner.Association";
         }
 
         public LinqAssociationEditorDialog(Association association)
