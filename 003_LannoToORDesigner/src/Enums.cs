@@ -19,6 +19,8 @@ namespace LannoTo.ORDesigner
         OneToMany = 0,
         OneToOne = 1,
         ManyToMany = 2,
+        OneToZeroOrOne = 3,
+        Unknown = 4,
     }
 
     /// <summary>
@@ -63,6 +65,8 @@ namespace LannoTo.ORDesigner
         DeleteMethod = 3,
         SelectMethod = 4,
         Any = 5,
+        Query = 6,
+        Command = 7,
     }
 
     public enum SerializationMode

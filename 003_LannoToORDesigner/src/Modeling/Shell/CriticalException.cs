@@ -14,7 +14,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
         /// </summary>
         internal static bool ThrowOrShow(IServiceProvider serviceProvider, Exception exception)
         {
-            if (exception is OutOfMemoryException || exception is StackOverflowException || exception is AccessViolationException || exception is System.Threading.ThreadAbortException)
+            if (LannoTo.ORDesigner.Modeling.CriticalException.IsCriticalException(exception))
             {
                 return true;
             }
