@@ -1197,7 +1197,7 @@ namespace LannoTo.ORDesigner
 
 			private static string GetText()
 			{
-				return Properties.Resources.OpenTemplatesFolder;
+				return LannoTo.ORDesigner.Properties.Resources.OpenTemplatesFolder;
 			}
 
 			private static void OnCommandClick(object sender, EventArgs args)

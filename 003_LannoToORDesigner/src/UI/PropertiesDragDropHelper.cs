@@ -30,7 +30,7 @@ namespace LannoTo.ORDesigner.UI
             DataClass dataClass = source.DataClass;
             using (Transaction transaction = dataClass.Store.TransactionManager.BeginTransaction())
             {
-                dataClass.MemberProperty.Move(source, dataClass.MemberProperty.IndexOf(target));
+                dataClass.MemberProperty.Move(dataClass.MemberProperty.IndexOf(source), dataClass.MemberProperty.IndexOf(target));
                 transaction.Commit();
             }
         }
