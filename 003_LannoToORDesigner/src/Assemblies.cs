@@ -23,7 +23,7 @@ namespace LannoTo.ORDesigner
                     // failure of the referenced assembly.
                     if (Assemblies._ORDesignerDsl == null)
                     {
-                        Assemblies._ORDesignerDsl = typeof(Message).Assembly;
+                        Assemblies._ORDesignerDsl = typeof(Extensibility.Message).Assembly;
                     }
                     if (Assemblies._ORDesignerDsl == null)
                     {

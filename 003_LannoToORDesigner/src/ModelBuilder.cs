@@ -602,7 +602,7 @@ namespace LannoTo.ORDesigner
                                   Name = NewMethodName, 
                                   IsFunction = procedure.IsFunction,
                                   IsScalar = !procedure.ReturnsRows, 
-                                  MethodType = procedure.ReturnsRows ? RelatedMethodType.Query : RelatedMethodType.Command
+                                  MethodType = RelatedMethodType.SelectMethod
                               };
             // DBSProcName keeps the database-side name, while Name is the unique generated method
             // name.
@@ -845,7 +845,7 @@ namespace LannoTo.ORDesigner
                     // The link is one-to-zero-or-one when the child's foreign key columns are
                     // exactly the child's primary key, with the same count and all columns being
                     // keys. Otherwise it is one-to-many.
-                    association.Cardinality = IsOneToOne(newChild, relation.ChildColumns) ? CardinalityEnum.OneToZeroOrOne : CardinalityEnum.OneToMany;
+                    association.Cardinality = IsOneToOne(newChild, relation.ChildColumns) ? CardinalityEnum.OneToOne : CardinalityEnum.OneToMany;
                     association.DeleteRule = relation.DeleteRule;
                     association.DeleteOnNull = GetDeleteOnNull(relation);
                     association.SetDefaultMemberNames();

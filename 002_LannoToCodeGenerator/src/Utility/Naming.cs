@@ -30,6 +30,32 @@ namespace LannoTo.CodeGenerator.Utility
         }
 
         /// <summary>
+        /// English singular of a table name: "Categories" gives "Category", "Boxes" "Box", "Orders" "Order";
+        /// a name ending in "ss" ("Address") stays as it is.
+        /// </summary>
+        public static string MakeSingularName(this string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return name;
+            }
+            string lower = name.ToLowerInvariant();
+            if (lower.Length > 3 && lower.EndsWith("ies"))
+            {
+                return name.Substring(0, name.Length - 3) + (char.IsUpper(name[name.Length - 1]) ? "Y" : "y");
+            }
+            if (lower.EndsWith("xes") || lower.EndsWith("zes") || lower.EndsWith("ches") || lower.EndsWith("shes") || lower.EndsWith("sses"))
+            {
+                return name.Substring(0, name.Length - 2);
+            }
+            if (lower.Length > 1 && lower.EndsWith("s") && !lower.EndsWith("ss"))
+            {
+                return name.Substring(0, name.Length - 1);
+            }
+            return name;
+        }
+
+        /// <summary>
         /// Joins the words of a database name, each starting upper-case: "order_id" and
         /// "ORDER ID" give "OrderId"; a word in mixed case keeps its case ("CustomerID").
         /// </summary>

@@ -58,7 +58,7 @@ namespace LannoTo.ORDesigner.Common
         /// Makes unique name among identifiers in the provided list.
         /// Throws if the list itself is null.
         /// </summary>
-        public static StringBuilder MakeUniqueName(StringBuilder RootName, IEnumerable<string> list)
+        public static StringBuilder MakeUniqueName(this StringBuilder RootName, IEnumerable<string> list)
         {
             return MakeUniqueName(RootName, list, delegate(string o) { return o; });
         }
@@ -116,7 +116,7 @@ namespace LannoTo.ORDesigner.Common
         /// Makes unique name among NamedElements.
         /// Throws if the list itself is null.
         /// </summary>
-        public static StringBuilder MakeUniqueNameFromNamedElement(StringBuilder RootName, IEnumerable list)
+        public static StringBuilder MakeUniqueNameFromNamedElement(this StringBuilder RootName, IEnumerable list)
         {
             // Items in the list must be NamedElement, or the cast inside the enumeration fails.
             return MakeUniqueName(RootName, list, delegate(NamedElement o) { return o.Name; });
@@ -212,7 +212,7 @@ namespace LannoTo.ORDesigner.Common
         /// </summary>
         /// <param name="name">Expected identifier</param>
         /// <returns>Actual identifier</returns>
-        public static StringBuilder MakeValidIdentifierLangIndependent(StringBuilder name)
+        public static StringBuilder MakeValidIdentifierLangIndependent(this StringBuilder name)
         {
             DesignUtils.ValidateArgument(name, "name");
             return MakeValidIdentifier(name, delegate(StringBuilder s) { return Validation.IsValidIdentifierLangIndependent(s); });

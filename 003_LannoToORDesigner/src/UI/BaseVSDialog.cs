@@ -14,6 +14,9 @@ namespace LannoTo.ORDesigner.UI
             MinimizeBox = false;
             ShowInTaskbar = false;
         }
+
+        /// <summary>The help keyword of the dialog's topic.</summary>
+        public string F1Keyword { get; set; }
     }
 
     /// <summary>
@@ -24,6 +27,12 @@ namespace LannoTo.ORDesigner.UI
         public ScrollBar VerticalScrollbar
         {
             get { return VerticalScrollBar; }
+        }
+
+        /// <summary>Raises Resize, so the owner lays out the columns for the current size.</summary>
+        public void DoResize()
+        {
+            OnResize(System.EventArgs.Empty);
         }
     }
 }

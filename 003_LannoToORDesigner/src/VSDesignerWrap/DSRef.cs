@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using LannoTo.ORDesigner.CodeGenerator;
+using LannoTo.ORDesigner.Common;
 using LannoTo.ORDesigner.Extensibility;
 using LannoTo.VSDesigner.Data;
 using LannoTo.VSDesigner.Data.VS;

@@ -197,7 +197,7 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
             {
                 return false;
             }
-            hierarchy = GetHierarchyFromProject(serviceProvider, pItem.ContainingProject);
+            hierarchy = VSProjectUtil.GetHierarchyFromProject(serviceProvider, pItem.ContainingProject);
 
             // A hierarchy that is not an IVsProject cannot resolve item ids, so the mapping fails.
             IVsProject project = hierarchy as IVsProject;

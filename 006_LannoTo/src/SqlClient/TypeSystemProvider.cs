@@ -24,6 +24,14 @@ namespace LannoTo.SqlClient
         }
 
         internal abstract ProviderType From(Type clrType);
+
+        /// <summary>
+        /// The type a declared server type names, such as "NVarChar(50) NOT NULL".
+        /// </summary>
+        internal virtual ProviderType Parse(string serverType)
+        {
+            return new ProviderType(serverType.Trim());
+        }
     }
 
     /// <summary>
@@ -41,6 +49,33 @@ namespace LannoTo.SqlClient
         internal string ToQueryString()
         {
             return queryString;
+        }
+
+        internal bool IsString
+        {
+            get { return IsOneOf("char", "nchar", "varchar", "nvarchar", "text", "ntext", "xml"); }
+        }
+
+        internal bool IsNumeric
+        {
+            get { return IsOneOf("bit", "tinyint", "smallint", "int", "bigint", "decimal", "numeric", "money", "smallmoney", "float", "real"); }
+        }
+
+        internal bool IsBinary
+        {
+            get { return IsOneOf("binary", "varbinary", "image", "timestamp", "rowversion"); }
+        }
+
+        internal bool IsDateTime
+        {
+            get { return IsOneOf("date", "datetime", "datetime2", "smalldatetime", "datetimeoffset", "time"); }
+        }
+
+        /// <summary>Whether the type's base name, without size or modifiers, is one of these.</summary>
+        private bool IsOneOf(params string[] names)
+        {
+            string baseName = queryString.Split(new[] { '(', ' ' }, 2)[0].ToLowerInvariant();
+            return Array.IndexOf(names, baseName) >= 0;
         }
     }
 

@@ -206,7 +206,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         }
 
         public void EnsureVisible(ICollection<ShapeElement> shapes) { }
-        public void EnsureVisible(ICollection shapes) { }
         public void SetZoomFactor(float zoom, PointD center, bool addToHistory) { }
         public void ZoomAtViewCenter(float zoom) { }
         public void ZoomIn() { }
