@@ -30,8 +30,7 @@ namespace LannoTo.CodeGenerator.Utility
         }
 
         /// <summary>
-        /// English singular of a table name: "Categories" gives "Category", "Boxes" "Box", "Orders" "Order";
-        /// a name ending in "ss" ("Address") stays as it is.
+        /// English singular, the reverse of MakePluralName: "Categories" gives "Category", "Boxes" "Box", "Orders" "Order".
         /// </summary>
         public static string MakeSingularName(this string name)
         {
@@ -42,9 +41,9 @@ namespace LannoTo.CodeGenerator.Utility
             string lower = name.ToLowerInvariant();
             if (lower.Length > 3 && lower.EndsWith("ies"))
             {
-                return name.Substring(0, name.Length - 3) + (char.IsUpper(name[name.Length - 1]) ? "Y" : "y");
+                return name.Substring(0, name.Length - 3) + "y";
             }
-            if (lower.EndsWith("xes") || lower.EndsWith("zes") || lower.EndsWith("ches") || lower.EndsWith("shes") || lower.EndsWith("sses"))
+            if (lower.EndsWith("ses") || lower.EndsWith("xes") || lower.EndsWith("zes") || lower.EndsWith("ches") || lower.EndsWith("shes"))
             {
                 return name.Substring(0, name.Length - 2);
             }
