@@ -158,7 +158,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         private readonly SelectedShapesCollection selection = new SelectedShapesCollection();
         private Diagram diagram;
 
-        public event EventHandler ZoomChanged;
+        public event EventHandler<DiagramEventArgs> ZoomChanged;
         public event ScrollPositionChangedEventHandler ScrollPositionChanged;
         public event ScrollRangeChangedEventHandler ScrollRangeChanged;
 
@@ -206,7 +206,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         }
 
         public void EnsureVisible(ICollection<ShapeElement> shapes) { }
-        public void EnsureVisible(ICollection shapes) { }
         public void SetZoomFactor(float zoom, PointD center, bool addToHistory) { }
         public void ZoomAtViewCenter(float zoom) { }
         public void ZoomIn() { }
