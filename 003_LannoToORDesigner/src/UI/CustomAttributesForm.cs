@@ -110,7 +110,7 @@ namespace LannoTo.ORDesigner.UI
 					IsDragSource = false,
 					MultiColumnHighlight = true,
 					StandardCheckBoxes = true,
-					Site = new OperationDesignerSite(this.Services.ServiceProvider),
+					Site = new OperationDesignerSite(Services.ServiceProvider),
 					Visible = true,
 					Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right,
 					Location = new Point(this.viewParametersButton.Location.X, 12),
