@@ -20,13 +20,18 @@ namespace LannoTo.ORDesigner.Common
         /// </summary>
         internal static DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, string helpKeyword)
         {
+            return ShowMessageBox(text, caption, buttons, icon, MessageBoxDefaultButton.Button1, helpKeyword);
+        }
+
+        internal static DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, string helpKeyword)
+        {
             if (caption == null)
             {
                 caption = ApplicationInfo.ProductName;
             }
             System.Windows.Forms.Design.IUIService uiService = Services.ServiceProvider == null ? null : Services.IUIService;
             IWin32Window owner = uiService == null ? null : uiService.GetDialogOwnerWindow();
-            return MessageBox.Show(owner, text, caption, buttons, icon);
+            return MessageBox.Show(owner, text, caption, buttons, icon, defaultButton);
         }
 
         /// <summary>
