@@ -51,12 +51,12 @@ namespace LannoTo.ORDesigner.Common {
             return false;
         }
 
-        public static bool NotEmpty(string str)
+        public static bool NotEmpty(this string str)
         {
             return !Empty(str);
         }
 
-        public static bool NotEmptyAfterTrim(string str)
+        public static bool NotEmptyAfterTrim(this string str)
         {
             return !EmptyOrSpace(str);
         }

@@ -19,7 +19,7 @@ namespace LannoTo.ORDesigner.UI
         /// </summary>
         public override object GetValue(object component)
         {
-            foreach (var item in dataClass.AllClassesInSameHierarchy)
+            foreach (DataClass item in dataClass.AllClassesInSameHierarchy)
             {
                 if (item.IsInheritanceDefault)
                 {
@@ -36,7 +36,7 @@ namespace LannoTo.ORDesigner.UI
                 var nameValue = value as string;
                 // If no class in the hierarchy matches the name, the transaction is disposed
                 // without a commit and nothing changes.
-                foreach (var item in dataClass.AllClassesInSameHierarchy)
+                foreach (DataClass item in dataClass.AllClassesInSameHierarchy)
                 {
                     if (StringUtil.EqualValue(item.Name, nameValue))
                     {

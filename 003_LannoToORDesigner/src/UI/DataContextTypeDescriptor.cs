@@ -125,7 +125,7 @@ namespace LannoTo.ORDesigner.UI
     internal class PropertyDescriptorProxy : PropertyDescriptor
     {
         private PropertyDescriptor source;
-        public PropertyDescriptorProxy(PropertyDescriptor source, Attribute[] attrs):base(source.Name,attrs)
+        public PropertyDescriptorProxy(PropertyDescriptor source, params Attribute[] attrs):base(source.Name,attrs)
         {
             this.source = source;
         }

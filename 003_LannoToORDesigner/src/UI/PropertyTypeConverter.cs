@@ -94,7 +94,7 @@ namespace LannoTo.ORDesigner.UI {
            typeof(UInt16), 
            typeof(UInt32), 
            typeof(UInt64),
-            typeof(Binary),
+            typeof(System.Data.Linq.Binary),
             typeof(System.Xml.Linq.XElement),
             typeof(System.Xml.Linq.XDocument),
         };

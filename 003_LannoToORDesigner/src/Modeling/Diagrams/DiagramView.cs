@@ -230,7 +230,7 @@ namespace LannoTo.ORDesigner.Modeling.Diagrams
             }
             catch (Exception exception)
             {
-                if (CriticalException.IsCriticalException(exception))
+                if (LannoTo.ORDesigner.Modeling.CriticalException.IsCriticalException(exception))
                 {
                     throw;
                 }
