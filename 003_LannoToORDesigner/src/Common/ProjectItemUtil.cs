@@ -302,17 +302,17 @@ namespace LannoTo.ORDesigner.Common
 
             if (serviceProvider == null)
             {
-                throw new InternalException("null serviceProvider");
+                throw new LannoTo.VSDesigner.Common.InternalException("null serviceProvider");
             }
             if (projItems == null)
             {
-                throw new InternalException("Invalid projItems");
+                throw new LannoTo.VSDesigner.Common.InternalException("Invalid projItems");
             }
             foreach (EnvDTE.ProjectItem projItem in projItems)
             {
                 if (projItem == null || projItem.ContainingProject == null)
                 {
-                    throw new InternalException("Invalid projItem");
+                    throw new LannoTo.VSDesigner.Common.InternalException("Invalid projItem");
                 }
             }
 
@@ -909,7 +909,7 @@ namespace LannoTo.ORDesigner.Common
             Property retValue = null;
             if (projItem != null)
             {
-                Properties properties = projItem.Properties;
+                EnvDTE.Properties properties = projItem.Properties;
                 if (properties == null)
                     return retValue;
 

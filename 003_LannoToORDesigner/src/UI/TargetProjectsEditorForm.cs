@@ -11,6 +11,7 @@ using System.Drawing;
 namespace LannoTo.ORDesigner.UI {
     public partial class TargetProjectsEditorForm : Form {
         private System.ComponentModel.IContainer components;
+        private IEnumerable<EnvDTE.Project> allProjects;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Button btnCancle;
         private System.Windows.Forms.Button btnOK;
