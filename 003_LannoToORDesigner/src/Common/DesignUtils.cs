@@ -35,16 +35,6 @@ namespace LannoTo.ORDesigner.Common
         }
 
         /// <summary>
-        /// As above, with the button that has the focus first.
-        /// </summary>
-        internal static DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, string helpKeyword)
-        {
-            System.Windows.Forms.Design.IUIService uiService = Services.ServiceProvider == null ? null : Services.IUIService;
-            IWin32Window owner = uiService == null ? null : uiService.GetDialogOwnerWindow();
-            return MessageBox.Show(owner, text, caption ?? ApplicationInfo.ProductName, buttons, icon, defaultButton);
-        }
-
-        /// <summary>
         /// True while the debugger runs (break or run mode): the designer's code must not change then.
         /// </summary>
         internal static bool InDebugMode
