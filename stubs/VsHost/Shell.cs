@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Extensibility;
@@ -34,7 +35,7 @@ namespace VsHost
         {
             Dte = new Dte(this, solutionFolder);
             foreach (Type service in new[] { typeof(SVsShell), typeof(SProfferService), typeof(SVsUIShell), typeof(SVsRegisterEditors), typeof(SVsRunningDocumentTable),
-                typeof(SVsQueryEditQuerySave), typeof(SVsTrackProjectDocuments), typeof(SVsSolution), typeof(SVsOutputWindow), typeof(SVsErrorList) })
+                typeof(SVsQueryEditQuerySave), typeof(SVsTrackProjectDocuments), typeof(SVsSolution), typeof(SVsOutputWindow), typeof(SVsErrorList), typeof(SLocalRegistry) })
             {
                 services[service.GUID] = this;
             }
@@ -63,6 +64,11 @@ namespace VsHost
         {
             try
             {
+                // This machine only: the add-in's update check reads a file beside the host, and
+                // any other web request goes to a closed local port.
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9/", false);
+                Type.GetType("LannoTo.ORDesigner.Const, LannoTo.ORDesigner", true).GetField("ProductCheckUpdateUrl")
+                    .SetValue(null, new Uri(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lastestversion.txt")).AbsoluteUri);
                 Type type = Type.GetType(AddInClass, true);
                 addIn = (IDTExtensibility2)Activator.CreateInstance(type);
                 Array custom = new object[0];
