@@ -23,7 +23,7 @@ namespace LannoTo.ORDesigner
                     // failure of the referenced assembly.
                     if (Assemblies._ORDesignerDsl == null)
                     {
-                        Assemblies._ORDesignerDsl = typeof(Extensibility.Message).Assembly;
+                        Assemblies._ORDesignerDsl = typeof(Microsoft.VisualStudio.ORDesigner.Common.MyProjectUtil).Assembly;
                     }
                     if (Assemblies._ORDesignerDsl == null)
                     {
