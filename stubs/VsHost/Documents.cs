@@ -228,7 +228,12 @@ namespace VsHost
         int IVsSolution.GetItemOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out uint pitemid, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) => throw new NotImplementedException();
         int IVsSolution.GetProjrefOfItem(IVsHierarchy pHierarchy, uint itemid, out string pbstrProjref) => throw new NotImplementedException();
         int IVsSolution.GetItemInfoOfProjref(string pszProjref, int propid, out object pvar) => throw new NotImplementedException();
-        int IVsSolution.GetProjectOfUniqueName(string pszUniqueName, out IVsHierarchy ppHierarchy) => throw new NotImplementedException();
+        /// <summary>The host keeps its projects as automation objects only: no project has a hierarchy.</summary>
+        int IVsSolution.GetProjectOfUniqueName(string pszUniqueName, out IVsHierarchy ppHierarchy)
+        {
+            ppHierarchy = null;
+            return unchecked((int)0x80004005);
+        }
         int IVsSolution.GetUniqueNameOfProject(IVsHierarchy pHierarchy, out string pbstrUniqueName) => throw new NotImplementedException();
         int IVsSolution.GetProperty(int propid, out object pvar) => throw new NotImplementedException();
         int IVsSolution.SetProperty(int propid, object var) => throw new NotImplementedException();
