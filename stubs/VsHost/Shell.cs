@@ -40,6 +40,8 @@ namespace VsHost
                 services[service.GUID] = this;
             }
             services[typeof(SDTE).GUID] = Dte;
+            // The data designer package is part of the shell: it is sited with the shell's services.
+            Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider = new Microsoft.VisualStudio.Shell.ServiceProvider(this);
             CreateBuildPane();
         }
 
