@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using LannoTo.ORDesigner;
+using LannoTo.ORDesigner.Extensibility;
+using Microsoft.VisualStudio.Shell.Interop;
+using VsHost;
+using Xunit;
+
+/// <summary>The start as the host runs it: add-in, package, registered services, custom tool, options.</summary>
+public class PackageTests
+{
+    const string Model =
+@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Database Name=""Shop"" Class=""ShopDataContext"" ContextNamespace=""Shop"" EntityNamespace=""Shop.Entities"" xmlns=""http://schemas.microsoft.com/linqtosql/dbml/2007"">
+  <Table Name=""dbo.Customers"" Member=""Customers"">
+    <Type Name=""Customer"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Column Name=""Name"" Type=""System.String"" DbType=""NVarChar(50)"" CanBeNull=""true"" />
+    </Type>
+  </Table>
+</Database>";
+
+    static string NewSolution()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "pkgtests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "Shop.l2s"), Model);
+        return folder;
+    }
+
+    [Fact]
+    public void StartLoadsThePackageWhoseServicesGenerateTheModelsCode()
+    {
+        string folder = NewSolution();
+        StringBuilder log = new StringBuilder();
+        VsShell shell = new VsShell(folder) { Log = s => log.Append(s) };
+        Assert.True(shell.Start(), log.ToString());
+        try
+        {
+            Assert.IsType<ORDesignerPackage>(shell.Packages.Single());
+            Assert.IsType<DBMLSerializer>(GlobalExtensibility.GetSerializer("l2s"));
+            Assert.IsType<DBMLGenerator>(GlobalExtensibility.GetDefaultCodeGenerator("l2s"));
+            Assert.IsType<DataClassDesigners>(Services.IDataClassDesigners);
+
+            shell.RunCustomTool(Path.Combine(folder, "Shop.l2s"));
+            string code = File.ReadAllText(Path.Combine(folder, "Shop.designer.cs"));
+            Assert.Contains("public partial class ShopDataContext : System.Data.Linq.DataContext", code);
+            Assert.Contains("[System.Data.Linq.Mapping.Table(Name=\"dbo.Customers\")]", code);
+            Assert.Contains("namespace Shop.Entities", code);
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void OptionPageSettingsAreReadBackByDesignerOptions()
+    {
+        string folder = NewSolution();
+        VsShell first = new VsShell(folder) { Log = s => { } };
+        Assert.True(first.Start());
+        object automation;
+        Assert.Equal(0, first.Packages.Single().GetAutomationObject("VisualEntity.General", out automation));
+        ORDesignerOptionPage page = (ORDesignerOptionPage)automation;
+        page.EnableCamelName = false;
+        page.SaveSettingsToStorage();
+        first.Shutdown();
+
+        VsShell second = new VsShell(folder) { Log = s => { } };
+        Assert.True(second.Start());
+        try
+        {
+            Assert.False(DesignerOptions.EnableCamelName);
+        }
+        finally
+        {
+            DesignerOptions.GeneralSettingsPage.EnableCamelName = true;
+            ((ORDesignerOptionPage)DesignerOptions.GeneralSettingsPage).SaveSettingsToStorage();
+            second.Shutdown();
+        }
+    }
+}
