@@ -245,6 +245,11 @@ namespace Microsoft.VisualStudio.Shell
         /// <summary>Offers the service to the whole shell; the shell asks for it through QueryService.</summary>
         private void Proffer(Type serviceType)
         {
+            // The shell finds a proffered service by its GUID, which a type without one lacks.
+            if (serviceType.GUID == Guid.Empty)
+            {
+                return;
+            }
             promoted[serviceType.GUID] = serviceType;
             IProfferService proffer = provider == null ? null : provider.GetService(typeof(SProfferService)) as IProfferService;
             if (proffer != null)

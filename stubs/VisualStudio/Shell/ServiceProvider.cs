@@ -32,7 +32,8 @@ namespace Microsoft.VisualStudio.Shell
             {
                 return serviceProvider;
             }
-            return GetService(serviceType.GUID);
+            // A type without a GUID (Mono gives such types the empty GUID) cannot be asked for.
+            return serviceType.GUID == Guid.Empty ? null : GetService(serviceType.GUID);
         }
 
         public object GetService(Guid guid)
