@@ -395,7 +395,19 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
         public DiagramWatermark Watermark
         {
-            get { return watermark ?? (watermark = new DiagramWatermark(DiagramClientView)); }
+            get
+            {
+                // The watermark shows the text of the diagram the view holds when first asked for.
+                if (watermark == null)
+                {
+                    watermark = new DiagramWatermark(DiagramClientView);
+                    if (DiagramClientView.Diagram != null)
+                    {
+                        watermark.Text = DiagramClientView.Diagram.WatermarkText;
+                    }
+                }
+                return watermark;
+            }
         }
     }
 }
