@@ -226,10 +226,13 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
         private readonly DiagramClientView diagramClientView = new DiagramClientView();
 
+        /// <summary>The client view fills the view between its vertical and horizontal scroll bars.</summary>
         public DiagramView()
         {
             diagramClientView.Dock = DockStyle.Fill;
             Controls.Add(diagramClientView);
+            Controls.Add(new VScrollBar { Dock = DockStyle.Right });
+            Controls.Add(new HScrollBar { Dock = DockStyle.Bottom });
         }
 
         public DiagramClientView DiagramClientView { get { return diagramClientView; } }
