@@ -3,11 +3,15 @@ using System.ComponentModel.Design;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using LannoTo.ORDesigner;
+using LannoTo.ORDesigner.Extensibility;
 using LannoTo.ORDesigner.MsSqlSchema;
 using LannoTo.VSDesigner.Data;
 using LannoTo.VSDesigner.Data.Schema;
 using Microsoft.VisualStudio.Data.Core;
 using Microsoft.VisualStudio.Data.Services;
+using Store = Microsoft.VisualStudio.Modeling.Store;
+using Transaction = Microsoft.VisualStudio.Modeling.Transaction;
 using Xunit;
 
 namespace Tests
@@ -110,6 +114,32 @@ namespace Tests
             Assert.Contains("Password=secret", connectionString.ToFullString());
             Assert.True(connectionString.ContainsSensitiveData);
             Assert.True(connectionString.Equivalent(new ConnectionString("System.Data.SqlClient", "Password=secret;User ID=sa;Initial Catalog=Northwind;Data Source=.")));
+        }
+
+        [Fact]
+        public void ModelBuilderAddsTablesWithTheirKeyAndTheirAssociation()
+        {
+            DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
+            Store store = new Store(new ServiceContainer(), new Type[0]);
+            store.LoadDomainModels(typeof(Microsoft.VisualStudio.Modeling.Diagrams.CoreDesignSurfaceDomainModel), typeof(ORDesignerDomainModel));
+            using (Transaction t = store.TransactionManager.BeginTransaction("drop tables"))
+            {
+                var context = new DataContext(store);
+                context.codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
+                context.MyDataSource.SchemaServer = Server;
+                var builder = new ModelBuilder(context);
+                builder.AddItem(ItemType.Table, "designertest.Customers", null);
+                builder.AddItem(ItemType.Table, "designertest.Orders", null);
+
+                DataClass orders = context.Elements.Single(c => c.Source == "Orders");
+                Assert.Equal(new[] { "OrderID", "CustomerID", "OrderDate" }, orders.MemberProperty.Select(p => p.Name));
+                Assert.True(orders.MemberProperty[0].PrimaryKey);
+                Assert.Equal("System.Int32", orders.MemberProperty[0].Type);
+                Association association = store.ElementDirectory.FindElements<Association>().Single();
+                Assert.Equal("CustomerID", association.FKSource);
+                Assert.Equal("CustomerID", association.FKTarget);
+                Assert.Same(orders, association.Child);
+            }
         }
     }
 }

@@ -89,12 +89,12 @@ namespace LannoTo.ORDesigner.Common
             Validation.ValidateElementPropertyCLSCompliant(association, Association.NameDomainPropertyId);
             if (StringUtil.EmptyOrSpace(association.FKSource) || StringUtil.EmptyOrSpace(association.FKTarget))
             {
-                Validation.AddError(new ValidationError(ValidationErrorType.AssociationMissingKeyInfo,
-                    TaskErrorCategory.Error, association, Association.NameDomainPropertyId));
+                Validation.AddError(new ValidationError(ValidationErrorType.AssociationMissingKeyInfo, TaskErrorCategory.Error, association,
+                    StringUtil.EmptyOrSpace(association.FKSource) ? Association.FKSourceDomainPropertyId : Association.FKTargetDomainPropertyId));
                 return;
             }
-            MemberProperty[] parentKeys = FindKeyProperties(association, association.Parent, association.FKSource);
-            MemberProperty[] childKeys = FindKeyProperties(association, association.Child, association.FKTarget);
+            MemberProperty[] parentKeys = FindKeyProperties(association, association.Parent, association.FKSource, Association.FKSourceDomainPropertyId);
+            MemberProperty[] childKeys = FindKeyProperties(association, association.Child, association.FKTarget, Association.FKTargetDomainPropertyId);
             if (parentKeys == null || childKeys == null)
                 return;
             bool typesMatch = parentKeys.Length == childKeys.Length;
@@ -103,7 +103,7 @@ namespace LannoTo.ORDesigner.Common
             if (!typesMatch)
             {
                 Validation.AddError(new ValidationError(ValidationErrorType.AssociationTypeMismatch,
-                    TaskErrorCategory.Error, association, Association.NameDomainPropertyId));
+                    TaskErrorCategory.Error, association, Association.FKTargetDomainPropertyId));
             }
         }
 
@@ -112,9 +112,9 @@ namespace LannoTo.ORDesigner.Common
         {
             Validation.ValidateElementPropertyCLSCompliant(association, Association.NameDomainPropertyId);
             if (!StringUtil.EmptyOrSpace(association.FKSource))
-                FindKeyProperties(association, association.Parent, association.FKSource);
+                FindKeyProperties(association, association.Parent, association.FKSource, Association.FKSourceDomainPropertyId);
             if (!StringUtil.EmptyOrSpace(association.FKTarget))
-                FindKeyProperties(association, association.Child, association.FKTarget);
+                FindKeyProperties(association, association.Child, association.FKTarget, Association.FKTargetDomainPropertyId);
         }
 
         /// <summary>
@@ -156,10 +156,10 @@ namespace LannoTo.ORDesigner.Common
         }
 
         /// <summary>
-        /// The properties a key list names, in order; null, with an error for the first name the class
-        /// lacks, when one is missing.
+        /// The properties a key list names, in order; null, with an error on the key list's property for the
+        /// first name the class lacks, when one is missing.
         /// </summary>
-        private static MemberProperty[] FindKeyProperties(Association association, DataClass dataClass, string keys)
+        private static MemberProperty[] FindKeyProperties(Association association, DataClass dataClass, string keys, Guid keysProperty)
         {
             if (dataClass == null)
                 return null;
@@ -172,7 +172,7 @@ namespace LannoTo.ORDesigner.Common
                 if (properties[i] == null)
                 {
                     Validation.AddError(new ValidationError(ValidationErrorType.AssociationReferencesInvalidProperty,
-                        TaskErrorCategory.Error, association, Association.NameDomainPropertyId, new string[] { name, dataClass.Name }));
+                        TaskErrorCategory.Error, association, keysProperty, new string[] { name, dataClass.Name }));
                     return null;
                 }
             }
