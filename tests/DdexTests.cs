@@ -119,27 +119,72 @@ namespace Tests
         [Fact]
         public void ModelBuilderAddsTablesWithTheirKeyAndTheirAssociation()
         {
-            DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
-            Store store = new Store(new ServiceContainer(), new Type[0]);
-            store.LoadDomainModels(typeof(Microsoft.VisualStudio.Modeling.Diagrams.CoreDesignSurfaceDomainModel), typeof(ORDesignerDomainModel));
-            using (Transaction t = store.TransactionManager.BeginTransaction("drop tables"))
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
             {
-                var context = new DataContext(store);
-                context.codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
-                context.MyDataSource.SchemaServer = Server;
-                var builder = new ModelBuilder(context);
-                builder.AddItem(ItemType.Table, "designertest.Customers", null);
-                builder.AddItem(ItemType.Table, "designertest.Orders", null);
-
-                DataClass orders = context.Elements.Single(c => c.Source == "Orders");
+                Association association = t.Store.ElementDirectory.FindElements<Association>().Single();
+                DataClass orders = association.Child;
+                Assert.Equal("Orders", orders.Source);
                 Assert.Equal(new[] { "OrderID", "CustomerID", "OrderDate" }, orders.MemberProperty.Select(p => p.Name));
                 Assert.True(orders.MemberProperty[0].PrimaryKey);
                 Assert.Equal("System.Int32", orders.MemberProperty[0].Type);
-                Association association = store.ElementDirectory.FindElements<Association>().Single();
+                Assert.Equal("Customers", association.Parent.Source);
                 Assert.Equal("CustomerID", association.FKSource);
                 Assert.Equal("CustomerID", association.FKTarget);
-                Assert.Same(orders, association.Child);
             }
+        }
+
+        [Fact]
+        public void AnAssociationKeyThatIsNotAPropertyOfItsClassIsRolledBack()
+        {
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
+            {
+                Association association = t.Store.ElementDirectory.FindElements<Association>().Single();
+                var error = Assert.ThrowsAny<Exception>(() =>
+                {
+                    using (Transaction edit = t.Store.TransactionManager.BeginTransaction("edit key"))
+                    {
+                        association.FKSource = "NoSuchKey";
+                        edit.Commit();
+                    }
+                });
+                Assert.Contains("'NoSuchKey', which is not in class '" + association.Parent.Name + "'", error.Message);
+                Assert.Equal("CustomerID", association.FKSource);
+            }
+        }
+
+        [Fact]
+        public void TwoClassesOfOneNameAreReported()
+        {
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
+            {
+                DataClass[] classes = t.Store.ElementDirectory.FindElements<DataClass>().ToArray();
+                var error = Assert.ThrowsAny<Exception>(() =>
+                {
+                    using (Transaction edit = t.Store.TransactionManager.BeginTransaction("rename"))
+                    {
+                        classes[1].Name = classes[0].Name;
+                        edit.Commit();
+                    }
+                });
+                Assert.Contains("'" + classes[0].Name + "' is already in use", error.Message);
+            }
+        }
+
+        // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the
+        // outer transaction stays open for the caller to roll back.
+        private static DataContext DropCustomersAndOrders()
+        {
+            DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
+            Store store = new Store(new ServiceContainer(), new Type[0]);
+            store.LoadDomainModels(typeof(Microsoft.VisualStudio.Modeling.Diagrams.CoreDesignSurfaceDomainModel), typeof(ORDesignerDomainModel));
+            store.TransactionManager.BeginTransaction("drop tables");
+            var context = new DataContext(store);
+            context.codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
+            context.MyDataSource.SchemaServer = Server;
+            var builder = new ModelBuilder(context);
+            builder.AddItem(ItemType.Table, "designertest.Customers", null);
+            builder.AddItem(ItemType.Table, "designertest.Orders", null);
+            return context;
         }
     }
 }
