@@ -200,10 +200,10 @@ namespace LannoTo.ORDesigner.UI
             }
             // A root is checked only when it has children. Setting it fires checkedHandler, so
             // every entry starts out selected.
-            trvAdd.Nodes[(int) ImageIndex.Tables].Checked = trvAdd.Nodes[(int) ImageIndex.Tables].Nodes.Count > 0;
-            trvAdd.Nodes[(int) ImageIndex.Views].Checked = trvAdd.Nodes[(int) ImageIndex.Views].Nodes.Count > 0;
-            trvAdd.Nodes[(int) ImageIndex.Tables].Expand();
-            trvAdd.Nodes[(int) ImageIndex.Views].Expand();
+            tablesTree.Nodes[(int) ImageIndex.Tables].Checked = tablesTree.Nodes[(int) ImageIndex.Tables].Nodes.Count > 0;
+            tablesTree.Nodes[(int) ImageIndex.Views].Checked = tablesTree.Nodes[(int) ImageIndex.Views].Nodes.Count > 0;
+            tablesTree.Nodes[(int) ImageIndex.Tables].Expand();
+            tablesTree.Nodes[(int) ImageIndex.Views].Expand();
             //add data class that are not in table.
             foreach (var dataClass in washedOutDataClasses)
             {
@@ -218,10 +218,10 @@ namespace LannoTo.ORDesigner.UI
             }
             // Classes are only ever placed under the Tables root, so the Views root here has no
             // children and stays unchecked.
-            trvRemove.Nodes[(int) ImageIndex.Tables].Checked = trvRemove.Nodes[(int) ImageIndex.Tables].Nodes.Count > 0;
-            trvRemove.Nodes[(int) ImageIndex.Views].Checked = trvRemove.Nodes[(int) ImageIndex.Views].Nodes.Count > 0;
-            trvRemove.Nodes[(int) ImageIndex.Tables].Expand();
-            trvRemove.Nodes[(int) ImageIndex.Views].Expand();
+            classesTree.Nodes[(int) ImageIndex.Tables].Checked = classesTree.Nodes[(int) ImageIndex.Tables].Nodes.Count > 0;
+            classesTree.Nodes[(int) ImageIndex.Views].Checked = classesTree.Nodes[(int) ImageIndex.Views].Nodes.Count > 0;
+            classesTree.Nodes[(int) ImageIndex.Tables].Expand();
+            classesTree.Nodes[(int) ImageIndex.Views].Expand();
 
             foreach (var pair in mapped)
             {
