@@ -28,14 +28,14 @@ namespace LannoTo.ORDesigner.UI
             // 
             // licenseInputControl
             // 
-            this.licenseInputControl.Location = new System.Drawing.Point(4, 226);
+            this.licenseInputControl.Location = new System.Drawing.Point(4, 240);
             this.licenseInputControl.Name = "licenseInputControl";
             this.licenseInputControl.TabIndex = 1;
             // 
             // btnClose
             // 
             this.btnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnClose.Location = new System.Drawing.Point(316, 462);
+            this.btnClose.Location = new System.Drawing.Point(404, 500);
             this.btnClose.Name = "btnClose";
             this.btnClose.Size = new System.Drawing.Size(80, 23);
             this.btnClose.TabIndex = 2;
@@ -45,7 +45,7 @@ namespace LannoTo.ORDesigner.UI
             // LicenseForm
             // 
             this.CancelButton = this.btnClose;
-            this.ClientSize = new System.Drawing.Size(404, 494);
+            this.ClientSize = new System.Drawing.Size(492, 532);
             this.Controls.Add(this.btnClose);
             this.Controls.Add(this.licenseInputControl);
             this.Controls.Add(this.licenseControl);
