@@ -6,12 +6,10 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
-using System.Windows.Forms;
 using LannoTo.ORDesigner;
 using LannoTo.ORDesigner.UI;
 using LannoTo.VSDesigner.Data.Schema;
 using Microsoft.VisualStudio.Modeling;
-using Microsoft.VisualStudio.Modeling.Diagrams;
 using Xunit;
 
 namespace Tests
@@ -69,8 +67,6 @@ namespace Tests
 
         static Store NewStore()
         {
-            // The option page the package hands to the designer.
-            DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
             return new Store((IServiceProvider)null, typeof(CoreDesignSurfaceDomainModel), typeof(ORDesignerDomainModel));
         }
 
@@ -101,7 +97,7 @@ namespace Tests
                 scripts = new UpdateModelForm(dc, server, UpdateModelForm.Direction.ModelToDatabase).GetScripts();
             }
 
-            Assert.True(3 == scripts.Length, string.Join("|", scripts));
+            Assert.Equal(3, scripts.Length);
             Assert.StartsWith("CREATE TABLE [Orders](", scripts[0]);
             Assert.StartsWith("DROP TABLE Logs;", scripts[1]);
             Assert.Contains("ALTER TABLE [Customers]", scripts[2]);
