@@ -10,6 +10,7 @@ using LannoTo.ORDesigner;
 using LannoTo.ORDesigner.UI;
 using LannoTo.VSDesigner.Data.Schema;
 using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Modeling.Diagrams;
 using Xunit;
 
 namespace Tests
