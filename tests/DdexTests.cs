@@ -3,11 +3,15 @@ using System.ComponentModel.Design;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using LannoTo.ORDesigner;
+using LannoTo.ORDesigner.Extensibility;
 using LannoTo.ORDesigner.MsSqlSchema;
 using LannoTo.VSDesigner.Data;
 using LannoTo.VSDesigner.Data.Schema;
 using Microsoft.VisualStudio.Data.Core;
 using Microsoft.VisualStudio.Data.Services;
+using Store = Microsoft.VisualStudio.Modeling.Store;
+using Transaction = Microsoft.VisualStudio.Modeling.Transaction;
 using Xunit;
 
 namespace Tests
@@ -110,6 +114,77 @@ namespace Tests
             Assert.Contains("Password=secret", connectionString.ToFullString());
             Assert.True(connectionString.ContainsSensitiveData);
             Assert.True(connectionString.Equivalent(new ConnectionString("System.Data.SqlClient", "Password=secret;User ID=sa;Initial Catalog=Northwind;Data Source=.")));
+        }
+
+        [Fact]
+        public void ModelBuilderAddsTablesWithTheirKeyAndTheirAssociation()
+        {
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
+            {
+                Association association = t.Store.ElementDirectory.FindElements<Association>().Single();
+                DataClass orders = association.Child;
+                Assert.Equal("Orders", orders.Source);
+                Assert.Equal(new[] { "OrderID", "CustomerID", "OrderDate" }, orders.MemberProperty.Select(p => p.Name));
+                Assert.True(orders.MemberProperty[0].PrimaryKey);
+                Assert.Equal("System.Int32", orders.MemberProperty[0].Type);
+                Assert.Equal("Customers", association.Parent.Source);
+                Assert.Equal("CustomerID", association.FKSource);
+                Assert.Equal("CustomerID", association.FKTarget);
+            }
+        }
+
+        [Fact]
+        public void AnAssociationKeyThatIsNotAPropertyOfItsClassIsRolledBack()
+        {
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
+            {
+                Association association = t.Store.ElementDirectory.FindElements<Association>().Single();
+                var error = Assert.ThrowsAny<Exception>(() =>
+                {
+                    using (Transaction edit = t.Store.TransactionManager.BeginTransaction("edit key"))
+                    {
+                        association.FKSource = "NoSuchKey";
+                        edit.Commit();
+                    }
+                });
+                Assert.Contains("'NoSuchKey', which is not in class '" + association.Parent.Name + "'", error.Message);
+                Assert.Equal("CustomerID", association.FKSource);
+            }
+        }
+
+        [Fact]
+        public void TwoClassesOfOneNameAreReported()
+        {
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
+            {
+                DataClass[] classes = t.Store.ElementDirectory.FindElements<DataClass>().ToArray();
+                var error = Assert.ThrowsAny<Exception>(() =>
+                {
+                    using (Transaction edit = t.Store.TransactionManager.BeginTransaction("rename"))
+                    {
+                        classes[1].Name = classes[0].Name;
+                        edit.Commit();
+                    }
+                });
+                Assert.Contains("'" + classes[0].Name + "' is already in use", error.Message);
+            }
+        }
+
+        // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the
+        // outer transaction stays open for the caller to roll back.
+        private static DataContext DropCustomersAndOrders()
+        {
+            DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
+            Store store = new Store(new ServiceContainer(), new Type[0]);
+            store.LoadDomainModels(typeof(Microsoft.VisualStudio.Modeling.Diagrams.CoreDesignSurfaceDomainModel), typeof(ORDesignerDomainModel));
+            store.TransactionManager.BeginTransaction("drop tables");
+            var context = new DataContext(store);
+            context.codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
+            context.MyDataSource.SchemaServer = Server;
+            var builder = new ModelBuilder(context);
+            builder.AddItem(ItemType.Table, "designertest.Customers", null);
+            builder.AddItem(ItemType.Table, "designertest.Orders", null);
+            return context;
         }
     }
 }
