@@ -17,11 +17,8 @@ namespace LannoTo.ORDesigner.UI.Explorer
         {
             this.explorer = explorer;
             dataContext = diagram.ModelElement;
-            ModelElement = new DatabaseModelElement()
-                               {
-                                   ConnectionString = dataContext.DesignConnection.DesigntimeConnectionString,
-                                   Provider = dataContext.DesignConnection.Provider
-                               };
+            ModelElement = new DatabaseModelElement();
+            UpdateModelElement();
             ImageKey = SelectedImageKey = "DatabaseDisconnected";
         }
 
@@ -42,8 +39,7 @@ namespace LannoTo.ORDesigner.UI.Explorer
             Nodes.Clear();
             foreach (IDBSchemaTable table in dataContext.MyDataSource.SchemaServer.Tables.OrderBy(o => o.Name))
                 Nodes.Add(new ExplorerTableNode(table));
-            ModelElement.ConnectionString = dataContext.DesignConnection.DesigntimeConnectionString;
-            ModelElement.Provider = dataContext.DesignConnection.Provider;
+            UpdateModelElement();
             ImageKey = SelectedImageKey = "DatabaseConnected";
             explorer.Connected = true;
             return true;
@@ -59,10 +55,20 @@ namespace LannoTo.ORDesigner.UI.Explorer
             explorer.Connected = false;
         }
 
+        /// <summary>
+        /// A model without a design connection shows an empty connection.
+        /// </summary>
+        private void UpdateModelElement()
+        {
+            DesignConnection connection = dataContext.DesignConnection;
+            ModelElement.ConnectionString = connection == null ? null : connection.DesigntimeConnectionString;
+            ModelElement.Provider = connection == null ? null : connection.Provider;
+        }
+
         protected override string ProvideNodeText()
         {
-            string name = dataContext.DesignConnection.Name;
-            return string.IsNullOrEmpty(name) ? "Database" : name;
+            DesignConnection connection = dataContext.DesignConnection;
+            return connection == null || string.IsNullOrEmpty(connection.Name) ? "Database" : connection.Name;
         }
     }
 
