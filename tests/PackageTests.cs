@@ -57,6 +57,34 @@ public class PackageTests
     }
 
     [Fact]
+    public void ModelOpenedInTheDesignerIsSavedBack()
+    {
+        string folder = NewSolution();
+        string path = Path.Combine(folder, "Shop.l2s");
+        VsShell shell = new VsShell(folder) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            ORDesignerDocData docData = Assert.IsType<ORDesignerDocData>(frame.DocData);
+            DataClass customer = ((DataContext)docData.RootElement).Elements.OfType<DataClass>().Single();
+            Assert.Equal("Customer", customer.Name);
+            using (var transaction = customer.Store.TransactionManager.BeginTransaction("Rename"))
+            {
+                customer.Name = "Client";
+                transaction.Commit();
+            }
+            shell.SaveDocument(frame);
+            Assert.Contains("Name=\"Client\"", File.ReadAllText(path));
+            Assert.True(File.Exists(path + ".diagram"));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void OptionPageSettingsAreReadBackByDesignerOptions()
     {
         string folder = NewSolution();
