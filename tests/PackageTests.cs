@@ -85,6 +85,35 @@ public class PackageTests
     }
 
     [Fact]
+    public void ClosedModelIsOpenedWithoutTheDesignerAndSavedToItsFile()
+    {
+        string folder = NewSolution();
+        string path = Path.Combine(folder, "Shop.l2s");
+        VsShell shell = new VsShell(folder) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            EnvDTE.ProjectItem item = shell.Dte.Solution.FindProjectItem(path) ?? shell.Dte.Project.ProjectItems.AddFromFile(path);
+            IDataClassDesigners designers = Services.IDataClassDesigners;
+            Assert.False(designers.IsDesignerActive(item));
+            IModelBuilder builder = designers.OpenModel(item);
+            DataContext model = (DataContext)builder.ObjectModel;
+            using (var transaction = model.Store.TransactionManager.BeginTransaction("Namespace"))
+            {
+                model.ContextNamespace = "Shop.Data";
+                transaction.Commit();
+            }
+            builder.Save();
+            builder.Close();
+            Assert.Contains("ContextNamespace=\"Shop.Data\"", File.ReadAllText(path));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void OptionPageSettingsAreReadBackByDesignerOptions()
     {
         string folder = NewSolution();

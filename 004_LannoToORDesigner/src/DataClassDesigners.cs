@@ -73,7 +73,8 @@ namespace LannoTo.ORDesigner {
 		}
 
 		/// <summary>
-		/// The model of the designer that has the item open, or null when no designer has it open.
+		/// The model of the designer that has the item open; without one, the model read from the
+		/// item's file, which its builder saves back to the file and closes.
 		/// </summary>
 		public IModelBuilder OpenModel(ProjectItem designerId) {
 			ProjectItemIdentifier key = new ProjectItemIdentifier(designerId);
@@ -81,7 +82,13 @@ namespace LannoTo.ORDesigner {
 			DataContext model = GetOpenModel(designerId);
 			if(model == null) {
 				hashtable.Remove(key);
-				return null;
+				model = designerId == null ? null : ORDesignerSerializationHelper.LoadObjectModelFromFile(designerId.get_FileNames(0), new List<LannoTo.ORDesigner.Extensibility.Message>());
+				if(model == null) {
+					return null;
+				}
+				model.LoadedWithoutDesigner = true;
+				model.CurrentDocument = new FileDocument(designerId, model);
+				return model.ModelBuilder;
 			}
 			if(!hashtable.TryGetValue(key, out builder) || builder.ObjectModel != model) {
 				builder = model.ModelBuilder;
@@ -123,6 +130,32 @@ namespace LannoTo.ORDesigner {
 			}
 			finally {
 				System.Runtime.InteropServices.Marshal.Release(docData);
+			}
+		}
+
+		/// <summary>
+		/// A model read from its file without a designer: saving writes the file, closing drops the
+		/// model's store.
+		/// </summary>
+		private class FileDocument : IDocument {
+			private readonly ProjectItem projectItem;
+			private readonly DataContext model;
+
+			public FileDocument(ProjectItem projectItem, DataContext model) {
+				this.projectItem = projectItem;
+				this.model = model;
+			}
+
+			public ProjectItem ProjectItem {
+				get { return projectItem; }
+			}
+
+			public void Save() {
+				ORDesignerSerializationHelper.Instance.SaveModel(new SerializationResult(), model, projectItem.get_FileNames(0));
+			}
+
+			public void Close() {
+				model.Store.Dispose();
 			}
 		}
 
