@@ -8,7 +8,14 @@ using Microsoft.VisualStudio.Shell.Interop;
 using VsHost;
 using Xunit;
 
+/// <summary>The package's tests share the process-wide services of the shell: they run alone.</summary>
+[CollectionDefinition("Shell", DisableParallelization = true)]
+public class ShellCollection
+{
+}
+
 /// <summary>The start as the host runs it: add-in, package, registered services, custom tool, options.</summary>
+[Collection("Shell")]
 public class PackageTests
 {
     const string Model =

@@ -6,11 +6,12 @@ namespace Microsoft.VisualStudio.Shell
 {
     /// <summary>
     /// A pane hosted in a shell window frame: it shows its Window and answers service requests
-    /// through the provider it was created with.
+    /// through the provider it was created with, menu commands through its own service.
     /// </summary>
     public abstract class WindowPane : IServiceProvider, IDisposable
     {
         private IServiceProvider provider;
+        private OleMenuCommandService menuService;
 
         protected WindowPane(IServiceProvider provider)
         {
@@ -22,8 +23,13 @@ namespace Microsoft.VisualStudio.Shell
             get { return null; }
         }
 
+        /// <summary>The pane keeps its own menu command service for the commands of its window; other services come from its provider.</summary>
         protected virtual object GetService(Type serviceType)
         {
+            if (serviceType == typeof(System.ComponentModel.Design.IMenuCommandService))
+            {
+                return menuService ?? (menuService = new OleMenuCommandService(this));
+            }
             return provider == null ? null : provider.GetService(serviceType);
         }
 
