@@ -170,9 +170,46 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ServerExplorerDropOfATableAddsItsClass()
+        {
+            var services = new ServiceContainer();
+            services.AddService(typeof(IVsDataProviderManager), new DataProviderManager());
+            services.AddService(typeof(IVsDataConnectionManager), new DataConnectionManager());
+            services.AddService(typeof(IVsDataExplorerConnectionManager), new DataExplorerConnectionManager());
+            Services.ServiceProvider = services;
+            var root = new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.RootCollection, null);
+            var database = root.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.DataSourceRoot | DSRefType.Database, DesignerConnectionString) { AdoNetProviderName = "System.Data.SqlClient" });
+            var table = database.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Table, "Customers") { Owner = "designertest" });
+            table.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Field, "CustomerID"));
+            table.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Field, "CompanyName"));
+            var dataObject = new System.Windows.Forms.DataObject("CF_DSREF", root);
+
+            DataContext context = NewContext();
+            using (var dsRef = new LannoTo.ORDesigner.VSDesignerWrap.DSRef(dataObject))
+            {
+                Assert.True(dsRef.ContainsTypes(LannoTo.ORDesigner.VSDesignerWrap.DSRef.DatabaseObject.SchemaTypes, true));
+                dsRef.Parse(new ModelBuilder(context), null, null);
+            }
+            DataClass customers = context.Elements.Single();
+            Assert.Equal(new[] { "CustomerID", "CompanyName" }, customers.MemberProperty.Select(p => p.Name));
+            Assert.Equal("System.Data.SqlClient", context.DesignConnection.Provider);
+            context.Store.TransactionManager.CurrentTransaction.Rollback();
+        }
+
         // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the
         // outer transaction stays open for the caller to roll back.
         private static DataContext DropCustomersAndOrders()
+        {
+            DataContext context = NewContext();
+            context.MyDataSource.SchemaServer = Server;
+            var builder = new ModelBuilder(context);
+            builder.AddItem(ItemType.Table, "designertest.Customers", null);
+            builder.AddItem(ItemType.Table, "designertest.Orders", null);
+            return context;
+        }
+
+        private static DataContext NewContext()
         {
             DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
             Store store = new Store(new ServiceContainer(), new Type[0]);
@@ -180,10 +217,6 @@ namespace Tests
             store.TransactionManager.BeginTransaction("drop tables");
             var context = new DataContext(store);
             context.codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
-            context.MyDataSource.SchemaServer = Server;
-            var builder = new ModelBuilder(context);
-            builder.AddItem(ItemType.Table, "designertest.Customers", null);
-            builder.AddItem(ItemType.Table, "designertest.Orders", null);
             return context;
         }
     }

@@ -195,16 +195,31 @@ namespace Microsoft.VisualStudio.Data.Services
             return ToString(DataObjectIdentifierFormat.ForDisplay);
         }
 
+        /// <summary>The name may quote its parts as [a], `a` or "a".</summary>
         public bool Equals(string other)
         {
             if (other == null)
                 return false;
+            other = string.Join(".", SplitQuoted(other));
             for (int start = 0; start < parts.Length; start++)
             {
                 if (string.Equals(string.Join(".", parts.Skip(start).Where(p => p != null)), other, StringComparison.OrdinalIgnoreCase))
                     return true;
             }
             return false;
+        }
+
+        private static IEnumerable<string> SplitQuoted(string name)
+        {
+            for (int i = 0; i < name.Length; i++)
+            {
+                int close = "[`\"".IndexOf(name[i]);
+                int end = close < 0 ? name.IndexOf('.', i) : name.IndexOf("]`\""[close], i + 1);
+                if (end < 0)
+                    end = name.Length;
+                yield return close < 0 ? name.Substring(i, end - i) : name.Substring(i + 1, end - i - 1);
+                i = close < 0 ? end : end + 1;
+            }
         }
 
         public override bool Equals(object obj)
