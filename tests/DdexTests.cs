@@ -14,6 +14,9 @@ using Store = Microsoft.VisualStudio.Modeling.Store;
 using Transaction = Microsoft.VisualStudio.Modeling.Transaction;
 using Xunit;
 
+// The designer keeps its service provider and options in static fields, which the tests set: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     // Reading tables, keys and routines from a database through the designer's schema server (MsSchemaServer over
