@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Data;
 using System.Data.Common;
@@ -198,6 +199,41 @@ namespace Tests
             Assert.Equal(new[] { "CustomerID", "CompanyName" }, customers.MemberProperty.Select(p => p.Name));
             Assert.Equal("System.Data.SqlClient", context.DesignConnection.Provider);
             context.Store.TransactionManager.CurrentTransaction.Rollback();
+        }
+
+        [Fact]
+        public void AttributeEditorWritesTheAttributesEnteredInItsGrid()
+        {
+            DataContext context = NewContext();
+            DataClass dataClass = new ModelBuilder(context).AddEmptyDataTable();
+            Services.ServiceProvider = new ServiceContainer();
+            using (var form = new LannoTo.ORDesigner.UI.CustomAttributesForm(new NamedElement[] { dataClass }, new ServiceContainer()))
+            {
+                form.Show();
+                var grid = GetControls(form).OfType<LannoTo.ORDesigner.UI.ClrAttributeDesignerTreeControl>().Single();
+                var tree = grid.MultiColumnTree;
+                grid.CurrentIndex = 0;
+                Assert.Equal("<Add Attribute>", tree.Root.GetText(0, 0));
+                Assert.Equal(Microsoft.VisualStudio.VirtualTreeGrid.LabelEditResult.CancelEdit, tree.Root.CommitLabelEdit(0, 0, "Not a name"));
+                tree.Root.CommitLabelEdit(0, 0, "Required");
+                Assert.True(tree.IsExpanded(0, 0));
+                int branchRow, level;
+                var parameters = tree.LocateRow(1, out branchRow, out level);
+                Assert.Equal("<Add Parameter>", parameters.GetText(branchRow, 0));
+                parameters.CommitLabelEdit(branchRow, 0, "\"Name is required\"");
+                parameters.CommitLabelEdit(0, 1, "ErrorMessage");
+                form.AcceptButton.PerformClick();
+            }
+            ClrAttribute attribute = dataClass.ClrAttributes.Single();
+            Assert.Equal("Required", attribute.Name);
+            Assert.Equal("\"Name is required\"", attribute.Parameters.Single().Value);
+            Assert.Equal("ErrorMessage", attribute.Parameters.Single().Name);
+            context.Store.TransactionManager.CurrentTransaction.Rollback();
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> GetControls(System.Windows.Forms.Control parent)
+        {
+            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(GetControls(c)));
         }
 
         // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the
