@@ -5,6 +5,7 @@ using LannoTo.VSDesigner;
 using LannoTo.VSDesigner.Data;
 using LannoTo.VSDesigner.Common;
 using System.Windows.Forms;
+using Microsoft.VisualStudio.Data.Core;
 using Microsoft.Win32;
 using Microsoft.VisualStudio.Data.Services.SupportEntities;
 using Microsoft.VisualStudio.Data.Services;
