@@ -177,11 +177,7 @@ namespace Tests
         [Fact]
         public void ServerExplorerDropOfATableAddsItsClass()
         {
-            var services = new ServiceContainer();
-            services.AddService(typeof(IVsDataProviderManager), new DataProviderManager());
-            services.AddService(typeof(IVsDataConnectionManager), new DataConnectionManager());
-            services.AddService(typeof(IVsDataExplorerConnectionManager), new DataExplorerConnectionManager());
-            Services.ServiceProvider = services;
+            Assert.NotNull(Server.Tables["Customers"]);
             var root = new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.RootCollection, null);
             var database = root.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.DataSourceRoot | DSRefType.Database, DesignerConnectionString) { AdoNetProviderName = "System.Data.SqlClient" });
             var table = database.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Table, "Customers") { Owner = "designertest" });
@@ -189,16 +185,27 @@ namespace Tests
             table.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Field, "CompanyName"));
             var dataObject = new System.Windows.Forms.DataObject("CF_DSREF", root);
 
-            DataContext context = NewContext();
-            using (var dsRef = new LannoTo.ORDesigner.VSDesignerWrap.DSRef(dataObject))
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "datatests-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            var shell = new VsHost.VsShell(folder) { Log = s => { } };
+            Assert.True(shell.Start());
+            try
             {
-                Assert.True(dsRef.ContainsTypes(LannoTo.ORDesigner.VSDesignerWrap.DSRef.DatabaseObject.SchemaTypes, true));
-                dsRef.Parse(new ModelBuilder(context), null, null);
+                DataContext context = NewContext();
+                using (var dsRef = new LannoTo.ORDesigner.VSDesignerWrap.DSRef(dataObject))
+                {
+                    Assert.True(dsRef.ContainsTypes(LannoTo.ORDesigner.VSDesignerWrap.DSRef.DatabaseObject.SchemaTypes, true));
+                    dsRef.Parse(new ModelBuilder(context), null, null);
+                }
+                DataClass customers = context.Elements.Single();
+                Assert.Equal(new[] { "CustomerID", "CompanyName" }, customers.MemberProperty.Select(p => p.Name));
+                Assert.Equal("System.Data.SqlClient", context.DesignConnection.Provider);
+                context.Store.TransactionManager.CurrentTransaction.Rollback();
             }
-            DataClass customers = context.Elements.Single();
-            Assert.Equal(new[] { "CustomerID", "CompanyName" }, customers.MemberProperty.Select(p => p.Name));
-            Assert.Equal("System.Data.SqlClient", context.DesignConnection.Provider);
-            context.Store.TransactionManager.CurrentTransaction.Rollback();
+            finally
+            {
+                shell.Shutdown();
+            }
         }
 
         [Fact]

@@ -40,6 +40,10 @@ namespace VsHost
                 services[service.GUID] = this;
             }
             services[typeof(SDTE).GUID] = Dte;
+            // Server Explorer's data connections and the data providers, as the data framework serves them.
+            services[typeof(Microsoft.VisualStudio.Data.Core.IVsDataProviderManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataProviderManager();
+            services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataConnectionManager();
+            services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataExplorerConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataExplorerConnectionManager();
             // The data designer package is part of the shell: it is sited with the shell's services.
             Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider = new Microsoft.VisualStudio.Shell.ServiceProvider(this);
             CreateBuildPane();

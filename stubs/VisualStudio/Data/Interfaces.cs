@@ -30,6 +30,7 @@ namespace Microsoft.VisualStudio.Data.Core
         T TryCreateObject<T>(Guid source);
     }
 
+    [System.Runtime.InteropServices.Guid("6b6c3f0e-3c1a-4c39-9d4f-2f0f6a8e1a01")]
     public interface IVsDataProviderManager
     {
         IDictionary<Guid, IVsDataProvider> Providers { get; }
@@ -80,6 +81,7 @@ namespace Microsoft.VisualStudio.Data.Services
         void UnlockProviderObject();
     }
 
+    [System.Runtime.InteropServices.Guid("6b6c3f0e-3c1a-4c39-9d4f-2f0f6a8e1a02")]
     public interface IVsDataConnectionManager
     {
         IVsDataConnection GetConnection(Guid provider, string connectionString, bool encrypted);
@@ -218,6 +220,7 @@ namespace Microsoft.VisualStudio.Data.Services
         IVsDataExplorerNode ConnectionNode { get; }
     }
 
+    [System.Runtime.InteropServices.Guid("6b6c3f0e-3c1a-4c39-9d4f-2f0f6a8e1a03")]
     public interface IVsDataExplorerConnectionManager
     {
         IDictionary<string, IVsDataExplorerConnection> Connections { get; }
