@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Data;
 using System.Data.Common;
@@ -13,6 +14,9 @@ using Microsoft.VisualStudio.Data.Services;
 using Store = Microsoft.VisualStudio.Modeling.Store;
 using Transaction = Microsoft.VisualStudio.Modeling.Transaction;
 using Xunit;
+
+// The designer keeps its service provider and options in static fields, which the tests set: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -170,9 +174,81 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ServerExplorerDropOfATableAddsItsClass()
+        {
+            var services = new ServiceContainer();
+            services.AddService(typeof(IVsDataProviderManager), new DataProviderManager());
+            services.AddService(typeof(IVsDataConnectionManager), new DataConnectionManager());
+            services.AddService(typeof(IVsDataExplorerConnectionManager), new DataExplorerConnectionManager());
+            Services.ServiceProvider = services;
+            var root = new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.RootCollection, null);
+            var database = root.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.DataSourceRoot | DSRefType.Database, DesignerConnectionString) { AdoNetProviderName = "System.Data.SqlClient" });
+            var table = database.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Table, "Customers") { Owner = "designertest" });
+            table.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Field, "CustomerID"));
+            table.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Field, "CompanyName"));
+            var dataObject = new System.Windows.Forms.DataObject("CF_DSREF", root);
+
+            DataContext context = NewContext();
+            using (var dsRef = new LannoTo.ORDesigner.VSDesignerWrap.DSRef(dataObject))
+            {
+                Assert.True(dsRef.ContainsTypes(LannoTo.ORDesigner.VSDesignerWrap.DSRef.DatabaseObject.SchemaTypes, true));
+                dsRef.Parse(new ModelBuilder(context), null, null);
+            }
+            DataClass customers = context.Elements.Single();
+            Assert.Equal(new[] { "CustomerID", "CompanyName" }, customers.MemberProperty.Select(p => p.Name));
+            Assert.Equal("System.Data.SqlClient", context.DesignConnection.Provider);
+            context.Store.TransactionManager.CurrentTransaction.Rollback();
+        }
+
+        [Fact]
+        public void AttributeEditorWritesTheAttributesEnteredInItsGrid()
+        {
+            DataContext context = NewContext();
+            DataClass dataClass = new ModelBuilder(context).AddEmptyDataTable();
+            Services.ServiceProvider = new ServiceContainer();
+            using (var form = new LannoTo.ORDesigner.UI.CustomAttributesForm(new NamedElement[] { dataClass }, new ServiceContainer()))
+            {
+                form.Show();
+                var grid = GetControls(form).OfType<LannoTo.ORDesigner.UI.ClrAttributeDesignerTreeControl>().Single();
+                var tree = grid.MultiColumnTree;
+                grid.CurrentIndex = 0;
+                Assert.Equal("<Add Attribute>", tree.Root.GetText(0, 0));
+                Assert.Equal(Microsoft.VisualStudio.VirtualTreeGrid.LabelEditResult.CancelEdit, tree.Root.CommitLabelEdit(0, 0, "Not a name"));
+                tree.Root.CommitLabelEdit(0, 0, "Required");
+                Assert.True(tree.IsExpanded(0, 0));
+                int branchRow, level;
+                var parameters = tree.LocateRow(1, out branchRow, out level);
+                Assert.Equal("<Add Parameter>", parameters.GetText(branchRow, 0));
+                parameters.CommitLabelEdit(branchRow, 0, "\"Name is required\"");
+                parameters.CommitLabelEdit(0, 1, "ErrorMessage");
+                form.AcceptButton.PerformClick();
+            }
+            ClrAttribute attribute = dataClass.ClrAttributes.Single();
+            Assert.Equal("Required", attribute.Name);
+            Assert.Equal("\"Name is required\"", attribute.Parameters.Single().Value);
+            Assert.Equal("ErrorMessage", attribute.Parameters.Single().Name);
+            context.Store.TransactionManager.CurrentTransaction.Rollback();
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> GetControls(System.Windows.Forms.Control parent)
+        {
+            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(GetControls(c)));
+        }
+
         // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the
         // outer transaction stays open for the caller to roll back.
         private static DataContext DropCustomersAndOrders()
+        {
+            DataContext context = NewContext();
+            context.MyDataSource.SchemaServer = Server;
+            var builder = new ModelBuilder(context);
+            builder.AddItem(ItemType.Table, "designertest.Customers", null);
+            builder.AddItem(ItemType.Table, "designertest.Orders", null);
+            return context;
+        }
+
+        private static DataContext NewContext()
         {
             DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
             Store store = new Store(new ServiceContainer(), new Type[0]);
@@ -180,10 +256,6 @@ namespace Tests
             store.TransactionManager.BeginTransaction("drop tables");
             var context = new DataContext(store);
             context.codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
-            context.MyDataSource.SchemaServer = Server;
-            var builder = new ModelBuilder(context);
-            builder.AddItem(ItemType.Table, "designertest.Customers", null);
-            builder.AddItem(ItemType.Table, "designertest.Orders", null);
             return context;
         }
     }
