@@ -243,6 +243,48 @@ namespace Tests
             return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(GetControls(c)));
         }
 
+        [Fact]
+        public void AnAssociationKeyMissingFromItsClassStopsCodeGeneration()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "datatests-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Shop.l2s"),
+@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Database Name=""Shop"" Class=""ShopDataContext"" xmlns=""http://schemas.microsoft.com/linqtosql/dbml/2007"">
+  <Table Name=""dbo.Customers"" Member=""Customers"">
+    <Type Name=""Customer"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Association Name=""Customer_Order"" Member=""Orders"" ThisKey=""Id"" OtherKey=""CustomerNo"" Type=""Order"" />
+    </Type>
+  </Table>
+  <Table Name=""dbo.Orders"" Member=""Orders"">
+    <Type Name=""Order"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Column Name=""CustomerId"" Type=""System.Int32"" DbType=""Int NOT NULL"" />
+      <Association Name=""Customer_Order"" Member=""Customer"" ThisKey=""CustomerNo"" OtherKey=""Id"" Type=""Customer"" IsForeignKey=""true"" />
+    </Type>
+  </Table>
+</Database>");
+            var shell = new VsHost.VsShell(folder) { Log = s => { } };
+            Assert.True(shell.Start());
+            try
+            {
+                var errors = new System.Collections.Generic.List<Message>();
+                using (var stream = System.IO.File.OpenRead(System.IO.Path.Combine(folder, "Shop.l2s")))
+                {
+                    DataContext model = ORDesignerSerializationHelper.LoadObjectModelFromStream("l2s", stream, errors);
+                    Assert.False(LannoTo.ORDesigner.Common.Validation.ValidateModel(model, "Shop.l2s", errors));
+                }
+                Assert.Contains(errors, m => m.Severity == Severity.Error && m.Description == "Association 'Customer_Order' refers to property 'CustomerNo', which is not in class 'Order'.");
+                shell.RunCustomTool(System.IO.Path.Combine(folder, "Shop.l2s"));
+                Assert.Equal("", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "Shop.designer.cs")));
+            }
+            finally
+            {
+                shell.Shutdown();
+            }
+        }
+
         // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the
         // outer transaction stays open for the caller to roll back.
         private static DataContext DropCustomersAndOrders()
