@@ -1,0 +1,161 @@
+using System.IO;
+using System.Linq;
+using LannoTo.ORDesigner;
+using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Modeling.Diagrams;
+using Xunit;
+
+namespace Tests
+{
+    // The designer's model on the modeling store: building it, rolling changes back, its rules, saving and loading.
+    public class ModelTests
+    {
+        static ModelTests()
+        {
+            // The package hands the designer its options page on Initialize.
+            DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
+        }
+
+        private static Store NewStore()
+        {
+            return new Store(null, typeof(CoreDesignSurfaceDomainModel), typeof(ORDesignerDomainModel));
+        }
+
+        private static DataContext Shop(Store store)
+        {
+            using (Transaction t = store.TransactionManager.BeginTransaction("Build"))
+            {
+                DataContext dc = new DataContext(store);
+                // The project's code provider, which the designer takes from the project it opens the model in.
+                dc._codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
+                dc.Name = "ShopDataContext";
+                foreach (string name in new[] { "Customer", "Order" })
+                {
+                    DataClass c = new DataClass(store);
+                    c.Name = name;
+                    c.Source = "dbo." + name + "s";
+                    dc.Elements.Add(c);
+                    MemberProperty id = new MemberProperty(store);
+                    id.Name = name + "Id";
+                    id.Type = "System.Int32";
+                    id.PrimaryKey = true;
+                    c.MemberProperty.Add(id);
+                }
+                Association a = new Association(dc.Elements[0], dc.Elements[1]);
+                a.Name = "Customer_Order";
+                a.FKSource = "CustomerId";
+                a.FKTarget = "OrderId";
+                t.Commit();
+                return dc;
+            }
+        }
+
+        [Fact]
+        public void ChangesRolledBackLeaveTheModelAsItWas()
+        {
+            DataContext dc = Shop(NewStore());
+            DataClass customer = dc.Elements[0];
+            using (Transaction t = dc.Store.TransactionManager.BeginTransaction("Generate Code"))
+            {
+                customer.Name = "Client";
+                customer.MemberProperty[0].Type = "System.Int64";
+                dc.Elements[1].Delete();
+                dc.Elements.Add(new DataClass(dc.Store));
+                Assert.Equal(2, dc.Elements.Count);
+                t.Rollback();
+            }
+            Assert.Equal(new[] { "Customer", "Order" }, dc.Elements.Select(c => c.Name));
+            Assert.Equal("System.Int32", customer.MemberProperty[0].Type);
+            Assert.False(dc.Elements[1].IsDeleted);
+            Assert.Single(dc.Store.ElementDirectory.FindElements<Association>());
+            Assert.Equal(2, dc.Store.ElementDirectory.FindElements<DataClass>().Count);
+        }
+
+        [Fact]
+        public void DeletingAClassDeletesItsPropertiesAndAssociations()
+        {
+            DataContext dc = Shop(NewStore());
+            MemberProperty id = dc.Elements[0].MemberProperty[0];
+            using (Transaction t = dc.Store.TransactionManager.BeginTransaction("Delete"))
+            {
+                dc.Elements[0].Delete();
+                t.Commit();
+            }
+            Assert.True(id.IsDeleted);
+            Assert.Single(dc.Elements);
+            Assert.Empty(dc.Store.ElementDirectory.FindElements<Association>());
+        }
+
+        [Fact]
+        public void PropertiesCompartmentFollowsTheClassColumns()
+        {
+            DataContext dc = Shop(NewStore());
+            DataClass product;
+            using (Transaction t = dc.Store.TransactionManager.BeginTransaction("Add class"))
+            {
+                product = new DataClass(dc.Store);
+                product.Name = "Product";
+                dc.Elements.Add(product);
+                MemberProperty id = new MemberProperty(dc.Store);
+                id.Name = "ProductId";
+                id.Type = "System.Int32";
+                product.MemberProperty.Add(id);
+                t.Commit();
+            }
+            Assert.True(product.ShowPropertiesCompartment);
+            using (Transaction t = dc.Store.TransactionManager.BeginTransaction("Delete column"))
+            {
+                product.MemberProperty[0].Delete();
+                t.Commit();
+            }
+            Assert.False(product.ShowPropertiesCompartment);
+            using (Transaction t = dc.Store.TransactionManager.BeginTransaction("Add column"))
+            {
+                MemberProperty p = new MemberProperty(dc.Store);
+                p.Name = "Total";
+                p.Type = "System.Decimal";
+                product.MemberProperty.Add(p);
+                t.Commit();
+            }
+            Assert.True(product.ShowPropertiesCompartment);
+        }
+
+        [Fact]
+        public void ModelSavedAndLoadedBackIsTheSame()
+        {
+            DataContext dc = Shop(NewStore());
+            string file = Path.Combine(Path.GetTempPath(), "ModelTests" + System.Guid.NewGuid().ToString("N") + ".deco");
+            try
+            {
+                SerializationResult saved = new SerializationResult();
+                ORDesignerSerializationHelper.Instance.SaveModel(saved, dc, file);
+                Assert.False(saved.Failed, string.Join("\n", saved.Select(m => m.ToString())));
+
+                Store store = NewStore();
+                SerializationResult loaded = new SerializationResult();
+                DataContext back;
+                using (Transaction t = store.TransactionManager.BeginTransaction("Load", true))
+                {
+                    back = (DataContext)ORDesignerSerializationHelper.Instance.LoadModel(loaded, store, file, null, null);
+                    t.Commit();
+                }
+                Assert.False(loaded.Failed, string.Join("\n", loaded.Select(m => m.ToString())));
+                Assert.Equal("ShopDataContext", back.Name);
+                Assert.Equal(new[] { "Customer", "Order" }, back.Elements.Select(c => c.Name));
+                Assert.Equal("dbo.Orders", back.Elements[1].Source);
+                MemberProperty id = back.Elements[1].MemberProperty.Single();
+                Assert.Equal("OrderId", id.Name);
+                Assert.Equal("System.Int32", id.Type);
+                Assert.True(id.PrimaryKey);
+                Association a = store.ElementDirectory.FindElements<Association>().Single();
+                Assert.Same(back.Elements[0], a.Parent);
+                Assert.Same(back.Elements[1], a.Child);
+                Assert.Equal("CustomerId", a.FKSource);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
