@@ -1,14 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using LannoTo.ORDesigner;
+using LannoTo.ORDesigner.Extensibility;
 using LannoTo.ORDesigner.MsSqlSchema;
 using LannoTo.VSDesigner.Data;
 using LannoTo.VSDesigner.Data.Schema;
 using Microsoft.VisualStudio.Data.Core;
 using Microsoft.VisualStudio.Data.Services;
+using Store = Microsoft.VisualStudio.Modeling.Store;
+using Transaction = Microsoft.VisualStudio.Modeling.Transaction;
 using Xunit;
+
+// The designer keeps its service provider and options in static fields, which the tests set: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -110,6 +118,194 @@ namespace Tests
             Assert.Contains("Password=secret", connectionString.ToFullString());
             Assert.True(connectionString.ContainsSensitiveData);
             Assert.True(connectionString.Equivalent(new ConnectionString("System.Data.SqlClient", "Password=secret;User ID=sa;Initial Catalog=Northwind;Data Source=.")));
+        }
+
+        [Fact]
+        public void ModelBuilderAddsTablesWithTheirKeyAndTheirAssociation()
+        {
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
+            {
+                Association association = t.Store.ElementDirectory.FindElements<Association>().Single();
+                DataClass orders = association.Child;
+                Assert.Equal("Orders", orders.Source);
+                Assert.Equal(new[] { "OrderID", "CustomerID", "OrderDate" }, orders.MemberProperty.Select(p => p.Name));
+                Assert.True(orders.MemberProperty[0].PrimaryKey);
+                Assert.Equal("System.Int32", orders.MemberProperty[0].Type);
+                Assert.Equal("Customers", association.Parent.Source);
+                Assert.Equal("CustomerID", association.FKSource);
+                Assert.Equal("CustomerID", association.FKTarget);
+            }
+        }
+
+        [Fact]
+        public void AnAssociationKeyThatIsNotAPropertyOfItsClassIsRolledBack()
+        {
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
+            {
+                Association association = t.Store.ElementDirectory.FindElements<Association>().Single();
+                var error = Assert.ThrowsAny<Exception>(() =>
+                {
+                    using (Transaction edit = t.Store.TransactionManager.BeginTransaction("edit key"))
+                    {
+                        association.FKSource = "NoSuchKey";
+                        edit.Commit();
+                    }
+                });
+                Assert.Contains("'NoSuchKey', which is not in class '" + association.Parent.Name + "'", error.Message);
+                Assert.Equal("CustomerID", association.FKSource);
+            }
+        }
+
+        [Fact]
+        public void TwoClassesOfOneNameAreReported()
+        {
+            using (Transaction t = DropCustomersAndOrders().Store.TransactionManager.CurrentTransaction)
+            {
+                DataClass[] classes = t.Store.ElementDirectory.FindElements<DataClass>().ToArray();
+                var error = Assert.ThrowsAny<Exception>(() =>
+                {
+                    using (Transaction edit = t.Store.TransactionManager.BeginTransaction("rename"))
+                    {
+                        classes[1].Name = classes[0].Name;
+                        edit.Commit();
+                    }
+                });
+                Assert.Contains("'" + classes[0].Name + "' is already in use", error.Message);
+            }
+        }
+
+        [Fact]
+        public void ServerExplorerDropOfATableAddsItsClass()
+        {
+            Assert.NotNull(Server.Tables["Customers"]);
+            var root = new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.RootCollection, null);
+            var database = root.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.DataSourceRoot | DSRefType.Database, DesignerConnectionString) { AdoNetProviderName = "System.Data.SqlClient" });
+            var table = database.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Table, "Customers") { Owner = "designertest" });
+            table.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Field, "CustomerID"));
+            table.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Field, "CompanyName"));
+            var dataObject = new System.Windows.Forms.DataObject("CF_DSREF", root);
+
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "datatests-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            var shell = new VsHost.VsShell(folder) { Log = s => { } };
+            Assert.True(shell.Start());
+            try
+            {
+                DataContext context = NewContext();
+                using (var dsRef = new LannoTo.ORDesigner.VSDesignerWrap.DSRef(dataObject))
+                {
+                    Assert.True(dsRef.ContainsTypes(LannoTo.ORDesigner.VSDesignerWrap.DSRef.DatabaseObject.SchemaTypes, true));
+                    dsRef.Parse(new ModelBuilder(context), null, null);
+                }
+                DataClass customers = context.Elements.Single();
+                Assert.Equal(new[] { "CustomerID", "CompanyName" }, customers.MemberProperty.Select(p => p.Name));
+                Assert.Equal("System.Data.SqlClient", context.DesignConnection.Provider);
+                context.Store.TransactionManager.CurrentTransaction.Rollback();
+            }
+            finally
+            {
+                shell.Shutdown();
+            }
+        }
+
+        [Fact]
+        public void AttributeEditorWritesTheAttributesEnteredInItsGrid()
+        {
+            DataContext context = NewContext();
+            DataClass dataClass = new ModelBuilder(context).AddEmptyDataTable();
+            Services.ServiceProvider = new ServiceContainer();
+            using (var form = new LannoTo.ORDesigner.UI.CustomAttributesForm(new NamedElement[] { dataClass }, new ServiceContainer()))
+            {
+                form.Show();
+                var grid = GetControls(form).OfType<LannoTo.ORDesigner.UI.ClrAttributeDesignerTreeControl>().Single();
+                var tree = grid.MultiColumnTree;
+                grid.CurrentIndex = 0;
+                Assert.Equal("<Add Attribute>", tree.Root.GetText(0, 0));
+                Assert.Equal(Microsoft.VisualStudio.VirtualTreeGrid.LabelEditResult.CancelEdit, tree.Root.CommitLabelEdit(0, 0, "Not a name"));
+                tree.Root.CommitLabelEdit(0, 0, "Required");
+                Assert.True(tree.IsExpanded(0, 0));
+                int branchRow, level;
+                var parameters = tree.LocateRow(1, out branchRow, out level);
+                Assert.Equal("<Add Parameter>", parameters.GetText(branchRow, 0));
+                parameters.CommitLabelEdit(branchRow, 0, "\"Name is required\"");
+                parameters.CommitLabelEdit(0, 1, "ErrorMessage");
+                form.AcceptButton.PerformClick();
+            }
+            ClrAttribute attribute = dataClass.ClrAttributes.Single();
+            Assert.Equal("Required", attribute.Name);
+            Assert.Equal("\"Name is required\"", attribute.Parameters.Single().Value);
+            Assert.Equal("ErrorMessage", attribute.Parameters.Single().Name);
+            context.Store.TransactionManager.CurrentTransaction.Rollback();
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> GetControls(System.Windows.Forms.Control parent)
+        {
+            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(GetControls(c)));
+        }
+
+        [Fact]
+        public void AnAssociationKeyMissingFromItsClassStopsCodeGeneration()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "datatests-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Shop.l2s"),
+@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Database Name=""Shop"" Class=""ShopDataContext"" xmlns=""http://schemas.microsoft.com/linqtosql/dbml/2007"">
+  <Table Name=""dbo.Customers"" Member=""Customers"">
+    <Type Name=""Customer"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Association Name=""Customer_Order"" Member=""Orders"" ThisKey=""Id"" OtherKey=""CustomerNo"" Type=""Order"" />
+    </Type>
+  </Table>
+  <Table Name=""dbo.Orders"" Member=""Orders"">
+    <Type Name=""Order"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Column Name=""CustomerId"" Type=""System.Int32"" DbType=""Int NOT NULL"" />
+      <Association Name=""Customer_Order"" Member=""Customer"" ThisKey=""CustomerNo"" OtherKey=""Id"" Type=""Customer"" IsForeignKey=""true"" />
+    </Type>
+  </Table>
+</Database>");
+            var shell = new VsHost.VsShell(folder) { Log = s => { } };
+            Assert.True(shell.Start());
+            try
+            {
+                var errors = new System.Collections.Generic.List<Message>();
+                using (var stream = System.IO.File.OpenRead(System.IO.Path.Combine(folder, "Shop.l2s")))
+                {
+                    DataContext model = ORDesignerSerializationHelper.LoadObjectModelFromStream("l2s", stream, errors);
+                    Assert.False(LannoTo.ORDesigner.Common.Validation.ValidateModel(model, "Shop.l2s", errors));
+                }
+                Assert.Contains(errors, m => m.Severity == Severity.Error && m.Description == "Association 'Customer_Order' refers to property 'CustomerNo', which is not in class 'Order'.");
+                shell.RunCustomTool(System.IO.Path.Combine(folder, "Shop.l2s"));
+                Assert.Equal("", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "Shop.designer.cs")));
+            }
+            finally
+            {
+                shell.Shutdown();
+            }
+        }
+
+        // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the
+        // outer transaction stays open for the caller to roll back.
+        private static DataContext DropCustomersAndOrders()
+        {
+            DataContext context = NewContext();
+            context.MyDataSource.SchemaServer = Server;
+            var builder = new ModelBuilder(context);
+            builder.AddItem(ItemType.Table, "designertest.Customers", null);
+            builder.AddItem(ItemType.Table, "designertest.Orders", null);
+            return context;
+        }
+
+        private static DataContext NewContext()
+        {
+            DesignerOptions.GeneralSettingsPage = new ORDesignerOptionPage();
+            Store store = new Store(new ServiceContainer(), new Type[0]);
+            store.LoadDomainModels(typeof(Microsoft.VisualStudio.Modeling.Diagrams.CoreDesignSurfaceDomainModel), typeof(ORDesignerDomainModel));
+            store.TransactionManager.BeginTransaction("drop tables");
+            var context = new DataContext(store);
+            context.codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
+            return context;
         }
     }
 }
