@@ -28,8 +28,8 @@ namespace LannoTo.ORDesigner
             this.splitContainer.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
             this.splitContainer.Location = new System.Drawing.Point(0, 0);
             this.splitContainer.Name = "splitContainer";
-            this.splitContainer.Panel2.Controls.Add(this.lblWatermark);
             this.splitContainer.Panel2.Controls.Add(this.lstMethods);
+            this.splitContainer.Panel2.Controls.Add(this.lblWatermark);
             this.splitContainer.Size = new System.Drawing.Size(640, 480);
             this.splitContainer.SplitterDistance = 460;
             this.splitContainer.TabIndex = 0;
