@@ -177,11 +177,7 @@ namespace Tests
         [Fact]
         public void ServerExplorerDropOfATableAddsItsClass()
         {
-            var services = new ServiceContainer();
-            services.AddService(typeof(IVsDataProviderManager), new DataProviderManager());
-            services.AddService(typeof(IVsDataConnectionManager), new DataConnectionManager());
-            services.AddService(typeof(IVsDataExplorerConnectionManager), new DataExplorerConnectionManager());
-            Services.ServiceProvider = services;
+            Assert.NotNull(Server.Tables["Customers"]);
             var root = new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.RootCollection, null);
             var database = root.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.DataSourceRoot | DSRefType.Database, DesignerConnectionString) { AdoNetProviderName = "System.Data.SqlClient" });
             var table = database.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Table, "Customers") { Owner = "designertest" });
@@ -189,16 +185,27 @@ namespace Tests
             table.AppendChild(new Microsoft.VSDesigner.Data.VS.DSRefNode(DSRefType.Field, "CompanyName"));
             var dataObject = new System.Windows.Forms.DataObject("CF_DSREF", root);
 
-            DataContext context = NewContext();
-            using (var dsRef = new LannoTo.ORDesigner.VSDesignerWrap.DSRef(dataObject))
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "datatests-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            var shell = new VsHost.VsShell(folder) { Log = s => { } };
+            Assert.True(shell.Start());
+            try
             {
-                Assert.True(dsRef.ContainsTypes(LannoTo.ORDesigner.VSDesignerWrap.DSRef.DatabaseObject.SchemaTypes, true));
-                dsRef.Parse(new ModelBuilder(context), null, null);
+                DataContext context = NewContext();
+                using (var dsRef = new LannoTo.ORDesigner.VSDesignerWrap.DSRef(dataObject))
+                {
+                    Assert.True(dsRef.ContainsTypes(LannoTo.ORDesigner.VSDesignerWrap.DSRef.DatabaseObject.SchemaTypes, true));
+                    dsRef.Parse(new ModelBuilder(context), null, null);
+                }
+                DataClass customers = context.Elements.Single();
+                Assert.Equal(new[] { "CustomerID", "CompanyName" }, customers.MemberProperty.Select(p => p.Name));
+                Assert.Equal("System.Data.SqlClient", context.DesignConnection.Provider);
+                context.Store.TransactionManager.CurrentTransaction.Rollback();
             }
-            DataClass customers = context.Elements.Single();
-            Assert.Equal(new[] { "CustomerID", "CompanyName" }, customers.MemberProperty.Select(p => p.Name));
-            Assert.Equal("System.Data.SqlClient", context.DesignConnection.Provider);
-            context.Store.TransactionManager.CurrentTransaction.Rollback();
+            finally
+            {
+                shell.Shutdown();
+            }
         }
 
         [Fact]
@@ -234,6 +241,48 @@ namespace Tests
         private static IEnumerable<System.Windows.Forms.Control> GetControls(System.Windows.Forms.Control parent)
         {
             return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(GetControls(c)));
+        }
+
+        [Fact]
+        public void AnAssociationKeyMissingFromItsClassStopsCodeGeneration()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "datatests-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Shop.l2s"),
+@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Database Name=""Shop"" Class=""ShopDataContext"" xmlns=""http://schemas.microsoft.com/linqtosql/dbml/2007"">
+  <Table Name=""dbo.Customers"" Member=""Customers"">
+    <Type Name=""Customer"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Association Name=""Customer_Order"" Member=""Orders"" ThisKey=""Id"" OtherKey=""CustomerNo"" Type=""Order"" />
+    </Type>
+  </Table>
+  <Table Name=""dbo.Orders"" Member=""Orders"">
+    <Type Name=""Order"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Column Name=""CustomerId"" Type=""System.Int32"" DbType=""Int NOT NULL"" />
+      <Association Name=""Customer_Order"" Member=""Customer"" ThisKey=""CustomerNo"" OtherKey=""Id"" Type=""Customer"" IsForeignKey=""true"" />
+    </Type>
+  </Table>
+</Database>");
+            var shell = new VsHost.VsShell(folder) { Log = s => { } };
+            Assert.True(shell.Start());
+            try
+            {
+                var errors = new System.Collections.Generic.List<Message>();
+                using (var stream = System.IO.File.OpenRead(System.IO.Path.Combine(folder, "Shop.l2s")))
+                {
+                    DataContext model = ORDesignerSerializationHelper.LoadObjectModelFromStream("l2s", stream, errors);
+                    Assert.False(LannoTo.ORDesigner.Common.Validation.ValidateModel(model, "Shop.l2s", errors));
+                }
+                Assert.Contains(errors, m => m.Severity == Severity.Error && m.Description == "Association 'Customer_Order' refers to property 'CustomerNo', which is not in class 'Order'.");
+                shell.RunCustomTool(System.IO.Path.Combine(folder, "Shop.l2s"));
+                Assert.Equal("", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "Shop.designer.cs")));
+            }
+            finally
+            {
+                shell.Shutdown();
+            }
         }
 
         // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the
