@@ -31,6 +31,13 @@ namespace LannoTo.ORDesigner.UI
 
         protected WizardControl CurrentControl { get; private set; }
 
+        /// <summary>
+        /// Does the wizard's work once the last page is valid; a wizard overrides it.
+        /// </summary>
+        protected virtual void Finish()
+        {
+        }
+
         private void btnCancle_Click(object sender, EventArgs e)
         {
             this.Close();
