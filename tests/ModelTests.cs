@@ -157,5 +157,63 @@ namespace Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void NewClassGetsAShapeAndTheDiagramIsSavedAndReadBack()
+        {
+            DataContext dc = Shop(NewStore());
+            string model = Path.Combine(Path.GetTempPath(), "ModelTests" + System.Guid.NewGuid().ToString("N") + ".deco");
+            string diagramFile = model + ".diagram";
+            try
+            {
+                SerializationResult result = new SerializationResult();
+                ORDesignerSerializationHelper.Instance.SaveModel(result, dc, model);
+                Store store = NewStore();
+                DataContext opened;
+                using (Transaction t = store.TransactionManager.BeginTransaction("Load", true))
+                {
+                    opened = ORDesignerSerializationHelper.Instance.LoadModelAndDiagram(result, store.DefaultPartition, model, store.DefaultPartition, diagramFile, null, null);
+                    t.Commit();
+                }
+                opened._codeDomProvider = new Microsoft.CSharp.CSharpCodeProvider();
+                ORDesignerDiagram diagram = store.ElementDirectory.FindElements<ORDesignerDiagram>().Single();
+                ORDesignerDomainModel.EnableDiagramRules(store);
+                DataClass product;
+                using (Transaction t = store.TransactionManager.BeginTransaction("Add class"))
+                {
+                    product = new DataClass(store);
+                    product.Name = "Product";
+                    opened.Elements.Add(product);
+                    t.Commit();
+                }
+                ClassShape shape = PresentationViewsSubject.GetPresentation(product).OfType<ClassShape>().Single();
+                Assert.Same(diagram, shape.Diagram);
+                using (Transaction t = store.TransactionManager.BeginTransaction("Move"))
+                {
+                    shape.AbsoluteBoundingBox = new RectangleD(3, 2, 2, 1);
+                    t.Commit();
+                }
+                ORDesignerSerializationHelper.Instance.SaveModelAndDiagram(result, opened, model, diagram, diagramFile);
+                Assert.False(result.Failed, string.Join("\n", result.Select(m => m.ToString())));
+
+                Store back = NewStore();
+                using (Transaction t = back.TransactionManager.BeginTransaction("Load", true))
+                {
+                    ORDesignerSerializationHelper.Instance.LoadModelAndDiagram(result, back.DefaultPartition, model, back.DefaultPartition, diagramFile, null, null);
+                    t.Commit();
+                }
+                Assert.False(result.Failed, string.Join("\n", result.Select(m => m.ToString())));
+                DataClass productBack = back.ElementDirectory.FindElements<DataClass>().Single(c => c.Name == "Product");
+                ClassShape shapeBack = PresentationViewsSubject.GetPresentation(productBack).OfType<ClassShape>().Single();
+                Assert.Equal(new PointD(3, 2), shapeBack.AbsoluteBoundingBox.Location);
+                Association association = back.ElementDirectory.FindElements<Association>().Single();
+                Assert.Single(PresentationViewsSubject.GetPresentation(association).OfType<AssociationConnector>());
+            }
+            finally
+            {
+                File.Delete(model);
+                File.Delete(diagramFile);
+            }
+        }
     }
 }

@@ -232,7 +232,7 @@ namespace Microsoft.VisualStudio.Modeling
         {
             if (!IsActive) throw new InvalidOperationException("The transaction is not active.");
             if (store.TransactionManager.CurrentTransaction != this) throw new InvalidOperationException("A nested transaction is still open.");
-            if (IsSerializing && (Parent == null || !Parent.IsSerializing)) store.ResolveMonikers();
+            if (IsSerializing) store.ResolveMonikers();
             Drain(localRules);
             if (Parent == null)
             {
