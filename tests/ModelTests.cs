@@ -39,6 +39,7 @@ namespace Tests
                     id.Name = name + "Id";
                     id.Type = "System.Int32";
                     id.PrimaryKey = true;
+                    id.ServerType = "Int NOT NULL";
                     c.MemberProperty.Add(id);
                 }
                 Association a = new Association(dc.Elements[0], dc.Elements[1]);
@@ -146,6 +147,7 @@ namespace Tests
                 MemberProperty id = back.Elements[1].MemberProperty.Single();
                 Assert.Equal("OrderId", id.Name);
                 Assert.Equal("System.Int32", id.Type);
+                Assert.Equal("Int NOT NULL", id.ServerType);
                 Assert.True(id.PrimaryKey);
                 Association a = store.ElementDirectory.FindElements<Association>().Single();
                 Assert.Same(back.Elements[0], a.Parent);

@@ -802,15 +802,14 @@ namespace LannoTo.ORDesigner
 				}
 			}
 			/// <summary>
-			/// Every ServerType change sets size and scale from the parsed text, and those setters
-			/// write ServerType again; the loop stops only when the text they build matches the
-			/// value already stored, since SetValue skips equal values.
+			/// Every ServerType change stores the size and scale parsed from its text, leaving the
+			/// text as it was set.
 			/// </summary>
 			protected override void OnValueChanged(MemberProperty element, string oldValue, string newValue)
 			{
 				var info = PropertiesUtility.ParseDbType(newValue);
-				element.ServerTypeSize = info.Size;
-				element.ServerTypeScale = info.Scale;
+				element.serverTypeSize = info.Size;
+				element.serverTypeScale = info.Scale;
 			}
 			public static readonly ServerTypePropertyHandler Instance = new ServerTypePropertyHandler();
 		}
