@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -11,6 +12,7 @@ using LannoTo.ORDesigner.UI;
 using LannoTo.VSDesigner.Data.Schema;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
+using VsHost;
 using Xunit;
 
 namespace Tests
@@ -104,6 +106,30 @@ namespace Tests
             Assert.Contains("ALTER TABLE [Customers]", scripts[2]);
             Assert.Contains("ADD COLUMN Name", scripts[2]);
             Assert.Contains("DROP COLUMN Phone;", scripts[2]);
+        }
+
+        [Fact]
+        public void OpenedModelShowsTheDesignerInItsWindow()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "formstests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "Shop.l2s");
+            File.WriteAllText(path, "<Database Name='Shop' Class='ShopDataContext' xmlns='http://schemas.microsoft.com/linqtosql/dbml/2007'>"
+                + "<Table Name='dbo.Customers' Member='Customers'><Type Name='Customer'><Column Name='Id' Type='System.Int32' IsPrimaryKey='true' /></Type></Table></Database>");
+            VsShell shell = new VsShell(folder) { Log = s => { } };
+            Assert.True(shell.Start());
+            try
+            {
+                var view = (ORDesignerDocView)shell.OpenDocument(path).Pane;
+                // A fresh trial shows the designer, not the registration form.
+                DesignerContainer window = Assert.IsType<DesignerContainer>(view.Window);
+                Assert.Same(view.CurrentDesigner, window.Designer);
+                Assert.Same(window, view.Diagram.View);
+            }
+            finally
+            {
+                shell.Shutdown();
+            }
         }
     }
 }
