@@ -42,6 +42,15 @@ namespace Tests
                     id.ServerType = "Int NOT NULL";
                     c.MemberProperty.Add(id);
                 }
+                ClrAttribute described = new ClrAttribute(store);
+                described.Name = "System.ComponentModel.DescriptionAttribute";
+                AttributeParameter text = new AttributeParameter(store);
+                text.Name = "description";
+                text.Value = "\"Buyer\"";
+                text.Type = "System.String";
+                text.Order = 1;
+                described.Parameters.Add(text);
+                dc.Elements[0].ClrAttributes.Add(described);
                 Association a = new Association(dc.Elements[0], dc.Elements[1]);
                 a.Name = "Customer_Order";
                 a.FKSource = "CustomerId";
@@ -149,6 +158,8 @@ namespace Tests
                 Assert.Equal("System.Int32", id.Type);
                 Assert.Equal("Int NOT NULL", id.ServerType);
                 Assert.True(id.PrimaryKey);
+                AttributeParameter text = back.Elements[0].ClrAttributes.Single().Parameters.Single();
+                Assert.Equal(new object[] { "description", "\"Buyer\"", "System.String", 1 }, new object[] { text.Name, text.Value, text.Type, text.Order });
                 Association a = store.ElementDirectory.FindElements<Association>().Single();
                 Assert.Same(back.Elements[0], a.Parent);
                 Assert.Same(back.Elements[1], a.Child);
