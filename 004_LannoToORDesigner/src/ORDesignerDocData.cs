@@ -9,8 +9,9 @@ using Microsoft.VisualStudio.Modeling.Shell;
 namespace LannoTo.ORDesigner
 {
     /// <summary>
-    /// The document of a model file: its store holds the model read from the file and the diagram
-    /// read from the "FILE.diagram" companion; saving writes both back.
+    /// The document of a model file: its store holds the model read from the file, the diagram
+    /// read from the "FILE.diagram" companion and the sub-views of the views file; saving writes
+    /// the model and the diagram back.
     /// </summary>
     internal class ORDesignerDocData : ModelingDocData
     {
@@ -56,6 +57,8 @@ namespace LannoTo.ORDesigner
                 throw new InvalidOperationException(error != null ? error.Message : ORDesignerDomainModel.SingletonResourceManager.GetString("CannotOpenDocument"));
             }
             SetRootElement(modelRoot);
+            // The diagram's sub-views come from the views file beside the model.
+            MainDiagram.ViewDiagrams = ViewDiagrams.CreateInstance(Path.ChangeExtension(fileName, ".designer.view"), modelRoot);
             IsModelDiagramLoaded = true;
         }
 

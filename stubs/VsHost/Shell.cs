@@ -35,7 +35,7 @@ namespace VsHost
         {
             Dte = new Dte(this, solutionFolder);
             foreach (Type service in new[] { typeof(SVsShell), typeof(SProfferService), typeof(SVsUIShell), typeof(SVsRegisterEditors), typeof(SVsRunningDocumentTable),
-                typeof(SVsQueryEditQuerySave), typeof(SVsTrackProjectDocuments), typeof(SVsSolution), typeof(SVsOutputWindow), typeof(SVsErrorList), typeof(SLocalRegistry), typeof(SVsUIShellOpenDocument) })
+                typeof(SVsQueryEditQuerySave), typeof(SVsTrackProjectDocuments), typeof(SVsSolution), typeof(SVsOutputWindow), typeof(SVsErrorList), typeof(SLocalRegistry), typeof(SVsUIShellOpenDocument), typeof(SVsShellMonitorSelection) })
             {
                 services[service.GUID] = this;
             }

@@ -162,6 +162,10 @@ namespace VsHost
             {
                 shell.Window.ShowFrame(this);
             }
+            if (Document != null)
+            {
+                shell.ActivateDocument(this);
+            }
             return 0;
         }
 
@@ -176,6 +180,7 @@ namespace VsHost
             {
                 shell.Window.CloseFrame(this);
             }
+            shell.DocumentClosed(this);
             return 0;
         }
 

@@ -65,7 +65,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
     /// <summary>Follows the shell's active document frame (SVsShellMonitorSelection) and keeps its doc view.</summary>
     public class MonitorSelectionService : IMonitorSelectionService, IVsSelectionEvents
     {
-        private const uint DocumentFrameElement = 1;
+        private const uint DocumentFrameElement = (uint)Microsoft.VisualStudio.Shell.Interop.Constants.SEID_DocumentFrame;
 
         public MonitorSelectionService(IServiceProvider serviceProvider)
         {
