@@ -92,6 +92,28 @@ public class PackageTests
     }
 
     [Fact]
+    public void AddClassCommandIsOfferedOnTheActiveDiagramAndAddsAClass()
+    {
+        string folder = NewSolution();
+        VsShell shell = new VsShell(folder) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(Path.Combine(folder, "Shop.l2s"));
+            var menu = (System.ComponentModel.Design.IMenuCommandService)((IServiceProvider)shell.Packages.Single()).GetService(typeof(System.ComponentModel.Design.IMenuCommandService));
+            var command = (Microsoft.VisualStudio.Shell.OleMenuCommand)menu.FindCommand(LannoTo.ORDesigner.Constants.CommandAddClass);
+            Assert.NotEqual(0, command.OleStatus);
+            Assert.True(command.Visible && command.Enabled);
+            command.Invoke();
+            Assert.Equal(2, ((DataContext)((ORDesignerDocData)frame.DocData).RootElement).Elements.OfType<DataClass>().Count());
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void ClosedModelIsOpenedWithoutTheDesignerAndSavedToItsFile()
     {
         string folder = NewSolution();
