@@ -48,6 +48,8 @@ namespace LannoTo.ORDesigner
         protected override void Load(string fileName, bool isReload)
         {
             IsModelDiagramLoaded = false;
+            // The package's document is the one DslUtility takes the model's framework from.
+            ((ORDesignerPackage)ServiceProvider).DocData = this;
             SerializationResult serializationResult = new SerializationResult();
             ISchemaResolver schemaResolver = new ModelingSchemaResolver(ServiceProvider);
             DataContext modelRoot = ORDesignerSerializationHelper.Instance.LoadModelAndDiagram(serializationResult, Store, fileName, fileName + DiagramExtension, schemaResolver, null);
