@@ -52,6 +52,8 @@ namespace LannoTo.ORDesigner
             ((ORDesignerPackage)ServiceProvider).DocData = this;
             SerializationResult serializationResult = new SerializationResult();
             ISchemaResolver schemaResolver = new ModelingSchemaResolver(ServiceProvider);
+            // Shapes follow the model: fixup and compartment rules are on for the diagram's data.
+            ORDesignerDomainModel.EnableDiagramRules(Store);
             DataContext modelRoot = ORDesignerSerializationHelper.Instance.LoadModelAndDiagram(serializationResult, Store, fileName, fileName + DiagramExtension, schemaResolver, null);
             if (serializationResult.Failed || modelRoot == null)
             {

@@ -105,7 +105,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
         {
             MenuCommand command = (MenuCommand)sender;
             command.Visible = true;
-            command.Enabled = CurrentDocumentSelection.OfType<ShapeElement>().Any(s => !(s is Diagram));
+            command.Enabled = CurrentDocumentSelection.OfType<ModelElement>().Any(s => !(s is Diagram));
         }
 
         private void OnMenuDelete(object sender, EventArgs e)
@@ -123,7 +123,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
             ProcessOnMenuSelectAllCommand();
         }
 
-        /// <summary>Deletes the model elements of the selected shapes (the shapes go with them) in one transaction.</summary>
+        /// <summary>Deletes the selected elements and the model elements of the selected shapes (the shapes go with them) in one transaction.</summary>
         protected virtual void ProcessOnMenuDeleteCommand()
         {
             ModelingDocData docData = CurrentDocData;
@@ -131,8 +131,8 @@ namespace Microsoft.VisualStudio.Modeling.Shell
             {
                 return;
             }
-            List<ModelElement> elements = CurrentDocumentSelection.OfType<ShapeElement>().Where(s => !(s is Diagram))
-                .Select(s => s.ModelElement ?? s).ToList();
+            List<ModelElement> elements = CurrentDocumentSelection.OfType<ModelElement>().Where(s => !(s is Diagram))
+                .Select(s => s is ShapeElement ? ((ShapeElement)s).ModelElement ?? s : s).ToList();
             using (Transaction t = docData.Store.TransactionManager.BeginTransaction("Delete"))
             {
                 foreach (ModelElement element in elements)

@@ -368,7 +368,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
             }
         }
 
-        /// <summary>The shapes selected in the designer.</summary>
+        /// <summary>The shapes selected in the designer; for an item of a list compartment, the item's element.</summary>
         public override IList SelectedElements
         {
             get
@@ -378,7 +378,9 @@ namespace Microsoft.VisualStudio.Modeling.Shell
                 {
                     foreach (DiagramItem item in CurrentDesigner.Selection)
                     {
-                        list.Add(item.Shape);
+                        ElementListCompartment compartment = item.Shape as ElementListCompartment;
+                        ListItemSubField row = item.SubField as ListItemSubField;
+                        list.Add(compartment != null && row != null && row.Row < compartment.GetItemCount(null) ? compartment.Items[row.Row] : item.Shape);
                     }
                 }
                 return list;
