@@ -83,6 +83,12 @@ namespace LannoTo.ORDesigner
             {
                 throw new InvalidOperationException(ORDesignerDomainModel.SingletonResourceManager.GetString("CannotSaveDocument"));
             }
+            // The sub-views shown in this document's active view go to the views file.
+            ORDesignerDocView view = Utility.CurrentDocView;
+            if (view != null && view.DocData == this)
+            {
+                view.SaveDiagrams(fileName);
+            }
         }
     }
 }

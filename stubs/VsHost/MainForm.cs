@@ -169,9 +169,7 @@ namespace VsHost
                 foreach (MenuCommand command in service == null ? new MenuCommand[0] : AllCommands(service))
                 {
                     CommandID id = command.CommandID;
-                    PropertyInfo textProperty = command.GetType().GetProperty("Text");
-                    string text = textProperty == null ? null : textProperty.GetValue(command, null) as string;
-                    ToolStripItem item = commands.DropDownItems.Add((string.IsNullOrEmpty(text) ? command.GetType().Name : text) + "  (" + id + ")");
+                    ToolStripItem item = commands.DropDownItems.Add(CommandText(command));
                     OLECMD[] status = { new OLECMD { cmdID = (uint)id.ID } };
                     Guid group = id.Guid;
                     item.Enabled = ((IOleCommandTarget)package).QueryStatus(ref group, 1, status, IntPtr.Zero) == 0 && (status[0].cmdf & OLECMDF_ENABLED) != 0;
@@ -190,10 +188,18 @@ namespace VsHost
             }
         }
 
-        /// <summary>The commands a menu command service holds (its command table, read as the shell reads its menus).</summary>
-        private static MenuCommand[] AllCommands(MenuCommandService service)
+        /// <summary>A command's menu text: its Text, else its type's name, and its id.</summary>
+        public static string CommandText(MenuCommand command)
         {
-            return typeof(MenuCommandService).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+            PropertyInfo textProperty = command.GetType().GetProperty("Text");
+            string text = textProperty == null ? null : textProperty.GetValue(command, null) as string;
+            return (string.IsNullOrEmpty(text) ? command.GetType().Name : text) + "  (" + command.CommandID + ")";
+        }
+
+        /// <summary>The commands a menu command service holds (its command table, read as the shell reads its menus).</summary>
+        public static MenuCommand[] AllCommands(MenuCommandService service)
+        {
+            return service == null ? new MenuCommand[0] : typeof(MenuCommandService).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
                 .Select(f => f.GetValue(service)).OfType<IDictionary>()
                 .SelectMany(d => d.Values.Cast<object>())
                 .SelectMany(v => v is MenuCommand ? new[] { (MenuCommand)v } : (v as IEnumerable ?? new object[0]).OfType<MenuCommand>())

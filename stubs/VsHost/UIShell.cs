@@ -82,7 +82,24 @@ namespace VsHost
         int IVsUIShell.UpdateDocDataIsDirtyFeedback(uint docCookie, int fDirty) => throw new NotImplementedException();
         int IVsUIShell.RefreshPropertyBrowser(int dispid) => throw new NotImplementedException();
         int IVsUIShell.PostExecCommand(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, ref object pvaIn) => throw new NotImplementedException();
-        int IVsUIShell.ShowContextMenu(uint dwCompRole, ref Guid rclsidActive, int nMenuId, POINTS[] pos, IOleCommandTarget pCmdTrgtActive) => throw new NotImplementedException();
+        /// <summary>A context menu of the visible commands the target holds; a chosen one is executed through the target.</summary>
+        int IVsUIShell.ShowContextMenu(uint dwCompRole, ref Guid rclsidActive, int nMenuId, POINTS[] pos, IOleCommandTarget pCmdTrgtActive)
+        {
+            ContextMenuStrip menu = new ContextMenuStrip();
+            foreach (System.ComponentModel.Design.MenuCommand command in MainForm.AllCommands(pCmdTrgtActive as System.ComponentModel.Design.MenuCommandService))
+            {
+                Guid group = command.CommandID.Guid;
+                uint id = (uint)command.CommandID.ID;
+                OLECMD[] status = { new OLECMD { cmdID = id } };
+                pCmdTrgtActive.QueryStatus(ref group, 1, status, IntPtr.Zero);
+                if ((status[0].cmdf & 16) == 0 && command.Supported)
+                {
+                    menu.Items.Add(MainForm.CommandText(command)).Click += (s, e) => pCmdTrgtActive.Exec(ref group, id, 0, IntPtr.Zero, IntPtr.Zero);
+                }
+            }
+            menu.Show(new System.Drawing.Point(pos[0].x, pos[0].y));
+            return 0;
+        }
         int IVsUIShell.SetMRUComboText(ref Guid pguidCmdGroup, uint dwCmdID, string lpszText, int fAddToList) => throw new NotImplementedException();
         int IVsUIShell.SetToolbarVisibleInFullScreen(Guid[] pguidCmdGroup, uint dwToolbarId, int fVisibleInFullScreen) => throw new NotImplementedException();
         int IVsUIShell.FindToolWindowEx(uint grfFTW, ref Guid rguidPersistenceSlot, uint dwToolWinId, out IVsWindowFrame ppWindowFrame) => throw new NotImplementedException();

@@ -29,6 +29,17 @@ namespace Microsoft.VisualStudio.Shell
             parentTarget = parentCommandTarget;
         }
 
+        /// <summary>The shell shows the context menu at the screen point; its commands come back to this service.</summary>
+        public override void ShowContextMenu(CommandID menuID, int x, int y)
+        {
+            Microsoft.VisualStudio.Shell.Interop.IVsUIShell shell = GetService(typeof(Microsoft.VisualStudio.Shell.Interop.SVsUIShell)) as Microsoft.VisualStudio.Shell.Interop.IVsUIShell;
+            if (shell != null)
+            {
+                Guid group = menuID.Guid;
+                shell.ShowContextMenu(0, ref group, menuID.ID, new[] { new Microsoft.VisualStudio.Shell.Interop.POINTS { x = (short)x, y = (short)y } }, this);
+            }
+        }
+
         /// <summary>The command with this id, or the dynamic command whose range holds it.</summary>
         private MenuCommand Find(Guid group, int id)
         {
