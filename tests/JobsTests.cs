@@ -1,0 +1,126 @@
+using System;
+using System.ComponentModel.Design;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LannoTo.ORDesigner;
+using Microsoft.VisualStudio.Modeling.Diagrams;
+using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio.Shell.Interop;
+using VsHost;
+using Xunit;
+using Constants = LannoTo.ORDesigner.Constants;
+
+/// <summary>Jobs as a user runs them through the host: custom tool on an NHibernate model, diagram and explorer commands.</summary>
+[Collection("Shell")]
+public class JobsTests
+{
+    const string Model =
+@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Database Name=""Shop"" Framework=""NHibernate"" Class=""ShopDataContext"" ContextNamespace=""Shop"" EntityNamespace=""Shop.Entities"" xmlns=""http://schemas.microsoft.com/linqtosql/dbml/2007"">
+  <Table Name=""dbo.Customers"" Member=""Customers"">
+    <Type Name=""Customer"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Column Name=""Name"" Type=""System.String"" DbType=""NVarChar(50)"" CanBeNull=""true"" />
+    </Type>
+  </Table>
+</Database>";
+
+    static string NewModel(string extension)
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "jobstests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        string path = Path.Combine(folder, "Shop." + extension);
+        File.WriteAllText(path, Model);
+        return path;
+    }
+
+    static void Exec(IOleCommandTarget target, CommandID id)
+    {
+        Guid group = id.Guid;
+        Assert.Equal(0, target.Exec(ref group, (uint)id.ID, 0, IntPtr.Zero, IntPtr.Zero));
+    }
+
+    [Fact]
+    public void CustomToolOnAnNHibernateModelWritesClassesMappingsAndConfiguration()
+    {
+        string path = NewModel("nhib");
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            shell.RunCustomTool(path);
+            string folder = Path.GetDirectoryName(path);
+            Assert.Contains("public virtual string Name", File.ReadAllText(Path.Combine(folder, "Shop.designer.cs")));
+            Assert.Contains("<class name=\"Customer\" table=\"dbo.Customers\">", File.ReadAllText(Path.Combine(folder, "Customer.hbm.xml")));
+            Assert.Contains("NHibernate.Dialect.MsSql2005Dialect", File.ReadAllText(Path.Combine(folder, "hibernate.cfg.xml")));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void PropertyCommandsActOnTheSelectedClassAndProperty()
+    {
+        string path = NewModel("deco");
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            ORDesignerDocView view = (ORDesignerDocView)frame.Pane;
+            ORDesignerDiagram diagram = (ORDesignerDiagram)view.CurrentDiagram;
+            DataClass customer = ((DataContext)view.DocData.RootElement).Elements.OfType<DataClass>().Single();
+            IOleCommandTarget package = (IOleCommandTarget)shell.Packages.Single();
+
+            view.CurrentDesigner.Selection.Set(new DiagramItem(diagram.FindShape(customer)));
+            Exec(package, Constants.CommandAddProperty);
+            Assert.Equal(new[] { "Id", "Name", "Property" }, customer.MemberProperty.Select(p => p.Name));
+
+            diagram.SelectionManager.SelectMemberProperty(customer.MemberProperty[2]);
+            Exec(package, Constants.CommandMoveUp);
+            Assert.Equal(new[] { "Id", "Property", "Name" }, customer.MemberProperty.Select(p => p.Name));
+            Exec(package, StandardCommands.Delete);
+            Assert.Equal(new[] { "Id", "Name" }, customer.MemberProperty.Select(p => p.Name));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void ExplorerCreatesASubViewThatIsSavedToTheViewsFile()
+    {
+        string path = NewModel("l2s");
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            IVsPackage package = shell.Packages.Single();
+            Guid slot = typeof(ORDesignerExplorerToolWindow).GUID;
+            Assert.Equal(0, package.CreateTool(ref slot));
+            var explorer = (ORDesignerExplorerToolWindow)((Microsoft.VisualStudio.Shell.Package)package).FindToolWindow(typeof(ORDesignerExplorerToolWindow), 0, false);
+            TreeView tree = explorer.TreeContainer.ObjectModelBrowser;
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "DiagramViews");
+
+            Exec((IOleCommandTarget)((System.IServiceProvider)explorer).GetService(typeof(IMenuCommandService)), Constants.ExplorerCreateView);
+            Form form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "CreateDiagramViewForm");
+            form.Controls.Find("txtName", true)[0].Text = "Sales";
+            ((CheckedListBox)form.Controls.Find("lstDataClasses", true)[0]).SetItemChecked(0, true);
+            ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+
+            ORDesignerDocView view = (ORDesignerDocView)frame.Pane;
+            Assert.Equal("Sales", view.CurrentDiagram.Name);
+            shell.SaveDocument(frame);
+            Assert.Contains("<View Name=\"Sales\">", File.ReadAllText(Path.ChangeExtension(path, ".designer.view")));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+}
