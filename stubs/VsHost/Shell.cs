@@ -44,6 +44,7 @@ namespace VsHost
             services[typeof(Microsoft.VisualStudio.Data.Core.IVsDataProviderManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataProviderManager();
             services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataConnectionManager();
             services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataExplorerConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataExplorerConnectionManager();
+            services[typeof(Microsoft.VSDesigner.VSDesignerPackage.IGlobalConnectionService).GUID] = new Microsoft.VSDesigner.VSDesignerPackage.GlobalConnectionService();
             // The data designer package is part of the shell: it is sited with the shell's services.
             Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider = new Microsoft.VisualStudio.Shell.ServiceProvider(this);
             CreateBuildPane();

@@ -19,7 +19,8 @@ namespace Microsoft.VSDesigner.VSDesignerPackage
         public DataConnection[] GetConnections(IServiceProvider serviceProvider, Project project)
         {
             var connections = new List<DataConnection>(serverExplorer);
-            XElement strings = ConnectionStrings(project, false);
+            // Without a project only Server Explorer's connections are offered.
+            XElement strings = project == null ? null : ConnectionStrings(project, false);
             if (strings != null)
             {
                 string settings = SettingsClass(project);

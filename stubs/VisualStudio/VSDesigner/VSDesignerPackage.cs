@@ -60,6 +60,7 @@ namespace Microsoft.VSDesigner.VSDesignerPackage
     }
 
     /// <summary>The connections of a project and of Server Explorer.</summary>
+    [System.Runtime.InteropServices.Guid("620bfac9-f393-4681-bdd4-5b077d92ec5b")]
     public interface IGlobalConnectionService
     {
         DataConnection[] GetConnections(IServiceProvider serviceProvider, Project project);
