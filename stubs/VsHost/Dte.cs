@@ -70,7 +70,8 @@ namespace VsHost
         public int LocaleID { get => throw new NotImplementedException(); }
         public EnvDTE.WindowConfigurations WindowConfigurations { get => throw new NotImplementedException(); }
         public EnvDTE.Documents Documents { get => throw new NotImplementedException(); }
-        public EnvDTE.Document ActiveDocument { get => throw new NotImplementedException(); }
+        /// <summary>The document of the active document window, null when none is active.</summary>
+        public EnvDTE.Document ActiveDocument => shell.ActiveDocument == null ? null : new Document(shell, shell.ActiveDocument);
         public EnvDTE.Globals Globals { get => throw new NotImplementedException(); }
         public EnvDTE.StatusBar StatusBar { get => throw new NotImplementedException(); }
         public string FullName { get => throw new NotImplementedException(); }
@@ -449,5 +450,62 @@ namespace VsHost
         public object Application { get => throw new NotImplementedException(); }
         public object Object { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         public EnvDTE.DTE DTE { get => throw new NotImplementedException(); }
+    }
+
+    /// <summary>An open document: its file and saving it; the rest is not offered.</summary>
+    public class Document : EnvDTE.Document
+    {
+        private readonly VsShell shell;
+        private readonly WindowFrame frame;
+
+        public Document(VsShell shell, WindowFrame frame)
+        {
+            this.shell = shell;
+            this.frame = frame;
+        }
+
+        public string FullName => frame.Document;
+
+        public string Name => Path.GetFileName(frame.Document);
+
+        string EnvDTE.Document.Path => Path.GetDirectoryName(frame.Document);
+
+        /// <summary>Saves the document to its file; another file name is not offered.</summary>
+        public EnvDTE.vsSaveStatus Save(string FileName = "")
+        {
+            if (!string.IsNullOrEmpty(FileName) && Path.GetFullPath(FileName) != frame.Document)
+            {
+                throw new NotImplementedException();
+            }
+            shell.SaveDocument(frame);
+            return EnvDTE.vsSaveStatus.vsSaveSucceeded;
+        }
+
+        public void Activate() => throw new NotImplementedException();
+        public void ClearBookmarks() => throw new NotImplementedException();
+        public void Close(EnvDTE.vsSaveChanges Save) => throw new NotImplementedException();
+        public bool MarkText(string Pattern, int Flags) => throw new NotImplementedException();
+        public EnvDTE.Window NewWindow() => throw new NotImplementedException();
+        public object Object(string ModelKind) => throw new NotImplementedException();
+        public void PrintOut() => throw new NotImplementedException();
+        public bool Redo() => throw new NotImplementedException();
+        public bool ReplaceText(string FindText, string ReplaceText, int Flags) => throw new NotImplementedException();
+        public bool Undo() => throw new NotImplementedException();
+        public EnvDTE.Window ActiveWindow { get => throw new NotImplementedException(); }
+        public EnvDTE.Documents Collection { get => throw new NotImplementedException(); }
+        public EnvDTE.DTE DTE { get => throw new NotImplementedException(); }
+        public object get_Extender(string ExtenderName) => throw new NotImplementedException();
+        public string ExtenderCATID { get => throw new NotImplementedException(); }
+        public object ExtenderNames { get => throw new NotImplementedException(); }
+        public int IndentSize { get => throw new NotImplementedException(); }
+        public string Kind { get => throw new NotImplementedException(); }
+        public string Language { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public EnvDTE.ProjectItem ProjectItem { get => throw new NotImplementedException(); }
+        public bool ReadOnly { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public bool Saved { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public object Selection { get => throw new NotImplementedException(); }
+        public int TabSize { get => throw new NotImplementedException(); }
+        public string Type { get => throw new NotImplementedException(); }
+        public EnvDTE.Windows Windows { get => throw new NotImplementedException(); }
     }
 }

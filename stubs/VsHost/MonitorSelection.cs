@@ -13,6 +13,12 @@ namespace VsHost
         private readonly Dictionary<uint, IVsSelectionEvents> selectionSinks = new Dictionary<uint, IVsSelectionEvents>();
         private WindowFrame activeDocument;
 
+        /// <summary>The active document frame, null when none is active.</summary>
+        public WindowFrame ActiveDocument
+        {
+            get { return activeDocument; }
+        }
+
         /// <summary>Makes the document frame the active one and tells the sinks.</summary>
         public void ActivateDocument(WindowFrame frame)
         {
