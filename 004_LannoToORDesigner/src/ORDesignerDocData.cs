@@ -52,6 +52,8 @@ namespace LannoTo.ORDesigner
             ((ORDesignerPackage)ServiceProvider).DocData = this;
             SerializationResult serializationResult = new SerializationResult();
             ISchemaResolver schemaResolver = new ModelingSchemaResolver(ServiceProvider);
+            // Shapes follow the model: fixup and compartment rules are on for the diagram's data.
+            ORDesignerDomainModel.EnableDiagramRules(Store);
             DataContext modelRoot = ORDesignerSerializationHelper.Instance.LoadModelAndDiagram(serializationResult, Store, fileName, fileName + DiagramExtension, schemaResolver, null);
             if (serializationResult.Failed || modelRoot == null)
             {
@@ -80,6 +82,12 @@ namespace LannoTo.ORDesigner
             if (serializationResult.Failed)
             {
                 throw new InvalidOperationException(ORDesignerDomainModel.SingletonResourceManager.GetString("CannotSaveDocument"));
+            }
+            // The sub-views shown in this document's active view go to the views file.
+            ORDesignerDocView view = Utility.CurrentDocView;
+            if (view != null && view.DocData == this)
+            {
+                view.SaveDiagrams(fileName);
             }
         }
     }
