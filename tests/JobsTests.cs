@@ -123,4 +123,23 @@ public class JobsTests
             shell.Shutdown();
         }
     }
+
+    [Fact]
+    public void CustomToolPutsTheModelsValidationErrorsInTheErrorList()
+    {
+        string path = NewModel("deco");
+        File.WriteAllText(path, Model.Replace(@" Framework=""NHibernate""", "").Replace(@"Column Name=""Name""", @"Column Name=""Customer"""));
+        System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { }, ShowErrors = errors.AddRange };
+        Assert.True(shell.Start());
+        try
+        {
+            shell.RunCustomTool(path);
+            Assert.Contains(errors, e => e.Contains("DBML1008: The member 'Customer' has the same name as its type."));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
 }

@@ -228,11 +228,11 @@ namespace VsHost
         int IVsSolution.GetItemOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out uint pitemid, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) => throw new NotImplementedException();
         int IVsSolution.GetProjrefOfItem(IVsHierarchy pHierarchy, uint itemid, out string pbstrProjref) => throw new NotImplementedException();
         int IVsSolution.GetItemInfoOfProjref(string pszProjref, int propid, out object pvar) => throw new NotImplementedException();
-        /// <summary>The host keeps its projects as automation objects only: no project has a hierarchy.</summary>
+        /// <summary>The folder project's hierarchy, asked by its unique name.</summary>
         int IVsSolution.GetProjectOfUniqueName(string pszUniqueName, out IVsHierarchy ppHierarchy)
         {
-            ppHierarchy = null;
-            return unchecked((int)0x80004005);
+            ppHierarchy = pszUniqueName == Dte.Project.UniqueName ? Dte.Project.Hierarchy : null;
+            return ppHierarchy == null ? unchecked((int)0x80004005) : 0;
         }
         int IVsSolution.GetUniqueNameOfProject(IVsHierarchy pHierarchy, out string pbstrUniqueName) => throw new NotImplementedException();
         int IVsSolution.GetProperty(int propid, out object pvar) => throw new NotImplementedException();

@@ -181,6 +181,7 @@ namespace VsHost
             this.dte = dte;
             Shell = shell;
             Name = Path.GetFileName(dte.Folder);
+            Hierarchy = new ProjectHierarchy(this);
             items = new ProjectItems(this, this);
             foreach (string file in Directory.GetFiles(dte.Folder).OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
             {
@@ -193,6 +194,8 @@ namespace VsHost
         }
 
         internal VsShell Shell { get; private set; }
+
+        public ProjectHierarchy Hierarchy { get; private set; }
 
         public string Name { get; set; }
 

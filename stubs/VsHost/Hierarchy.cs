@@ -1,0 +1,61 @@
+// Stand-in for Visual Studio itself: the project's hierarchy (IVsHierarchy/IVsProject) over the
+// folder project, giving each of its files an item id.
+using System;
+using System.Collections.Generic;
+using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio.Shell.Interop;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
+
+namespace VsHost
+{
+    public class ProjectHierarchy : IVsHierarchy, IVsProject
+    {
+        private readonly Project project;
+        private readonly Dictionary<string, uint> ids = new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase);
+
+        public ProjectHierarchy(Project project)
+        {
+            this.project = project;
+        }
+
+        /// <summary>Found when the file is an item of the project; ids are given in order of asking.</summary>
+        int IVsProject.IsDocumentInProject(string pszMkDocument, out int pfFound, VSDOCUMENTPRIORITY[] pdwPriority, out uint pitemid)
+        {
+            pitemid = 0;
+            pfFound = project.Find(System.IO.Path.GetFullPath(pszMkDocument)) == null ? 0 : 1;
+            if (pfFound != 0 && !ids.TryGetValue(pszMkDocument, out pitemid))
+            {
+                ids[pszMkDocument] = pitemid = (uint)ids.Count + 1;
+            }
+            if (pdwPriority != null && pdwPriority.Length > 0)
+            {
+                pdwPriority[0] = pfFound != 0 ? VSDOCUMENTPRIORITY.DP_Standard : VSDOCUMENTPRIORITY.DP_Unsupported;
+            }
+            return 0;
+        }
+
+        int IVsProject.GetMkDocument(uint itemid, out string pbstrMkDocument) => throw new NotImplementedException();
+        int IVsProject.OpenItem(uint itemid, ref Guid rguidLogicalView, IntPtr punkDocDataExisting, out IVsWindowFrame ppWindowFrame) => throw new NotImplementedException();
+        int IVsProject.GetItemContext(uint itemid, out IOleServiceProvider ppSP) => throw new NotImplementedException();
+        int IVsProject.GenerateUniqueItemName(uint itemidLoc, string pszExt, string pszSuggestedRoot, out string pbstrItemName) => throw new NotImplementedException();
+        int IVsProject.AddItem(uint itemidLoc, VSADDITEMOPERATION dwAddItemOperation, string pszItemName, uint cFilesToOpen, string[] rgpszFilesToOpen, IntPtr hwndDlgOwner, VSADDRESULT[] pResult) => throw new NotImplementedException();
+        int IVsHierarchy.SetSite(IOleServiceProvider psp) => throw new NotImplementedException();
+        int IVsHierarchy.GetSite(out IOleServiceProvider ppSP) => throw new NotImplementedException();
+        int IVsHierarchy.QueryClose(out int pfCanClose) => throw new NotImplementedException();
+        int IVsHierarchy.Close() => throw new NotImplementedException();
+        int IVsHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid) => throw new NotImplementedException();
+        int IVsHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid) => throw new NotImplementedException();
+        int IVsHierarchy.GetProperty(uint itemid, int propid, out object pvar) => throw new NotImplementedException();
+        int IVsHierarchy.SetProperty(uint itemid, int propid, object var) => throw new NotImplementedException();
+        int IVsHierarchy.GetNestedHierarchy(uint itemid, ref Guid iidHierarchyNested, out IntPtr ppHierarchyNested, out uint pitemidNested) => throw new NotImplementedException();
+        int IVsHierarchy.GetCanonicalName(uint itemid, out string pbstrName) => throw new NotImplementedException();
+        int IVsHierarchy.ParseCanonicalName(string pszName, out uint pitemid) => throw new NotImplementedException();
+        int IVsHierarchy.Unused0() => throw new NotImplementedException();
+        int IVsHierarchy.AdviseHierarchyEvents(IVsHierarchyEvents pEventSink, out uint pdwCookie) => throw new NotImplementedException();
+        int IVsHierarchy.UnadviseHierarchyEvents(uint dwCookie) => throw new NotImplementedException();
+        int IVsHierarchy.Unused1() => throw new NotImplementedException();
+        int IVsHierarchy.Unused2() => throw new NotImplementedException();
+        int IVsHierarchy.Unused3() => throw new NotImplementedException();
+        int IVsHierarchy.Unused4() => throw new NotImplementedException();
+    }
+}
