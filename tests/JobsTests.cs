@@ -142,4 +142,22 @@ public class JobsTests
             shell.Shutdown();
         }
     }
+
+    [Fact]
+    public void CustomToolAddsTheAssembliesOfTheGeneratedCodeToTheProjectsReferences()
+    {
+        string path = NewModel("deco");
+        File.WriteAllText(path, Model.Replace(@" Framework=""NHibernate""", ""));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            Assert.True(shell.RunCustomTool(path));
+            Assert.Equal(new[] { "System.Data.Linq", "System.Configuration" }, ((References)((LanguageProject)shell.Dte.Project.Object).References).Names);
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
 }

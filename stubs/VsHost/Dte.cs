@@ -182,6 +182,7 @@ namespace VsHost
             Shell = shell;
             Name = Path.GetFileName(dte.Folder);
             Hierarchy = new ProjectHierarchy(this);
+            Object = new LanguageProject();
             items = new ProjectItems(this, this);
             foreach (string file in Directory.GetFiles(dte.Folder).OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
             {
@@ -225,7 +226,9 @@ namespace VsHost
         public void Save(string FileName) => throw new NotImplementedException();
         public void Delete() => throw new NotImplementedException();
         public bool IsDirty { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
-        public object Object { get => throw new NotImplementedException(); }
+        /// <summary>The project's language object (VSLangProj.VSProject).</summary>
+        public object Object { get; private set; }
+
         public object get_Extender(string ExtenderName) => throw new NotImplementedException();
         public object ExtenderNames { get => throw new NotImplementedException(); }
         public string ExtenderCATID { get => throw new NotImplementedException(); }
@@ -234,6 +237,59 @@ namespace VsHost
         public EnvDTE.Globals Globals { get => throw new NotImplementedException(); }
         public EnvDTE.ProjectItem ParentProjectItem { get => throw new NotImplementedException(); }
         public EnvDTE.CodeModel CodeModel { get => throw new NotImplementedException(); }
+    }
+
+    /// <summary>The C# project's language object: its references are kept in memory.</summary>
+    public class LanguageProject : VSLangProj.VSProject
+    {
+        public LanguageProject()
+        {
+            References = new References();
+        }
+
+        public VSLangProj.References References { get; private set; }
+
+        public VSLangProj.BuildManager BuildManager { get => throw new NotImplementedException(); }
+        public EnvDTE.DTE DTE { get => throw new NotImplementedException(); }
+        public EnvDTE.Project Project { get => throw new NotImplementedException(); }
+        public EnvDTE.ProjectItem WebReferencesFolder { get => throw new NotImplementedException(); }
+        public string TemplatePath { get => throw new NotImplementedException(); }
+        public bool WorkOffline { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public VSLangProj.Imports Imports { get => throw new NotImplementedException(); }
+        public VSLangProj.VSProjectEvents Events { get => throw new NotImplementedException(); }
+        public EnvDTE.ProjectItem CreateWebReferencesFolder() => throw new NotImplementedException();
+        public EnvDTE.ProjectItem AddWebReference(string bstrUrl) => throw new NotImplementedException();
+        public void Refresh() => throw new NotImplementedException();
+        public void CopyProject(string bstrDestFolder, string bstrDestUNCPath, VSLangProj.prjCopyProjectOption copyProjectOption, string bstrUsername, string bstrPassword) => throw new NotImplementedException();
+        public void Exec(VSLangProj.prjExecCommand command, int bSuppressUI, object varIn, out object pVarOut) => throw new NotImplementedException();
+        public void GenerateKeyPairFiles(string strPublicPrivateFile, string strPublicOnlyFile) => throw new NotImplementedException();
+        public string GetUniqueFilename(object pDispatch, string bstrRoot, string bstrDesiredExt) => throw new NotImplementedException();
+    }
+
+    /// <summary>The project's references: the assembly names or paths added.</summary>
+    public class References : VSLangProj.References
+    {
+        public List<string> Names { get; } = new List<string>();
+
+        public VSLangProj.Reference Add(string bstrPath)
+        {
+            if (!Names.Contains(bstrPath))
+            {
+                Names.Add(bstrPath);
+            }
+            return null;
+        }
+
+        public IEnumerator GetEnumerator() => Names.GetEnumerator();
+
+        public VSLangProj.Reference Item(object index) => throw new NotImplementedException();
+        public VSLangProj.Reference Find(string bstrIdentity) => throw new NotImplementedException();
+        public VSLangProj.Reference AddActiveX(string bstrTypeLibGuid, int lMajorVer, int lMinorVer, int lLocaleId, string bstrWrapperTool) => throw new NotImplementedException();
+        public VSLangProj.Reference AddProject(EnvDTE.Project pProject) => throw new NotImplementedException();
+        public EnvDTE.DTE DTE { get => throw new NotImplementedException(); }
+        public object Parent { get => throw new NotImplementedException(); }
+        public EnvDTE.Project ContainingProject { get => throw new NotImplementedException(); }
+        public int Count { get => throw new NotImplementedException(); }
     }
 
     /// <summary>The items of the project or, nested, of one item.</summary>

@@ -116,6 +116,8 @@ namespace VsHost
             solution.Nodes.Clear();
             TreeNode root = solution.Nodes.Add(shell.Dte.Project.Name);
             AddItems(root.Nodes, shell.Dte.Project.ProjectItems);
+            TreeNode references = root.Nodes.Add("References");
+            ((References)((LanguageProject)shell.Dte.Project.Object).References).Names.ForEach(n => references.Nodes.Add(n));
             solution.ExpandAll();
         }
 
