@@ -1,7 +1,9 @@
 // Stand-in for Visual Studio itself: the project's hierarchy (IVsHierarchy/IVsProject) over the
-// folder project, giving each of its files an item id.
+// folder project, giving each of its files an item id; the root item's automation object is the
+// project, an item's is its project item.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
@@ -10,6 +12,7 @@ namespace VsHost
 {
     public class ProjectHierarchy : IVsHierarchy, IVsProject
     {
+        public const uint VSITEMID_ROOT = 0xFFFFFFFE;
         private readonly Project project;
         private readonly Dictionary<string, uint> ids = new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase);
 
@@ -45,7 +48,17 @@ namespace VsHost
         int IVsHierarchy.Close() => throw new NotImplementedException();
         int IVsHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid) => throw new NotImplementedException();
         int IVsHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid) => throw new NotImplementedException();
-        int IVsHierarchy.GetProperty(uint itemid, int propid, out object pvar) => throw new NotImplementedException();
+        /// <summary>The automation object (ExtObject) of the project root or of an item; no other property.</summary>
+        int IVsHierarchy.GetProperty(uint itemid, int propid, out object pvar)
+        {
+            pvar = null;
+            if (propid == (int)__VSHPROPID.VSHPROPID_ExtObject)
+            {
+                pvar = itemid == VSITEMID_ROOT ? (object)project : project.Find(ids.FirstOrDefault(i => i.Value == itemid).Key ?? "");
+            }
+            return pvar == null ? unchecked((int)0x80020003) : 0;
+        }
+
         int IVsHierarchy.SetProperty(uint itemid, int propid, object var) => throw new NotImplementedException();
         int IVsHierarchy.GetNestedHierarchy(uint itemid, ref Guid iidHierarchyNested, out IntPtr ppHierarchyNested, out uint pitemidNested) => throw new NotImplementedException();
         int IVsHierarchy.GetCanonicalName(uint itemid, out string pbstrName) => throw new NotImplementedException();

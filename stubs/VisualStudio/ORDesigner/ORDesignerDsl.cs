@@ -93,10 +93,13 @@ namespace Microsoft.VisualStudio.ORDesigner.VSDesignerWrap
             return hier != null && ErrorHandler.Succeeded(hier.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ExtObject, out project)) ? project as Project : null;
         }
 
-        /// <summary>The project's item for this file (full path, any case), or null.</summary>
-        public ProjectItem GetProjectItem(Project project, string filename)
+        /// <summary>The project's item for this file, or null when the file is not in the project.</summary>
+        public ProjectItem GetProjectItem(IVsProject project, string filename)
         {
-            return FindAllProjectItems(project).FirstOrDefault(i => string.Equals(i.get_FileNames(1), filename, StringComparison.OrdinalIgnoreCase));
+            int found;
+            uint itemId;
+            return project != null && ErrorHandler.Succeeded(project.IsDocumentInProject(filename, out found, new VSDOCUMENTPRIORITY[1], out itemId)) && found != 0
+                ? VSProjectUtil.ConvertHierarcyToProjectItem(project as IVsHierarchy, itemId) : null;
         }
 
         public Font GetShellFont(IServiceProvider sp)
@@ -132,7 +135,7 @@ namespace Microsoft.VisualStudio.ORDesigner.VSDesignerWrap
         public static IEnumerable<ProjectItem> FindAllProjectItems(ProjectItems pItems) => util.FindAllProjectItems(pItems);
         public static IEnumerable<Project> FindAllProjects() => util.FindAllProjects();
         public static Project GetProjectFromHierarchy(IVsHierarchy hier) => util.GetProjectFromHierarchy(hier);
-        public static ProjectItem GetProjectItem(Project project, string filename) => util.GetProjectItem(project, filename);
+        public static ProjectItem GetProjectItem(IVsProject project, string filename) => util.GetProjectItem(project, filename);
         public static Font GetShellFont(IServiceProvider sp) => util.GetShellFont(sp);
         public static bool IsWebProject(Project p) => util.IsWebProject(p);
 
