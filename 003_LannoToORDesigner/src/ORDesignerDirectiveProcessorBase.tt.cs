@@ -77,8 +77,9 @@ using Microsoft.VisualStudio.Shell.Interop;
             if (StringComparer.OrdinalIgnoreCase.Compare(directiveName, supportedDirectiveName) == 0)
             {
                 // A null default makes ModelFile a required argument; Validation defaults to "",
-                // which means no validation.
-                requiresDictionary[requiresFileParameter] = null;
+                // which means no validation. A model file the directive already gives is kept.
+                if (!requiresDictionary.ContainsKey(requiresFileParameter))
+                    requiresDictionary[requiresFileParameter] = null;
                 requiresDictionary[requiresValidationParameter] = "";
             }
         }
@@ -640,7 +641,7 @@ using Microsoft.VisualStudio.Shell.Interop;
         /// <returns>Returns a string array of namespaces required for processor</returns>
         public override string[] GetImportsForProcessingRun()
         {
-            var importsList = new List<string>(base.GetImportsForProcessingRun());
+            var importsList = new List<string>(base.GetImportsForProcessingRun() ?? new string[0]);
             importsList.Add("Microsoft.VisualStudio.Modeling");
             importsList.Add("System.CodeDom.Compiler");
             importsList.Add("LannoTo.ORDesigner");
@@ -661,7 +662,7 @@ using Microsoft.VisualStudio.Shell.Interop;
         /// <returns>Returns a string array of fully qualified paths for all assemblies (and resolved paths) that are required for processor</returns>
         public override string[] GetReferencesForProcessingRun()
         {
-            var assembliesToAddList = new List<string>(base.GetReferencesForProcessingRun());
+            var assembliesToAddList = new List<string>(base.GetReferencesForProcessingRun() ?? new string[0]);
             // References let the compiled template load this processor's assembly, the modeling,
             // shell and text-templating assemblies and EnvDTE, since the generated code names
             // their types.

@@ -31,6 +31,14 @@ namespace VsHost
         private uint nextCookie = 1;
         private IDTExtensibility2 addIn;
 
+        static VsShell()
+        {
+            // EnvDTE asked for by name (the T4 directive processor asks for 8.0) is the interop
+            // assembly its types are forwarded to, as the shell binds it.
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+                string.Equals(new AssemblyName(e.Name).Name, "EnvDTE", StringComparison.OrdinalIgnoreCase) ? typeof(EnvDTE.DTE).Assembly : null;
+        }
+
         public VsShell(string solutionFolder)
         {
             Dte = new Dte(this, solutionFolder);
