@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using LannoTo.ORDesigner;
 using Mono.TextTemplating;
 using VsHost;
 using Xunit;
 
-/// <summary>Template jobs: the "VisualEntity" directive processor under the T4 engine, the template commands.</summary>
+/// <summary>Template jobs (the "VisualEntity" directive processor under the T4 engine, the template commands) and the update check.</summary>
 [Collection("Shell")]
 public class TemplateTests
 {
@@ -69,5 +72,45 @@ public class TemplateTests
         {
             shell.Shutdown();
         }
+    }
+
+    /// <summary>Starts the host with the update file announcing the build; the notice box, if any, once seen, is closed.</summary>
+    static bool UpdateCheckShowsNotice(string build)
+    {
+        string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lastestversion.txt");
+        File.WriteAllText(file, build);
+        StringStorage.Write("LastestVisitTime", "");
+        StringStorage.Write("LastestBuild", "");
+        VsShell shell = new VsShell(Path.GetTempPath()) { Log = s => { } };
+        bool shown = false;
+        try
+        {
+            Assert.True(shell.Start());
+            for (int i = 0; i < 200 && StringStorage.Read("LastestVisitTime") == ""; i++)
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == LannoTo.ORDesigner.Properties.UIStrings.CheckForUpdateDialogTitle);
+                if (box != null && !shown)
+                {
+                    shown = true;
+                    box.BeginInvoke(new Action(box.Close));
+                }
+                Thread.Sleep(50);
+            }
+            Assert.NotEqual("", StringStorage.Read("LastestVisitTime"));
+            Assert.Equal("", StringStorage.Read("LastestBuild"));
+            return shown;
+        }
+        finally
+        {
+            shell.Shutdown();
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void UpdateCheckTellsOfANewerBuildOnly()
+    {
+        Assert.True(UpdateCheckShowsNotice("99.0"));
+        Assert.False(UpdateCheckShowsNotice("0.1"));
     }
 }
