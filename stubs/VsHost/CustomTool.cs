@@ -53,7 +53,16 @@ namespace VsHost
             GeneratorProgress progress = new GeneratorProgress(this, path);
             IntPtr[] output = new IntPtr[1];
             uint size;
-            int hr = generator.Generate(path, File.ReadAllText(path), string.IsNullOrEmpty(ns) ? Dte.Project.Name : ns, output, out size, progress);
+            int hr;
+            try
+            {
+                hr = generator.Generate(path, File.ReadAllText(path), string.IsNullOrEmpty(ns) ? Dte.Project.Name : ns, output, out size, progress);
+            }
+            catch (Exception e)
+            {
+                WriteLine("The custom tool '" + CustomToolName + "' failed. " + e.Message);
+                return false;
+            }
             if (output[0] == IntPtr.Zero)
             {
                 WriteLine("The custom tool '" + CustomToolName + "' produced no output (0x" + hr.ToString("X8") + ").");
@@ -68,8 +77,9 @@ namespace VsHost
             {
                 item.ProjectItems.AddFromFile(outputPath);
             }
-            WriteLine("The custom tool '" + CustomToolName + "' wrote " + outputPath + " (" + progress.Errors + " errors).");
-            return hr == 0 && progress.Errors == 0;
+            int errors = progress.Errors + ErrorListItems;
+            WriteLine("The custom tool '" + CustomToolName + "' wrote " + outputPath + " (" + errors + " errors).");
+            return hr == 0 && errors == 0;
         }
     }
 

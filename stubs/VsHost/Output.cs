@@ -15,6 +15,9 @@ namespace VsHost
         /// <summary>Shows the lines of the error list; the shell's log when there is no window.</summary>
         public Action<IList<string>> ShowErrors;
 
+        /// <summary>The number of items the error list showed at its last refresh.</summary>
+        public int ErrorListItems { get; private set; }
+
         /// <summary>Empties the output window, when there is one.</summary>
         public Action ClearLog = () => { };
 
@@ -77,6 +80,7 @@ namespace VsHost
                     lines.Add(document + "(" + (line + 1) + "): " + text);
                 }
             }
+            ErrorListItems = lines.Count;
             if (ShowErrors != null)
             {
                 ShowErrors(lines);

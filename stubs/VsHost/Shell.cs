@@ -84,6 +84,8 @@ namespace VsHost
                 WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9/", false);
                 Type.GetType("LannoTo.ORDesigner.Const, LannoTo.ORDesigner", true).GetField("ProductCheckUpdateUrl")
                     .SetValue(null, new Uri(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lastestversion.txt")).AbsoluteUri);
+                // Visual Studio's setup makes its registry root; the add-in registers its generator under it.
+                Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegistryRoot).Close();
                 Type type = Type.GetType(AddInClass, true);
                 addIn = (IDTExtensibility2)Activator.CreateInstance(type);
                 Array custom = new object[0];
