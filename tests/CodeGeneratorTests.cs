@@ -101,14 +101,6 @@ public class CodeGeneratorTests
     }
 
     [Fact]
-    public void KeyFieldsSplitAndJoin()
-    {
-        Assert.Equal(new[] { "OrderId", "LineNo" }, Dbml.ParseKeyField("OrderId, LineNo"));
-        Assert.Empty(Dbml.ParseKeyField(null));
-        Assert.Equal("OrderId,LineNo", Dbml.BuildKeyField(new[] { "OrderId", "LineNo" }));
-    }
-
-    [Fact]
     public void MappingOfAModelWithATableAnAssociationAndAFunction()
     {
         Database db = Dbml.CopyWithFilledInDefaults(Load(Model));

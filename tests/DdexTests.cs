@@ -11,6 +11,7 @@ using LannoTo.VSDesigner.Data;
 using LannoTo.VSDesigner.Data.Schema;
 using Microsoft.VisualStudio.Data.Core;
 using Microsoft.VisualStudio.Data.Services;
+using PropertyAssignment = Microsoft.VisualStudio.Modeling.PropertyAssignment;
 using Store = Microsoft.VisualStudio.Modeling.Store;
 using Transaction = Microsoft.VisualStudio.Modeling.Transaction;
 using Xunit;
@@ -283,6 +284,39 @@ namespace Tests
             {
                 shell.Shutdown();
             }
+        }
+
+        [Fact]
+        public void UpdateDatabaseFromModelCreatesAltersAndDropsTables()
+        {
+            string[] scripts;
+            // The model lives in a transaction that is rolled back, as code generation uses it.
+            DataContext dc = NewContext();
+            using (Transaction t = dc.Store.TransactionManager.CurrentTransaction)
+            {
+                AddClass(dc, "Customer", "Customers", "CustomerID", "Name");
+                AddClass(dc, "Product", "Products", "Id");
+                scripts = new LannoTo.ORDesigner.UI.UpdateModelForm(dc, Server, LannoTo.ORDesigner.UI.UpdateModelForm.Direction.ModelToDatabase).GetScripts();
+            }
+
+            Assert.Equal(3, scripts.Length);
+            Assert.StartsWith("CREATE TABLE [Products](", scripts[0]);
+            Assert.StartsWith("DROP TABLE Orders;", scripts[1]);
+            Assert.StartsWith("ALTER TABLE [Customers]", scripts[2]);
+            Assert.Contains("ADD COLUMN Name Int NOT NULL;", scripts[2]);
+            Assert.Matches(@"DROP COLUMN CompanyName,\s+Balance;", scripts[2]);
+        }
+
+        // Elements are made with their values assigned, as the serializer makes them.
+        private static DataClass AddClass(DataContext dc, string name, string source, params string[] members)
+        {
+            var dataClass = new DataClass(dc.Store, new PropertyAssignment(DataClass.NameDomainPropertyId, name), new PropertyAssignment(DataClass.SourceDomainPropertyId, source));
+            dc.Elements.Add(dataClass);
+            foreach (string member in members)
+                dataClass.MemberProperty.Add(new MemberProperty(dc.Store, new PropertyAssignment(MemberProperty.NameDomainPropertyId, member), new PropertyAssignment(MemberProperty.SourceDomainPropertyId, member),
+                    new PropertyAssignment(MemberProperty.TypeDomainPropertyId, "System.Int32"), new PropertyAssignment(MemberProperty.ServerTypeDomainPropertyId, "Int"),
+                    new PropertyAssignment(MemberProperty.PrimaryKeyDomainPropertyId, member.EndsWith("Id") || member.EndsWith("ID"))));
+            return dataClass;
         }
 
         // Drops the Customers and Orders tables onto a new model, as dragging them from Server Explorer does; the

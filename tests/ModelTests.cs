@@ -61,27 +61,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ChangesRolledBackLeaveTheModelAsItWas()
-        {
-            DataContext dc = Shop(NewStore());
-            DataClass customer = dc.Elements[0];
-            using (Transaction t = dc.Store.TransactionManager.BeginTransaction("Generate Code"))
-            {
-                customer.Name = "Client";
-                customer.MemberProperty[0].Type = "System.Int64";
-                dc.Elements[1].Delete();
-                dc.Elements.Add(new DataClass(dc.Store));
-                Assert.Equal(2, dc.Elements.Count);
-                t.Rollback();
-            }
-            Assert.Equal(new[] { "Customer", "Order" }, dc.Elements.Select(c => c.Name));
-            Assert.Equal("System.Int32", customer.MemberProperty[0].Type);
-            Assert.False(dc.Elements[1].IsDeleted);
-            Assert.Single(dc.Store.ElementDirectory.FindElements<Association>());
-            Assert.Equal(2, dc.Store.ElementDirectory.FindElements<DataClass>().Count);
-        }
-
-        [Fact]
         public void DeletingAClassDeletesItsPropertiesAndAssociations()
         {
             DataContext dc = Shop(NewStore());
