@@ -34,6 +34,10 @@ namespace VsHost
         public bool RunCustomTool(string path)
         {
             path = Path.GetFullPath(path);
+            if (IsTextTemplate(path))
+            {
+                return RunTextTemplate(path);
+            }
             Type type = FindGenerator(CustomToolName);
             if (type == null)
             {

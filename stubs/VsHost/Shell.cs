@@ -87,6 +87,11 @@ namespace VsHost
                 // Visual Studio's setup makes its registry root; the add-in registers its generator under it.
                 Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegistryRoot).Close();
                 Type type = Type.GetType(AddInClass, true);
+                // The product's setup writes its install folder (the add-in's, with its Templates).
+                using (Microsoft.Win32.RegistryKey product = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@"SOFTWARE\Decode10"))
+                {
+                    product.SetValue("InstallPath", System.IO.Path.GetDirectoryName(type.Assembly.Location));
+                }
                 addIn = (IDTExtensibility2)Activator.CreateInstance(type);
                 Array custom = new object[0];
                 addIn.OnConnection(Dte, ext_ConnectMode.ext_cm_Startup, null, ref custom);
