@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using LannoTo.ORDesigner;
-using Mono.TextTemplating;
 using VsHost;
 using Xunit;
 
@@ -22,17 +21,6 @@ public class TemplateTests
   </Table>
 </Database>";
 
-    /// <summary>The T4 engine's host as Visual Studio's: directive processors by registered name, services from the shell.</summary>
-    class T4Host : TemplateGenerator, IServiceProvider
-    {
-        public VsShell Shell;
-
-        public object GetService(Type serviceType)
-        {
-            return serviceType == typeof(EnvDTE.DTE) ? Shell.Dte : null;
-        }
-    }
-
     static string NewModel()
     {
         string folder = Path.Combine(Path.GetTempPath(), "templatetests-" + Guid.NewGuid().ToString("N"));
@@ -43,30 +31,20 @@ public class TemplateTests
     }
 
     [Fact]
-    public void VisualEntityDirectiveGivesTheTemplateTheModel()
+    public void VisualEntityTemplateListsTheModelsClasses()
     {
         string path = NewModel();
-        string template = Path.Combine(Path.GetDirectoryName(path), "Names.tt");
-        File.WriteAllText(template,
-            "<#@ template inherits=\"Microsoft.VisualStudio.TextTemplating.VSHost.ModelingTextTransformation\" hostspecific=\"true\" #>\n" +
-            "<#@ VisualEntity processor=\"" + ORDesignerDirectiveProcessorBase.ORDesignerDirectiveProcessorName + "\" requires=\"ModelFile='Shop.l2s'\" #>\n" +
-            "<#= this.Database.Name #>");
+        string template = Path.Combine(Path.GetDirectoryName(path), "Classes.tt");
         VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
         Assert.True(shell.Start());
         try
         {
-            var host = new T4Host { Shell = shell };
-            host.AddDirectiveProcessor(ORDesignerDirectiveProcessorBase.ORDesignerDirectiveProcessorName, typeof(ORDesignerDirectiveProcessor).FullName, typeof(ORDesignerDirectiveProcessor).Assembly.Location);
-            string language, code;
-            string[] references;
-            // The engine runs the directive processor and writes the transformation class (compiling
-            // it needs csc beside Mono's mscorlib, which this Mono lacks).
-            bool done = host.PreprocessTemplate(template, "Names", "Shop", File.ReadAllText(template), out language, out references, out code);
-            Assert.True(done, string.Join("\n", host.Errors));
-            Assert.Contains("ModelingTextTransformation", code);
-            Assert.Contains("this.AddDomainModel(typeof(LannoTo.ORDesigner.ORDesignerDomainModel))", code);
-            Assert.Contains("LannoTo.CodeGenerator.Linq.IDatabase Database", code);
-            Assert.Contains("this._database = LannoTo.ORDesigner.ORDesignerSerializationHelper.Instance.LoadCSModel(serializationResult, this.Store, ", code);
+            File.WriteAllText(template, File.ReadAllText(Path.Combine(ApplicationInfo.CSTemplatePath, "ModelClasses.tt")).Replace("Model.l2s", "Shop.l2s"));
+            // Run Custom Tool on a .tt: the T4 engine, the processor the package registered, the model.
+            Assert.True(shell.RunCustomTool(template));
+            string output = File.ReadAllText(Path.ChangeExtension(template, ".txt"));
+            Assert.Contains("Customer", output);
+            Assert.Contains("Id : System.Int32", output);
         }
         finally
         {

@@ -1,7 +1,7 @@
 // Stand-in for Visual Studio itself: "Run Custom Tool". The generator is found by name in the
 // registry keys its package wrote (Generators\{C# project}\NAME → CLSID → Assembly/Class), sited
 // on the project item, run on the file's text, and its output written beside the file and nested
-// under it in the project.
+// under it in the project. A text template goes to the text-template generator (TextTemplating.cs).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;

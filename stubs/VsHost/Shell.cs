@@ -90,7 +90,7 @@ namespace VsHost
                 // The product's setup writes its install folder (the add-in's, with its Templates).
                 using (Microsoft.Win32.RegistryKey product = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@"SOFTWARE\Decode10"))
                 {
-                    product.SetValue("InstallPath", System.IO.Path.GetDirectoryName(type.Assembly.Location));
+                    product.SetValue("InstallPath", System.IO.Path.GetDirectoryName(new Uri(type.Assembly.CodeBase).LocalPath));
                 }
                 addIn = (IDTExtensibility2)Activator.CreateInstance(type);
                 Array custom = new object[0];

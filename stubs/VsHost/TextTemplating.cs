@@ -30,7 +30,16 @@ namespace VsHost
             path = Path.GetFullPath(path);
             ProjectItem item = (ProjectItem)Dte.Solution.FindProjectItem(path) ?? (ProjectItem)Dte.Project.ProjectItems.AddFromFile(path);
             TextTemplateHost host = new TextTemplateHost(this);
-            string output = host.Transform(path);
+            string output;
+            try
+            {
+                output = host.Transform(path);
+            }
+            catch (Exception e)
+            {
+                host.Errors.Add(new CompilerError(path, 0, 0, null, e.Message));
+                output = null;
+            }
             foreach (CompilerError error in host.Errors)
             {
                 WriteLine(error.ToString());
@@ -94,10 +103,17 @@ namespace VsHost
             {
                 return null;
             }
-            using (CompiledTemplate compiled = new CompiledTemplate(this, results.PathToAssembly, settings.GetFullName(), settings.Culture, references))
+            try
             {
-                string output = compiled.Process();
-                return Errors.HasErrors ? null : output;
+                using (CompiledTemplate compiled = new CompiledTemplate(this, results.PathToAssembly, settings.GetFullName(), settings.Culture, references))
+                {
+                    string output = compiled.Process();
+                    return Errors.HasErrors ? null : output;
+                }
+            }
+            finally
+            {
+                File.Delete(results.PathToAssembly);
             }
         }
 
