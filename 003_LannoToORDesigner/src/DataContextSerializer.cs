@@ -331,8 +331,9 @@ namespace LannoTo.ORDesigner
                 writer.WriteAttributeString("ChineseCharacterToPinyin", "true");
             }
             // Enum and bool values are written with ToString(), so the reader has to parse the
-            // same member names, for example "True" or "Attribute".
-            writer.WriteAttributeString("Framework", r.Framework.ToString());
+            // same member names, for example "True" or "Attribute"; the framework is written by
+            // the first declared of its aliases.
+            writer.WriteAttributeString("Framework", typeof(Framework).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).First(f => r.Framework.Equals(f.GetValue(null))).Name);
             if (!string.IsNullOrEmpty(r.TargetProjects))
             {
                 writer.WriteAttributeString("TargetProjects", r.TargetProjects);

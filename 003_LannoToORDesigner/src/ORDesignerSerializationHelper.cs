@@ -90,16 +90,36 @@ namespace LannoTo.ORDesigner
             {
                 throw new System.ArgumentNullException("fileName");
             }
+            // While it loads, the file is the package's document, as in the designer: DslUtility
+            // takes the framework of the model's rules from that document's file.
+            LannoTo.ORDesigner.ORDesignerPackage package = LannoTo.ORDesigner.Services.ServiceProvider as LannoTo.ORDesigner.ORDesignerPackage;
+            Microsoft.VisualStudio.Modeling.Shell.DocData document = (package != null) ? package.DocData : null;
             using (System.IO.FileStream fileStream = System.IO.File.OpenRead(fileName))
             {
-                // The extension picks the serializer for the stream, and the full name later
-                // supplies the default model name.
-                DataContext res = LoadObjectModelFromStream(LannoTo.ORDesigner.Common.MyProjectUtil.GetExtension(fileName), fileStream, errors);
-                if ((res != null))
+                try
                 {
-                    res.SetDefaultNameFromFilename(fileName);
+                    if ((package != null))
+                    {
+                        package.DocData = new LannoTo.ORDesigner.ORDesignerDocData(package, typeof(LannoTo.ORDesigner.ORDesignerEditorFactory).GUID);
+                        ((Microsoft.VisualStudio.Shell.Interop.IVsPersistDocData)package.DocData).SetUntitledDocPath(fileName);
+                    }
+                    // The extension picks the serializer for the stream, and the full name later
+                    // supplies the default model name.
+                    DataContext res = LoadObjectModelFromStream(LannoTo.ORDesigner.Common.MyProjectUtil.GetExtension(fileName), fileStream, errors);
+                    if ((res != null))
+                    {
+                        res.SetDefaultNameFromFilename(fileName);
+                    }
+                    return res;
                 }
-                return res;
+                finally
+                {
+                    if ((package != null))
+                    {
+                        package.DocData.Dispose();
+                        package.DocData = document;
+                    }
+                }
             }
         }
 

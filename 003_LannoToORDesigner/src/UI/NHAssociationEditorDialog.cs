@@ -477,7 +477,7 @@ namespace LannoTo.ORDesigner.UI {
 						if (index < childKey.Length) {
 							assocView.Rows.Add(new object[] { KeyToListBoxItem(childKey[index], parentColumnInfo) });
 						} else {
-							assocView.Rows.Add(new object[] { string.Empty, string.Empty });
+							assocView.Rows.Add(new object[] { string.Empty });
 						}
 					}
 					UpdateOkButtonStatus();
