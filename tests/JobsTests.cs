@@ -26,6 +26,15 @@ public class JobsTests
   </Table>
 </Database>";
 
+    const string Orders =
+@"  <Table Name=""dbo.Orders"" Member=""Orders"">
+    <Type Name=""Order"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" />
+      <Column Name=""CustomerId"" Type=""System.Int32"" DbType=""Int NOT NULL"" />
+    </Type>
+  </Table>
+</Database>";
+
     static string NewModel(string extension)
     {
         string folder = Path.Combine(Path.GetTempPath(), "jobstests-" + Guid.NewGuid().ToString("N"));
@@ -154,6 +163,73 @@ public class JobsTests
         {
             Assert.True(shell.RunCustomTool(path));
             Assert.Equal(new[] { "System.Data.Linq", "System.Configuration" }, ((References)((LanguageProject)shell.Dte.Project.Object).References).Names);
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void CustomToolOnAClosedModelWithCardinalityWritesItsCode()
+    {
+        string path = NewModel("nhib");
+        // The association as the designer saves it once its cardinality is set.
+        File.WriteAllText(path, Model.Replace("</Database>", Orders)
+            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
+      <Association Name=""Customer_Order"" Member=""Order"" Type=""Order"" ThisKey=""Id"" OtherKey=""CustomerId"" Cardinality=""OneToOne"" />")
+            .Replace(@"DbType=""Int NOT NULL"" />", @"DbType=""Int NOT NULL"" />
+      <Association Name=""Customer_Order"" Member=""Customer"" Type=""Customer"" ThisKey=""CustomerId"" OtherKey=""Id"" IsForeignKey=""true"" Cardinality=""OneToOne"" />"));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            Assert.True(shell.RunCustomTool(path));
+            string folder = Path.GetDirectoryName(path);
+            Assert.Contains("<one-to-one name=\"Order\" class=\"Order\"", File.ReadAllText(Path.Combine(folder, "Customer.hbm.xml")));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void SavedNHibernateModelNamesItsFrameworkNHibernate()
+    {
+        string path = NewModel("nhib");
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            shell.SaveDocument(shell.OpenDocument(path));
+            Assert.Contains(@" Framework=""NHibernate"" ", File.ReadAllText(path));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void NHibernateAssociationEditorAddsTheAssociationOnTheChosenKey()
+    {
+        string path = NewModel("nhib");
+        File.WriteAllText(path, Model.Replace("</Database>", Orders));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            DataClass[] classes = ((DataContext)((ORDesignerDocData)frame.DocData).RootElement).Elements.OfType<DataClass>().ToArray();
+            using (Form dialog = LannoTo.ORDesigner.UI.AssociationEditorDialog.Create(classes[0], classes[1]))
+            {
+                dialog.Show();
+                ((DataGridView)dialog.Controls.Find("assocView", true)[0]).Rows[0].Cells[0].Value = "CustomerId";
+                ((Button)dialog.AcceptButton).PerformClick();
+            }
+            shell.SaveDocument(frame);
+            Assert.Contains(@"Member=""Customer"" Type=""Customer"" IsForeignKey=""true"" ThisKey=""CustomerId"" OtherKey=""Id""", File.ReadAllText(path));
         }
         finally
         {
