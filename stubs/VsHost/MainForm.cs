@@ -1,6 +1,7 @@
 // Stand-in for Visual Studio itself: its main window. It offers what Visual Studio offers the
 // extension: the solution's files, opening and saving documents, the package's menu commands,
-// its tool windows and option pages, Run Custom Tool, the output window and the error list.
+// its tool windows and option pages, Run Custom Tool, the output window, the error list and the
+// Properties window.
 using System;
 using System.Collections;
 using System.ComponentModel.Design;
@@ -14,7 +15,7 @@ namespace VsHost
 {
     public class MainForm : Form
     {
-        private const uint OLECMDF_ENABLED = 2;
+        private const uint OLECMDF_SUPPORTED = 1, OLECMDF_ENABLED = 2, OLECMDF_INVISIBLE = 16;
         private readonly VsShell shell;
         private readonly TreeView solution = new TreeView { Dock = DockStyle.Fill };
         private readonly TabControl documents = new TabControl { Dock = DockStyle.Fill };
@@ -28,11 +29,11 @@ namespace VsHost
         {
             this.shell = shell;
             Text = "VsHost - " + shell.Dte.Folder;
-            Width = 1100;
+            Width = 1350;
             Height = 750;
             ToolStripMenuItem file = new ToolStripMenuItem("&File");
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenWithDialog());
-            file.DropDownItems.Add("&Save", null, (s, e) => Run(() => shell.SaveDocument(ActiveFrame)));
+            file.DropDownItems.Add("&Save", null, (s, e) => Run(() => { if (shell.ActiveDocument != null) shell.SaveDocument(shell.ActiveDocument); }));
             file.DropDownItems.Add("Run Custom &Tool", null, (s, e) => Run(() => { shell.RunCustomTool(SelectedFile); RefreshSolution(); }));
             file.DropDownItems.Add("E&xit", null, (s, e) => Close());
             commands.DropDownOpening += (s, e) => ListCommands();
@@ -44,7 +45,10 @@ namespace VsHost
             bottom.TabPages.Add(new TabPage("Output") { Controls = { output } });
             bottom.TabPages.Add(new TabPage("Error List") { Controls = { errors } });
             SplitContainer right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
-            right.Panel1.Controls.Add(documents);
+            SplitContainer center = new SplitContainer { Dock = DockStyle.Fill };
+            center.Panel1.Controls.Add(documents);
+            center.Panel2.Controls.Add(new TabControl { Dock = DockStyle.Fill, TabPages = { new TabPage("Properties") { Controls = { new PropertiesWindow(() => ActiveFrame) } } } });
+            right.Panel1.Controls.Add(center);
             right.Panel2.Controls.Add(bottom);
             SplitContainer main = new SplitContainer { Dock = DockStyle.Fill };
             main.Panel1.Controls.Add(solution);
@@ -56,7 +60,9 @@ namespace VsHost
             {
                 main.SplitterDistance = 240;
                 right.SplitterDistance = right.Height - 200;
+                center.SplitterDistance = center.Width - 330;
             };
+            documents.SelectedIndexChanged += (s, e) => Run(() => { if (ActiveFrame != null && ActiveFrame.Document != null) shell.ActivateDocument(ActiveFrame); });
             solution.NodeMouseDoubleClick += (s, e) => Run(() => shell.OpenDocument((string)e.Node.Tag));
             shell.Window = this;
             shell.Log = Append;
@@ -143,10 +149,25 @@ namespace VsHost
                 {
                     control.Dock = DockStyle.Fill;
                     page.Controls.Add(control);
+                    CloseDropDowns(control);
                 }
             }
             documents.SelectedTab = page;
             RefreshSolution();
+        }
+
+        /// <summary>A list dropped down before its window was shown closes once the window takes the focus, as on Windows.</summary>
+        private static void CloseDropDowns(Control control)
+        {
+            ComboBox list = control as ComboBox;
+            if (list != null && list.DroppedDown)
+            {
+                list.DroppedDown = false;
+            }
+            foreach (Control child in control.Controls)
+            {
+                CloseDropDowns(child);
+            }
         }
 
         public void CloseFrame(WindowFrame frame)
@@ -159,8 +180,9 @@ namespace VsHost
         }
 
         /// <summary>
-        /// The commands of each package's menu command service, enabled as QueryStatus reports;
-        /// choosing one executes it through the active view, then the package.
+        /// The commands of each package's menu command service that QueryStatus reports supported
+        /// and visible, a submenu per command group, enabled as QueryStatus reports; choosing one
+        /// executes it through the active view, then the package.
         /// </summary>
         private void ListCommands()
         {
@@ -171,10 +193,16 @@ namespace VsHost
                 foreach (MenuCommand command in service == null ? new MenuCommand[0] : AllCommands(service))
                 {
                     CommandID id = command.CommandID;
-                    ToolStripItem item = commands.DropDownItems.Add(CommandText(command));
                     OLECMD[] status = { new OLECMD { cmdID = (uint)id.ID } };
                     Guid group = id.Guid;
-                    item.Enabled = ((IOleCommandTarget)package).QueryStatus(ref group, 1, status, IntPtr.Zero) == 0 && (status[0].cmdf & OLECMDF_ENABLED) != 0;
+                    if (((IOleCommandTarget)package).QueryStatus(ref group, 1, status, IntPtr.Zero) != 0 || (status[0].cmdf & OLECMDF_SUPPORTED) == 0 || (status[0].cmdf & OLECMDF_INVISIBLE) != 0)
+                    {
+                        continue;
+                    }
+                    string groupName = CommandNames.Group(id.Guid);
+                    ToolStripMenuItem submenu = commands.DropDownItems.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text == groupName) ?? (ToolStripMenuItem)commands.DropDownItems.Add(groupName);
+                    ToolStripItem item = submenu.DropDownItems.Add(CommandText(command));
+                    item.Enabled = (status[0].cmdf & OLECMDF_ENABLED) != 0;
                     item.Click += (s, e) => Run(() => Execute((IOleCommandTarget)package, id));
                 }
             }
@@ -190,12 +218,10 @@ namespace VsHost
             }
         }
 
-        /// <summary>A command's menu text: its Text, else its type's name, and its id.</summary>
+        /// <summary>A command's menu text: its Text, else its id's name.</summary>
         public static string CommandText(MenuCommand command)
         {
-            PropertyInfo textProperty = command.GetType().GetProperty("Text");
-            string text = textProperty == null ? null : textProperty.GetValue(command, null) as string;
-            return (string.IsNullOrEmpty(text) ? command.GetType().Name : text) + "  (" + command.CommandID + ")";
+            return CommandNames.Name(command);
         }
 
         /// <summary>The commands a menu command service holds (its command table, read as the shell reads its menus).</summary>

@@ -29,6 +29,9 @@ namespace VsHost
                 return generated ? 0 : 1;
             }
             Application.EnableVisualStyles();
+            // What a UI event throws is reported in the output window, and the shell goes on.
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            Application.ThreadException += (s, e) => shell.WriteLine(e.Exception.ToString());
             using (MainForm form = new MainForm(shell))
             {
                 form.Shown += (s, e) =>

@@ -25,6 +25,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     }
 
     [DomainObjectId("9321e0d2-d2d5-4dd5-b2f9-a1f83b9fee01")]
+    [System.ComponentModel.TypeDescriptionProvider(typeof(Microsoft.VisualStudio.Modeling.Design.PresentationElementTypeDescriptionProvider))]
     public abstract class PresentationElement : ModelElement
     {
         protected PresentationElement(Partition partition, PropertyAssignment[] propertyAssignments)

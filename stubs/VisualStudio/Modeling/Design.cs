@@ -1,5 +1,5 @@
 // Stand-in for the DSL Tools property-grid support (Microsoft.VisualStudio.Modeling.Design: the resource attributes,
-// ElementTypeDescriptionProvider, ElementTypeDescriptor, ElementPropertyDescriptor).
+// ElementTypeDescriptionProvider, ElementTypeDescriptor, ElementPropertyDescriptor, PresentationElementTypeDescriptionProvider).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -74,6 +74,16 @@ namespace Microsoft.VisualStudio.Modeling.Design
         }
 
         protected virtual ElementTypeDescriptor CreateTypeDescriptor(ICustomTypeDescriptor parent, ModelElement element) => new ElementTypeDescriptor(parent, element);
+    }
+
+    /// <summary>Describes a shape by the element it presents, through that element's own descriptor.</summary>
+    public class PresentationElementTypeDescriptionProvider : ElementTypeDescriptionProvider
+    {
+        public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
+        {
+            var subject = (instance as Diagrams.PresentationElement)?.ModelElement;
+            return subject != null ? TypeDescriptor.GetProvider(subject).GetTypeDescriptor(subject) : base.GetTypeDescriptor(objectType, instance);
+        }
     }
 
     /// <summary>Describes an element by its domain properties (browsable ones), each read and written through its handler.</summary>

@@ -299,13 +299,28 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
         public IHelpService HelpService { get { return GetService(typeof(IHelpService)) as IHelpService; } }
 
-        /// <summary>A new designer, its client view sited in this view; its selection changes reach OnSelectionChanged.</summary>
+        /// <summary>
+        /// A new designer, its client view sited in this view; its selection changes become the site's selected
+        /// components and reach OnSelectionChanged.
+        /// </summary>
         public virtual VSDiagramView CreateDiagramView()
         {
             VSDiagramView view = new VSDiagramView();
-            view.DiagramClientView.Site = new DesignerSite(this);
-            view.Selection.Changed += (sender, e) => OnSelectionChanged(e);
+            DesignerSite site = new DesignerSite(this);
+            view.DiagramClientView.Site = site;
+            view.Selection.Changed += (sender, e) =>
+            {
+                site.SetSelectedComponents(view == CurrentDesigner ? SelectedElements : new ArrayList());
+                OnSelectionChanged(e);
+            };
             return view;
+        }
+
+        /// <summary>The document's ISelectionService is its current designer's.</summary>
+        protected override object GetService(Type serviceType)
+        {
+            object site = serviceType == typeof(ISelectionService) && CurrentDesigner != null ? CurrentDesigner.DiagramClientView.Site : null;
+            return site != null ? ((IServiceProvider)site).GetService(serviceType) : base.GetService(serviceType);
         }
 
         /// <summary>
