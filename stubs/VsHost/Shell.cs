@@ -48,10 +48,11 @@ namespace VsHost
                 services[service.GUID] = this;
             }
             services[typeof(SDTE).GUID] = Dte;
-            // Server Explorer's data connections and the data providers, as the data framework serves them.
+            // Server Explorer's data connections, the data providers and the connection dialog, as the data framework serves them.
             services[typeof(Microsoft.VisualStudio.Data.Core.IVsDataProviderManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataProviderManager();
             services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataConnectionManager();
             services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataExplorerConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataExplorerConnectionManager();
+            services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataConnectionDialogFactory).GUID] = new Microsoft.VisualStudio.Data.Services.DataConnectionDialogFactory();
             services[typeof(Microsoft.VSDesigner.VSDesignerPackage.IGlobalConnectionService).GUID] = new Microsoft.VSDesigner.VSDesignerPackage.GlobalConnectionService();
             // The data designer package is part of the shell: it is sited with the shell's services.
             Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider = new Microsoft.VisualStudio.Shell.ServiceProvider(this);

@@ -204,6 +204,7 @@ namespace Microsoft.VisualStudio.Data.Services
         void SaveSourceSelection();
     }
 
+    [System.Runtime.InteropServices.Guid("6b6c3f0e-3c1a-4c39-9d4f-2f0f6a8e1a04")]
     public interface IVsDataConnectionDialogFactory
     {
         IVsDataConnectionDialog CreateConnectionDialog();

@@ -414,6 +414,10 @@ namespace Microsoft.VisualStudio.VirtualTreeGrid
             editRow = row;
             editColumn = column;
             editor = new TextBox { Text = branch.GetText(branchRow, column), Bounds = new Rectangle(column * width, row * height, width, height) };
+            editor.PreviewKeyDown += delegate(object sender, PreviewKeyDownEventArgs e)
+            {
+                e.IsInputKey = e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape;
+            };
             editor.KeyDown += delegate(object sender, KeyEventArgs e)
             {
                 if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape)
