@@ -48,8 +48,9 @@ namespace VsHost
                 services[service.GUID] = this;
             }
             services[typeof(SDTE).GUID] = Dte;
-            // Server Explorer's data connections, the data providers and the connection dialog, as the data framework serves them.
+            // Server Explorer's data connections, the data providers, their ADO.NET names and the connection dialog, as the data framework serves them.
             services[typeof(Microsoft.VisualStudio.Data.Core.IVsDataProviderManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataProviderManager();
+            services[typeof(Microsoft.VisualStudio.DataTools.Interop.IDTAdoDotNetProviderMapper).GUID] = new ProviderMapper(new Microsoft.VisualStudio.Data.Services.DataProviderManager());
             services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataConnectionManager();
             services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataExplorerConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataExplorerConnectionManager();
             services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataConnectionDialogFactory).GUID] = new Microsoft.VisualStudio.Data.Services.DataConnectionDialogFactory();

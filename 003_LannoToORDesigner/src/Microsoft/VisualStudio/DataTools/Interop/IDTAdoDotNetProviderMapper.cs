@@ -6,7 +6,6 @@ namespace Microsoft.VisualStudio.DataTools.Interop
 	[Guid("58132988-8A5C-43c6-9ACF-6A688CDFF57A")]
 	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 	[ComImport]
-	[TypeIdentifier]
 	public interface IDTAdoDotNetProviderMapper
 	{
 		string MapGuidToInvariantName(Guid guidProvider);
