@@ -92,6 +92,28 @@ public class PackageTests
     }
 
     [Fact]
+    public void ClassRenamedThroughItsShapesPropertyInTheGridIsSaved()
+    {
+        string folder = NewSolution();
+        string path = Path.Combine(folder, "Shop.l2s");
+        VsShell shell = new VsShell(folder) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            DataClass customer = ((DataContext)((ORDesignerDocData)frame.DocData).RootElement).Elements.OfType<DataClass>().Single();
+            object shape = ((Microsoft.VisualStudio.Modeling.Shell.DiagramDocView)frame.Pane).CurrentDiagram.FindShape(customer);
+            System.ComponentModel.TypeDescriptor.GetProperties(shape)["Name"].SetValue(shape, "Client");
+            shell.SaveDocument(frame);
+            Assert.Contains("Name=\"Client\"", File.ReadAllText(path));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void AddClassCommandIsOfferedOnTheActiveDiagramAndAddsAClass()
     {
         string folder = NewSolution();
