@@ -48,6 +48,7 @@ namespace VsHost
             right.Panel2.Controls.Add(bottom);
             SplitContainer main = new SplitContainer { Dock = DockStyle.Fill };
             main.Panel1.Controls.Add(solution);
+            main.Panel1.Controls.Add(new ServerExplorer(shell) { Dock = DockStyle.Bottom, Height = 300 });
             main.Panel2.Controls.Add(right);
             Controls.Add(main);
             Controls.Add(menu);

@@ -1,6 +1,7 @@
 // Stand-in for DDEX's providers and data connections (Microsoft.VisualStudio.Data.Core / .Data.Services):
 // a data connection opens an ADO.NET DbConnection for its provider and serves the connection's support
 // entities (selector, source information, identifier converter, member comparer, object store).
+// As SQL Server's provider does, a name part is quoted only where it is not a regular identifier.
 // The environment variables VSDATA_SQLCLIENT_FACTORY (assembly-qualified DbProviderFactory type) and
 // VSDATA_SQLCLIENT_CONNECTION (its connection string) name the server that answers for SQL Server
 // connections on machines without SQL Server.
@@ -11,6 +12,7 @@ using System.Data.Common;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Microsoft.VisualStudio.Data.Core;
 using Microsoft.VisualStudio.Data.Services.RelationalObjectModel;
@@ -188,6 +190,8 @@ namespace Microsoft.VisualStudio.Data.Services
         private readonly DbConnection connection;
         private readonly DbCommandBuilder commandBuilder;
         private readonly SemaphoreSlim providerLock = new SemaphoreSlim(1);
+        /// <summary>A name part that SQL Server takes without quotes (its regular identifiers).</summary>
+        private static readonly Regex RegularIdentifier = new Regex(@"^[\p{Lo}\p{Lu}\p{Ll}_@#][\p{Lo}\p{Lu}\p{Ll}\p{Nd}@$#_]*$");
 
         public VsDataConnection(DataProvider provider, string connectionString)
         {
@@ -307,7 +311,7 @@ namespace Microsoft.VisualStudio.Data.Services
         {
             var parts = identifier.Where(o => o != null).Select(o => o.ToString());
             if ((format & DataObjectIdentifierFormat.WithQuotes) != 0)
-                parts = parts.Select(commandBuilder.QuoteIdentifier);
+                parts = parts.Select(p => RegularIdentifier.IsMatch(p) ? p : commandBuilder.QuoteIdentifier(p));
             return string.Join(".", parts);
         }
 

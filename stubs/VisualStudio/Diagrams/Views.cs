@@ -205,6 +205,26 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             return new Rectangle(WorldToDevice(rectangle.Location), WorldToDevice(rectangle.Size));
         }
 
+        public DiagramClientView()
+        {
+            AllowDrop = true;
+        }
+
+        /// <summary>WinForms drags over and drops on the view go to the diagram.</summary>
+        protected override void OnDragOver(DragEventArgs e)
+        {
+            base.OnDragOver(e);
+            if (diagram != null)
+                diagram.OnDragOver(new DiagramDragEventArgs(e, true, null, this));
+        }
+
+        protected override void OnDragDrop(DragEventArgs e)
+        {
+            base.OnDragDrop(e);
+            if (diagram != null)
+                diagram.OnDragDrop(new DiagramDragEventArgs(e, true, null, this));
+        }
+
         public void EnsureVisible(ICollection<ShapeElement> shapes) { }
         public void SetZoomFactor(float zoom, PointD center, bool addToHistory) { }
         public void ZoomAtViewCenter(float zoom) { }

@@ -12,6 +12,7 @@ namespace Microsoft.VisualStudio.Shell
     {
         private IServiceProvider provider;
         private OleMenuCommandService menuService;
+        private HelpService helpService;
 
         protected WindowPane(IServiceProvider provider)
         {
@@ -23,12 +24,16 @@ namespace Microsoft.VisualStudio.Shell
             get { return null; }
         }
 
-        /// <summary>The pane keeps its own menu command service for the commands of its window; other services come from its provider.</summary>
+        /// <summary>The pane keeps its own menu command service for the commands of its window and its help service; other services come from its provider.</summary>
         protected virtual object GetService(Type serviceType)
         {
             if (serviceType == typeof(System.ComponentModel.Design.IMenuCommandService))
             {
                 return menuService ?? (menuService = new OleMenuCommandService(this));
+            }
+            if (serviceType == typeof(System.ComponentModel.Design.IHelpService))
+            {
+                return helpService ?? (helpService = new HelpService());
             }
             return provider == null ? null : provider.GetService(serviceType);
         }
