@@ -26,7 +26,8 @@ namespace Microsoft.VSDesigner.Data.VS
         }
     }
 
-    /// <summary>A node of the payload; the end of a child list is the nil node, not null.</summary>
+    /// <summary>A node of the payload; the end of a child list is the nil node, not null. It goes through the clipboard serialized.</summary>
+    [Serializable]
     public class DSRefNode
     {
         public static readonly DSRefNode Nil = new DSRefNode(0, null);
