@@ -439,9 +439,15 @@ namespace LannoTo.ORDesigner
             }
 
             // The provider is only written when a match was found and it differs, so an unknown
-            // provider leaves the existing setting untouched.
+            // provider leaves the existing setting untouched. The write has its own transaction,
+            // nested in the caller's when one is open, since the first use of the data source may
+            // come outside any.
             if (orm_provider != null && orm_provider != MyDataContext.Provider)
-                MyDataContext.Provider = orm_provider;
+                using (Transaction t = MyDataContext.Store.TransactionManager.BeginTransaction(LannoTo.ORDesigner.Resources.ResourceStrings.Trans_UpdateConnection))
+                {
+                    MyDataContext.Provider = orm_provider;
+                    t.Commit();
+                }
         }
     }
 }
