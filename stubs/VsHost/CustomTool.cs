@@ -1,10 +1,11 @@
 // Stand-in for Visual Studio itself: "Run Custom Tool". The generator is found by name in the
-// registry keys its package wrote (Generators\{C# project}\NAME → CLSID → Assembly/Class), sited
+// registry keys its package wrote (Generators\{project's category}\NAME → CLSID → Assembly/Class), sited
 // on the project item, run on the file's text, and its output written beside the file and nested
 // under it in the project.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using Microsoft.VisualStudio.Designer.Interfaces;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.Win32;
@@ -15,12 +16,10 @@ namespace VsHost
     public partial class VsShell
     {
         public const string CustomToolName = "VECodeGenerator";
-        private const string CSharpGenerators = @"\Generators\{FAE04EC1-301F-11D3-BF4B-00C04F79EFBC}\";
-
-        /// <summary>The class of the generator registered under this name, or null.</summary>
-        public static Type FindGenerator(string name)
+        /// <summary>The class of the generator registered under this name for the category (C# by default), or null.</summary>
+        public static Type FindGenerator(string name, string category = Project.CSharpGenerators)
         {
-            using (RegistryKey generator = Registry.LocalMachine.OpenSubKey(RegistryRoot + CSharpGenerators + name))
+            using (RegistryKey generator = Registry.LocalMachine.OpenSubKey(RegistryRoot + @"\Generators\" + category + @"\" + name))
             {
                 string clsid = generator == null ? null : generator.GetValue("CLSID") as string;
                 using (RegistryKey server = clsid == null ? null : Registry.LocalMachine.OpenSubKey(RegistryRoot + @"\CLSID\" + clsid))
@@ -34,7 +33,7 @@ namespace VsHost
         public bool RunCustomTool(string path)
         {
             path = Path.GetFullPath(path);
-            Type type = FindGenerator(CustomToolName);
+            Type type = FindGenerator(CustomToolName, Dte.Project.GeneratorCategory);
             if (type == null)
             {
                 WriteLine("The custom tool '" + CustomToolName + "' is not registered.");
@@ -84,8 +83,8 @@ namespace VsHost
     }
 
     /// <summary>
-    /// The site a custom tool gets: its project item and the hierarchy item's services, the rest
-    /// from the shell.
+    /// The site a custom tool gets: its project item, the project's code provider and the hierarchy
+    /// item's services, the rest from the shell.
     /// </summary>
     public class GeneratorSite : System.IServiceProvider, IOleServiceProvider
     {
@@ -105,7 +104,7 @@ namespace VsHost
 
         private object GetService(Guid guid)
         {
-            return guid == typeof(EnvDTE.ProjectItem).GUID ? item : shell.GetService(guid);
+            return guid == typeof(EnvDTE.ProjectItem).GUID ? item : guid == typeof(IVSMDCodeDomProvider).GUID ? new CodeDomProviderService((Project)item.ContainingProject) : shell.GetService(guid);
         }
 
         int IOleServiceProvider.QueryService(ref Guid guidService, ref Guid riid, out IntPtr ppvObject)

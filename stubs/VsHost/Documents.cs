@@ -102,18 +102,20 @@ namespace VsHost
             }
         }
 
-        /// <summary>Tells the advised sinks that files were added to the project.</summary>
+        /// <summary>Tells the files' editor factories and the advised sinks that files were added to the project.</summary>
         public void OnAfterAddFiles(string[] files)
         {
+            Array.ForEach(files, NotifyItemAdded);
             foreach (IVsTrackProjectDocumentsEvents2 sink in trackSinks.Values.ToArray())
             {
                 sink.OnAfterAddFilesEx(1, files.Length, new IVsProject[1], new[] { 0 }, files, new VSADDFILEFLAGS[files.Length]);
             }
         }
 
-        /// <summary>Tells the advised sinks that a file was renamed in the project.</summary>
+        /// <summary>Tells the file's editor factory and the advised sinks that a file was renamed in the project.</summary>
         public void OnAfterRenameFile(string oldName, string newName)
         {
+            NotifyItemRenamed(oldName, newName);
             foreach (IVsTrackProjectDocumentsEvents2 sink in trackSinks.Values.ToArray())
             {
                 sink.OnAfterRenameFiles(1, 1, new IVsProject[1], new[] { 0 }, new[] { oldName }, new[] { newName }, new VSRENAMEFILEFLAGS[1]);

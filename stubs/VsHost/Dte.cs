@@ -1,5 +1,5 @@
 // Stand-in for Visual Studio itself: the automation model (EnvDTE). The solution is a folder on
-// disk holding one C# project; its items are the folder's files, and files added through
+// disk holding one C# project (Visual Basic when the folder holds a *.vbproj); its items are the folder's files, and files added through
 // ProjectItems land in the project (nested under an item when added to that item's ProjectItems).
 using System;
 using System.Collections;
@@ -170,8 +170,8 @@ namespace VsHost
         public string Kind { get => throw new NotImplementedException(); }
     }
 
-    /// <summary>A C# project over the solution folder; its items are the folder's files.</summary>
-    public class Project : EnvDTE.Project
+    /// <summary>A C# or Visual Basic project over the solution folder; its items are the folder's files.</summary>
+    public partial class Project : EnvDTE.Project
     {
         private readonly Dte dte;
         private readonly ProjectItems items;
@@ -181,6 +181,7 @@ namespace VsHost
             this.dte = dte;
             Shell = shell;
             Name = Path.GetFileName(dte.Folder);
+            IsVisualBasic = Directory.GetFiles(dte.Folder, "*.vbproj").Length > 0;
             Hierarchy = new ProjectHierarchy(this);
             Object = new LanguageProject();
             items = new ProjectItems(this, this);
@@ -200,13 +201,13 @@ namespace VsHost
 
         public string Name { get; set; }
 
-        public string FullName => Path.Combine(dte.Folder, Name + ".csproj");
+        public string FullName => Path.Combine(dte.Folder, UniqueName);
 
         public string FileName => FullName;
 
-        public string UniqueName => Name + ".csproj";
+        public string UniqueName => Name + (IsVisualBasic ? ".vbproj" : ".csproj");
 
-        public string Kind => "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}";
+        public string Kind => IsVisualBasic ? VisualBasicKind : CSharpKind;
 
         public EnvDTE.DTE DTE => dte;
 
@@ -378,7 +379,7 @@ namespace VsHost
             properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
             {
                 { "FullPath", path }, { "FileName", System.IO.Path.GetFileName(path) }, { "CustomTool", "" }, { "CustomToolNamespace", "" }, { "SubType", "" },
-                { "BuildAction", path.EndsWith(".cs", StringComparison.OrdinalIgnoreCase) ? 1 : 0 }, { "CopyToOutputDirectory", 0u },
+                { "BuildAction", path.EndsWith(project.IsVisualBasic ? ".vb" : ".cs", StringComparison.OrdinalIgnoreCase) ? 1 : 0 }, { "CopyToOutputDirectory", 0u },
             };
             Properties = new Properties(this, properties);
         }

@@ -1,6 +1,6 @@
 // Stand-in for Visual Studio itself: the project's hierarchy (IVsHierarchy/IVsProject) over the
 // folder project, giving each of its files an item id; the root item's automation object is the
-// project, an item's is its project item.
+// project, an item's is its project item; the root gives the project's default namespace.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,7 @@ namespace VsHost
     {
         public const uint VSITEMID_ROOT = 0xFFFFFFFE;
         private readonly Project project;
-        private readonly Dictionary<string, uint> ids = new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase);
+        private readonly List<ProjectItem> items = new List<ProjectItem>();
 
         public ProjectHierarchy(Project project)
         {
@@ -24,17 +24,24 @@ namespace VsHost
         /// <summary>Found when the file is an item of the project; ids are given in order of asking.</summary>
         int IVsProject.IsDocumentInProject(string pszMkDocument, out int pfFound, VSDOCUMENTPRIORITY[] pdwPriority, out uint pitemid)
         {
-            pitemid = 0;
-            pfFound = project.Find(System.IO.Path.GetFullPath(pszMkDocument)) == null ? 0 : 1;
-            if (pfFound != 0 && !ids.TryGetValue(pszMkDocument, out pitemid))
-            {
-                ids[pszMkDocument] = pitemid = (uint)ids.Count + 1;
-            }
+            ProjectItem item = project.Find(System.IO.Path.GetFullPath(pszMkDocument));
+            pfFound = item == null ? 0 : 1;
+            pitemid = item == null ? 0 : ItemId(item);
             if (pdwPriority != null && pdwPriority.Length > 0)
             {
                 pdwPriority[0] = pfFound != 0 ? VSDOCUMENTPRIORITY.DP_Standard : VSDOCUMENTPRIORITY.DP_Unsupported;
             }
             return 0;
+        }
+
+        /// <summary>The item's id; a renamed item keeps its id.</summary>
+        public uint ItemId(ProjectItem item)
+        {
+            if (!items.Contains(item))
+            {
+                items.Add(item);
+            }
+            return (uint)items.IndexOf(item) + 1;
         }
 
         int IVsProject.GetMkDocument(uint itemid, out string pbstrMkDocument) => throw new NotImplementedException();
@@ -48,13 +55,18 @@ namespace VsHost
         int IVsHierarchy.Close() => throw new NotImplementedException();
         int IVsHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid) => throw new NotImplementedException();
         int IVsHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid) => throw new NotImplementedException();
-        /// <summary>The automation object (ExtObject) of the project root or of an item; no other property.</summary>
+        /// <summary>The automation object (ExtObject) of the project root or of an item, the root's default namespace; no other property.</summary>
         int IVsHierarchy.GetProperty(uint itemid, int propid, out object pvar)
         {
             pvar = null;
             if (propid == (int)__VSHPROPID.VSHPROPID_ExtObject)
             {
-                pvar = itemid == VSITEMID_ROOT ? (object)project : project.Find(ids.FirstOrDefault(i => i.Value == itemid).Key ?? "");
+                ProjectItem item = items.ElementAtOrDefault((int)itemid - 1);
+                pvar = itemid == VSITEMID_ROOT ? (object)project : item != null && project.Find(item.Path) == item ? item : null;
+            }
+            else if (propid == (int)__VSHPROPID.VSHPROPID_DefaultNamespace && itemid == VSITEMID_ROOT)
+            {
+                pvar = project.Properties.Item("DefaultNamespace").Value;
             }
             return pvar == null ? unchecked((int)0x80020003) : 0;
         }

@@ -58,6 +58,7 @@ namespace VsHost
                 right.SplitterDistance = right.Height - 200;
             };
             solution.NodeMouseDoubleClick += (s, e) => Run(() => shell.OpenDocument((string)e.Node.Tag));
+            solution.ContextMenuStrip = ProjectCommands.Menu(this, shell, solution);
             shell.Window = this;
             shell.Log = Append;
             shell.ClearLog = output.Clear;
