@@ -1,7 +1,7 @@
 // Stand-in for Visual Studio itself: "Run Custom Tool". The generator is found by name in the
 // registry keys its package wrote (Generators\{project's category}\NAME → CLSID → Assembly/Class), sited
 // on the project item, run on the file's text, and its output written beside the file and nested
-// under it in the project.
+// under it in the project (moved there when the project holds it elsewhere).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -72,10 +72,7 @@ namespace VsHost
             Marshal.FreeCoTaskMem(output[0]);
             string outputPath = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + extension);
             File.WriteAllBytes(outputPath, bytes);
-            if (Dte.Solution.FindProjectItem(outputPath) == null)
-            {
-                item.ProjectItems.AddFromFile(outputPath);
-            }
+            item.ProjectItems.AddFromFile(outputPath);
             int errors = progress.Errors + ErrorListItems;
             WriteLine("The custom tool '" + CustomToolName + "' wrote " + outputPath + " (" + errors + " errors).");
             return hr == 0 && errors == 0;
