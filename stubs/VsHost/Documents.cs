@@ -112,10 +112,10 @@ namespace VsHost
             }
         }
 
-        /// <summary>Tells the file's editor factory and the advised sinks that a file was renamed in the project.</summary>
+        /// <summary>Renames the file's open document and tells its editor factory and the advised sinks that it was renamed in the project.</summary>
         public void OnAfterRenameFile(string oldName, string newName)
         {
-            NotifyItemRenamed(oldName, newName);
+            OnItemRenamed(oldName, newName);
             foreach (IVsTrackProjectDocumentsEvents2 sink in trackSinks.Values.ToArray())
             {
                 sink.OnAfterRenameFiles(1, 1, new IVsProject[1], new[] { 0 }, new[] { oldName }, new[] { newName }, new VSRENAMEFILEFLAGS[1]);

@@ -1,8 +1,8 @@
 // Stand-in for Visual Studio itself: the project system's part in the solution tree. Add Existing
-// Item and Rename go through the DTE's project items; the editor factory of an added or renamed
-// file is notified (IVsEditorFactoryNotify); Rename Symbol tells the custom tool of each model
-// (IVsRefactorNotify) as a language service does; a folder holding a *.vbproj is a Visual Basic
-// project.
+// Item and Rename go through the DTE's project items; a renamed file's open document follows it,
+// and the editor factory of an added or renamed file is notified (IVsEditorFactoryNotify); Rename
+// Symbol tells the custom tool of each model (IVsRefactorNotify) as a language service does; a
+// folder holding a *.vbproj is a Visual Basic project.
 using System;
 using System.IO;
 using System.Linq;
@@ -88,9 +88,18 @@ namespace VsHost
             }
         }
 
-        /// <summary>Tells the editor factory of a file renamed in the project.</summary>
-        private void NotifyItemRenamed(string oldPath, string newPath)
+        /// <summary>Renames the file's open document, then tells its editor factory that it was renamed in the project.</summary>
+        private void OnItemRenamed(string oldPath, string newPath)
         {
+            foreach (WindowFrame frame in documents.Values.Where(f => string.Equals(f.Document, oldPath, StringComparison.OrdinalIgnoreCase)))
+            {
+                frame.Document = newPath;
+                IVsPersistDocData persist = frame.DocData as IVsPersistDocData;
+                if (persist != null)
+                {
+                    Marshal.ThrowExceptionForHR(persist.RenameDocData(0, Dte.Project.Hierarchy, Dte.Project.Hierarchy.ItemId(Dte.Project.Find(newPath)), newPath));
+                }
+            }
             IVsEditorFactoryNotify factory = EditorFactory(newPath);
             ProjectItem item = Dte.Project.Find(newPath);
             if (factory != null && item != null)
