@@ -1,7 +1,7 @@
 // Stand-in for Visual Studio itself: "Run Custom Tool". The generator is found by name in the
-// registry keys its package wrote (Generators\{project's category}\NAME → CLSID → Assembly/Class), sited
-// on the project item, run on the file's text, and its output written beside the file and nested
-// under it in the project (moved there when the project holds it elsewhere).
+// registry keys its package wrote (Generators\{project language's category}\NAME → CLSID →
+// Assembly/Class), sited on the project item, run on the file's text, and its output written beside
+// the file and nested under it in the project (moved there when the project holds it elsewhere).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;

@@ -1,6 +1,7 @@
 // Stand-in for Visual Studio itself: the automation model (EnvDTE). The solution is a folder on
-// disk holding one C# project (Visual Basic when the folder holds a *.vbproj); its items are the folder's files, and files added through
-// ProjectItems land in the project (nested under an item when added to that item's ProjectItems).
+// disk holding one C# project (Visual Basic when the folder holds a *.vbproj); its items are the
+// folder's files, and files added through ProjectItems land in the project (nested under an item
+// when added to that item's ProjectItems).
 using System;
 using System.Collections;
 using System.Collections.Generic;
