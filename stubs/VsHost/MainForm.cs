@@ -65,6 +65,7 @@ namespace VsHost
             };
             documents.SelectedIndexChanged += (s, e) => Run(() => { if (ActiveFrame != null && ActiveFrame.Document != null) shell.ActivateDocument(ActiveFrame); });
             solution.NodeMouseDoubleClick += (s, e) => Run(() => shell.OpenDocument((string)e.Node.Tag));
+            solution.ContextMenuStrip = ProjectCommands.Menu(this, shell, solution);
             shell.Window = this;
             shell.Log = Append;
             shell.ClearLog = output.Clear;
