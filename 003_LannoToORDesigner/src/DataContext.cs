@@ -2354,16 +2354,8 @@ namespace LannoTo.ORDesigner
             if (DesignConnection != null)
             {
                 // Copies the runtime connection settings into the design-time connection each time
-                // a data source is created. That may set the data context's provider, so it runs
-                // in a transaction of its own when none is open.
-                using (Transaction T = this.Store.TransactionManager.InTransaction ? null : this.Store.TransactionManager.BeginTransaction(LannoTo.ORDesigner.Resources.ResourceStrings.Trans_UpdateConnection))
-                {
-                    DesignConnection.UpdateDesigntimeFromRuntime();
-                    if (T != null)
-                    {
-                        T.Commit();
-                    }
-                }
+                // a data source is created.
+                DesignConnection.UpdateDesigntimeFromRuntime();
             }
         }
 
