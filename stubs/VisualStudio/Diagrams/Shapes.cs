@@ -259,10 +259,13 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             return AbsoluteBoundingBox.IntersectsWith(rectangle);
         }
 
-        /// <summary>Finds the innermost shape at the point (in diagram coordinates).</summary>
+        /// <summary>
+        /// Finds the innermost shape at the point (in diagram coordinates): a node shape (the last painted on top),
+        /// else a connector passing within 4 pixels of the point, else this shape.
+        /// </summary>
         public virtual void DoHitTest(PointD point, DiagramHitTestInfo hitTestInfo)
         {
-            foreach (ShapeElement child in NestedChildShapes)
+            foreach (ShapeElement child in NestedChildShapes.Where(c => !(c is LinkShape)).Reverse())
             {
                 if (child.AbsoluteBoundingBox.Contains(point))
                 {
@@ -270,7 +273,28 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
                     return;
                 }
             }
+            double tolerance = hitTestInfo.View == null ? 0.05 : hitTestInfo.View.DeviceToWorld(new Size(4, 4)).Width;
+            foreach (BinaryLinkShape link in NestedChildShapes.OfType<BinaryLinkShape>())
+            {
+                if (link.FromShape != null && link.ToShape != null && Distance(point, link.FromShape.AbsoluteBoundingBox.Center, link.ToShape.AbsoluteBoundingBox.Center) <= tolerance)
+                {
+                    hitTestInfo.HitDiagramItem = new DiagramItem(link);
+                    return;
+                }
+            }
             hitTestInfo.HitDiagramItem = new DiagramItem(this);
+        }
+
+        /// <summary>The distance from the point to the segment a-b.</summary>
+        private static double Distance(PointD point, PointD a, PointD b)
+        {
+            double dx = b.X - a.X;
+            double dy = b.Y - a.Y;
+            double length = dx * dx + dy * dy;
+            double t = length == 0 ? 0 : Math.Max(0, Math.Min(1, ((point.X - a.X) * dx + (point.Y - a.Y) * dy) / length));
+            double x = a.X + t * dx - point.X;
+            double y = a.Y + t * dy - point.Y;
+            return Math.Sqrt(x * x + y * y);
         }
 
         public DiagramItem FindFirstChild(bool visibleOnly)
@@ -793,6 +817,15 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public virtual int GetItemCount(ListField listField) { return 0; }
         public virtual void GetItemDrawInfo(ListField listField, int row, ItemDrawInfo itemDrawInfo) { }
+
+        /// <summary>A point on a row of the list (below the header) hits that row of the list field.</summary>
+        public override void DoHitTest(PointD point, DiagramHitTestInfo hitTestInfo)
+        {
+            double y = point.Y - AbsoluteBoundingBox.Y - HeaderBounds.Height;
+            double itemHeight = ListField == null ? 0 : ListField.GetItemHeight(this);
+            int row = itemHeight > 0 && y >= 0 ? (int)Math.Floor(y / itemHeight) : -1;
+            hitTestInfo.HitDiagramItem = row >= 0 && row < GetItemCount(ListField) ? new DiagramItem(this, ListField, new ListItemSubField(row)) : new DiagramItem(this);
+        }
     }
 
     /// <summary>A compartment listing the elements its mapping gets from the shape's model element.</summary>
@@ -892,10 +925,14 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
     }
 
-    /// <summary>The items selected in a view; the first is the primary and focused item. Changes are reported to the view's doc view.</summary>
+    /// <summary>
+    /// The items selected in a view; the first is the primary and focused item. Each item's element (the shape, or
+    /// the element on a list row) is kept with it. Changes are reported to the view's doc view.
+    /// </summary>
     public class SelectedShapesCollection : IEnumerable<DiagramItem>
     {
         private readonly List<DiagramItem> items = new List<DiagramItem>();
+        private readonly List<ModelElement> elements = new List<ModelElement>();
 
         public int Count { get { return items.Count; } }
         public DiagramItem PrimaryItem { get { return items.FirstOrDefault(); } }
@@ -908,27 +945,71 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         internal event EventHandler Changed;
 
+        /// <summary>The element an item stands for: for a row of a list compartment, the row's element; else the shape.</summary>
+        internal static ModelElement ElementOf(DiagramItem item)
+        {
+            ElementListCompartment compartment = item.Shape as ElementListCompartment;
+            ListItemSubField row = item.SubField as ListItemSubField;
+            return compartment != null && row != null && row.Row < compartment.GetItemCount(null) ? compartment.Items[row.Row] as ModelElement : item.Shape;
+        }
+
         public void Clear()
         {
-            items.Clear();
-            OnChanged();
+            Set((DiagramItem)null);
         }
 
         public void Set(DiagramItem item)
         {
-            items.Clear();
-            if (item != null)
-            {
-                items.Add(item);
-            }
-            OnChanged();
+            Set(new DiagramItemCollection { item });
         }
 
         public void Set(DiagramItemCollection collection)
         {
             items.Clear();
-            items.AddRange(collection);
+            elements.Clear();
+            foreach (DiagramItem item in collection.Where(i => i != null))
+            {
+                items.Add(item);
+                elements.Add(ElementOf(item));
+            }
             OnChanged();
+        }
+
+        public void Add(DiagramItem item)
+        {
+            items.Add(item);
+            elements.Add(ElementOf(item));
+            OnChanged();
+        }
+
+        public void Remove(DiagramItem item)
+        {
+            int index = items.IndexOf(item);
+            if (index >= 0)
+            {
+                items.RemoveAt(index);
+                elements.RemoveAt(index);
+                OnChanged();
+            }
+        }
+
+        /// <summary>Takes out the items whose element or shape is deleted; true when any was.</summary>
+        internal bool RemoveDeleted()
+        {
+            DiagramItemCollection kept = new DiagramItemCollection();
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i].Shape != null && !items[i].Shape.IsDeleted && (elements[i] == null || !elements[i].IsDeleted))
+                {
+                    kept.Add(items[i]);
+                }
+            }
+            if (kept.Count == items.Count)
+            {
+                return false;
+            }
+            Set(kept);
+            return true;
         }
 
         private void OnChanged()

@@ -1,7 +1,7 @@
 // Stand-in for the DSL Tools diagram views and mouse actions (Microsoft.VisualStudio.Modeling.Diagrams
 // DiagramView, DiagramClientView, MouseAction, ConnectAction, the diagram event arguments). A view holds its
-// diagram and selection and converts between world (inches) and device (pixels); zoom, scrolling, painting and
-// hit testing are inert.
+// diagram and selection and converts between world (inches) and device (pixels) at its zoom factor; it paints
+// and hit tests its shapes plainly (ClientViewPaint.cs); mouse actions are inert.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -151,8 +151,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
     }
 
-    /// <summary>The drawing surface of a diagram: its diagram, selection, and world/device conversion at 96 dpi.</summary>
-    public class DiagramClientView : Control
+    /// <summary>The drawing surface of a diagram: its diagram, selection, and world/device conversion at 96 dpi times the zoom factor.</summary>
+    public partial class DiagramClientView : Control
     {
         private const double PixelsPerInch = 96;
         private readonly SelectedShapesCollection selection = new SelectedShapesCollection();
@@ -165,12 +165,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public Diagram Diagram
         {
             get { return diagram; }
-            set { diagram = value; }
+            set
+            {
+                WatchStore(diagram, value);
+                diagram = value;
+                Invalidate();
+            }
         }
 
         public SelectedShapesCollection Selection { get { return selection; } }
         public MouseAction ActiveMouseAction { get; set; }
-        public float ZoomFactor { get { return 1f; } }
         public int HorizontalScrollPosition { get; set; }
         public int VerticalScrollPosition { get; set; }
         public int MinimumHorizontalScrollRange { get { return 0; } }
@@ -182,22 +186,22 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public PointD DeviceToWorld(Point point)
         {
-            return new PointD((point.X + HorizontalScrollPosition) / PixelsPerInch, (point.Y + VerticalScrollPosition) / PixelsPerInch);
+            return new PointD((point.X + HorizontalScrollPosition) / (PixelsPerInch * zoomFactor), (point.Y + VerticalScrollPosition) / (PixelsPerInch * zoomFactor));
         }
 
         public SizeD DeviceToWorld(Size size)
         {
-            return new SizeD(size.Width / PixelsPerInch, size.Height / PixelsPerInch);
+            return new SizeD(size.Width / (PixelsPerInch * zoomFactor), size.Height / (PixelsPerInch * zoomFactor));
         }
 
         public Point WorldToDevice(PointD point)
         {
-            return new Point((int)Math.Round(point.X * PixelsPerInch) - HorizontalScrollPosition, (int)Math.Round(point.Y * PixelsPerInch) - VerticalScrollPosition);
+            return new Point((int)Math.Round(point.X * PixelsPerInch * zoomFactor) - HorizontalScrollPosition, (int)Math.Round(point.Y * PixelsPerInch * zoomFactor) - VerticalScrollPosition);
         }
 
         public Size WorldToDevice(SizeD size)
         {
-            return new Size((int)Math.Round(size.Width * PixelsPerInch), (int)Math.Round(size.Height * PixelsPerInch));
+            return new Size((int)Math.Round(size.Width * PixelsPerInch * zoomFactor), (int)Math.Round(size.Height * PixelsPerInch * zoomFactor));
         }
 
         public Rectangle WorldToDevice(RectangleD rectangle)
@@ -206,11 +210,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         }
 
         public void EnsureVisible(ICollection<ShapeElement> shapes) { }
-        public void SetZoomFactor(float zoom, PointD center, bool addToHistory) { }
-        public void ZoomAtViewCenter(float zoom) { }
-        public void ZoomIn() { }
-        public void ZoomOut() { }
-        public void ZoomToFit() { }
         public void ScrollUp() { }
         public void ScrollDown() { }
         public void ScrollLeft() { }

@@ -299,12 +299,20 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
         public IHelpService HelpService { get { return GetService(typeof(IHelpService)) as IHelpService; } }
 
-        /// <summary>A new designer, its client view sited in this view; its selection changes reach OnSelectionChanged.</summary>
+        /// <summary>
+        /// A new designer, its client view sited in this view; its selection changes reach the site's selection
+        /// service, then OnSelectionChanged.
+        /// </summary>
         public virtual VSDiagramView CreateDiagramView()
         {
             VSDiagramView view = new VSDiagramView();
-            view.DiagramClientView.Site = new DesignerSite(this);
-            view.Selection.Changed += (sender, e) => OnSelectionChanged(e);
+            DesignerSite site = new DesignerSite(this);
+            view.DiagramClientView.Site = site;
+            view.Selection.Changed += (sender, e) =>
+            {
+                site.SetSelectedComponents(view.Selection.Select(SelectedShapesCollection.ElementOf).ToArray());
+                OnSelectionChanged(e);
+            };
             return view;
         }
 
@@ -378,9 +386,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
                 {
                     foreach (DiagramItem item in CurrentDesigner.Selection)
                     {
-                        ElementListCompartment compartment = item.Shape as ElementListCompartment;
-                        ListItemSubField row = item.SubField as ListItemSubField;
-                        list.Add(compartment != null && row != null && row.Row < compartment.GetItemCount(null) ? compartment.Items[row.Row] : item.Shape);
+                        list.Add(SelectedShapesCollection.ElementOf(item));
                     }
                 }
                 return list;

@@ -1,8 +1,11 @@
 // Stand-in for the DSL Tools tool window and dialog bases (Microsoft.VisualStudio.Modeling.Shell ToolWindow,
 // DialogBase, ShellStrings, GetModelElementDisplayNameEventHandler). A tool window follows the active document view
-// through IMonitorSelectionService and tells its subclass when it changes.
+// through IMonitorSelectionService and tells its subclass when it changes; it is the selection service of what is
+// shown in it.
 using System;
+using System.Collections;
 using System.ComponentModel.Design;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell;
@@ -11,10 +14,11 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 {
     public delegate string GetModelElementDisplayNameEventHandler(ModelElement element);
 
-    public abstract class ToolWindow : ToolWindowPane
+    public abstract class ToolWindow : ToolWindowPane, ISelectionService
     {
         private IMonitorSelectionService monitor;
         private ModelingDocView currentView;
+        private ICollection selected = new object[0];
 
         protected ToolWindow(IServiceProvider serviceProvider)
             : base(serviceProvider)
@@ -65,6 +69,49 @@ namespace Microsoft.VisualStudio.Modeling.Shell
         protected virtual void OnToolWindowCreate() { }
         protected virtual void OnDocumentWindowChanged(ModelingDocView oldView, ModelingDocView newView) { }
         protected virtual void OnSelectionChanged(EventArgs e) { }
+
+        public event EventHandler SelectionChanging;
+        public event EventHandler SelectionChanged;
+
+        public int SelectionCount { get { return selected.Count; } }
+
+        object ISelectionService.PrimarySelection { get { return PrimarySelection; } }
+
+        protected override object GetService(Type serviceType)
+        {
+            return serviceType == typeof(ISelectionService) ? this : base.GetService(serviceType);
+        }
+
+        public bool GetComponentSelected(object component)
+        {
+            return selected.Cast<object>().Contains(component);
+        }
+
+        public ICollection GetSelectedComponents()
+        {
+            return selected;
+        }
+
+        public void SetSelectedComponents(ICollection components)
+        {
+            SetSelectedComponents(components, SelectionTypes.Replace);
+        }
+
+        /// <summary>Keeps the components (the first is the primary selection) and reports the change.</summary>
+        public void SetSelectedComponents(ICollection components, SelectionTypes selectionType)
+        {
+            if (SelectionChanging != null)
+            {
+                SelectionChanging(this, EventArgs.Empty);
+            }
+            selected = components ?? new object[0];
+            PrimarySelection = selected.Cast<object>().FirstOrDefault();
+            OnSelectionChanged(EventArgs.Empty);
+            if (SelectionChanged != null)
+            {
+                SelectionChanged(this, EventArgs.Empty);
+            }
+        }
 
         protected override void Dispose(bool disposing)
         {
