@@ -123,10 +123,20 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             }
         }
 
+        /// <summary>A compartment whose height changes has the compartments of its shape stacked again.</summary>
         public SizeD Size
         {
             get { return absoluteBounds.Size; }
-            set { absoluteBounds.Size = value; }
+            set
+            {
+                bool heightChanged = absoluteBounds.Height != value.Height;
+                absoluteBounds.Size = value;
+                CompartmentShape parent = heightChanged && this is Compartment ? ParentShape as CompartmentShape : null;
+                if (parent != null)
+                {
+                    parent.AnchorAllCompartments();
+                }
+            }
         }
 
         public virtual bool IsExpanded
@@ -1037,21 +1047,43 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         }
     }
 
-    /// <summary>Clipboard and toolbox merges onto a diagram go to the diagram's model element.</summary>
+    /// <summary>
+    /// Clipboard and toolbox merges onto a diagram go to the diagram's model element; once the merge's transaction
+    /// commits, the shapes of the merged root elements are selected in the diagram's active view.
+    /// </summary>
     public class DesignSurfaceElementOperations : ElementOperations
     {
+        private readonly Diagram diagram;
+
         public DesignSurfaceElementOperations(IServiceProvider serviceProvider, Diagram diagram)
             : base(serviceProvider, diagram.Partition)
         {
+            this.diagram = diagram;
         }
 
         public void Merge(ModelElement targetElement, IDataObject data)
         {
             ElementGroupPrototype prototype = data.GetData(typeof(ElementGroupPrototype)) as ElementGroupPrototype;
-            if (prototype != null)
+            if (prototype == null)
             {
-                MergeElementGroupPrototype(targetElement, prototype);
+                return;
             }
+            ElementGroup group = MergeElementGroupPrototype(targetElement, prototype);
+            EventHandler<TransactionCommitEventArgs> selectShapes = null;
+            selectShapes = (sender, e) =>
+            {
+                diagram.Store.TransactionManager.TransactionCommitted -= selectShapes;
+                DiagramItemCollection items = new DiagramItemCollection();
+                foreach (ShapeElement shape in group.roots.Select(r => diagram.FindShape(r)).Where(s => s != null))
+                {
+                    items.Add(new DiagramItem(shape));
+                }
+                if (items.Count > 0 && diagram.ActiveDiagramView != null)
+                {
+                    diagram.ActiveDiagramView.Selection.Set(items);
+                }
+            };
+            diagram.Store.TransactionManager.TransactionCommitted += selectShapes;
         }
     }
 }

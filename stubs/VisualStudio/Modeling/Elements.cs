@@ -309,16 +309,40 @@ namespace Microsoft.VisualStudio.Modeling
         }
     }
 
+    /// <summary>An element of a prototype: its class, the Id of the element it was taken from and its property values.</summary>
+    [Serializable]
     public abstract class ProtoElementBase
     {
         internal ProtoElementBase(Guid domainClassId) { DomainClassId = domainClassId; }
         public Guid DomainClassId { get; }
-        internal ModelElement Source;
+        internal Guid ElementId;
+        internal readonly Dictionary<Guid, object> Values = new Dictionary<Guid, object>();
     }
 
+    [Serializable]
     public sealed class ProtoElement : ProtoElementBase
     {
         internal ProtoElement(Guid domainClassId) : base(domainClassId) { }
+
+        /// <summary>The element's class and the values of its stored properties (those that can be carried on the clipboard).</summary>
+        internal ProtoElement(ModelElement element) : base(element.GetDomainClass().Id)
+        {
+            ElementId = element.Id;
+            foreach (var p in element.GetDomainClass().AllDomainProperties.Where(p => p.Kind != DomainPropertyKind.Calculated))
+            {
+                var value = p.GetValue(element);
+                if (value == null || value.GetType().IsSerializable) Values[p.Id] = value;
+            }
+        }
+    }
+
+    /// <summary>A link between two elements of a prototype: its relationship, roles and the Ids of its ends.</summary>
+    [Serializable]
+    internal sealed class ProtoLink
+    {
+        internal Guid RelationshipId;
+        internal Guid[] RoleIds;
+        internal Guid[] PlayerIds;
     }
 
     /// <summary>A set of elements gathered for copying or for the toolbox; its root elements are re-created on merge.</summary>
@@ -335,21 +359,30 @@ namespace Microsoft.VisualStudio.Modeling
         public void AddGraph(ModelElement element) => AddGraph(element, false);
         public void MarkAsRoot(ModelElement element) { Add(element); if (!roots.Contains(element)) roots.Add(element); }
         public ElementGroupPrototype CreatePrototype() => CreatePrototype(null);
+        /// <summary>The roots (else all elements), the other elements, and the links of the store between elements of the group.</summary>
         public ElementGroupPrototype CreatePrototype(ModelElement rootElement)
         {
             var p = new ElementGroupPrototype(Partition, Guid.Empty);
-            p.roots.Clear();
-            foreach (var e in roots.Count > 0 ? roots : elements)
+            var rootSet = roots.Count > 0 ? roots : elements;
+            p.roots.AddRange(rootSet.Select(e => new ProtoElement(e)));
+            p.elements.AddRange(elements.Except(rootSet).Select(e => new ProtoElement(e)));
+            var ids = new HashSet<Guid>(elements.Select(e => e.Id));
+            foreach (var link in Partition.Store.ElementDirectory.AllElements.OfType<ElementLink>().Where(l => !l.IsDeleted && l.LinkedElements.All(e => e != null && ids.Contains(e.Id))))
             {
-                p.roots.Add(new ProtoElement(e.GetDomainClass().Id) { Source = e });
+                var relationship = link.GetDomainRelationship();
+                p.links.Add(new ProtoLink { RelationshipId = relationship.Id, RoleIds = relationship.DomainRoles.Select(r => r.Id).ToArray(), PlayerIds = link.LinkedElements.Select(e => e.Id).ToArray() });
             }
             return p;
         }
     }
 
+    /// <summary>Elements and links to re-create elsewhere (serializable, so it can be carried on the clipboard).</summary>
+    [Serializable]
     public class ElementGroupPrototype
     {
         internal readonly List<ProtoElementBase> roots = new List<ProtoElementBase>();
+        internal readonly List<ProtoElementBase> elements = new List<ProtoElementBase>();
+        internal readonly List<ProtoLink> links = new List<ProtoLink>();
         public ElementGroupPrototype(Partition partition, Guid rootElementDomainClassId)
         {
             if (rootElementDomainClassId != Guid.Empty) roots.Add(new ProtoElement(rootElementDomainClassId));
@@ -370,24 +403,36 @@ namespace Microsoft.VisualStudio.Modeling
         public virtual bool CanMerge(ModelElement targetElement, System.Windows.Forms.IDataObject data)
             => data != null && data.GetData(typeof(ElementGroupPrototype)) is ElementGroupPrototype p && CanMergeElementGroupPrototype(targetElement, p);
 
-        /// <summary>Creates the prototype's root elements and relates each to the target through MergeRelate.</summary>
+        /// <summary>
+        /// Creates the prototype's elements with their values and the links between them, then relates each root
+        /// to the target through MergeRelate; a root whose name is taken among its new siblings gets a number added.
+        /// </summary>
         public virtual ElementGroup MergeElementGroupPrototype(ModelElement targetElement, ElementGroupPrototype prototype)
         {
             var store = targetElement.Store;
             var group = new ElementGroup(targetElement.Partition);
-            foreach (var proto in prototype.roots)
+            var created = new Dictionary<Guid, ModelElement>();
+            foreach (var proto in prototype.roots.Concat(prototype.elements))
             {
                 var e = store.ElementFactory.CreateElement(proto.DomainClassId);
-                if (proto.Source != null)
+                foreach (var value in proto.Values)
                 {
-                    foreach (var p in proto.Source.GetDomainClass().AllDomainProperties.Where(p => p.Kind != DomainPropertyKind.Calculated))
-                    {
-                        p.SetValue(e, p.GetValue(proto.Source));
-                    }
+                    store.DomainDataDirectory.FindDomainProperty(value.Key)?.SetValue(e, value.Value);
                 }
-                group.MarkAsRoot(e);
+                if (prototype.roots.Contains(proto)) group.MarkAsRoot(e); else group.Add(e);
+                if (proto.ElementId != Guid.Empty) created[proto.ElementId] = e;
+            }
+            foreach (var link in prototype.links.Where(l => l.PlayerIds.All(created.ContainsKey)))
+            {
+                store.ElementFactory.CreateElementLink(targetElement.Partition, (DomainRelationshipInfo)store.DomainDataDirectory.GetDomainClass(link.RelationshipId),
+                    new RoleAssignment(link.RoleIds[0], created[link.PlayerIds[0]]), new RoleAssignment(link.RoleIds[1], created[link.PlayerIds[1]]));
             }
             foreach (var e in group.roots) targetElement.MergeRelate(e, group);
+            foreach (var e in group.roots.Where(e => DomainClassInfo.TryGetName(e, out var name) && name != null))
+            {
+                DomainClassInfo.TryGetName(e, out var name);
+                DomainClassInfo.SetUniqueName(e, name);
+            }
             foreach (var e in group.roots) e.MergeConfigure(group);
             return group;
         }
