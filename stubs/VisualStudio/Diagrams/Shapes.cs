@@ -572,12 +572,19 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             }
         }
 
-        /// <summary>Places the node shapes in rows, left to right; links keep following their ends.</summary>
+        /// <summary>
+        /// Places the node shapes in rows, left to right, below the diagram's other node shapes; links keep
+        /// following their ends.
+        /// </summary>
         public void AutoLayoutShapeElements(ICollection shapeElements, VGRoutingStyle routingStyle, PlacementValueStyle placementStyle, bool route)
         {
             const double margin = 0.5;
             double x = margin;
             double y = margin;
+            foreach (NodeShape other in NestedChildShapes.OfType<NodeShape>().Except(shapeElements.OfType<NodeShape>()))
+            {
+                y = Math.Max(y, other.AbsoluteBoundingBox.Bottom + margin);
+            }
             double rowHeight = 0;
             foreach (NodeShape node in shapeElements.OfType<NodeShape>())
             {

@@ -359,7 +359,10 @@ namespace Microsoft.VisualStudio.Modeling
         public void AddGraph(ModelElement element) => AddGraph(element, false);
         public void MarkAsRoot(ModelElement element) { Add(element); if (!roots.Contains(element)) roots.Add(element); }
         public ElementGroupPrototype CreatePrototype() => CreatePrototype(null);
-        /// <summary>The roots (else all elements), the other elements, and the links of the store between elements of the group.</summary>
+        /// <summary>
+        /// The roots (else all elements), the other elements, and the links between elements of the group, in the
+        /// order each element holds them.
+        /// </summary>
         public ElementGroupPrototype CreatePrototype(ModelElement rootElement)
         {
             var p = new ElementGroupPrototype(Partition, Guid.Empty);
@@ -367,7 +370,8 @@ namespace Microsoft.VisualStudio.Modeling
             p.roots.AddRange(rootSet.Select(e => new ProtoElement(e)));
             p.elements.AddRange(elements.Except(rootSet).Select(e => new ProtoElement(e)));
             var ids = new HashSet<Guid>(elements.Select(e => e.Id));
-            foreach (var link in Partition.Store.ElementDirectory.AllElements.OfType<ElementLink>().Where(l => !l.IsDeleted && l.LinkedElements.All(e => e != null && ids.Contains(e.Id))))
+            var links = elements.SelectMany(e => e.GetDomainClass().AllDomainRolesPlayed.SelectMany(r => r.GetElementLinks(e))).Distinct();
+            foreach (var link in links.Where(l => !l.IsDeleted && l.LinkedElements.All(e => e != null && ids.Contains(e.Id))))
             {
                 var relationship = link.GetDomainRelationship();
                 p.links.Add(new ProtoLink { RelationshipId = relationship.Id, RoleIds = relationship.DomainRoles.Select(r => r.Id).ToArray(), PlayerIds = link.LinkedElements.Select(e => e.Id).ToArray() });
