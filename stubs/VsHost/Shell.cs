@@ -48,6 +48,7 @@ namespace VsHost
                 services[service.GUID] = this;
             }
             services[typeof(SDTE).GUID] = Dte;
+            services[typeof(System.ComponentModel.Design.IHelpService).GUID] = new HelpService(this);
             // Server Explorer's data connections and the data providers, as the data framework serves them.
             services[typeof(Microsoft.VisualStudio.Data.Core.IVsDataProviderManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataProviderManager();
             services[typeof(Microsoft.VisualStudio.Data.Services.IVsDataConnectionManager).GUID] = new Microsoft.VisualStudio.Data.Services.DataConnectionManager();

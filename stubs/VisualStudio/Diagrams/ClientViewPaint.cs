@@ -15,6 +15,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         private const float MaximumZoom = 10f;
         private float zoomFactor = 1f;
         private Store watchedStore;
+        private ScrollBar horizontalBar;
+        private ScrollBar verticalBar;
 
         public float ZoomFactor { get { return zoomFactor; } }
 
@@ -27,7 +29,10 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             selection.Changed += (sender, e) => Invalidate();
         }
 
-        /// <summary>Follows the store of the diagram shown: after each change, deleted elements leave the selection and the view is painted again.</summary>
+        /// <summary>
+        /// Follows the store of the diagram shown: after each change, deleted elements leave the selection (the
+        /// diagram is selected when nothing is left) and the view is painted again.
+        /// </summary>
         private void WatchStore(Diagram oldDiagram, Diagram newDiagram)
         {
             if (watchedStore != null && !watchedStore.Disposed)
@@ -43,11 +48,60 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         private void OnTransactionCommitted(object sender, TransactionCommitEventArgs e)
         {
-            if (diagram != null && !diagram.IsDeleted && selection.RemoveDeleted() && selection.Count == 0)
+            if (diagram != null && !diagram.IsDeleted)
             {
-                selection.Set(new DiagramItem(diagram));
+                selection.RemoveDeleted(new DiagramItem(diagram));
             }
             Invalidate();
+        }
+
+        /// <summary>The scroll bars set the scroll positions.</summary>
+        internal void AttachScrollBars(ScrollBar horizontal, ScrollBar vertical)
+        {
+            horizontalBar = horizontal;
+            verticalBar = vertical;
+            horizontal.Scroll += (sender, e) => ScrollTo(e.NewValue, VerticalScrollPosition);
+            vertical.Scroll += (sender, e) => ScrollTo(HorizontalScrollPosition, e.NewValue);
+        }
+
+        private void ScrollTo(int horizontal, int vertical)
+        {
+            HorizontalScrollPosition = Math.Max(0, horizontal);
+            VerticalScrollPosition = Math.Max(0, vertical);
+            ScrollPositionChangedEventHandler handler = ScrollPositionChanged;
+            if (handler != null)
+            {
+                handler(this, new DiagramEventArgs(this));
+            }
+            Invalidate();
+        }
+
+        /// <summary>The scroll bars span the diagram's shapes and the part in view.</summary>
+        private void UpdateScrollBars()
+        {
+            if (horizontalBar == null || diagram == null)
+            {
+                return;
+            }
+            SizeD extent = diagram.NestedChildShapes.Aggregate(new SizeD(0, 0), (size, s) => new SizeD(Math.Max(size.Width, s.AbsoluteBoundingBox.Right), Math.Max(size.Height, s.AbsoluteBoundingBox.Bottom)));
+            Size device = WorldToDevice(extent);
+            SetBar(horizontalBar, device.Width, HorizontalScrollPosition, Width);
+            SetBar(verticalBar, device.Height, VerticalScrollPosition, Height);
+        }
+
+        private static void SetBar(ScrollBar bar, int extent, int position, int page)
+        {
+            bar.Minimum = 0;
+            bar.Maximum = Math.Max(extent, position + page);
+            bar.LargeChange = Math.Max(1, page);
+            bar.SmallChange = Math.Max(1, page / 10);
+            bar.Value = Math.Min(position, bar.Maximum);
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            ScrollTo(HorizontalScrollPosition, VerticalScrollPosition - e.Delta / 120 * ScrollUnitsPerMouseWheel * Font.Height);
         }
 
         /// <summary>Zooms to the factor (10% to 1000%) with the world point at the view's centre.</summary>
@@ -102,6 +156,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             {
                 return;
             }
+            UpdateScrollBars();
             using (Font font = new Font(Font.FontFamily, Font.Size * zoomFactor))
             using (Font bold = new Font(font, FontStyle.Bold))
             {

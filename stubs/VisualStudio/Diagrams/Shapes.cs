@@ -1010,8 +1010,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             }
         }
 
-        /// <summary>Takes out the items whose element or shape is deleted; true when any was.</summary>
-        internal bool RemoveDeleted()
+        /// <summary>Takes out the items whose element or shape is deleted; the fallback item replaces them when none is left.</summary>
+        internal void RemoveDeleted(DiagramItem fallback)
         {
             DiagramItemCollection kept = new DiagramItemCollection();
             for (int i = 0; i < items.Count; i++)
@@ -1023,10 +1023,13 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             }
             if (kept.Count == items.Count)
             {
-                return false;
+                return;
+            }
+            if (kept.Count == 0)
+            {
+                kept.Add(fallback);
             }
             Set(kept);
-            return true;
         }
 
         private void OnChanged()

@@ -225,13 +225,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
         private readonly DiagramClientView diagramClientView = new DiagramClientView();
 
-        /// <summary>The client view fills the view between its vertical and horizontal scroll bars.</summary>
+        /// <summary>The client view fills the view between its vertical and horizontal scroll bars, which scroll it.</summary>
         public DiagramView()
         {
             diagramClientView.Dock = DockStyle.Fill;
             Controls.Add(diagramClientView);
-            Controls.Add(new VScrollBar { Dock = DockStyle.Right });
-            Controls.Add(new HScrollBar { Dock = DockStyle.Bottom });
+            VScrollBar vertical = new VScrollBar { Dock = DockStyle.Right };
+            HScrollBar horizontal = new HScrollBar { Dock = DockStyle.Bottom };
+            Controls.Add(vertical);
+            Controls.Add(horizontal);
+            diagramClientView.AttachScrollBars(horizontal, vertical);
         }
 
         public DiagramClientView DiagramClientView { get { return diagramClientView; } }
