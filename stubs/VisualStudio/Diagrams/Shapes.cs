@@ -1,7 +1,8 @@
 // Stand-in for the DSL Tools shapes (Microsoft.VisualStudio.Modeling.Diagrams PresentationElement, ShapeElement,
 // NodeShape, Diagram, compartments, link shapes, diagram items and selection). Shapes are store elements linked to
 // the model elements they present (PresentationViewsSubject) and nested in their parent shapes
-// (ParentShapeContainsNestedChildShapes); they keep real bounds. Styles, painting and mouse/key handling are inert.
+// (ParentShapeContainsNestedChildShapes); they keep real bounds and are hit tested by them (list compartments by row).
+// Styles, painting and mouse/key handling are inert.
 using System;
 using System.Collections;
 using System.Collections.Generic;
