@@ -3,6 +3,7 @@
 // the items of list compartments and a line for each connector. A click selects the item under the mouse (Ctrl+click
 // adds or removes it) after the shapes under it have had the mouse event; a double-click goes to those shapes.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -96,6 +97,20 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             bar.LargeChange = Math.Max(1, page);
             bar.SmallChange = Math.Max(1, page / 10);
             bar.Value = Math.Min(position, bar.Maximum);
+        }
+
+        /// <summary>Scrolls the shapes' top left corner into view when they are not all in view.</summary>
+        public void EnsureVisible(ICollection<ShapeElement> shapes)
+        {
+            if (shapes == null || shapes.Count == 0)
+            {
+                return;
+            }
+            Rectangle bounds = shapes.Select(s => WorldToDevice(s.AbsoluteBoundingBox)).Aggregate(Rectangle.Union);
+            if (!ClientRectangle.Contains(bounds))
+            {
+                ScrollTo(HorizontalScrollPosition + bounds.Left - Font.Height, VerticalScrollPosition + bounds.Top - Font.Height);
+            }
         }
 
         protected override void OnMouseWheel(MouseEventArgs e)

@@ -209,7 +209,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             return new Rectangle(WorldToDevice(rectangle.Location), WorldToDevice(rectangle.Size));
         }
 
-        public void EnsureVisible(ICollection<ShapeElement> shapes) { }
         public void ScrollUp() { }
         public void ScrollDown() { }
         public void ScrollLeft() { }
