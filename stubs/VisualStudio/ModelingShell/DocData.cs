@@ -393,9 +393,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
                 {
                     foreach (DiagramItem item in CurrentDesigner.Selection)
                     {
-                        ElementListCompartment compartment = item.Shape as ElementListCompartment;
-                        ListItemSubField row = item.SubField as ListItemSubField;
-                        list.Add(compartment != null && row != null && row.Row < compartment.GetItemCount(null) ? compartment.Items[row.Row] : item.Shape);
+                        list.Add(SelectedShapesCollection.ElementOf(item));
                     }
                 }
                 return list;
