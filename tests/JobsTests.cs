@@ -92,6 +92,34 @@ public class JobsTests
     }
 
     [Fact]
+    public void ViewCodeWritesThePartialClassOfTheSelectedClassIntoTheCodeFileOnce()
+    {
+        string path = NewModel("l2s");
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            ORDesignerDocView view = (ORDesignerDocView)frame.Pane;
+            DataClass customer = ((DataContext)view.DocData.RootElement).Elements.OfType<DataClass>().Single();
+            view.CurrentDesigner.Selection.Set(new DiagramItem(((ORDesignerDiagram)view.CurrentDiagram).FindShape(customer)));
+            IOleCommandTarget package = (IOleCommandTarget)shell.Packages.Single();
+            Exec(package, Constants.CommandViewCode);
+            Assert.Equal(path + ".cs", shell.ActiveDocument.Document);
+            ((IVsWindowFrame)frame).Show();
+            Exec(package, Constants.CommandViewCode);
+
+            string code = File.ReadAllText(path + ".cs");
+            Assert.Matches(@"^namespace Shop\.Entities\s*\{\s*partial class Customer\s*\{\s*\}\s*\}\s*$", code);
+            Assert.Single(shell.Dte.Project.ProjectItems.Item("Shop.l2s").ProjectItems.Cast<EnvDTE.ProjectItem>(), i => i.Name == "Shop.l2s.cs");
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void ExplorerCreatesASubViewThatIsSavedToTheViewsFile()
     {
         string path = NewModel("l2s");

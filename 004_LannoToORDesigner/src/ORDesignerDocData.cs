@@ -61,6 +61,15 @@ namespace LannoTo.ORDesigner
                 throw new InvalidOperationException(error != null ? error.Message : ORDesignerDomainModel.SingletonResourceManager.GetString("CannotOpenDocument"));
             }
             SetRootElement(modelRoot);
+            // A model of the project gets the project's code provider and the helper of its code
+            // file, as a model loaded from its project item does.
+            EnvDTE.ProjectItem projectItem = Services.DTE == null ? null : Services.DTE.Solution.FindProjectItem(fileName);
+            if (projectItem != null)
+            {
+                LannoTo.ORDesigner.Common.VSProjectItem item = new LannoTo.ORDesigner.Common.VSProjectItem(projectItem);
+                modelRoot._codeDomProvider = LannoTo.ORDesigner.VSDesignerWrap.DesignUtil.GetCodeDomProvider(Services.ServiceProvider, item.Project);
+                modelRoot._codeFileHelper = LannoTo.ORDesigner.Common.CodeFileManager.GetCodeFile(item.Hierarchy, item.ItemId, modelRoot);
+            }
             // The diagram's sub-views come from the views file beside the model.
             MainDiagram.ViewDiagrams = ViewDiagrams.CreateInstance(Path.ChangeExtension(fileName, ".designer.view"), modelRoot);
             IsModelDiagramLoaded = true;

@@ -57,7 +57,7 @@ namespace VsHost
             IVsEditorFactory factory = editors.Values.Where(e => e.Key == editorGuid).Select(e => e.Value).FirstOrDefault();
             if (factory == null)
             {
-                throw new InvalidOperationException("No editor is registered for " + Path.GetExtension(path) + " files.");
+                return OpenTextDocument(path);
             }
             EnvDTE.ProjectItem item = Dte.Solution.FindProjectItem(path);
             IntPtr docViewPointer, docDataPointer;

@@ -431,7 +431,13 @@ namespace VsHost
         }
 
         public bool SaveAs(string NewFileName) => throw new NotImplementedException();
-        public EnvDTE.Window Open(string ViewKind) => throw new NotImplementedException();
+        /// <summary>Opens the file in its editor, a code file in a text window; the window is not handed out.</summary>
+        public EnvDTE.Window Open(string ViewKind)
+        {
+            project.Shell.OpenDocument(Path);
+            return null;
+        }
+
         public void ExpandView() => throw new NotImplementedException();
         public void Save(string FileName) => throw new NotImplementedException();
         public bool IsDirty { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
@@ -441,7 +447,8 @@ namespace VsHost
         public string ExtenderCATID { get => throw new NotImplementedException(); }
         public bool Saved { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         public EnvDTE.ConfigurationManager ConfigurationManager { get => throw new NotImplementedException(); }
-        public EnvDTE.FileCodeModel FileCodeModel { get => throw new NotImplementedException(); }
+        /// <summary>A C# file's code model (CodeModel.cs); other files have none.</summary>
+        public EnvDTE.FileCodeModel FileCodeModel => Path.EndsWith(".cs", StringComparison.OrdinalIgnoreCase) ? new VsHost.FileCodeModel(this) : null;
         public EnvDTE.Document Document { get => throw new NotImplementedException(); }
         public EnvDTE.Project SubProject { get => throw new NotImplementedException(); }
     }

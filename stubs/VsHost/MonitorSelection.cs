@@ -61,7 +61,21 @@ namespace VsHost
             return pvarValue == null ? unchecked((int)0x80004005) : 0;
         }
 
-        int IVsMonitorSelection.GetCurrentSelection(out IntPtr ppHier, out uint pitemid, out IVsMultiItemSelect ppMIS, out IntPtr ppSC) => throw new NotImplementedException();
+        /// <summary>The project's hierarchy with the active document's item, or its root when no document of the project is active.</summary>
+        int IVsMonitorSelection.GetCurrentSelection(out IntPtr ppHier, out uint pitemid, out IVsMultiItemSelect ppMIS, out IntPtr ppSC)
+        {
+            int found = 0;
+            pitemid = ProjectHierarchy.VSITEMID_ROOT;
+            if (activeDocument != null)
+            {
+                ((IVsProject)Dte.Project.Hierarchy).IsDocumentInProject(activeDocument.Document, out found, null, out pitemid);
+            }
+            pitemid = found == 0 ? ProjectHierarchy.VSITEMID_ROOT : pitemid;
+            ppHier = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(Dte.Project.Hierarchy);
+            ppMIS = null;
+            ppSC = IntPtr.Zero;
+            return 0;
+        }
         int IVsMonitorSelection.GetCmdUIContextCookie(ref Guid rguidCmdUI, out uint pdwCmdUICookie) => throw new NotImplementedException();
         int IVsMonitorSelection.IsCmdUIContextActive(uint dwCmdUICookie, out int pfActive) => throw new NotImplementedException();
         int IVsMonitorSelection.SetCmdUIContext(uint dwCmdUICookie, int fActive) => throw new NotImplementedException();
