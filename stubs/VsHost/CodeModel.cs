@@ -18,14 +18,17 @@ namespace VsHost
         private readonly Dictionary<string, int> editPoints = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Opens the file in a plain text document window, with the caret where the code model last changed it.</summary>
-        public WindowFrame OpenTextDocument(string path)
+        public WindowFrame OpenTextDocument(string path, bool show)
         {
             int caret;
             editPoints.TryGetValue(path, out caret);
             TextDocument text = new TextDocument(path, caret);
             WindowFrame frame = new WindowFrame(this, Path.GetFileName(path), text) { Document = path, DocData = text };
             documents[nextCookie++] = frame;
-            ((IVsWindowFrame)frame).Show();
+            if (show)
+            {
+                ((IVsWindowFrame)frame).Show();
+            }
             return frame;
         }
 
@@ -54,13 +57,13 @@ namespace VsHost
 
         public TextBox Window { get; private set; }
 
-        /// <summary>Reads the file again and selects the word at the caret.</summary>
+        /// <summary>Reads the file again and selects the name at the caret (none at the file's start).</summary>
         public void Show(int caret)
         {
             string text = File.Exists(Path) ? File.ReadAllText(Path) : "";
             int start = Math.Min(caret, text.Length);
             int end = start;
-            while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_' || text[end] == '.'))
+            while (start > 0 && end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_' || text[end] == '.'))
             {
                 end++;
             }

@@ -40,15 +40,19 @@ namespace VsHost
         /// <summary>
         /// Opens the file in the editor registered for its extension: the factory creates the doc
         /// data and doc view, the doc data is entered in the running document table and loaded,
-        /// and the view is shown in a document frame.
+        /// and the view is shown in a document frame (when show is false the frame is made but not
+        /// shown). A file with no registered editor opens in a plain text window.
         /// </summary>
-        public WindowFrame OpenDocument(string path)
+        public WindowFrame OpenDocument(string path, bool show = true)
         {
             path = Path.GetFullPath(path);
             WindowFrame open = documents.Values.FirstOrDefault(f => string.Equals(f.Document, path, StringComparison.OrdinalIgnoreCase));
             if (open != null)
             {
-                ((IVsWindowFrame)open).Show();
+                if (show)
+                {
+                    ((IVsWindowFrame)open).Show();
+                }
                 return open;
             }
             Attribute registration = Registrations("ProvideEditorExtensionAttribute")
@@ -57,7 +61,7 @@ namespace VsHost
             IVsEditorFactory factory = editors.Values.Where(e => e.Key == editorGuid).Select(e => e.Value).FirstOrDefault();
             if (factory == null)
             {
-                return OpenTextDocument(path);
+                return OpenTextDocument(path, show);
             }
             EnvDTE.ProjectItem item = Dte.Solution.FindProjectItem(path);
             IntPtr docViewPointer, docDataPointer;
@@ -84,7 +88,10 @@ namespace VsHost
                 persist.SetUntitledDocPath(path);
                 Marshal.ThrowExceptionForHR(persist.LoadDocData(path));
             }
-            ((IVsWindowFrame)frame).Show();
+            if (show)
+            {
+                ((IVsWindowFrame)frame).Show();
+            }
             return frame;
         }
 

@@ -431,10 +431,10 @@ namespace VsHost
         }
 
         public bool SaveAs(string NewFileName) => throw new NotImplementedException();
-        /// <summary>Opens the file in its editor, a code file in a text window; the window is not handed out.</summary>
+        /// <summary>Opens the file in its editor, a code file in a text window, without showing it; the window is not handed out.</summary>
         public EnvDTE.Window Open(string ViewKind)
         {
-            project.Shell.OpenDocument(Path);
+            project.Shell.OpenDocument(Path, false);
             return null;
         }
 

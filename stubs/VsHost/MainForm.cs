@@ -132,7 +132,7 @@ namespace VsHost
             }
         }
 
-        public void ShowFrame(WindowFrame frame)
+        public void ShowFrame(WindowFrame frame, bool activate = true)
         {
             TabPage page = documents.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Tag == frame);
             if (page == null)
@@ -146,7 +146,7 @@ namespace VsHost
                     page.Controls.Add(control);
                 }
             }
-            documents.SelectedTab = page;
+            documents.SelectedTab = activate ? page : documents.SelectedTab;
             RefreshSolution();
         }
 

@@ -186,9 +186,14 @@ namespace VsHost
             return 0;
         }
 
+        /// <summary>Puts the pane's window on its tab, leaving the selected tab and the active document as they are.</summary>
         int IVsWindowFrame.ShowNoActivate()
         {
-            return ((IVsWindowFrame)this).Show();
+            if (shell.Window != null)
+            {
+                shell.Window.ShowFrame(this, false);
+            }
+            return 0;
         }
 
         int IVsWindowFrame.CloseFrame(uint grfSaveOptions)
