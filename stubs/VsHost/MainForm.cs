@@ -58,7 +58,13 @@ namespace VsHost
                 right.SplitterDistance = right.Height - 200;
             };
             solution.NodeMouseDoubleClick += (s, e) => Run(() => shell.OpenDocument((string)e.Node.Tag));
-            documents.SelectedIndexChanged += (s, e) => { if (ActiveFrame != null && ActiveFrame.Document != null) shell.ActivateDocument(ActiveFrame); };
+            documents.SelectedIndexChanged += (s, e) =>
+            {
+                if (ActiveFrame != null && ActiveFrame.Document != null)
+                {
+                    shell.ActivateDocument(ActiveFrame);
+                }
+            };
             shell.Window = this;
             shell.Log = Append;
             shell.ClearLog = output.Clear;
