@@ -433,7 +433,13 @@ namespace VsHost
         }
 
         public bool SaveAs(string NewFileName) => throw new NotImplementedException();
-        public EnvDTE.Window Open(string ViewKind) => throw new NotImplementedException();
+        /// <summary>Opens the file in its editor, a code file in a text window, without showing it; the window is not handed out.</summary>
+        public EnvDTE.Window Open(string ViewKind)
+        {
+            project.Shell.OpenDocument(Path, false);
+            return null;
+        }
+
         public void ExpandView() => throw new NotImplementedException();
         public void Save(string FileName) => throw new NotImplementedException();
         public bool IsDirty { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
@@ -443,7 +449,8 @@ namespace VsHost
         public string ExtenderCATID { get => throw new NotImplementedException(); }
         public bool Saved { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         public EnvDTE.ConfigurationManager ConfigurationManager { get => throw new NotImplementedException(); }
-        public EnvDTE.FileCodeModel FileCodeModel { get => throw new NotImplementedException(); }
+        /// <summary>A C# file's code model (CodeModel.cs); other files have none.</summary>
+        public EnvDTE.FileCodeModel FileCodeModel => Path.EndsWith(".cs", StringComparison.OrdinalIgnoreCase) ? new VsHost.FileCodeModel(this) : null;
         public EnvDTE.Document Document { get => throw new NotImplementedException(); }
         public EnvDTE.Project SubProject { get => throw new NotImplementedException(); }
     }

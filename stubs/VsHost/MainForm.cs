@@ -139,7 +139,7 @@ namespace VsHost
             }
         }
 
-        public void ShowFrame(WindowFrame frame)
+        public void ShowFrame(WindowFrame frame, bool activate = true)
         {
             TabPage page = documents.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Tag == frame);
             if (page == null)
@@ -154,7 +154,7 @@ namespace VsHost
                     CloseDropDowns(control);
                 }
             }
-            documents.SelectedTab = page;
+            documents.SelectedTab = activate ? page : documents.SelectedTab;
             RefreshSolution();
         }
 
