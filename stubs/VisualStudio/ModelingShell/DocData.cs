@@ -327,59 +327,23 @@ namespace Microsoft.VisualStudio.Modeling.Shell
         /// The site of a designer's client view: its ISelectionService keeps the components selected in the
         /// document (what the properties window shows); other services come from the doc view.
         /// </summary>
-        private sealed class DesignerSite : ISite, ISelectionService
+        private sealed class DesignerSite : SelectionService, ISite
         {
             private readonly DiagramDocView view;
-            private ICollection selected = new object[0];
 
             public DesignerSite(DiagramDocView view)
             {
                 this.view = view;
             }
 
-            public event EventHandler SelectionChanging;
-            public event EventHandler SelectionChanged;
-
             public IComponent Component { get { return null; } }
             public IContainer Container { get { return null; } }
             public bool DesignMode { get { return false; } }
             public string Name { get; set; }
-            public object PrimarySelection { get { return selected.Cast<object>().FirstOrDefault(); } }
-            public int SelectionCount { get { return selected.Count; } }
 
             public object GetService(Type serviceType)
             {
                 return serviceType == typeof(ISelectionService) ? this : ((IServiceProvider)view).GetService(serviceType);
-            }
-
-            public bool GetComponentSelected(object component)
-            {
-                return selected.Cast<object>().Contains(component);
-            }
-
-            public ICollection GetSelectedComponents()
-            {
-                return selected;
-            }
-
-            public void SetSelectedComponents(ICollection components)
-            {
-                SetSelectedComponents(components, SelectionTypes.Replace);
-            }
-
-            public void SetSelectedComponents(ICollection components, SelectionTypes selectionType)
-            {
-                Raise(SelectionChanging);
-                selected = components ?? new object[0];
-                Raise(SelectionChanged);
-            }
-
-            private void Raise(EventHandler handler)
-            {
-                if (handler != null)
-                {
-                    handler(this, EventArgs.Empty);
-                }
             }
         }
 
@@ -422,6 +386,48 @@ namespace Microsoft.VisualStudio.Modeling.Shell
                     }
                 }
                 return watermark;
+            }
+        }
+    }
+
+    /// <summary>A selection of components (the first is the primary one) that tells of each change.</summary>
+    internal class SelectionService : ISelectionService
+    {
+        private ICollection selected = new object[0];
+
+        public event EventHandler SelectionChanging;
+        public event EventHandler SelectionChanged;
+
+        public object PrimarySelection { get { return selected.Cast<object>().FirstOrDefault(); } }
+        public int SelectionCount { get { return selected.Count; } }
+
+        public bool GetComponentSelected(object component)
+        {
+            return selected.Cast<object>().Contains(component);
+        }
+
+        public ICollection GetSelectedComponents()
+        {
+            return selected;
+        }
+
+        public void SetSelectedComponents(ICollection components)
+        {
+            SetSelectedComponents(components, SelectionTypes.Replace);
+        }
+
+        public void SetSelectedComponents(ICollection components, SelectionTypes selectionType)
+        {
+            Raise(SelectionChanging);
+            selected = components ?? new object[0];
+            Raise(SelectionChanged);
+        }
+
+        private void Raise(EventHandler handler)
+        {
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
             }
         }
     }

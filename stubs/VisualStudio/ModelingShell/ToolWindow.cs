@@ -1,10 +1,8 @@
 // Stand-in for the DSL Tools tool window and dialog bases (Microsoft.VisualStudio.Modeling.Shell ToolWindow,
 // DialogBase, ShellStrings, GetModelElementDisplayNameEventHandler). A tool window follows the active document view
-// through IMonitorSelectionService and tells its subclass when it changes; it is the ISelectionService of its window.
+// through IMonitorSelectionService and tells its subclass when it changes; its selection service holds what its window selects.
 using System;
-using System.Collections;
 using System.ComponentModel.Design;
-using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell;
@@ -13,16 +11,17 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 {
     public delegate string GetModelElementDisplayNameEventHandler(ModelElement element);
 
-    public abstract class ToolWindow : ToolWindowPane, ISelectionService
+    public abstract class ToolWindow : ToolWindowPane
     {
         private IMonitorSelectionService monitor;
         private ModelingDocView currentView;
-        private ICollection selected = new object[0];
+        private readonly SelectionService selection = new SelectionService();
 
         protected ToolWindow(IServiceProvider serviceProvider)
             : base(serviceProvider)
         {
             Caption = WindowTitle;
+            selection.SelectionChanged += (sender, e) => OnSelectionChanged(e);
         }
 
         public abstract string WindowTitle { get; }
@@ -30,40 +29,13 @@ namespace Microsoft.VisualStudio.Modeling.Shell
         protected virtual int BitmapIndex { get { return 0; } }
         protected virtual bool EnableUndo { get { return false; } }
         public Font ToolWindowFont { get { return Control.DefaultFont; } }
-        public object PrimarySelection { get; protected set; }
-        public int SelectionCount { get { return selected.Count; } }
-
-        public event EventHandler SelectionChanging;
-        public event EventHandler SelectionChanged;
+        public object PrimarySelection { get { return selection.PrimarySelection; } }
+        public int SelectionCount { get { return selection.SelectionCount; } }
 
         /// <summary>The window's selection: what its controls select, what the properties window shows.</summary>
         protected override object GetService(Type serviceType)
         {
-            return serviceType == typeof(ISelectionService) ? this : base.GetService(serviceType);
-        }
-
-        public bool GetComponentSelected(object component)
-        {
-            return selected.Cast<object>().Contains(component);
-        }
-
-        public ICollection GetSelectedComponents()
-        {
-            return selected;
-        }
-
-        public void SetSelectedComponents(ICollection components)
-        {
-            SetSelectedComponents(components, SelectionTypes.Replace);
-        }
-
-        public void SetSelectedComponents(ICollection components, SelectionTypes selectionType)
-        {
-            SelectionChanging?.Invoke(this, EventArgs.Empty);
-            selected = components ?? new object[0];
-            PrimarySelection = selected.Cast<object>().FirstOrDefault();
-            OnSelectionChanged(EventArgs.Empty);
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
+            return serviceType == typeof(ISelectionService) ? selection : base.GetService(serviceType);
         }
 
         public IHelpService SelectionHelpService
