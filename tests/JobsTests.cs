@@ -223,6 +223,28 @@ public class JobsTests
     }
 
     [Fact]
+    public void TheFrameworkFollowsTheModelInFront()
+    {
+        string path = NewModel("l2s");
+        string nhib = Path.ChangeExtension(path, ".nhib");
+        File.WriteAllText(nhib, Model);
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            shell.OpenDocument(nhib);
+            Assert.Equal(LannoTo.CodeGenerator.Framework.NHibernate, DslUtility.Framework);
+            ((IVsWindowFrame)frame).Show();
+            Assert.Equal(LannoTo.CodeGenerator.Framework.Linq2Sql, DslUtility.Framework);
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void SavedNHibernateModelNamesItsFrameworkNHibernate()
     {
         string path = NewModel("nhib");
