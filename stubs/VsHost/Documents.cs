@@ -95,15 +95,22 @@ namespace VsHost
             return frame;
         }
 
-        /// <summary>Saves the frame's doc data, then runs the item's custom tool as the shell does on save.</summary>
+        /// <summary>
+        /// Saves the frame's doc data (a plain text document has no edits: its file is current),
+        /// then runs the item's custom tool (a text template's too) as the shell does on save.
+        /// </summary>
         public void SaveDocument(WindowFrame frame)
         {
             string newName;
-            int cancelled;
-            Marshal.ThrowExceptionForHR(((IVsPersistDocData)frame.DocData).SaveDocData(VSSAVEFLAGS.VSSAVE_Save, out newName, out cancelled));
+            int cancelled = 0;
+            IVsPersistDocData persist = frame.DocData as IVsPersistDocData;
+            if (persist != null)
+            {
+                Marshal.ThrowExceptionForHR(persist.SaveDocData(VSSAVEFLAGS.VSSAVE_Save, out newName, out cancelled));
+            }
             WriteLine("Saved " + frame.Document + ".");
             ProjectItem item = Dte.Solution.FindProjectItem(frame.Document) as ProjectItem;
-            if (cancelled == 0 && item != null && !string.IsNullOrEmpty(item.Properties.Item("CustomTool").Value as string))
+            if (cancelled == 0 && item != null && (IsTextTemplate(frame.Document) || !string.IsNullOrEmpty(item.Properties.Item("CustomTool").Value as string)))
             {
                 RunCustomTool(frame.Document);
             }
