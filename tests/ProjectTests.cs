@@ -5,7 +5,7 @@ using LannoTo.ORDesigner;
 using VsHost;
 using Xunit;
 
-/// <summary>Jobs the project system starts: an added and renamed model, a Visual Basic project, a renamed namespace.</summary>
+/// <summary>Jobs the project system starts: the folder's model at start, an added and renamed model, a Visual Basic project, a renamed namespace.</summary>
 [Collection("Shell")]
 public class ProjectTests
 {
@@ -53,6 +53,25 @@ public class ProjectTests
             item.Name = "Sales.deco";
             Assert.Equal(new[] { "Sales.deco.diagram", "Sales.designer.view" }, Nested(item));
             Assert.True(File.Exists(Path.Combine(folder, "Sales.designer.view")));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void ModelInTheFolderAtStartHasTheCustomToolAndItsCompanionsNested()
+    {
+        string folder = NewSolution("Shop.l2s", "Shop.l2s.diagram", "Shop.designer.view", "Shop.designer.cs");
+        VsShell shell = new VsShell(folder) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            EnvDTE.ProjectItem item = shell.Dte.Project.ProjectItems.Item(1);
+            Assert.Equal(1, shell.Dte.Project.ProjectItems.Count);
+            Assert.Equal("VECodeGenerator", item.Properties.Item("CustomTool").Value);
+            Assert.Equal(new[] { "Shop.l2s.diagram", "Shop.designer.view", "Shop.designer.cs" }, Nested(item));
         }
         finally
         {

@@ -1,7 +1,7 @@
 // Stand-in for Visual Studio itself: the automation model (EnvDTE). The solution is a folder on
-// disk holding one C# project (Visual Basic when the folder holds a *.vbproj); its items are the
-// folder's files, and files added through ProjectItems land in the project (nested under an item
-// when added to that item's ProjectItems).
+// disk holding one C# project (Visual Basic when the folder holds a *.vbproj); at start its items
+// are the folder's files (ProjectCommands.cs), and files added through ProjectItems land in the
+// project (nested under an item when added to that item's ProjectItems) and show in the solution tree.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -171,7 +171,7 @@ namespace VsHost
         public string Kind { get => throw new NotImplementedException(); }
     }
 
-    /// <summary>A C# or Visual Basic project over the solution folder; its items are the folder's files.</summary>
+    /// <summary>A C# or Visual Basic project over the solution folder; its items are added at start (VsShell.AddFolderItems).</summary>
     public partial class Project : EnvDTE.Project
     {
         private readonly Dte dte;
@@ -186,10 +186,6 @@ namespace VsHost
             Hierarchy = new ProjectHierarchy(this);
             Object = new LanguageProject();
             items = new ProjectItems(this, this);
-            foreach (string file in Directory.GetFiles(dte.Folder).OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
-            {
-                items.List.Add(new ProjectItem(this, items, file));
-            }
             Properties = new Properties(this, new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
             {
                 { "FullPath", dte.Folder + Path.DirectorySeparatorChar }, { "AssemblyName", Name }, { "RootNamespace", Name }, { "DefaultNamespace", Name },
@@ -336,7 +332,7 @@ namespace VsHost
 
         /// <summary>
         /// Adds the file here: an item of the project elsewhere moves here (it becomes nested), a
-        /// new one is announced to the track-project-documents sinks.
+        /// new one is announced to the track-project-documents sinks; the solution tree shows it.
         /// </summary>
         public EnvDTE.ProjectItem AddFromFile(string FileName)
         {
@@ -356,6 +352,7 @@ namespace VsHost
             {
                 project.Shell.OnAfterAddFiles(new[] { path });
             }
+            project.Shell.Window?.RefreshSolution();
             return item;
         }
 

@@ -1,8 +1,8 @@
 // Stand-in for Visual Studio itself: the project system's part in the solution tree. Add Existing
-// Item and Rename go through the DTE's project items; a renamed file's open document follows it,
-// and the editor factory of an added or renamed file is notified (IVsEditorFactoryNotify); Rename
-// Symbol tells the custom tool of each model (IVsRefactorNotify) as a language service does; a
-// folder holding a *.vbproj is a Visual Basic project.
+// Item, Rename and the project's opening with the folder's files go through the DTE's project
+// items; a renamed file's open document follows it, and the editor factory of an added or renamed
+// file is notified (IVsEditorFactoryNotify); Rename Symbol tells the custom tool of each model
+// (IVsRefactorNotify) as a language service does; a folder holding a *.vbproj is a Visual Basic project.
 using System;
 using System.IO;
 using System.Linq;
@@ -64,6 +64,29 @@ namespace VsHost
                 if (Dte.Solution.FindProjectItem(path) == null)
                 {
                     Dte.Project.ProjectItems.AddFromFile(path);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Makes the solution folder's files the project's items as Add Existing Item adds them (the
+        /// package sets each model's custom tool and nests its companions), then nests each model's
+        /// generated file under it, as a project file remembers them; no file is written.
+        /// </summary>
+        public void AddFolderItems()
+        {
+            AddExistingItems(Directory.GetFiles(Dte.Folder).OrderBy(f => f, StringComparer.OrdinalIgnoreCase).ToArray());
+            Type type = FindGenerator(CustomToolName, Dte.Project.GeneratorCategory);
+            foreach (ProjectItem model in ((ProjectItems)Dte.Project.ProjectItems).All().Where(i => type != null && CustomToolName.Equals(i.Properties.Item("CustomTool").Value)).ToArray())
+            {
+                IVsSingleFileGenerator generator = (IVsSingleFileGenerator)Activator.CreateInstance(type);
+                ((IObjectWithSite)generator).SetSite(new GeneratorSite(this, model));
+                string extension;
+                Marshal.ThrowExceptionForHR(generator.DefaultExtension(out extension));
+                string generated = Path.Combine(Path.GetDirectoryName(model.Path), Path.GetFileNameWithoutExtension(model.Path) + extension);
+                if (File.Exists(generated))
+                {
+                    model.ProjectItems.AddFromFile(generated);
                 }
             }
         }

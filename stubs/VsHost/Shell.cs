@@ -1,5 +1,5 @@
 // Stand-in for Visual Studio itself: the shell's service provider, package loading (SVsShell),
-// proffered services, and the start that creates the add-in and calls OnConnection.
+// proffered services, and the start that creates the add-in, calls OnConnection and opens the project.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -105,6 +105,11 @@ namespace VsHost
             {
                 WriteLine("The add-in could not be loaded: " + e);
                 return false;
+            }
+            finally
+            {
+                // Then the solution's project opens with the folder's files as its items.
+                AddFolderItems();
             }
         }
 
