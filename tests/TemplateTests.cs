@@ -30,16 +30,22 @@ public class TemplateTests
         return path;
     }
 
-    [Fact]
-    public void VisualEntityTemplateListsTheModelsClasses()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void VisualEntityTemplateListsTheModelsClasses(bool visualBasic)
     {
         string path = NewModel();
+        if (visualBasic)
+        {
+            File.WriteAllText(Path.ChangeExtension(path, ".vbproj"), "");
+        }
         string template = Path.Combine(Path.GetDirectoryName(path), "Classes.tt");
         VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
         Assert.True(shell.Start());
         try
         {
-            File.WriteAllText(template, File.ReadAllText(Path.Combine(ApplicationInfo.CSTemplatePath, "ModelClasses.tt")).Replace("Model.l2s", "Shop.l2s"));
+            File.WriteAllText(template, File.ReadAllText(Path.Combine(visualBasic ? ApplicationInfo.VBTemplatePath : ApplicationInfo.CSTemplatePath, "ModelClasses.tt")).Replace("Model.l2s", "Shop.l2s"));
             // Run Custom Tool on a .tt: the T4 engine, the processor the package registered, the model.
             Assert.True(shell.RunCustomTool(template));
             string output = File.ReadAllText(Path.ChangeExtension(template, ".txt"));

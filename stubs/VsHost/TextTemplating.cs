@@ -2,12 +2,16 @@
 // and the T4 engine's host. The engine is Mono.TextTemplating; the host answers it as Visual
 // Studio's does (the directive processors the packages registered, paths from the template's
 // folder, assembly references from the loaded assemblies, services from the shell), and the
-// transformation is compiled with the framework's code provider.
+// transformation is compiled with the framework's code provider (C#) or Roslyn's Visual Basic
+// compiler (VB). The template's errors go to the error list.
 using System;
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using System.IO;
 using System.Linq;
+using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.VisualBasic;
+using Microsoft.VisualStudio.Shell;
 using Mono.TextTemplating;
 
 namespace VsHost
@@ -15,6 +19,7 @@ namespace VsHost
     public partial class VsShell
     {
         public const string TextTemplatingToolName = "TextTemplatingFileGenerator";
+        private ErrorListProvider templateErrors;
 
         /// <summary>A .tt file, or one whose custom tool is the text-template generator.</summary>
         public bool IsTextTemplate(string path)
@@ -40,9 +45,11 @@ namespace VsHost
                 host.Errors.Add(new CompilerError(path, 0, 0, null, e.Message));
                 output = null;
             }
+            templateErrors = templateErrors ?? new ErrorListProvider(host);
+            templateErrors.Tasks.Clear();
             foreach (CompilerError error in host.Errors)
             {
-                WriteLine(error.ToString());
+                templateErrors.Tasks.Add(new ErrorTask { Document = error.FileName, Line = error.Line - 1, Column = error.Column - 1, Text = error.ErrorText, ErrorCategory = error.IsWarning ? TaskErrorCategory.Warning : TaskErrorCategory.Error });
             }
             int errors = host.Errors.Cast<CompilerError>().Count(e => !e.IsWarning);
             if (output == null)
@@ -85,6 +92,10 @@ namespace VsHost
             {
                 OutputFile = Path.ChangeExtension(path, settings.Extension);
             }
+            if (settings.Provider is Microsoft.VisualBasic.VBCodeProvider)
+            {
+                settings.Provider = new VisualBasicProvider();
+            }
             CodeCompileUnit unit = TemplatingEngine.GenerateCompileUnit(this, content, template, settings);
             Errors.AddRange(template.Errors);
             if (unit == null || Errors.HasErrors)
@@ -98,6 +109,11 @@ namespace VsHost
             string[] references = settings.Assemblies.Union(((Microsoft.VisualStudio.TextTemplating.ITextTemplatingEngineHost)this).StandardAssemblyReferences)
                 .Select(ResolveAssemblyReference).Where(r => !string.IsNullOrEmpty(r)).Distinct(StringComparer.OrdinalIgnoreCase).ToArray();
             CompilerResults results = settings.Provider.CompileAssemblyFromDom(new CompilerParameters(references, Path.Combine(Path.GetTempPath(), settings.Name + "-" + Guid.NewGuid().ToString("N") + ".dll")), unit);
+            foreach (CompilerError error in results.Errors.Cast<CompilerError>().Where(e => Path.GetFileName(e.FileName) == Path.GetFileName(path)))
+            {
+                // The engine's line pragmas name the template by its file name alone.
+                error.FileName = path;
+            }
             Errors.AddRange(results.Errors);
             if (Errors.HasErrors)
             {
@@ -152,6 +168,31 @@ namespace VsHost
             System.Reflection.Assembly loaded = AppDomain.CurrentDomain.GetAssemblies()
                 .FirstOrDefault(a => !a.IsDynamic && !string.IsNullOrEmpty(a.Location) && string.Equals(a.GetName().Name, name, StringComparison.OrdinalIgnoreCase));
             return loaded != null ? loaded.Location : base.ResolveAssemblyReference(assemblyReference);
+        }
+    }
+
+    /// <summary>Visual Basic's code provider, whose compile step is Roslyn's Visual Basic compiler in process (Mono has no vbnc).</summary>
+    public class VisualBasicProvider : Microsoft.VisualBasic.VBCodeProvider
+    {
+        public override CompilerResults CompileAssemblyFromDom(CompilerParameters options, params CodeCompileUnit[] compilationUnits)
+        {
+            SyntaxTree[] trees = compilationUnits.Select(unit =>
+            {
+                StringWriter code = new StringWriter();
+                GenerateCodeFromCompileUnit(unit, code, new CodeGeneratorOptions());
+                return VisualBasicSyntaxTree.ParseText(code.ToString());
+            }).ToArray();
+            string runtime = System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory();
+            VisualBasicCompilation compilation = VisualBasicCompilation.Create(Path.GetFileNameWithoutExtension(options.OutputAssembly), trees,
+                options.ReferencedAssemblies.Cast<string>().Concat(new[] { typeof(object).Assembly.Location, Path.Combine(runtime, "Microsoft.VisualBasic.dll") }).Distinct().Select(r => MetadataReference.CreateFromFile(r)),
+                new VisualBasicCompilationOptions(OutputKind.DynamicallyLinkedLibrary));
+            CompilerResults results = new CompilerResults(options.TempFiles) { PathToAssembly = options.OutputAssembly };
+            foreach (Diagnostic diagnostic in compilation.Emit(options.OutputAssembly).Diagnostics.Where(d => d.Severity >= DiagnosticSeverity.Warning))
+            {
+                FileLinePositionSpan span = diagnostic.Location.GetMappedLineSpan();
+                results.Errors.Add(new CompilerError(span.Path, span.StartLinePosition.Line + 1, span.StartLinePosition.Character + 1, diagnostic.Id, diagnostic.GetMessage()) { IsWarning = diagnostic.Severity == DiagnosticSeverity.Warning });
+            }
+            return results;
         }
     }
 }
