@@ -256,6 +256,9 @@ public class JobsTests
                 ((DataGridView)dialog.Controls.Find("assocView", true)[0]).Rows[0].Cells[0].Value = "CustomerId";
                 ((Button)dialog.AcceptButton).PerformClick();
             }
+            // Both classes list the new association's navigation property at once.
+            ORDesignerDiagram diagram = (ORDesignerDiagram)((ORDesignerDocView)frame.Pane).CurrentDiagram;
+            Assert.All(classes, c => Assert.Single(((ElementListCompartment)((CompartmentShape)diagram.FindShape(c)).FindCompartment("DataClassHasAssociation")).Items));
             shell.SaveDocument(frame);
             Assert.Contains(@"Member=""Customer"" Type=""Customer"" IsForeignKey=""true"" ThisKey=""CustomerId"" OtherKey=""Id""", File.ReadAllText(path));
         }

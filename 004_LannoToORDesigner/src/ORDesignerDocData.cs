@@ -72,6 +72,8 @@ namespace LannoTo.ORDesigner
             }
             // The diagram's sub-views come from the views file beside the model.
             MainDiagram.ViewDiagrams = ViewDiagrams.CreateInstance(Path.ChangeExtension(fileName, ".designer.view"), modelRoot);
+            // The diagram's compartments follow added and deleted associations (navigation properties).
+            MainDiagram.SubscribeCompartmentItemsEvents();
             IsModelDiagramLoaded = true;
         }
 
