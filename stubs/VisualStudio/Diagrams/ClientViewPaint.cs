@@ -149,7 +149,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             ZoomAtViewCenter(zoomFactor / 1.25f);
         }
 
-        /// <summary>Zooms so that all the diagram's shapes fill the view.</summary>
+        /// <summary>Zooms so that all the diagram's shapes fill the view, within a margin of a line's height.</summary>
         public void ZoomToFit()
         {
             if (diagram == null || diagram.NestedChildShapes.Count == 0 || Width <= 0 || Height <= 0)
@@ -160,7 +160,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             double left = shapes.Min(r => r.Left);
             double top = shapes.Min(r => r.Top);
             RectangleD bounds = new RectangleD(left, top, shapes.Max(r => r.Right) - left, shapes.Max(r => r.Bottom) - top);
-            float zoom = (float)Math.Min(Width / (bounds.Width * PixelsPerInch), Height / (bounds.Height * PixelsPerInch));
+            float zoom = (float)Math.Min((Width - 2 * Font.Height) / (bounds.Width * PixelsPerInch), (Height - 2 * Font.Height) / (bounds.Height * PixelsPerInch));
             SetZoomFactor(zoom, bounds.Center, true);
         }
 
