@@ -44,7 +44,14 @@ namespace VsHost
             return (uint)items.IndexOf(item) + 1;
         }
 
-        int IVsProject.GetMkDocument(uint itemid, out string pbstrMkDocument) => throw new NotImplementedException();
+        /// <summary>The item's file.</summary>
+        int IVsProject.GetMkDocument(uint itemid, out string pbstrMkDocument)
+        {
+            ProjectItem item = items.ElementAtOrDefault((int)itemid - 1);
+            pbstrMkDocument = item == null ? null : item.Path;
+            return item == null ? unchecked((int)0x80070057) : 0;
+        }
+
         int IVsProject.OpenItem(uint itemid, ref Guid rguidLogicalView, IntPtr punkDocDataExisting, out IVsWindowFrame ppWindowFrame) => throw new NotImplementedException();
         int IVsProject.GetItemContext(uint itemid, out IOleServiceProvider ppSP) => throw new NotImplementedException();
         int IVsProject.GenerateUniqueItemName(uint itemidLoc, string pszExt, string pszSuggestedRoot, out string pbstrItemName) => throw new NotImplementedException();

@@ -2,6 +2,7 @@
 // providers' items listed on refresh), and the progress sink handed to a custom tool.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 
@@ -11,6 +12,7 @@ namespace VsHost
     {
         private readonly Dictionary<Guid, OutputPane> panes = new Dictionary<Guid, OutputPane>();
         private readonly Dictionary<uint, IVsTaskProvider> taskProviders = new Dictionary<uint, IVsTaskProvider>();
+        private List<string> errorLines = new List<string>();
 
         /// <summary>Shows the lines of the error list; the shell's log when there is no window.</summary>
         public Action<IList<string>> ShowErrors;
@@ -57,7 +59,7 @@ namespace VsHost
             return ((IVsTaskList)this).RefreshTasks(0);
         }
 
-        /// <summary>Lists every provider's items again: "file(line): text".</summary>
+        /// <summary>Lists every provider's items again: "file(line): text"; without a window, writes the new ones.</summary>
         int IVsTaskList.RefreshTasks(uint dwProviderCookie)
         {
             List<string> lines = new List<string>();
@@ -77,7 +79,7 @@ namespace VsHost
                     item[0].get_Text(out text);
                     item[0].Document(out document);
                     item[0].Line(out line);
-                    lines.Add(document + "(" + (line + 1) + "): " + text);
+                    lines.Add(System.IO.Path.GetFileName(document) + "(" + (line + 1) + "): " + text);
                 }
             }
             ErrorListItems = lines.Count;
@@ -87,8 +89,9 @@ namespace VsHost
             }
             else
             {
-                lines.ForEach(WriteLine);
+                lines.Where(l => !errorLines.Contains(l)).ToList().ForEach(WriteLine);
             }
+            errorLines = lines;
             return 0;
         }
 

@@ -110,6 +110,17 @@ namespace Microsoft.VisualStudio.Modeling.Shell
             this.itemId = itemId;
         }
 
+        /// <summary>The document's file, as its project names it.</summary>
+        internal string Document
+        {
+            get
+            {
+                string document;
+                IVsProject project = hierarchy as IVsProject;
+                return project != null && project.GetMkDocument(itemId, out document) == VSConstants.S_OK ? document : null;
+            }
+        }
+
         public override bool Equals(object obj)
         {
             ModelingDocDataIdentity other = obj as ModelingDocDataIdentity;
@@ -122,16 +133,20 @@ namespace Microsoft.VisualStudio.Modeling.Shell
         }
     }
 
-    /// <summary>The error list entries of one document.</summary>
+    /// <summary>The error list entries of one document; an entry without a file names the document's.</summary>
     public class ModelingErrorListProvider : ErrorListProvider
     {
+        private readonly ModelingDocDataIdentity identity;
+
         internal ModelingErrorListProvider(IServiceProvider serviceProvider, ModelingEditorFactory editorFactory, ModelingDocDataIdentity identity)
             : base(serviceProvider)
         {
+            this.identity = identity;
         }
 
         public void AddItem(ModelingErrorListItem item)
         {
+            item.Document = item.Document ?? identity.Document;
             Tasks.Add(item);
         }
 
