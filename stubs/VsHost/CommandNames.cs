@@ -1,6 +1,6 @@
 // Stand-in for Visual Studio itself: the names its menus give commands. A command shows its text;
-// without one, the name its id has among the standard commands or in the package's constants
-// (LannoTo.ORDesigner.Constants, which the command table would name); a command group is named by
+// without one, the name its id has among the standard commands, the DSL Tools' common modeling commands or in
+// the package's constants (LannoTo.ORDesigner.Constants, which the command table would name); a command group is named by
 // the class that first names one of its commands.
 using System;
 using System.Collections.Generic;
@@ -45,6 +45,7 @@ namespace VsHost
                 groups = new Dictionary<Guid, string>();
                 Add(typeof(StandardCommands), "Standard");
                 Add(typeof(System.Windows.Forms.Design.MenuCommands), "Standard");
+                Add(typeof(Microsoft.VisualStudio.Modeling.Shell.CommonModelingCommands), "Modeling");
                 Add(typeof(LannoTo.ORDesigner.Constants), LannoTo.ORDesigner.Constants.ProductName);
             }
             return names;

@@ -21,6 +21,7 @@ namespace VsHost
         private readonly TabControl documents = new TabControl { Dock = DockStyle.Fill };
         private readonly TextBox output = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false };
         private readonly ListBox errors = new ListBox { Dock = DockStyle.Fill };
+        private readonly PropertiesWindow properties;
         private readonly ToolStripMenuItem commands = new ToolStripMenuItem("&Commands");
         private readonly ToolStripMenuItem view = new ToolStripMenuItem("&View");
         private readonly ToolStripMenuItem tools = new ToolStripMenuItem("&Tools");
@@ -28,6 +29,7 @@ namespace VsHost
         public MainForm(VsShell shell)
         {
             this.shell = shell;
+            properties = new PropertiesWindow(() => ActiveFrame);
             Text = "VsHost - " + shell.Dte.Folder;
             Width = 1350;
             Height = 750;
@@ -47,7 +49,7 @@ namespace VsHost
             SplitContainer right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             SplitContainer center = new SplitContainer { Dock = DockStyle.Fill };
             center.Panel1.Controls.Add(documents);
-            center.Panel2.Controls.Add(new TabControl { Dock = DockStyle.Fill, TabPages = { new TabPage("Properties") { Controls = { new PropertiesWindow(() => ActiveFrame) } } } });
+            center.Panel2.Controls.Add(new TabControl { Dock = DockStyle.Fill, TabPages = { new TabPage("Properties") { Controls = { properties } } } });
             right.Panel1.Controls.Add(center);
             right.Panel2.Controls.Add(bottom);
             SplitContainer main = new SplitContainer { Dock = DockStyle.Fill };
@@ -105,6 +107,12 @@ namespace VsHost
             {
                 shell.WriteLine(e.ToString());
             }
+        }
+
+        /// <summary>Shows the Properties window and gives it the focus.</summary>
+        public void ShowProperties()
+        {
+            properties.Focus();
         }
 
         private void OpenWithDialog()

@@ -81,7 +81,17 @@ namespace VsHost
         int IVsUIShell.UpdateCommandUI(int fImmediateUpdate) => throw new NotImplementedException();
         int IVsUIShell.UpdateDocDataIsDirtyFeedback(uint docCookie, int fDirty) => throw new NotImplementedException();
         int IVsUIShell.RefreshPropertyBrowser(int dispid) => throw new NotImplementedException();
-        int IVsUIShell.PostExecCommand(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, ref object pvaIn) => throw new NotImplementedException();
+        /// <summary>A shell command posted by a package runs once the current one is done: the Properties window is shown.</summary>
+        int IVsUIShell.PostExecCommand(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, ref object pvaIn)
+        {
+            if (Window == null || !new System.ComponentModel.Design.CommandID(pguidCmdGroup, (int)nCmdID).Equals(System.ComponentModel.Design.StandardCommands.PropertiesWindow))
+            {
+                return unchecked((int)0x80040100);
+            }
+            Window.BeginInvoke((Action)Window.ShowProperties);
+            return 0;
+        }
+
         /// <summary>A context menu of the visible commands the target holds; a chosen one is executed through the target.</summary>
         int IVsUIShell.ShowContextMenu(uint dwCompRole, ref Guid rclsidActive, int nMenuId, POINTS[] pos, IOleCommandTarget pCmdTrgtActive)
         {

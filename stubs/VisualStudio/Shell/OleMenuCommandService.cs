@@ -40,6 +40,19 @@ namespace Microsoft.VisualStudio.Shell
             }
         }
 
+        /// <summary>A command this service does not hold is posted to the shell, which runs it as its own.</summary>
+        public override bool GlobalInvoke(CommandID commandID)
+        {
+            if (base.GlobalInvoke(commandID))
+            {
+                return true;
+            }
+            Microsoft.VisualStudio.Shell.Interop.IVsUIShell shell = GetService(typeof(Microsoft.VisualStudio.Shell.Interop.SVsUIShell)) as Microsoft.VisualStudio.Shell.Interop.IVsUIShell;
+            Guid group = commandID.Guid;
+            object argument = null;
+            return shell != null && shell.PostExecCommand(ref group, (uint)commandID.ID, 0, ref argument) == VSConstants.S_OK;
+        }
+
         /// <summary>The command with this id, or the dynamic command whose range holds it.</summary>
         private MenuCommand Find(Guid group, int id)
         {
