@@ -115,6 +115,32 @@ namespace VsHost
             properties.Focus();
         }
 
+        /// <summary>
+        /// Ctrl+X, Ctrl+C, Ctrl+V and Del in a document or tool window run Cut, Copy, Paste and Delete through
+        /// the window, then the package, as the menus do; in a text box the key edits the text.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            int key = Array.IndexOf(new[] { Keys.Control | Keys.X, Keys.Control | Keys.C, Keys.Control | Keys.V, Keys.Delete }, keyData);
+            Control focused = FromChildHandle(msg.HWnd);
+            if (key < 0 || focused is TextBoxBase || documents.SelectedTab == null || !documents.SelectedTab.Contains(focused))
+            {
+                return base.ProcessCmdKey(ref msg, keyData);
+            }
+            CommandID id = new[] { StandardCommands.Cut, StandardCommands.Copy, StandardCommands.Paste, StandardCommands.Delete }[key];
+            foreach (IOleCommandTarget target in new[] { ActiveFrame.Pane }.Concat(shell.Packages).OfType<IOleCommandTarget>())
+            {
+                Guid group = id.Guid;
+                OLECMD[] status = { new OLECMD { cmdID = (uint)id.ID } };
+                if (target.QueryStatus(ref group, 1, status, IntPtr.Zero) == 0 && (status[0].cmdf & OLECMDF_SUPPORTED) != 0)
+                {
+                    Run(() => { if ((status[0].cmdf & OLECMDF_ENABLED) != 0) target.Exec(ref group, (uint)id.ID, 0, IntPtr.Zero, IntPtr.Zero); });
+                    break;
+                }
+            }
+            return true;
+        }
+
         private void OpenWithDialog()
         {
             using (OpenFileDialog dialog = new OpenFileDialog { InitialDirectory = shell.Dte.Folder })

@@ -1,14 +1,17 @@
 // Stand-in for Visual Studio's managed package framework (Microsoft.VisualStudio.Shell).
 using System;
 using System.Windows.Forms;
+using Microsoft.VisualStudio.OLE.Interop;
+using IServiceProvider = System.IServiceProvider;
 
 namespace Microsoft.VisualStudio.Shell
 {
     /// <summary>
     /// A pane hosted in a shell window frame: it shows its Window and answers service requests
-    /// through the provider it was created with, menu commands through its own service.
+    /// through the provider it was created with, menu commands through its own service, which is
+    /// also the command target the shell routes the active window's commands to.
     /// </summary>
-    public abstract class WindowPane : IServiceProvider, IDisposable
+    public abstract class WindowPane : IServiceProvider, IOleCommandTarget, IDisposable
     {
         private IServiceProvider provider;
         private OleMenuCommandService menuService;
@@ -41,6 +44,18 @@ namespace Microsoft.VisualStudio.Shell
         object IServiceProvider.GetService(Type serviceType)
         {
             return GetService(serviceType);
+        }
+
+        int IOleCommandTarget.QueryStatus(ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
+        {
+            IOleCommandTarget target = GetService(typeof(System.ComponentModel.Design.IMenuCommandService)) as IOleCommandTarget;
+            return target == null ? unchecked((int)0x80040100) : target.QueryStatus(ref pguidCmdGroup, cCmds, prgCmds, pCmdText);
+        }
+
+        int IOleCommandTarget.Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
+        {
+            IOleCommandTarget target = GetService(typeof(System.ComponentModel.Design.IMenuCommandService)) as IOleCommandTarget;
+            return target == null ? unchecked((int)0x80040100) : target.Exec(ref pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
         }
 
         public void Dispose()
