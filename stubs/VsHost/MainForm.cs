@@ -21,6 +21,7 @@ namespace VsHost
         private readonly TabControl documents = new TabControl { Dock = DockStyle.Fill };
         private readonly TextBox output = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false };
         private readonly ListBox errors = new ListBox { Dock = DockStyle.Fill };
+        private readonly PropertiesWindow properties;
         private readonly ToolStripMenuItem commands = new ToolStripMenuItem("&Commands");
         private readonly ToolStripMenuItem view = new ToolStripMenuItem("&View");
         private readonly ToolStripMenuItem tools = new ToolStripMenuItem("&Tools");
@@ -28,6 +29,7 @@ namespace VsHost
         public MainForm(VsShell shell)
         {
             this.shell = shell;
+            properties = new PropertiesWindow(() => ActiveFrame);
             Text = "VsHost - " + shell.Dte.Folder;
             Width = 1350;
             Height = 750;
@@ -47,7 +49,7 @@ namespace VsHost
             SplitContainer right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             SplitContainer center = new SplitContainer { Dock = DockStyle.Fill };
             center.Panel1.Controls.Add(documents);
-            center.Panel2.Controls.Add(new TabControl { Dock = DockStyle.Fill, TabPages = { new TabPage("Properties") { Controls = { new PropertiesWindow(() => ActiveFrame) } } } });
+            center.Panel2.Controls.Add(new TabControl { Dock = DockStyle.Fill, TabPages = { new TabPage("Properties") { Controls = { properties } } } });
             right.Panel1.Controls.Add(center);
             right.Panel2.Controls.Add(bottom);
             SplitContainer main = new SplitContainer { Dock = DockStyle.Fill };
@@ -105,6 +107,38 @@ namespace VsHost
             {
                 shell.WriteLine(e.ToString());
             }
+        }
+
+        /// <summary>Shows the Properties window and gives it the focus.</summary>
+        public void ShowProperties()
+        {
+            properties.Focus();
+        }
+
+        /// <summary>
+        /// Ctrl+X, Ctrl+C, Ctrl+V and Del in a document or tool window run Cut, Copy, Paste and Delete through
+        /// the window, then the package, as the menus do; in a text box the key edits the text.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            int key = Array.IndexOf(new[] { Keys.Control | Keys.X, Keys.Control | Keys.C, Keys.Control | Keys.V, Keys.Delete }, keyData);
+            Control focused = FromChildHandle(msg.HWnd);
+            if (key < 0 || focused is TextBoxBase || documents.SelectedTab == null || !documents.SelectedTab.Contains(focused))
+            {
+                return base.ProcessCmdKey(ref msg, keyData);
+            }
+            CommandID id = new[] { StandardCommands.Cut, StandardCommands.Copy, StandardCommands.Paste, StandardCommands.Delete }[key];
+            foreach (IOleCommandTarget target in new[] { ActiveFrame.Pane }.Concat(shell.Packages).OfType<IOleCommandTarget>())
+            {
+                Guid group = id.Guid;
+                OLECMD[] status = { new OLECMD { cmdID = (uint)id.ID } };
+                if (target.QueryStatus(ref group, 1, status, IntPtr.Zero) == 0 && (status[0].cmdf & OLECMDF_SUPPORTED) != 0)
+                {
+                    Run(() => { if ((status[0].cmdf & OLECMDF_ENABLED) != 0) target.Exec(ref group, (uint)id.ID, 0, IntPtr.Zero, IntPtr.Zero); });
+                    break;
+                }
+            }
+            return true;
         }
 
         private void OpenWithDialog()
