@@ -59,7 +59,7 @@ namespace VsHost
             return ((IVsTaskList)this).RefreshTasks(0);
         }
 
-        /// <summary>Lists every provider's items again: "file(line): text"; without a window, writes the new ones.</summary>
+        /// <summary>Lists every provider's items again: "file(line): text"; without a window, writes those added since the last listing.</summary>
         int IVsTaskList.RefreshTasks(uint dwProviderCookie)
         {
             List<string> lines = new List<string>();
@@ -89,7 +89,7 @@ namespace VsHost
             }
             else
             {
-                lines.Where(l => !errorLines.Contains(l)).ToList().ForEach(WriteLine);
+                lines.Skip(lines.Take(errorLines.Count).SequenceEqual(errorLines) ? errorLines.Count : 0).ToList().ForEach(WriteLine);
             }
             errorLines = lines;
             return 0;
