@@ -525,6 +525,8 @@ namespace LannoTo.ORDesigner
                     t.Commit();
                 }
             }
+            // Like the main diagram, the sub-view's compartments follow added and deleted associations.
+            newDiagram.SubscribeCompartmentItemsEvents();
             var node = views.AddLast(newDiagram);
             return node;
         }
