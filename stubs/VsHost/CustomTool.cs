@@ -30,6 +30,21 @@ namespace VsHost
             }
         }
 
+        /// <summary>A generator of the class, sited on the item, and the path of the file it generates beside the item.</summary>
+        private IVsSingleFileGenerator NewGenerator(Type type, ProjectItem item, out string outputPath)
+        {
+            IVsSingleFileGenerator generator = (IVsSingleFileGenerator)Activator.CreateInstance(type);
+            IObjectWithSite sited = generator as IObjectWithSite;
+            if (sited != null)
+            {
+                sited.SetSite(new GeneratorSite(this, item));
+            }
+            string extension;
+            Marshal.ThrowExceptionForHR(generator.DefaultExtension(out extension));
+            outputPath = Path.Combine(Path.GetDirectoryName(item.Path), Path.GetFileNameWithoutExtension(item.Path) + extension);
+            return generator;
+        }
+
         /// <summary>Runs the custom tool on the file; false when it is not registered or fails.</summary>
         public bool RunCustomTool(string path)
         {
@@ -45,14 +60,8 @@ namespace VsHost
                 return false;
             }
             ProjectItem item = (ProjectItem)Dte.Solution.FindProjectItem(path) ?? (ProjectItem)Dte.Project.ProjectItems.AddFromFile(path);
-            IVsSingleFileGenerator generator = (IVsSingleFileGenerator)Activator.CreateInstance(type);
-            IObjectWithSite sited = generator as IObjectWithSite;
-            if (sited != null)
-            {
-                sited.SetSite(new GeneratorSite(this, item));
-            }
-            string extension;
-            Marshal.ThrowExceptionForHR(generator.DefaultExtension(out extension));
+            string outputPath;
+            IVsSingleFileGenerator generator = NewGenerator(type, item, out outputPath);
             string ns = item.Properties.Item("CustomToolNamespace").Value as string;
             GeneratorProgress progress = new GeneratorProgress(this, path);
             IntPtr[] output = new IntPtr[1];
@@ -75,7 +84,6 @@ namespace VsHost
             byte[] bytes = new byte[size];
             Marshal.Copy(output[0], bytes, 0, bytes.Length);
             Marshal.FreeCoTaskMem(output[0]);
-            string outputPath = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + extension);
             File.WriteAllBytes(outputPath, bytes);
             item.ProjectItems.AddFromFile(outputPath);
             int errors = progress.Errors + ErrorListItems;

@@ -79,11 +79,8 @@ namespace VsHost
             Type type = FindGenerator(CustomToolName, Dte.Project.GeneratorCategory);
             foreach (ProjectItem model in ((ProjectItems)Dte.Project.ProjectItems).All().Where(i => type != null && CustomToolName.Equals(i.Properties.Item("CustomTool").Value)).ToArray())
             {
-                IVsSingleFileGenerator generator = (IVsSingleFileGenerator)Activator.CreateInstance(type);
-                ((IObjectWithSite)generator).SetSite(new GeneratorSite(this, model));
-                string extension;
-                Marshal.ThrowExceptionForHR(generator.DefaultExtension(out extension));
-                string generated = Path.Combine(Path.GetDirectoryName(model.Path), Path.GetFileNameWithoutExtension(model.Path) + extension);
+                string generated;
+                NewGenerator(type, model, out generated);
                 if (File.Exists(generated))
                 {
                     model.ProjectItems.AddFromFile(generated);
@@ -144,11 +141,9 @@ namespace VsHost
             int notified = 0;
             foreach (ProjectItem model in ((ProjectItems)Dte.Project.ProjectItems).All().Where(i => i.Children.Count > 0).ToArray())
             {
-                IVsSingleFileGenerator generator = (IVsSingleFileGenerator)Activator.CreateInstance(type);
-                ((IObjectWithSite)generator).SetSite(new GeneratorSite(this, model));
-                string extension;
-                Marshal.ThrowExceptionForHR(generator.DefaultExtension(out extension));
-                ProjectItem generated = model.Children.List.FirstOrDefault(c => string.Equals(c.Name, Path.GetFileNameWithoutExtension(model.Path) + extension, StringComparison.OrdinalIgnoreCase));
+                string outputPath;
+                IVsSingleFileGenerator generator = NewGenerator(type, model, out outputPath);
+                ProjectItem generated = model.Children.List.FirstOrDefault(c => string.Equals(c.Name, Path.GetFileName(outputPath), StringComparison.OrdinalIgnoreCase));
                 IVsRefactorNotify notify = generator as IVsRefactorNotify;
                 Array checkout;
                 if (generated == null || notify == null
