@@ -223,6 +223,40 @@ public class JobsTests
     }
 
     [Fact]
+    public void LinqAssociationEditorKeepsTheAssociationsKeysOnOK()
+    {
+        string path = NewModel("l2s");
+        File.WriteAllText(path, Model.Replace(@" Framework=""NHibernate""", "").Replace("</Database>", Orders)
+            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
+      <Association Name=""FK_Order_Customer"" Member=""Orders"" Type=""Order"" ThisKey=""Id"" OtherKey=""CustomerId"" />")
+            .Replace(@"DbType=""Int NOT NULL"" />", @"DbType=""Int NOT NULL"" />
+      <Association Name=""FK_Order_Customer"" Member=""Customer"" Type=""Customer"" ThisKey=""CustomerId"" OtherKey=""Id"" IsForeignKey=""true"" />"));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            Association association = ((DataContext)((ORDesignerDocData)frame.DocData).RootElement).Elements.OfType<DataClass>().First().AssociationsToAllChildren.Single();
+            using (Form dialog = LannoTo.ORDesigner.UI.AssociationEditorDialog.Create(association))
+            {
+                dialog.Show();
+                Application.DoEvents();
+                // The user's click on OK takes the focus from the grid, which ends its edit.
+                ((Button)dialog.AcceptButton).Focus();
+                DataGridViewRow row = ((DataGridView)dialog.Controls.Find("assocView", true)[0]).Rows[0];
+                Assert.Equal(new object[] { "Id", "CustomerId" }, new[] { row.Cells[0].Value, row.Cells[1].Value });
+                ((Button)dialog.AcceptButton).PerformClick();
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            }
+            Assert.Equal(new[] { "Id", "CustomerId" }, new[] { association.FKSource, association.FKTarget });
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void TheFrameworkFollowsTheModelInFront()
     {
         string path = NewModel("l2s");

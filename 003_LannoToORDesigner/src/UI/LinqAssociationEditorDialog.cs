@@ -91,8 +91,10 @@ namespace LannoTo.ORDesigner.UI
             if (parent == null || child == null)
                 return;
             string[] childColumns = ColumnNames(child);
-            parentColumn.DataSource = ColumnNames(parent);
-            childColumn.DataSource = childColumns;
+            parentColumn.Items.Clear();
+            parentColumn.Items.AddRange(ColumnNames(parent));
+            childColumn.Items.Clear();
+            childColumn.Items.AddRange(childColumns);
             string[] parentKeys = assoc != null ? Dbml.ParseKeyField(assoc.FKSource)
                 : parent.MemberProperty.Where(mp => mp.PrimaryKey).Select(mp => string.IsNullOrEmpty(mp.Source) ? mp.Name : mp.Source).ToArray();
             string[] childKeys = assoc != null ? Dbml.ParseKeyField(assoc.FKTarget) : new string[0];
@@ -101,6 +103,8 @@ namespace LannoTo.ORDesigner.UI
                 string childKey = i < childKeys.Length ? childKeys[i] : parentKeys[i];
                 assocView.Rows.Add(parentKeys[i], childColumns.Contains(childKey) ? childKey : string.Empty);
             }
+            // The cell that is being edited shows the value just added to it.
+            assocView.RefreshEdit();
         }
 
         private void DataClass_SelectionChangeCommitted(object sender, EventArgs e)

@@ -455,8 +455,8 @@ namespace LannoTo.ORDesigner.UI
                 {
                     // Nothing was changed (the scripts run in one transaction): the log and the
                     // error stay on the SQL tab.
-                    txtSQL.Text = writer + Environment.NewLine + ex.Message;
                     tabControl.SelectedTab = tabSQL;
+                    txtSQL.Text = writer + Environment.NewLine + ex.Message;
                     return;
                 }
                 DialogResult = DialogResult.OK;
