@@ -86,7 +86,7 @@ namespace VsHost
             Marshal.FreeCoTaskMem(output[0]);
             File.WriteAllBytes(outputPath, bytes);
             item.ProjectItems.AddFromFile(outputPath);
-            int errors = progress.Errors + ErrorListItems;
+            int errors = progress.Errors + ErrorListErrors.FindAll(f => f == path).Count;
             WriteLine("The custom tool '" + CustomToolName + "' wrote " + outputPath + " (" + errors + " errors).");
             return hr == 0 && errors == 0;
         }

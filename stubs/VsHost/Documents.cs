@@ -86,7 +86,16 @@ namespace VsHost
             if (persist != null)
             {
                 persist.SetUntitledDocPath(path);
-                Marshal.ThrowExceptionForHR(persist.LoadDocData(path));
+                try
+                {
+                    Marshal.ThrowExceptionForHR(persist.LoadDocData(path));
+                }
+                catch
+                {
+                    // A document that does not load leaves the running document table: opening it again loads it again.
+                    documents.Remove(cookie);
+                    throw;
+                }
             }
             if (show)
             {

@@ -15,7 +15,7 @@ namespace VsHost
 {
     public class MainForm : Form
     {
-        private const uint OLECMDF_SUPPORTED = 1, OLECMDF_ENABLED = 2, OLECMDF_INVISIBLE = 16;
+        private const uint OLECMDF_SUPPORTED = 1, OLECMDF_ENABLED = 2, OLECMDF_LATCHED = 4, OLECMDF_INVISIBLE = 16;
         private readonly VsShell shell;
         private readonly TreeView solution = new TreeView { Dock = DockStyle.Fill };
         private readonly TabControl documents = new TabControl { Dock = DockStyle.Fill };
@@ -96,7 +96,7 @@ namespace VsHost
             output.AppendText(text.Replace("\r\n", "\n").Replace("\n", Environment.NewLine));
         }
 
-        /// <summary>Runs a user's action; what it throws is reported in the output window.</summary>
+        /// <summary>Runs a user's action; what it throws is reported in the output window and its message in a message box.</summary>
         public void Run(Action action)
         {
             try
@@ -106,6 +106,7 @@ namespace VsHost
             catch (Exception e)
             {
                 shell.WriteLine(e.ToString());
+                MessageBox.Show(this, e.Message, "Visual Studio", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -217,8 +218,8 @@ namespace VsHost
 
         /// <summary>
         /// The commands of each package's menu command service that QueryStatus reports supported
-        /// and visible, a submenu per command group, enabled as QueryStatus reports; choosing one
-        /// executes it through the active view, then the package.
+        /// and visible, a submenu per command group, enabled and checked as QueryStatus reports;
+        /// choosing one executes it through the active view, then the package.
         /// </summary>
         private void ListCommands()
         {
@@ -237,8 +238,9 @@ namespace VsHost
                     }
                     string groupName = CommandNames.Group(id.Guid);
                     ToolStripMenuItem submenu = commands.DropDownItems.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text == groupName) ?? (ToolStripMenuItem)commands.DropDownItems.Add(groupName);
-                    ToolStripItem item = submenu.DropDownItems.Add(CommandText(command));
+                    ToolStripMenuItem item = (ToolStripMenuItem)submenu.DropDownItems.Add(CommandText(command));
                     item.Enabled = (status[0].cmdf & OLECMDF_ENABLED) != 0;
+                    item.Checked = (status[0].cmdf & OLECMDF_LATCHED) != 0;
                     item.Click += (s, e) => Run(() => Execute((IOleCommandTarget)package, id));
                 }
             }

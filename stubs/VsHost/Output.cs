@@ -17,8 +17,8 @@ namespace VsHost
         /// <summary>Shows the lines of the error list; the shell's log when there is no window.</summary>
         public Action<IList<string>> ShowErrors;
 
-        /// <summary>The number of items the error list showed at its last refresh.</summary>
-        public int ErrorListItems { get; private set; }
+        /// <summary>The file of each error (not warning or message) the error list showed at its last refresh.</summary>
+        public List<string> ErrorListErrors { get; private set; } = new List<string>();
 
         /// <summary>Empties the output window, when there is one.</summary>
         public Action ClearLog = () => { };
@@ -63,6 +63,7 @@ namespace VsHost
         int IVsTaskList.RefreshTasks(uint dwProviderCookie)
         {
             List<string> lines = new List<string>();
+            List<string> errorFiles = new List<string>();
             foreach (IVsTaskProvider provider in taskProviders.Values)
             {
                 IVsEnumTaskItems items;
@@ -80,9 +81,14 @@ namespace VsHost
                     item[0].Document(out document);
                     item[0].Line(out line);
                     lines.Add(System.IO.Path.GetFileName(document) + "(" + (line + 1) + "): " + text);
+                    uint category;
+                    if (item[0] is IVsErrorItem && ((IVsErrorItem)item[0]).GetCategory(out category) == 0 && category == 0)
+                    {
+                        errorFiles.Add(document);
+                    }
                 }
             }
-            ErrorListItems = lines.Count;
+            ErrorListErrors = errorFiles;
             if (ShowErrors != null)
             {
                 ShowErrors(lines);

@@ -15,6 +15,7 @@ namespace Microsoft.VisualStudio.Shell
     {
         private PropertyGrid window;
 
+        [Browsable(false)]
         public virtual object AutomationObject
         {
             get { return this; }
