@@ -221,14 +221,14 @@ namespace LannoTo.ORDesigner {
         [Browsable(false)]
         [DescriptionResource("LannoTo.ORDesigner.Association/Parent.Description", typeof(ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
         [DisplayNameResource("LannoTo.ORDesigner.Association/Parent.DisplayName", typeof(ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
-        [DomainRole(DomainRoleOrder.Source, PropertyDisplayNameKey = "LannoTo.ORDesigner.Association/Parent.PropertyDisplayName", PropertyName="Children", Multiplicity = Multiplicity.ZeroOne)]
+        [DomainRole(DomainRoleOrder.Source, PropertyDisplayNameKey = "LannoTo.ORDesigner.Association/Parent.PropertyDisplayName", PropertyName="Children", Multiplicity = Multiplicity.ZeroMany)]
         [DomainObjectId("1c113dfe-7b6f-4487-966a-b836cfe4083f")]
         internal virtual DataClass Parent
         {
             get
             {
-                // The Parent role is the source end of the link; both ends have multiplicity
-                // ZeroOne, so each returns a single DataClass or null.
+                // The Parent role is the source end of the link; a link has one role player
+                // per end, so each returns a single DataClass or null.
                 return (DataClass)DomainRoleInfo.GetRolePlayer(this, Association.ParentDomainRoleId);
             }
             set
@@ -258,7 +258,7 @@ namespace LannoTo.ORDesigner {
         [Browsable(false)]
         [DescriptionResource("LannoTo.ORDesigner.Association/Child.Description", typeof(ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
         [DisplayNameResource("LannoTo.ORDesigner.Association/Child.DisplayName", typeof(ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
-        [DomainRole(DomainRoleOrder.Target, PropertyDisplayNameKey = "LannoTo.ORDesigner.Association/Child.PropertyDisplayName", PropertyName="Parent", Multiplicity = Multiplicity.ZeroOne)]
+        [DomainRole(DomainRoleOrder.Target, PropertyDisplayNameKey = "LannoTo.ORDesigner.Association/Child.PropertyDisplayName", PropertyName="Parent", Multiplicity = Multiplicity.ZeroMany)]
         [DomainObjectId("23900cdd-79a0-447e-b0d4-22d964beed88")]
         internal virtual DataClass Child
         {
