@@ -52,13 +52,13 @@ namespace LannoTo.ORDesigner
         }
 
         // Log a "Missing Association" error for each of the forward and the reverse
-        // association that is not linked to this association property.
+        // association when neither is linked to this association property.
         [ValidationMethod(ValidationCategories.Menu | ValidationCategories.Open | ValidationCategories.Save)]
         private void ValidateAssociationPropertyMultiplicity(ValidationContext context)
         {
             // An element with neither link logs this error and the next one, so it reports two
-            // violations. A linked end reports only the side that is missing.
-            if (ReverseAssociation == null)
+            // violations. A linked end reports nothing.
+            if (ReverseAssociation == null && ForwardAssociation == null)
                 context.LogViolation(
                     ViolationType.Error,
                     string.Format(CultureInfo.CurrentCulture,
@@ -67,7 +67,7 @@ namespace LannoTo.ORDesigner
                     "DSL0001",
                     this);
 
-            if (ForwardAssociation == null)
+            if (ForwardAssociation == null && ReverseAssociation == null)
                 context.LogViolation(
                     ViolationType.Error,
                     string.Format(CultureInfo.CurrentCulture,
