@@ -223,6 +223,36 @@ public class JobsTests
     }
 
     [Fact]
+    public void ManyToManyAssociationWithAnEmptyLinkTableOpensWithTheClassesAfterIt()
+    {
+        string path = NewModel("nhib");
+        // The association as the designer saves it when no link table column is chosen yet.
+        File.WriteAllText(path, Model.Replace("</Database>", Orders)
+            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
+      <Association Name=""FK_Order_Customer"" Member=""Orders"" Cardinality=""ManyToMany"" Type=""Customer"" OtherKey=""CustomerId"" ThisKey=""Id"" TableName=""CustomerOrders"">
+        <ElementType />
+      </Association>")
+            .Replace(@"DbType=""Int NOT NULL"" />
+    </Type>", @"DbType=""Int NOT NULL"" />
+      <Association Name=""FK_Order_Customer"" Member=""Customer"" Cardinality=""ManyToMany"" Type=""Customer"" IsForeignKey=""true"" ThisKey=""CustomerId"" OtherKey=""Id"" TableName=""CustomerOrders"" />
+    </Type>"));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            DataClass[] classes = ((DataContext)((ORDesignerDocData)frame.DocData).RootElement).Elements.OfType<DataClass>().ToArray();
+            Assert.Equal(new[] { "Customer", "Order" }, classes.Select(c => c.Name));
+            Assert.Equal(new[] { "Id", "CustomerId" }, classes[1].MemberProperty.Select(m => m.Name));
+            Assert.Equal(CardinalityEnum.ManyToMany, classes[0].AssociationsToAllChildren.Single().Cardinality);
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void LinqAssociationEditorKeepsTheAssociationsKeysOnOK()
     {
         string path = NewModel("l2s");

@@ -652,6 +652,11 @@ namespace LannoTo.ORDesigner
 				// discards the columns read from the first.
 				DataClass dataClass = new DataClass(element.Partition, null);
 				associationProperty.TableDataClass = dataClass;
+				if (reader.IsEmptyElement)
+				{
+					SerializationUtilities.Skip(reader);
+					return;
+				}
 				SerializationUtilities.SkipToFirstChild(reader);
 				while (!serializationContext.Result.Failed && !reader.EOF && reader.NodeType == XmlNodeType.Element)
 				{
