@@ -57,9 +57,9 @@ namespace LannoTo.ORDesigner
                 foreach (ConstructorInfo constructor in constructors)
                 {
                     ParameterInfo[] parameters = constructor.GetParameters();
-                    // SingleOrDefault throws if two stored parameters share a name that differs
-                    // only in case.
-                    AttributeParameter[] attrParameters = parameters.Select(o => Parameters.SingleOrDefault(a => string.Equals(a.Name, o.Name, StringComparison.CurrentCultureIgnoreCase))).Where(o => o != null).ToArray();
+                    // A stored parameter with exactly the same name is preferred; only when none
+                    // exists is a name that differs in case accepted.
+                    AttributeParameter[] attrParameters = parameters.Select(o => Parameters.FirstOrDefault(a => a.Name == o.Name) ?? Parameters.FirstOrDefault(a => string.Equals(a.Name, o.Name, StringComparison.CurrentCultureIgnoreCase))).Where(o => o != null).ToArray();
                     // A constructor is taken only when every one of its parameters matched a
                     // stored parameter by name, ignoring case. The loop stops at the first such
                     // constructor, so when several match, the one listed first by reflection wins.
