@@ -56,7 +56,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             switch (refactorType)
             {
                 case RefactorTypeEnum.RootNamespace:
-                    if (dc.DesignConnection.PropertyReference == null)
+                    if ((dc.DesignConnection == null) || (dc.DesignConnection.PropertyReference == null))
                     {
                         return false;
                     }
@@ -416,7 +416,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             ProjectItem item2 = null;
             if (item.Collection.Parent != null)
             {
-                item2 = (ProjectItem)item.Collection.Parent;
+                item2 = item.Collection.Parent as ProjectItem;
                 // Only a parent item whose name ends with ".deco" counts as a designer root; a
                 // renamed symbol in any other file produces null, so the rename is ignored.
                 if ((item2 != null) && !item2.Name.EndsWith(".deco", StringComparison.OrdinalIgnoreCase))
