@@ -328,6 +328,10 @@ namespace LannoTo.ORDesigner.Common
             // namespaces to separate operationsets so we MUST pass in the namespace to allow us to locate
             // modify classes in the correct namespace!
             string validNamespaceString;
+            if (FileCodeModel == null)
+            {
+                return;
+            }
             CodeNamespace ns = FindNamespace(nsName, out validNamespaceString);
             CodeElements scope = (ns == null ? FileCodeModel.CodeElements : ns.Children);
             // If a class named newName already exists in the scope, the rename is skipped so that
@@ -354,9 +358,9 @@ namespace LannoTo.ORDesigner.Common
         {
             get
             {
-                // FileCodeModel can be null for a file that is not code, in which case Count would
-                // throw.
-                return (CodeFileExists && (FileCodeModel.CodeElements.Count > 0));
+                // FileCodeModel can be null for a file that is not code, so it is checked before
+                // Count is read.
+                return (CodeFileExists && (FileCodeModel != null) && (FileCodeModel.CodeElements.Count > 0));
             }
         }
 
