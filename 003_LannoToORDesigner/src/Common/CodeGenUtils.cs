@@ -181,7 +181,7 @@ namespace LannoTo.ORDesigner.Common
 
             if (MyProjectUtil.IsWebProject(projectItem.ContainingProject) && inner is VsWebSite.VSWebProjectItem)
                 return inner;
-            if (inner != null && inner is VSProjectItem)
+            if (inner != null && inner is VSLangProj.VSProjectItem)
                 return inner;
 
             return null;
