@@ -140,7 +140,9 @@ namespace LannoTo.ORDesigner.Common
                 name.Replace('.', '_');
                 if (!IsValidId(name))
                 {
-                    // An empty builder makes name[0] throw here.
+                    // An empty builder gets a base name so name[0] can be read.
+                    if (name.Length == 0)
+                        name.Append(emptyIdentifierBase);
                     if (!Validation.IsValidIdentifierStart(name[0]))
                     {
                         //s cannot start with a number or a key word, so add a "_" at the beginning.
