@@ -77,7 +77,7 @@ namespace LannoTo.ORDesigner.Common
             bool writable)
         {
             const BindingFlags flags =
-                System.Reflection.BindingFlags.Instance |
+                System.Reflection.BindingFlags.Static |
                 BindingFlags.Public |
                 BindingFlags.InvokeMethod;
 
