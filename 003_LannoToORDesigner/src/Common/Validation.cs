@@ -326,7 +326,8 @@ namespace LannoTo.ORDesigner.Common {
             return;
          }
          bool bIsValid = true;
-         if((options & CLSValidationOptions.AllowPeriod) == CLSValidationOptions.AllowPeriod) {
+         if((options & CLSValidationOptions.AllowPeriod) == CLSValidationOptions.AllowPeriod &&
+             prop.Value != null) {
             // split on periods and check the list.
             foreach(string s in prop.Value.Split('.')) {
                if(!IsValidIdentifierLangIndependent(s)) {
