@@ -153,8 +153,8 @@ namespace LannoTo.ORDesigner
             [DebuggerStepThrough]
             get
             {
-                // Reading this property can write to memberName, since the getter derives and
-                // caches a name when none is stored.
+                // Reading this property never writes to memberName; when none is stored the getter
+                // derives a name from Name on each read.
                 return DataClassBase.MemberNamePropertyHandler.Instance.GetValue(this);
             }
             [DebuggerStepThrough]
@@ -200,7 +200,7 @@ namespace LannoTo.ORDesigner
                 if ((object)element == null)
                     throw new ArgumentNullException("element");
                     // MemberName uses custom storage, so the value is not kept in a plain field
-                    // here but comes from GetMemberNameValue, which may derive and cache a name on
+                    // here but comes from GetMemberNameValue, which may derive a name on
                     // this call.
                     return element.GetMemberNameValue();
             }
@@ -214,8 +214,8 @@ namespace LannoTo.ORDesigner
             {
                 if ((object)element == null)
                     throw new ArgumentNullException("element");
-                // Reading the old value through GetValue can itself cache a derived name as a side
-                // effect. The comparison is therefore against the derived name, so setting
+                // Reading the old value through GetValue yields a derived name when none is stored.
+                // The comparison is therefore against the derived name, so setting
                 // MemberName to the name it would have derived raises no change events.
                 string oldValue = GetValue(element);
                 // Equal values are skipped so that no ValueChanging or ValueChanged notification
@@ -1221,25 +1221,24 @@ namespace LannoTo.ORDesigner
         internal string GetMemberNameValue()
         {
             // A null memberName means none was set or it was last set to null, so the name is
-            // derived from Name on the first read and then cached. Later renames of the class do
-            // not change a cached value; setting MemberName to null makes the next read derive it
+            // derived from Name on every read and is not stored. Later renames of the class are
+            // therefore reflected; setting MemberName to null makes reads derive it
             // again.
             if (memberName == null)
             {
                 // The derived value depends on DesignerOptions.EnablePluralization at the moment
-                // of the first read, so toggling the option does not alter member names that were
-                // already derived and cached.
+                // of each read.
                 if (DesignerOptions.EnablePluralization)
                 {
                     // With pluralization on, the member name is the plural form of the class name
                     // as produced by Naming.MakePluralName.
-                    memberName = LannoTo.CodeGenerator.Utility.Naming.MakePluralName(Name);
+                    return LannoTo.CodeGenerator.Utility.Naming.MakePluralName(Name);
                 }
                 else
                 {
                     // With pluralization off, the member name equals the class name as it stands
-                    // at this first read.
-                    memberName = Name;
+                    // at this read.
+                    return Name;
                 }
             }
             return memberName;
