@@ -1662,7 +1662,7 @@ namespace LannoTo.ORDesigner
 		private void CustomWritePropertiesAsAttributes(SerializationContext serializationContext, ModelElement element, XmlWriter writer)
 		{
 			// Writes only non-default values: Name when it is non-empty, InheritanceCode when
-			// non-empty, IsInheritanceDefault only when true, and the three enums only when not
+			// non-empty, IsInheritanceDefault only when true, IsEntityClass only when false, and the three enums only when not
 			// None. The base class's attributes are not written here, so this attribute set is the
 			// whole custom format.
 			DataClass targetDataClass = element as DataClass;
@@ -1678,6 +1678,11 @@ namespace LannoTo.ORDesigner
             if (targetDataClass.IsInheritanceDefault == true)
             {
                 writer.WriteAttributeString("IsInheritanceDefault", "true");
+            }
+
+            if (targetDataClass.IsEntityClass == false)
+            {
+                writer.WriteAttributeString("IsEntityClass", "false");
             }
 
 			if (targetDataClass.AccessModifier != LannoTo.CodeGenerator.AccessModifier.None)
