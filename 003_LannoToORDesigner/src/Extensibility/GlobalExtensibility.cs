@@ -104,7 +104,7 @@ namespace LannoTo.ORDesigner.Extensibility
             // Assigning a new list replaces any earlier nodes instead of adding to them.
             CodeGen.Nodes = new System.Collections.Generic.List<Node>() { ACGen };
 
-            Node dbmlFile = new Node() { IdName = "deco", ServiceId = new Guid("24CA1C06-4E2E-4901-9094-64C2CD565769"), Properties = new System.Collections.Generic.Dictionary<string, string>() { { "DefaultCodeGenerator", "{ACF160CF-FF07-470D-B76B-2C4AE5E1985C}" } } };
+            Node dbmlFile = new Node() { IdName = "dbml", ServiceId = new Guid("24CA1C06-4E2E-4901-9094-64C2CD565769"), Properties = new System.Collections.Generic.Dictionary<string, string>() { { "DefaultCodeGenerator", "{ACF160CF-FF07-470D-B76B-2C4AE5E1985C}" } } };
             Node l2sFile = new Node() { IdName = "l2s", ServiceId = new Guid("24CA1C06-4E2E-4901-9094-64C2CD565769"), Properties = new System.Collections.Generic.Dictionary<string, string>() { { "DefaultCodeGenerator", "{ACF160CF-FF07-470D-B76B-2C4AE5E1985C}" } } };
             Node decoFile = new Node() { IdName = "deco", ServiceId = new Guid("24CA1C06-4E2E-4901-9094-64C2CD565769"), Properties = new System.Collections.Generic.Dictionary<string, string>() { { "DefaultCodeGenerator", "{ACF160CF-FF07-470D-B76B-2C4AE5E1985C}" } } };
             Node nhibFile = new Node() { IdName = "nhib", ServiceId = new Guid("24CA1C06-4E2E-4901-9094-64C2CD565769"), Properties = new System.Collections.Generic.Dictionary<string, string>() { { "DefaultCodeGenerator", "{ACF160CF-FF07-470D-B76B-2C4AE5E1985C}" } } };
