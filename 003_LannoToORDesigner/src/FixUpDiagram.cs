@@ -120,9 +120,8 @@ namespace LannoTo.ORDesigner
                     {
                         shape = shape.ParentShape;
                     }
-                    // Dereferences shape without a check, so a shape chain with no diagram or
-                    // swimlane above it throws here.
-                    return shape.ModelElement;
+                    // A shape chain with no diagram or swimlane above it gives no parent.
+                    return (shape != null) ? shape.ModelElement : null;
                 }
             }
             return null;
