@@ -86,7 +86,7 @@ namespace LannoTo.ORDesigner
         [DisplayNameResource("LannoTo.ORDesigner.Inheritance/DerivedClasses.DisplayName", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
         [CategoryResource("LannoTo.ORDesigner.Inheritance/DerivedClasses.Category", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
         [DescriptionResource("LannoTo.ORDesigner.Inheritance/DerivedClasses.Description", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
-        [DomainRole(DomainRoleOrder.First, PropertyName = "BaseClass", PropertyDisplayNameKey = "LannoTo.ORDesigner.Inheritance/DerivedClasses.PropertyDisplayName", Multiplicity = Multiplicity.ZeroMany)]
+        [DomainRole(DomainRoleOrder.First, PropertyName = "BaseClass", PropertyDisplayNameKey = "LannoTo.ORDesigner.Inheritance/DerivedClasses.PropertyDisplayName", Multiplicity = Multiplicity.ZeroOne)]
         internal virtual global::LannoTo.ORDesigner.DataClass DerivedClasses
         {
             [DebuggerStepThrough]
@@ -121,7 +121,7 @@ namespace LannoTo.ORDesigner
         [DomainObjectId("4dc7cddd-acbd-4e2a-a076-f7549a8ed2b5")]
         [DisplayNameResource("LannoTo.ORDesigner.Inheritance/BaseClass.DisplayName", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
         [DescriptionResource("LannoTo.ORDesigner.Inheritance/BaseClass.Description", typeof(global::LannoTo.ORDesigner.ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")]
-        [DomainRole(DomainRoleOrder.Second, PropertyName = "DerivedClasses", PropertyDisplayNameKey = "LannoTo.ORDesigner.Inheritance/BaseClass.PropertyDisplayName", Multiplicity = Multiplicity.ZeroOne)]
+        [DomainRole(DomainRoleOrder.Second, PropertyName = "DerivedClasses", PropertyDisplayNameKey = "LannoTo.ORDesigner.Inheritance/BaseClass.PropertyDisplayName", Multiplicity = Multiplicity.ZeroMany)]
         internal virtual global::LannoTo.ORDesigner.DataClass BaseClass
         {
             [DebuggerStepThrough]
@@ -550,9 +550,9 @@ namespace LannoTo.ORDesigner
         #region Rule: InheritanceDeletingRule
 
         /// <summary>
-        /// Rule: InheritanceDeletingRule, FireTime=TopLevelCommit.
+        /// Rule: InheritanceDeletingRule, FireTime=Inline.
         /// </summary>
-        [RuleOn(typeof(Inheritance), FireTime = TimeToFire.TopLevelCommit)]
+        [RuleOn(typeof(Inheritance), FireTime = TimeToFire.Inline)]
         internal class InheritanceDeletingRule : DeletingRule
         {
             /// <summary>
