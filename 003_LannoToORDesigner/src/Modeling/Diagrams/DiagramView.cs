@@ -120,9 +120,9 @@ namespace LannoTo.ORDesigner.Modeling.Diagrams
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);
-            // The layout rectangle is built from Location rather than the origin, so every edge
-            // below is offset by the control's own position in its parent.
-            Rectangle rectangle = new Rectangle(base.Location,base.Size);
+            // The layout rectangle is built from the origin, so every edge below is relative to
+            // this control rather than to its position in its parent.
+            Rectangle rectangle = new Rectangle(Point.Empty,base.Size);
             this.hScrollBar.Top = rectangle.Bottom - this.hScrollBar.Height;
             this.hScrollBar.Width = rectangle.Width - this.vScrollBar.Width;
             this.vScrollBar.Left = rectangle.Right - this.vScrollBar.Width;
