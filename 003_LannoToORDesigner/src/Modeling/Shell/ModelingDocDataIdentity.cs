@@ -39,7 +39,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
             IntPtr hierIdentity = IntPtr.Zero;
             try
             {
-                hierIdentity = Marshal.GetIUnknownForObject(this.hier);
+                hierIdentity = this.hier != null ? Marshal.GetIUnknownForObject(this.hier) : IntPtr.Zero;
                 // Only the pointer's value is hashed, so it still works as a key after the
                 // reference is released below. Two identities equal under the == operator always
                 // get the same hash, because they share an item id and an IUnknown pointer.
