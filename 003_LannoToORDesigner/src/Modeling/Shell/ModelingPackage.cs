@@ -327,9 +327,9 @@ namespace LannoTo.ORDesigner.Modeling.Shell {
 					object value;
 					Guid slot = toolWindowType.GUID;
 
-					// With forceCreate and only a Type stored, a frame the shell already has is
-					// looked up and its view returned; an unregistered type returns null.
-					if (NativeMethods.Succeeded(uiShell.FindToolWindow((uint)__VSFINDTOOLWIN.FTW_fFrameOnly, ref slot,out windowFrame)) && windowFrame != null && NativeMethods.Succeeded(windowFrame.GetProperty((int)__VSFPROPID.VSFPROPID_DocView,out value))) {
+					// With forceCreate and only a Type stored, the shell finds or creates the
+					// frame and its view is returned; an unregistered type returns null.
+					if (NativeMethods.Succeeded(uiShell.FindToolWindow((uint)__VSFINDTOOLWIN.FTW_fForceCreate, ref slot,out windowFrame)) && windowFrame != null && NativeMethods.Succeeded(windowFrame.GetProperty((int)__VSFPROPID.VSFPROPID_DocView,out value))) {
 						return value as Microsoft.VisualStudio.Modeling.Shell.ToolWindow;
 					}
 				}
