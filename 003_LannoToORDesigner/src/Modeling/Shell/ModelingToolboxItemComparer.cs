@@ -35,7 +35,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
 			{
 
 				// Just toolboxItem2
-				return -1;
+				return 1;
 			}
 			else if ((toolboxItem1 == null) && (toolboxItem2 == null))
 			{
