@@ -191,7 +191,7 @@ namespace LannoTo.ORDesigner
                     // Classes at the top level of the file are sorted first. Then each namespace
                     // is sorted and, if it is left empty, removed.
                     SortNamespaceElements(null);//Fix containment only
-                    foreach (CodeElement ce in FileCodeModel.CodeElements)
+                    foreach (CodeElement ce in FileCodeModel.CodeElements.Cast<CodeElement>().ToList())
                     {
                         if (ce.Kind == vsCMElement.vsCMElementNamespace)
                         {
