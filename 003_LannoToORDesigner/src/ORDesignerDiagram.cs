@@ -133,6 +133,10 @@ namespace LannoTo.ORDesigner
                 {
                     this.SelectionManager.SelectDataContext();
                 }
+                else if (e.Button == MouseButtons.Middle)
+                {
+                    prePoint = e.MousePosition;
+                }
             }
             base.OnMouseDown(e);
         }
