@@ -347,9 +347,12 @@ namespace LannoTo.ORDesigner
 
         public LannoTo.CodeGenerator.Linq.IDatabase LoadCSModel(Microsoft.VisualStudio.Modeling.SerializationResult serializationResult, Microsoft.VisualStudio.Modeling.Store store, string fileName, Microsoft.VisualStudio.Modeling.ISchemaResolver schemaResolver, Microsoft.VisualStudio.Modeling.Validation.ValidationController validationController, EnvDTE.ProjectItem projectItem)
         {
-            // Casts the base result with no null check, so a load that gives no root throws when
-            // the provider is assigned.
+            // Casts the base result and returns null when the load gives no root.
             LannoTo.ORDesigner.DataContext root = (LannoTo.ORDesigner.DataContext)this.LoadModel(serializationResult, store, fileName, schemaResolver, validationController);
+            if ((root == null))
+            {
+                return null;
+            }
             // Fixes C# generation for this model whatever language the project uses.
             root.codeDomProvider = new LannoTo.CodeGenerator.Generator.CSharpCodeProvider();
             root.ProjectItem = projectItem;
@@ -360,6 +363,10 @@ namespace LannoTo.ORDesigner
         {
 
             LannoTo.ORDesigner.DataContext root = (LannoTo.ORDesigner.DataContext)this.LoadModel(serializationResult, store, fileName, schemaResolver, validationController);
+            if ((root == null))
+            {
+                return null;
+            }
             // Fixes Visual Basic generation for this model whatever language the project uses.
             root.codeDomProvider = new LannoTo.CodeGenerator.Generator.VBCodeProvider();
             root.ProjectItem = projectItem;
