@@ -140,10 +140,10 @@ namespace LannoTo.ORDesigner {
 		#region Nested type: MemberPropertyDeletingRule
 
 		/// <summary>
-		/// Fires at top-level commit so the neighbour to select is worked out before the property
+		/// Fires inline so the neighbour to select is worked out before the property
 		/// is gone.
 		/// </summary>
-		[RuleOn(typeof(MemberProperty), FireTime = TimeToFire.TopLevelCommit)]
+		[RuleOn(typeof(MemberProperty), FireTime = TimeToFire.Inline)]
 		internal class MemberPropertyDeletingRule : DeletingRule {
 			#region Overrides of DeletingRule
 
