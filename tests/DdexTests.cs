@@ -325,8 +325,27 @@ namespace Tests
             Assert.StartsWith("CREATE TABLE [Products](", scripts[0]);
             Assert.StartsWith("DROP TABLE Orders;", scripts[1]);
             Assert.StartsWith("ALTER TABLE [Customers]", scripts[2]);
-            Assert.Contains("ADD COLUMN Name Int NOT NULL;", scripts[2]);
+            Assert.Contains("ADD Name Int NOT NULL;", scripts[2]);
             Assert.Matches(@"DROP COLUMN CompanyName,\s+Balance;", scripts[2]);
+        }
+
+        [Fact]
+        public void UpdateDatabaseFromModelAltersEachChangedColumnInItsOwnStatement()
+        {
+            string[] scripts;
+            DataContext dc = NewContext();
+            dc.AssureDataSource();
+            dc.DesignConnection.Provider = "System.Data.SqlClient";
+            dc.MyDataSource.SchemaServer = Server;
+            using (Transaction t = dc.Store.TransactionManager.CurrentTransaction)
+            {
+                AddClass(dc, "Customer", "Customers", "CustomerID", "CompanyName", "Balance");
+                scripts = new LannoTo.ORDesigner.UI.UpdateModelForm(dc, Server, LannoTo.ORDesigner.UI.UpdateModelForm.Direction.ModelToDatabase).GetScripts();
+            }
+
+            string script = scripts.Single(s => s.StartsWith("ALTER TABLE [Customers]"));
+            Assert.Matches(@"ALTER TABLE \[Customers\]\s+ALTER COLUMN CompanyName Int NOT NULL;", script);
+            Assert.Matches(@"ALTER TABLE \[Customers\]\s+ALTER COLUMN Balance Int NOT NULL;", script);
         }
 
         // Elements are made with their values assigned, as the serializer makes them.

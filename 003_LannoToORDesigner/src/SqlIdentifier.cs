@@ -649,8 +649,8 @@ namespace LannoTo.ORDesigner
         }
 
         /// <summary>
-        /// Emits up to three statements: one ALTER TABLE adding all new columns, one altering
-        /// changed columns, one dropping columns; an empty array produces no statement for that
+        /// Emits ALTER TABLE statements: one adding all new columns, one for each changed column,
+        /// one dropping columns; an empty array produces no statement for that
         /// group. Column names are inserted unquoted even when the table name is quoted.
         /// </summary>
         public static string GenerateUpdateTableSQL(this IDBSchemaServer database, IDBSchemaTable table, MemberProperty[] addMembers,
@@ -673,7 +673,7 @@ namespace LannoTo.ORDesigner
                 {
                     builder.AppendLine("ALTER TABLE " + tableName);
                     builder.Append(string.Format(
-@"ADD COLUMN {0} {1}"
+@"ADD {0} {1}"
                         , database.GetColumnName(member), database.GetColumnDbType(member)));
                 }
                 else
@@ -712,8 +712,9 @@ namespace LannoTo.ORDesigner
                 }
                 else
                 {
+                    builder.AppendLine("ALTER TABLE " + tableName);
                     builder.Append(string.Format(
-@"             {0} {1}"
+@"ALTER COLUMN {0} {1}"
                          , database.GetColumnName(member), database.GetColumnDbType(member)));
                 }
 
@@ -724,7 +725,7 @@ namespace LannoTo.ORDesigner
                 }
 
                 if (i < updateMembers.Length - 1)
-                    builder.AppendLine(",");
+                    builder.AppendLine(";");
                 else
                 {
                     builder.AppendLine(";");
@@ -764,9 +765,8 @@ namespace LannoTo.ORDesigner
         }
 
         /// <summary>
-        /// Always drops the table's existing primary-key constraint, and re-adds it under the same
-        /// name only when pkMembers is not empty; a table with no primary-key constraint makes
-        /// First throw.
+        /// Drops the table's existing primary-key constraint, if any, and re-adds it under the same
+        /// name (or PK_ plus the table name when there was none) only when pkMembers is not empty.
         /// </summary>
         public static string GenerateUpdatePrimaryKeySQL(this IDBSchemaServer database, IDBSchemaTable table,
             MemberProperty[] pkMembers)
@@ -775,8 +775,9 @@ namespace LannoTo.ORDesigner
 
             var tableName = table.Name;
             
-            var constraint = table.Constraints.First(
+            var constraint = table.Constraints.FirstOrDefault(
                 o => o is IDBSchemaPrimaryKeyConstraint);
+            var constraintName = constraint != null ? constraint.Name : "PK_" + table.Name;
 
 
             var type = database.GetDbType();
@@ -787,11 +788,14 @@ namespace LannoTo.ORDesigner
             }
 
 
-            builder.AppendLine(string.Format(
+            if (constraint != null)
+            {
+                builder.AppendLine(string.Format(
 @"ALTER TABLE {0}", tableName));
-            builder.AppendLine(string.Format(
+                builder.AppendLine(string.Format(
 @"DROP CONSTRAINT {0};", constraint.Name));
-            builder.AppendLine();
+                builder.AppendLine();
+            }
 
 
 
@@ -804,7 +808,7 @@ namespace LannoTo.ORDesigner
                 builder.AppendLine(string.Format(
 @"ALTER TABLE {0}", tableName));
                 builder.AppendLine(string.Format(
-@"ADD CONSTRAINT {0}", constraint.Name));
+@"ADD CONSTRAINT {0}", constraintName));
                 builder.AppendLine(string.Format(
 @"    PRIMARY KEY ({0});"
               , string.Join(",", pkColumnNames)));
