@@ -199,6 +199,30 @@ public class JobsTests
     }
 
     [Fact]
+    public void CustomToolNamesAStoredProceduresMethodAfterItsMethodName()
+    {
+        string path = NewModel("deco");
+        File.WriteAllText(path, Model.Replace(@" Framework=""NHibernate""", "").Replace("</Database>", @"  <Function Name=""dbo.CountCustomers"" Method=""CountCustomers"">
+    <Parameter Name=""kind"" Parameter=""kind"" Type=""System.String"" DbType=""NVarChar(10)"" />
+    <Return Type=""System.Int32"" />
+  </Function>
+</Database>"));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            Assert.True(shell.RunCustomTool(path));
+            string code = File.ReadAllText(Path.Combine(Path.GetDirectoryName(path), "Shop.designer.cs"));
+            Assert.Contains("[System.Data.Linq.Mapping.Function(Name=\"dbo.CountCustomers\")]", code);
+            Assert.Contains(" CountCustomers(", code);
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void CustomToolOnAClosedModelWithCardinalityWritesItsCode()
     {
         string path = NewModel("nhib");

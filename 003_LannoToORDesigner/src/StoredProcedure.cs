@@ -252,10 +252,10 @@ namespace LannoTo.ORDesigner {
 
         public string Method
         {
-            // This goes through the hiding Name below, so Method is the database name, not the
-            // element name.
-            get { return this.Name; }
-            set { this.Name = value; }
+            // This goes through the inherited Name, so Method is the element name, not the
+            // database name.
+            get { return base.Name; }
+            set { base.Name = value; }
         }
 
         public MemberModifier Modifier
@@ -277,11 +277,10 @@ namespace LannoTo.ORDesigner {
         }
 
         /// <summary>
-        /// This hides the inherited Name, so code typed as StoredProcedure or IFunction reads and
-        /// writes the database name (DBSProcName), while code typed as the base class still sees
-        /// the model element name.
+        /// Only code typed as IFunction reads and writes the database name (DBSProcName) here;
+        /// code typed as StoredProcedure still sees the model element name.
         /// </summary>
-        public new string Name
+        string IFunction.Name
         {
             get { return this.DBSProcName; }
             set { this.DBSProcName = value; }
