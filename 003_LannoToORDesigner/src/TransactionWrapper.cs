@@ -60,7 +60,7 @@ namespace LannoTo.ORDesigner
 		/// <summary>
 		/// Hides the base Commit rather than overriding it: a call through a TransactionWrapper
 		/// reference or the ITransaction interface mapped on the base type skips the error checks.
-		/// With no builder, nothing is committed here at all.
+		/// With no builder, the base Commit runs without any error checks.
 		/// </summary>
 		new public void Commit()
 		{
@@ -99,6 +99,8 @@ namespace LannoTo.ORDesigner
 					mb.Errors.Clear();
 				}
 			}
+			else
+				base.Commit();
 		}
 
 		bool ErrorsContainType(Type exceptionType)
