@@ -377,4 +377,46 @@ public class JobsTests
             shell.Shutdown();
         }
     }
+
+    [Fact]
+    public void AConnectorsParticipatingKeysShowTheKeyPairsWhenTheParentListsMoreKeys()
+    {
+        string path = NewModel("nhib");
+        File.WriteAllText(path, Model.Replace("</Database>", Orders)
+            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
+      <Association Name=""Customer_Order"" Member=""Orders"" Type=""Order"" ThisKey=""Id"" OtherKey=""CustomerId"" />")
+            .Replace(@"DbType=""Int NOT NULL"" />", @"DbType=""Int NOT NULL"" />
+      <Association Name=""Customer_Order"" Member=""Customer"" Type=""Customer"" ThisKey=""CustomerId"" OtherKey=""Id"" IsForeignKey=""true"" />"));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            Association association = ((DataContext)((ORDesignerDocData)frame.DocData).RootElement).Elements.OfType<DataClass>().First().AssociationsToAllChildren.Single();
+            // The NHibernate association editor fills the two lists apart, so the parent's side can
+            // list a key that the child's side has no partner for.
+            using (var transaction = association.Store.TransactionManager.BeginTransaction("Keys"))
+            {
+                association.FKSource = "Id,Name";
+                association.FKTarget = "CustomerId";
+                transaction.Commit();
+            }
+            object connector = ((ORDesignerDocView)frame.Pane).CurrentDiagram.FindShape(association);
+            using (PropertyGrid grid = new PropertyGrid { SelectedObject = connector })
+            {
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null)
+                {
+                    root = root.Parent;
+                }
+                GridItem keys = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>())
+                    .Single(i => i.PropertyDescriptor is LannoTo.ORDesigner.UI.ParticipatingKeysPropertyDescriptor);
+                Assert.Equal("Customer.Id -> Order.CustomerId", keys.PropertyDescriptor.Converter.ConvertToString((System.ComponentModel.ITypeDescriptorContext)keys, keys.Value));
+            }
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
 }

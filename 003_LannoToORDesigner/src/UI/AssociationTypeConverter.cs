@@ -52,9 +52,8 @@ namespace LannoTo.ORDesigner.UI
             string result = "";
             string[] inTypeProperties = assoc.FKTarget.Split(new char[] { ',' });
             string[] outTypeProperties = assoc.FKSource.Split(new char[] { ',' });
-            // Loops over the source list; if FKTarget holds fewer entries than FKSource the index
-            // runs past it and throws.
-            for (int i = 0; i < outTypeProperties.Length; i++)
+            // Loops over the pairs both lists hold; surplus entries on either side are left out.
+            for (int i = 0; i < outTypeProperties.Length && i < inTypeProperties.Length; i++)
             {
                 // A pair where either name is blank is skipped instead of printed half-empty.
                 if (outTypeProperties[i].NotEmptyAfterTrim() && inTypeProperties[i].NotEmptyAfterTrim())

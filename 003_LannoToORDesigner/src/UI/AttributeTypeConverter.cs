@@ -61,7 +61,7 @@ namespace LannoTo.ORDesigner.UI
             string[] tFields = assoc.FKTarget.Split(new char[] { ',' });
             string[] sFields = assoc.FKSource.Split(new char[] { ',' });
 
-            for (int i = 0; i < sFields.Length; ++i)
+            for (int i = 0; i < sFields.Length && i < tFields.Length; ++i)
             {
                 if (StringUtil.NotEmptyAfterTrim(sFields[i]) && StringUtil.NotEmptyAfterTrim(tFields[i]))
                     desc += assoc.Parent.Name + "." + sFields[i] + " -> " + assoc.Child.Name + "." + tFields[i] + ", ";

@@ -27,15 +27,15 @@ namespace LannoTo.ORDesigner.UI
 
     /// <summary>
     /// Pairs FKSource and FKTarget entries by position, e.g. "A,B" and "X,Y" give "P.A -&gt; C.X,
-    /// P.B -&gt; C.Y". Pairs where either side is blank after trimming are skipped. A target list
-    /// shorter than the source list throws IndexOutOfRangeException.
+    /// P.B -&gt; C.Y". Pairs where either side is blank after trimming are skipped, and so are
+    /// entries beyond the shorter list.
     /// </summary>
     internal static string ToDescriptiveString(Association assoc)
     {
       string txt = "";
       var lt = assoc.FKTarget.Split(new char[] { ',' });
       var lr = assoc.FKSource.Split(new char[] { ',' });
-      for (int i = 0; i < lr.Length; i++)
+      for (int i = 0; i < lr.Length && i < lt.Length; i++)
       {
         if (StringUtil.NotEmptyAfterTrim(lr[i]) && StringUtil.NotEmptyAfterTrim(lt[i]))
           txt += assoc.Parent.Name + "." + lr[i] + " -> " + assoc.Child.Name + "." + lt[i] + ", ";
