@@ -380,7 +380,8 @@ namespace LannoTo.ORDesigner.UI
 					{
 						tree.ToggleExpansion(rowIndex, 0);
 					}
-					rowIndex = tree.GetNavigationTarget(TreeNavigation.WholeTreeForward, rowIndex, 0).Row;
+					coordinate = tree.GetNavigationTarget(TreeNavigation.WholeTreeForward, rowIndex, 0);
+					rowIndex = coordinate.Row;
 				} while (coordinate.IsValid);
 			}
 		}
@@ -408,7 +409,8 @@ namespace LannoTo.ORDesigner.UI
 					{
 						return true;
 					}
-					rowIndex = tree.GetNavigationTarget(TreeNavigation.WholeTreeForward, rowIndex, 0).Row;
+					coordinate = tree.GetNavigationTarget(TreeNavigation.WholeTreeForward, rowIndex, 0);
+					rowIndex = coordinate.Row;
 				} while (coordinate.IsValid);
 			}
 
