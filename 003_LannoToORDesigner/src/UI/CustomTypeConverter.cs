@@ -181,8 +181,8 @@ namespace LannoTo.ORDesigner.UI {
 				                     o =>  !(o is AssociationProperty) && !(o is ClassShape) && !(o is ORDesignerCopyClosure)))  {
 					return _values;
 				}
-				// A mixed multi-selection offers no values.
-				return new object[0];
+				// A mixed multi-selection offers the full list, as GetNames does.
+				return _values;
 			}
 			if(!isAssociationsOnly) {
 				return _values;
