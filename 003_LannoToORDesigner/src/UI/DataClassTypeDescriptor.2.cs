@@ -34,7 +34,7 @@ namespace LannoTo.ORDesigner.UI
 			DataClass derivedClass = null;
 			if (inheritance != null)
 			{
-				// The discriminator column and base value belong to the root of the hierarchy, not
+				// The discriminator column belongs to the root of the hierarchy, not
 				// just the direct base class.
 				baseClass = Inheritance.GetRootClass(inheritance.BaseClass);
 				derivedClass = inheritance.DerivedClasses;
@@ -43,7 +43,7 @@ namespace LannoTo.ORDesigner.UI
 			if (baseClass != null && derivedClass != null)
 			{
 				DiscriminatorColumnPropertyDescriptor classIsProperty = new DiscriminatorColumnPropertyDescriptor(baseClass, Inheritance.baseClassDiscriminatorColumnAttributes);
-				DiscriminatorValuePropertyDescriptor baseClassDiscriminatorValueProperty = new DiscriminatorValuePropertyDescriptor(baseClass, Inheritance.baseClassDiscriminatorValueAttributes);
+				DiscriminatorValuePropertyDescriptor baseClassDiscriminatorValueProperty = new DiscriminatorValuePropertyDescriptor(inheritance.BaseClass, Inheritance.baseClassDiscriminatorValueAttributes);
 				DiscriminatorValuePropertyDescriptor dicriminatorValueProperty = new DiscriminatorValuePropertyDescriptor(derivedClass, Inheritance.derivedClassDiscriminatorValueAttributes);
 				properties.Add(classIsProperty);
 				properties.Add(baseClassDiscriminatorValueProperty);
