@@ -19,6 +19,8 @@ namespace LannoTo.ORDesigner.UI.Diagrams {
 			: base(sourceObject) { }
 		protected MyAnchorTarget(Microsoft.VisualStudio.Modeling.Diagrams.AnchoringBehavior.Edge side, double margin, double percentage)
 			: base(Assemblies.Modeling_Sdk_Diagram, "Microsoft.VisualStudio.Modeling.Diagrams.AnchorTarget", side, margin, percentage) { }
+		protected MyAnchorTarget(string typeName, Microsoft.VisualStudio.Modeling.Diagrams.AnchoringBehavior.Edge side, double margin, double percentage)
+			: base(Assemblies.Modeling_Sdk_Diagram, typeName, side, margin, percentage) { }
 
 		#region public properties
 		public Microsoft.VisualStudio.Modeling.Diagrams.AnchoringBehavior.Edge Side {
@@ -66,7 +68,7 @@ namespace LannoTo.ORDesigner.UI.Diagrams {
 		public MyAnchorTargetShape(object sourceObject)
 			: base(sourceObject) { }
 		public MyAnchorTargetShape(Microsoft.VisualStudio.Modeling.Diagrams.AnchoringBehavior.Edge side, double margin, double percentage)
-			: base(side, margin, percentage) { }
+			: base(TypeName, side, margin, percentage) { }
 		#region public properties
 		public Microsoft.VisualStudio.Modeling.Diagrams.NodeShape TargetShape {
 			get { return (Microsoft.VisualStudio.Modeling.Diagrams.NodeShape)GetPublicField("TargetShape"); }
@@ -79,7 +81,7 @@ namespace LannoTo.ORDesigner.UI.Diagrams {
 		internal const string TypeName = "Microsoft.VisualStudio.Modeling.Diagrams.AnchorTargetShapeField";
 		public MyAnchorTargetShapeField(object sourceObject) : base(sourceObject) { }
 		public MyAnchorTargetShapeField(Microsoft.VisualStudio.Modeling.Diagrams.AnchoringBehavior.Edge side, double margin, double percentage)
-			: base(side, margin, percentage) { }
+			: base(TypeName, side, margin, percentage) { }
 		#region public properties
 		public Microsoft.VisualStudio.Modeling.Diagrams.ShapeField TargetShapeField {
 			get { return (Microsoft.VisualStudio.Modeling.Diagrams.ShapeField)GetPublicField("TargetShapeField"); }
