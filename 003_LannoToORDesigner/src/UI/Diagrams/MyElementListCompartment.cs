@@ -32,7 +32,7 @@ namespace LannoTo.ORDesigner.UI.Diagrams
         /// </summary>
         public override void UpdateSize()
         {
-            // A collapsed compartment keeps its current size; only an expanded one is resized to
+            // A collapsed compartment uses the base sizing; only an expanded one is resized to
             // fit its items.
             if (IsExpanded)
             {
@@ -54,6 +54,10 @@ namespace LannoTo.ORDesigner.UI.Diagrams
                 {
                     Size = newSize;
                 }
+            }
+            else
+            {
+                base.UpdateSize();
             }
         }
     }
