@@ -86,7 +86,7 @@ namespace LannoTo.ORDesigner.UI
         {
             // An XML name can contain alphanumeric characters and the following characters: . _ -
             // An XML name must start with a letter or an underscore _
-            return Regex.IsMatch(name, @"^[\w_][-\w0-9_.]*$", RegexOptions.CultureInvariant);
+            return Regex.IsMatch(name, @"^[\p{L}_][-\w0-9_.]*$", RegexOptions.CultureInvariant);
         }
 
         #endregion
