@@ -165,8 +165,9 @@ namespace LannoTo.ORDesigner.UI
             // The icon is a bitmap embedded in the Windows Forms assembly, loaded by its manifest
             // resource name.
             using (Stream s = a.GetManifestResourceStream("System.Windows.Forms.DataGridRow.error.bmp"))
+            using (Image tmp = Image.FromStream(s))
             {
-                img = Image.FromStream(s);
+                img = new Bitmap(tmp);
             }
 
             Label lbl = new Label();
