@@ -154,7 +154,7 @@ namespace LannoTo.ORDesigner.UI
             this.trvRefresh.Name = "trvRefresh";
             this.trvRefresh.SelectedImageIndex = 0;
             this.trvRefresh.Size = new System.Drawing.Size(528, 273);
-            this.trvRefresh.StateImageList = this.imageList1;
+            this.trvRefresh.StateImageList = null;
             this.trvRefresh.TabIndex = 0;
             // 
             // tabRemove
