@@ -363,7 +363,13 @@ public class JobsTests
             using (Form dialog = LannoTo.ORDesigner.UI.AssociationEditorDialog.Create(classes[0], classes[1]))
             {
                 dialog.Show();
-                ((DataGridView)dialog.Controls.Find("assocView", true)[0]).Rows[0].Cells[0].Value = "CustomerId";
+                // The key is chosen in the cell's combo box, as the user does, which enables OK.
+                Assert.False(((Button)dialog.AcceptButton).Enabled);
+                DataGridView grid = (DataGridView)dialog.Controls.Find("assocView", true)[0];
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                grid.BeginEdit(false);
+                ((ComboBox)grid.EditingControl).SelectedItem = "CustomerId";
+                grid.EndEdit();
                 ((Button)dialog.AcceptButton).PerformClick();
             }
             // Both classes list the new association's navigation property at once.

@@ -104,14 +104,14 @@ namespace LannoTo.ORDesigner.UI {
 
 		/// <summary>
 		/// When no link table has been set, an empty DataClass is created in the selected parent's
-		/// store. This means a parent must be selected before many-to-many mode reads this
-		/// property.
+		/// store. If no parent is selected, the current data context's store is used instead.
 		/// </summary>
 		private DataClass AssociationDataClass {
 			get {
 				if (associationDataClass == null) {
 					var parent = comboBoxParent.SelectedItem as DataClass;
-					associationDataClass = new DataClass(parent.Store, new PropertyAssignment[0]);
+					Store store = parent != null ? parent.Store : DiagramUtils.CurrentDataContext.Store;
+					associationDataClass = new DataClass(store, new PropertyAssignment[0]);
 				}
 				return associationDataClass;
 			}
@@ -326,6 +326,14 @@ namespace LannoTo.ORDesigner.UI {
 		private void UpdateAssociation(Transaction transaction, Association association) {
 			try {
 				CommitChanges(association);
+				if (association == assoc) {
+					if (chkManyToMany.Checked) {
+						association.Cardinality = CardinalityEnum.ManyToMany;
+						association.TableDataClass = AssociationDataClass;
+					} else if (association.Cardinality == CardinalityEnum.ManyToMany) {
+						association.Cardinality = (InvolvesOnlyPrimaryKeys(association.FKTarget.Split(','), association.Child) && InvolvesOnlyPrimaryKeys(association.FKSource.Split(','), association.Parent)) ? CardinalityEnum.OneToOne : CardinalityEnum.OneToMany;
+					}
+				}
 
 				// Everything has succeeded. Commit the transaction and close the dialog
 				transaction.Commit();
@@ -374,13 +382,16 @@ namespace LannoTo.ORDesigner.UI {
 				bool hasHalfFullRow = false;
 				foreach (DataGridViewRow row in assocView.Rows) {
 					var parentCellValue = row.Cells[0].Value as string;
-					var childCellValue = row.Cells[1].Value as string;
+					var childCellValue = row.Cells.Count > 1 ? row.Cells[1].Value as string : null;
 					if (editedRowValue != null && row.Index == editedRow) {
 						if (editedCol == 0) {
 							parentCellValue = editedRowValue;
 						} else {
 							childCellValue = editedRowValue;
 						}
+					}
+					if (row.Cells.Count < 2) {
+						childCellValue = parentCellValue;
 					}
 
 					if (!string.IsNullOrEmpty(parentCellValue) &&
