@@ -16,7 +16,7 @@ namespace LannoTo.ORDesigner.UI {
 
         protected NamedElementPropertyDescriptor(NamedElement element, Attribute[] attributes) :
             base((element == null) ? " " : element.Name, attributes) {
-            this._displayName = string.Empty;
+            this._displayName = this.Name;
             this._element = element;
             if (attributes != null) {
                 foreach (Attribute attribute in attributes) {
