@@ -180,7 +180,7 @@ namespace LannoTo.ORDesigner.UI
         }
 
         public NewTemplateForm(EnvDTE.ProjectItem currentProjectItem, string templateName)
-            : this(currentProjectItem.ContainingProject, templateName, currentProjectItem.FileNames[0])
+            : this(currentProjectItem.ContainingProject, templateName, new FileInfo(currentProjectItem.FileNames[0]).DirectoryName)
         {
 
         }
