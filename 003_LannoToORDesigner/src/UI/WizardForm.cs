@@ -118,6 +118,11 @@ namespace LannoTo.ORDesigner.UI
             this.CurrentControl.Dock = DockStyle.Fill;
             this.labInfo.Text = this.CurrentControl.Text;
             this.panMain.Controls.Add(this.CurrentControl);
+            if (this.types.Length == 1)
+            {
+                this.btnNext.Enabled = false;
+                this.btnFinish.Enabled = true;
+            }
         }
 
         private void panMain_Paint(object sender, PaintEventArgs e)
