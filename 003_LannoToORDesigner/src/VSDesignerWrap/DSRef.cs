@@ -363,6 +363,7 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
 				var cm = new VsConnectionManager(Services.ServiceProvider);
 				int index = cm.FindConnection(dsRefCS, dsRefProviderName);
 				System.Data.IDbConnection conn = null;
+				Microsoft.VisualStudio.Data.Interop.IVsDataConnection lockedConn = null;
 				// A negative index means the connection manager does not know this connection; the
 				// node name is then used as the connection string and no live connection is read.
 				if(index >= 0)
@@ -380,6 +381,9 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
 							// Only an IDbConnection from the project's data connection is used to
 							// query the server version.
 							object connection = ((Microsoft.VisualStudio.Data.Interop.IVsDataConnection) projectConn).GetLockedProviderObject(10);
+							// A null object means the lock was not taken, so there is nothing to unlock.
+							if(connection != null)
+								lockedConn = (Microsoft.VisualStudio.Data.Interop.IVsDataConnection) projectConn;
 							conn = connection as System.Data.IDbConnection;
 						}
 					}
@@ -391,11 +395,11 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
 				// These checks come after the fields are assigned, so on failure the fields still
 				// hold the values from this database.
 				if(string.IsNullOrEmpty(this.providerName))
-					return false;
+					return ReleaseLock(lockedConn);
 				if(!builder.IsAcceptableProvider(dsRefProviderName))
-					return false;
+					return ReleaseLock(lockedConn);
 				if(string.IsNullOrEmpty(this.runTimeCS))
-					return false;
+					return ReleaseLock(lockedConn);
 
 				// If this is a web app then check if connection string is local
 				if(MyProjectUtil.IsInProject)
@@ -432,7 +436,16 @@ namespace LannoTo.ORDesigner.VSDesignerWrap
 							conn.Close();
 					}
 					catch { }
+				ReleaseLock(lockedConn);
 				return builder.SetConnection(dsRefProviderName, this.runTimeCS, connectionVersion);
+			}
+
+			/// <summary>Unlocks the provider object if one was locked; always returns false.</summary>
+			private static bool ReleaseLock(Microsoft.VisualStudio.Data.Interop.IVsDataConnection lockedConn)
+			{
+				if(lockedConn != null)
+					lockedConn.UnlockProviderObject();
+				return false;
 			}
 
 			/// <summary>Parse a single Item<br /> Allowed <see cref="ItemType" />s instead of arbitary types.</summary>

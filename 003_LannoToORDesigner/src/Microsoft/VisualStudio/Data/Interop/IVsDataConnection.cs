@@ -15,5 +15,10 @@ namespace Microsoft.VisualStudio.Data.Interop
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.IUnknown)]
 		object GetLockedProviderObject([In] int iLockTimeout);
+
+		/// <summary>
+		/// Releases the lock that GetLockedProviderObject took.
+		/// </summary>
+		void UnlockProviderObject();
 	}
 }
