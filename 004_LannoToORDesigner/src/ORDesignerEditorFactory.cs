@@ -170,7 +170,7 @@ namespace LannoTo.ORDesigner
 			if (item != null
 				&& item.Name.EndsWith("deco", StringComparison.OrdinalIgnoreCase))
 			{
-				expected = item.Name.Substring(0, item.Name.Length - "deco".Length) + ".designer";
+				expected = item.Name.Substring(0, item.Name.Length - "deco".Length).TrimEnd('.') + ".designer";
 			}
 			return expected;
 		}
