@@ -271,10 +271,19 @@ namespace LannoTo.ORDesigner {
 			// non-public instance method by name through reflection. If the method is renamed or
 			// its signature changes, GetMethod returns null and Invoke throws a
 			// NullReferenceException. Any exception the invoked method throws arrives wrapped in a
-			// TargetInvocationException.
+			// TargetInvocationException, except a cancellation, which is passed on unwrapped.
 			Type baseType = typeof(ORDesignerExplorerBase).BaseType;
 			MethodInfo m = baseType.GetMethod("CreateChildElementAndLink", BindingFlags.NonPublic | BindingFlags.Instance);
-			return (ModelElement)m.Invoke(this, new object[] { parent, childClass });
+			try {
+				return (ModelElement)m.Invoke(this, new object[] { parent, childClass });
+			}
+			catch (TargetInvocationException ex) {
+				OperationCanceledException canceled = ex.InnerException as OperationCanceledException;
+				if (canceled != null) {
+					throw canceled;
+				}
+				throw;
+			}
 		}
 		private bool EnsureVisibleAndSelectElementNode(TreeNode containerNode, ModelElement element) {
 			// Reflects into the grandparent class in the same way as CreateChildElementAndLink.
