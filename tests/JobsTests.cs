@@ -162,6 +162,40 @@ public class JobsTests
     }
 
     [Fact]
+    public void AnUnreadableViewsFileIsKeptBySavingTheModelUntilASubViewIsCreated()
+    {
+        string path = NewModel("l2s");
+        string views = Path.ChangeExtension(path, ".designer.view");
+        File.WriteAllText(views, "<Views><View Name=\"Sales\">");
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            shell.SaveDocument(frame);
+            Assert.Equal("<Views><View Name=\"Sales\">", File.ReadAllText(views));
+
+            IVsPackage package = shell.Packages.Single();
+            Guid slot = typeof(ORDesignerExplorerToolWindow).GUID;
+            Assert.Equal(0, package.CreateTool(ref slot));
+            var explorer = (ORDesignerExplorerToolWindow)((Microsoft.VisualStudio.Shell.Package)package).FindToolWindow(typeof(ORDesignerExplorerToolWindow), 0, false);
+            TreeView tree = explorer.TreeContainer.ObjectModelBrowser;
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "DiagramViews");
+            Exec((IOleCommandTarget)((System.IServiceProvider)explorer).GetService(typeof(IMenuCommandService)), Constants.ExplorerCreateView);
+            Form form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "CreateDiagramViewForm");
+            form.Controls.Find("txtName", true)[0].Text = "Orders";
+            ((CheckedListBox)form.Controls.Find("lstDataClasses", true)[0]).SetItemChecked(0, true);
+            ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+            shell.SaveDocument(frame);
+            Assert.Contains("<View Name=\"Orders\">", File.ReadAllText(views));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void CustomToolPutsTheModelsValidationErrorsInTheErrorList()
     {
         string path = NewModel("deco");

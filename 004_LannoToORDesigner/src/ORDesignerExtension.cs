@@ -15,6 +15,7 @@ namespace LannoTo.ORDesigner
 	public class ViewDiagrams : List<ViewDiagram>
 	{
 		string path;
+		bool loadFailed;
 		/// <summary>
 		/// Loads the views from path. If the file is missing, it writes a file holding an empty
 		/// list. The returned list keeps path for Save.
@@ -57,8 +58,9 @@ namespace LannoTo.ORDesigner
 					catch (InvalidOperationException)
 					{
 						// Unreadable content gives an empty list rather than an error. The file
-						// stays as it is until Save overwrites it.
+						// stays as it is until Save has views to write.
 						ret = new ViewDiagrams();
+						ret.loadFailed = true;
 					}
 					reader.Close();
 				}
@@ -69,10 +71,13 @@ namespace LannoTo.ORDesigner
 		}
 		/// <summary>
 		/// Each linked shape's name is first refreshed from its data class, so a class rename is
-		/// written out. The whole file is then overwritten.
+		/// written out. The whole file is then overwritten, unless loading it failed and no view
+		/// has been added since.
 		/// </summary>
 		public void Save()
 		{
+			if (loadFailed && Count == 0)
+				return;
 			foreach (var viewDiagram in this)
 			{
 				foreach (var vs in viewDiagram.ViewShapes)
