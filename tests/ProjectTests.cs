@@ -61,6 +61,29 @@ public class ProjectTests
     }
 
     [Fact]
+    public void AddedLinqToSqlModelsCompanionsFollowItsRename()
+    {
+        string folder = NewSolution();
+        VsShell shell = new VsShell(folder) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            string path = Path.Combine(folder, "Shop.l2s");
+            File.WriteAllText(path, Model);
+            File.WriteAllText(Path.Combine(folder, "Shop.designer.view"), "");
+            EnvDTE.ProjectItem item = shell.Dte.Project.ProjectItems.AddFromFile(path);
+            Assert.Equal(new[] { "Shop.designer.view" }, Nested(item));
+
+            item.Name = "Sales.l2s";
+            Assert.Equal(new[] { "Sales.designer.view" }, Nested(item));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void ModelInTheFolderAtStartHasTheCustomToolAndItsCompanionsNested()
     {
         string folder = NewSolution("Shop.l2s", "Shop.l2s.diagram", "Shop.designer.view", "Shop.designer.cs");

@@ -441,13 +441,13 @@ namespace LannoTo.ORDesigner
 
 		int IVsTrackProjectDocumentsEvents2.OnAfterRenameFiles(int cProjects, int cFiles, IVsProject[] rgpProjects, int[] rgFirstIndices, string[] rgszMkOldNames, string[] rgszMkNewNames, VSRENAMEFILEFLAGS[] rgFlags)
 		{
-			// Only new names ending exactly in ".deco" are handled here, and the comparison is
-			// case-sensitive, unlike the add handler, which lowercases the extension. The old and
+			// New names ending in ".deco", ".l2s" or ".nhib" are handled here, and the comparison
+			// ignores case, like the add handler, which lowercases the extension. The old and
 			// new arrays are read in step, so they must be the same length and in matching order.
 			for (int i = 0; i < rgszMkNewNames.Length; i++)
 			{
 				string item = rgszMkNewNames[i];
-				if (item.EndsWith(".deco"))
+				if (item.EndsWith(".deco", StringComparison.OrdinalIgnoreCase) || item.EndsWith(".l2s", StringComparison.OrdinalIgnoreCase) || item.EndsWith(".nhib", StringComparison.OrdinalIgnoreCase))
 				{
 					ProjectItem projectItem = ORDesignerDirectiveProcessorBase.GetProjectItemByFileName(item, this);
 					String fileName = new FileInfo(rgszMkOldNames[i]).Name;
