@@ -1051,14 +1051,17 @@ namespace LannoTo.ORDesigner
 				if (updateModelForm.ShowDialog() == DialogResult.OK)
 				{
 					// After a successful update, the matching Server Explorer connection node is
-					// refreshed on a background thread so the dialog returns without waiting; a
-					// connection that cannot be found is skipped.
-					new System.Threading.Thread(obj=> 
+					// refreshed here on the UI thread; a connection that cannot be found is skipped,
+					// and a failed refresh is ignored, as the update itself is done.
+					try
 					{ 
 						IVsDataExplorerConnectionManager ecm = Services.IVsDataExplorerConnectionManager;
 						IVsDataExplorerConnection conn=ecm.FindConnection(database.Connection.Provider, database.Connection.EncryptedConnectionString, true);
 						if(conn!=null)conn.ConnectionNode.Refresh();
-					}).Start();
+					}
+					catch (Exception)
+					{
+					}
 				}
 			}
 		}

@@ -42,17 +42,20 @@ namespace LannoTo.ORDesigner {
             // The explorer refresh only runs after the user confirms with OK; cancelling leaves
             // the data explorer untouched.
             if (form.ShowDialog() == DialogResult.OK) {
-                // The refresh runs on a new background thread, so the dialog closes without
+                // The refresh is queued to the UI thread, so the dialog closes without
                 // waiting for it, and any failure inside is not seen by this handler.
-                new System.Threading.Thread(
-                 delegate(object o) {
-                     var dataExplorer = Services.IVsDataExplorerConnectionManager;
-                     // The connection is looked up by its provider and encrypted connection
-                     // string; when nothing matches, no refresh happens.
-                     var conn = dataExplorer.FindConnection(database.Connection.Provider, database.Connection.EncryptedConnectionString, true);
-                     if (conn != null)
-                         conn.ConnectionNode.Refresh();
-                 }).Start();
+                ThreadHelper.Generic.BeginInvoke(
+                 delegate {
+                     try {
+                         var dataExplorer = Services.IVsDataExplorerConnectionManager;
+                         // The connection is looked up by its provider and encrypted connection
+                         // string; when nothing matches, no refresh happens.
+                         var conn = dataExplorer.FindConnection(database.Connection.Provider, database.Connection.EncryptedConnectionString, true);
+                         if (conn != null)
+                             conn.ConnectionNode.Refresh();
+                     } catch (Exception) {
+                     }
+                 });
             }
 		}
 	}
