@@ -21,9 +21,8 @@ namespace LannoTo.VSDesigner.Common
 			{
 				if (defaultInstance == null)
 				{
-					// The flags omit Static, so the member lookup depends on how the reflection
-					// binder treats a null target.
-					BindingFlags bindingFlags = BindingFlags.Public | BindingFlags.InvokeMethod;
+					// The member is a static property, so it is read with a null target.
+					BindingFlags bindingFlags = BindingFlags.Static | BindingFlags.Public | BindingFlags.GetProperty;
 					object source = SourceType.InvokeMember("DefaultInstance", bindingFlags, null, null, null, CultureInfo.CurrentCulture);
 					// The wrapped default instance is cached for the process lifetime.
 					defaultInstance = new SimpleNameService(source);
