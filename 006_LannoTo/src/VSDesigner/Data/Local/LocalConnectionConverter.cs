@@ -14,7 +14,7 @@ namespace LannoTo.VSDesigner.Data.Local
 	/// </summary>
 	internal class LocalConnectionConverter
 	{
-		private const int OLE_E_PROMPTSAVECANCELLED = unchecked((int)0x8004010C);
+		private const int OLE_E_PROMPTSAVECANCELLED = unchecked((int)0x8004000C);
 
 		/// <summary>
 		/// Make the given file path be a child of project.ProjectItems, while also bringing the file
