@@ -12,12 +12,13 @@ namespace LannoTo.VSDesigner.Data.Schema
         private IDBSchemaParameters source;
 
         /// <summary>
-        /// Only keeps the source for GetNameService and Supported. No parameters are added, so the
-        /// indexer finds nothing until entries are added to this list.
+        /// Keeps the source for GetNameService and Supported, and copies its parameters into this list
+        /// so the indexer can find them.
         /// </summary>
         public DBParameters(IDBSchemaParameters source)
         {
             this.source = source;
+            this.AddRange(source.Cast<IDBSchemaParameter>());
         }
 
         #region IDBSchemaParameters Members

@@ -14,7 +14,6 @@ namespace LannoTo.VSDesigner.Data.Schema
         {
             this.source = source;
 
-            // DBParameters does not copy entries from its source, so this collection starts empty.
             this.Parameters = new DBParameters(source.Parameters);
             this.ReturnedColumns = new DBColumns(source.ReturnedColumns);
         }
