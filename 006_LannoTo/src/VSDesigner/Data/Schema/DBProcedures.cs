@@ -40,9 +40,8 @@ namespace LannoTo.VSDesigner.Data.Schema
 
         IDBSchemaProcedure IDBSchemaProcedures.this[IVsDataObjectIdentifier identifier]
         {
-            // Uses operator == on the interface, which compares references. An equal but separate
-            // identifier instance finds no match, and the result is then null.
-            get { return this.Where(o => { return o.Identifier == identifier; }).SingleOrDefault(); }
+            // Compares identifiers through Equals, so an equal but separate identifier instance matches.
+            get { return this.Where(o => { return object.Equals(o.Identifier, identifier); }).SingleOrDefault(); }
         }
 
         IDBSchemaProcedure IDBSchemaProcedures.this[string key]
