@@ -44,8 +44,8 @@ namespace LannoTo.VSDesigner.Data.Schema
 
         IDBSchemaTable IDBSchemaTables.this[IVsDataObjectIdentifier identifier]
         {
-            // Reference comparison through ==, so only the same identifier instance matches.
-            get { return this.Where(o => { return o.Identifier == identifier; }).SingleOrDefault(); }
+            // Value comparison through Equals, so an equal identifier instance also matches.
+            get { return this.Where(o => { return o.Identifier.Equals(identifier); }).SingleOrDefault(); }
         }
 
         IDBSchemaTable IDBSchemaTables.this[string key]
