@@ -240,14 +240,14 @@ namespace LannoTo.VSDesigner.Data.Schema
             get {
                 object value;
                 // A missing property falls back to the column's own IsNullable. A string value
-                // counts as nullable only when it is exactly "N". Any other value is read from the
+                // counts as nullable only when it is exactly "Y". Any other value is read from the
                 // underlying object and must unbox to bool, or the cast throws.
                 column.Properties.TryGetValue("Nullable", out value);
                 if (value == null) {
                     return column.IsNullable;
                 }
                 if (value is string) {
-                    return (((string)value) == "N");
+                    return (((string)value) == "Y");
                 }
                 return ((bool)column.UnderlyingObject.Properties["Nullable"]);
             }
