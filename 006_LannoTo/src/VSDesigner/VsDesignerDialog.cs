@@ -51,8 +51,8 @@ namespace LannoTo.VSDesigner
         {
             get
             {
-                // Goes through the GetService override, which throws if no service provider is
-                // set.
+                // Goes through the GetService override, which falls back to the base lookup if no
+                // service provider is set.
                 return (IDesignerHost) GetService(typeof(IDesignerHost));
             }
         }
@@ -138,8 +138,10 @@ namespace LannoTo.VSDesigner
 
         protected override object GetService(Type serviceType)
         {
-            // Throws NullReferenceException on a dialog built with the parameterless constructor
-            // unless ServiceProvider is set first.
+            // A dialog built with the parameterless constructor uses the base lookup unless
+            // ServiceProvider is set first.
+            if (ServiceProvider == null)
+                return base.GetService(serviceType);
             return ServiceProvider.GetService(serviceType);
         }
         
