@@ -162,6 +162,40 @@ public class JobsTests
     }
 
     [Fact]
+    public void AnUnreadableViewsFileIsKeptBySavingTheModelUntilASubViewIsCreated()
+    {
+        string path = NewModel("l2s");
+        string views = Path.ChangeExtension(path, ".designer.view");
+        File.WriteAllText(views, "<Views><View Name=\"Sales\">");
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            shell.SaveDocument(frame);
+            Assert.Equal("<Views><View Name=\"Sales\">", File.ReadAllText(views));
+
+            IVsPackage package = shell.Packages.Single();
+            Guid slot = typeof(ORDesignerExplorerToolWindow).GUID;
+            Assert.Equal(0, package.CreateTool(ref slot));
+            var explorer = (ORDesignerExplorerToolWindow)((Microsoft.VisualStudio.Shell.Package)package).FindToolWindow(typeof(ORDesignerExplorerToolWindow), 0, false);
+            TreeView tree = explorer.TreeContainer.ObjectModelBrowser;
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "DiagramViews");
+            Exec((IOleCommandTarget)((System.IServiceProvider)explorer).GetService(typeof(IMenuCommandService)), Constants.ExplorerCreateView);
+            Form form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "CreateDiagramViewForm");
+            form.Controls.Find("txtName", true)[0].Text = "Orders";
+            ((CheckedListBox)form.Controls.Find("lstDataClasses", true)[0]).SetItemChecked(0, true);
+            ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+            shell.SaveDocument(frame);
+            Assert.Contains("<View Name=\"Orders\">", File.ReadAllText(views));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void CustomToolPutsTheModelsValidationErrorsInTheErrorList()
     {
         string path = NewModel("deco");
@@ -199,6 +233,30 @@ public class JobsTests
     }
 
     [Fact]
+    public void CustomToolNamesAStoredProceduresMethodAfterItsMethodName()
+    {
+        string path = NewModel("deco");
+        File.WriteAllText(path, Model.Replace(@" Framework=""NHibernate""", "").Replace("</Database>", @"  <Function Name=""dbo.CountCustomers"" Method=""CountCustomers"">
+    <Parameter Name=""kind"" Parameter=""kind"" Type=""System.String"" DbType=""NVarChar(10)"" />
+    <Return Type=""System.Int32"" />
+  </Function>
+</Database>"));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            Assert.True(shell.RunCustomTool(path));
+            string code = File.ReadAllText(Path.Combine(Path.GetDirectoryName(path), "Shop.designer.cs"));
+            Assert.Contains("[System.Data.Linq.Mapping.Function(Name=\"dbo.CountCustomers\")]", code);
+            Assert.Contains(" CountCustomers(", code);
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
     public void CustomToolOnAClosedModelWithCardinalityWritesItsCode()
     {
         string path = NewModel("nhib");
@@ -215,6 +273,36 @@ public class JobsTests
             Assert.True(shell.RunCustomTool(path));
             string folder = Path.GetDirectoryName(path);
             Assert.Contains("<one-to-one name=\"Order\" class=\"Order\"", File.ReadAllText(Path.Combine(folder, "Customer.hbm.xml")));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void ManyToManyAssociationWithAnEmptyLinkTableOpensWithTheClassesAfterIt()
+    {
+        string path = NewModel("nhib");
+        // The association as the designer saves it when no link table column is chosen yet.
+        File.WriteAllText(path, Model.Replace("</Database>", Orders)
+            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
+      <Association Name=""FK_Order_Customer"" Member=""Orders"" Cardinality=""ManyToMany"" Type=""Customer"" OtherKey=""CustomerId"" ThisKey=""Id"" TableName=""CustomerOrders"">
+        <ElementType />
+      </Association>")
+            .Replace(@"DbType=""Int NOT NULL"" />
+    </Type>", @"DbType=""Int NOT NULL"" />
+      <Association Name=""FK_Order_Customer"" Member=""Customer"" Cardinality=""ManyToMany"" Type=""Customer"" IsForeignKey=""true"" ThisKey=""CustomerId"" OtherKey=""Id"" TableName=""CustomerOrders"" />
+    </Type>"));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            DataClass[] classes = ((DataContext)((ORDesignerDocData)frame.DocData).RootElement).Elements.OfType<DataClass>().ToArray();
+            Assert.Equal(new[] { "Customer", "Order" }, classes.Select(c => c.Name));
+            Assert.Equal(new[] { "Id", "CustomerId" }, classes[1].MemberProperty.Select(m => m.Name));
+            Assert.Equal(CardinalityEnum.ManyToMany, classes[0].AssociationsToAllChildren.Single().Cardinality);
         }
         finally
         {
@@ -309,7 +397,13 @@ public class JobsTests
             using (Form dialog = LannoTo.ORDesigner.UI.AssociationEditorDialog.Create(classes[0], classes[1]))
             {
                 dialog.Show();
-                ((DataGridView)dialog.Controls.Find("assocView", true)[0]).Rows[0].Cells[0].Value = "CustomerId";
+                // The key is chosen in the cell's combo box, as the user does, which enables OK.
+                Assert.False(((Button)dialog.AcceptButton).Enabled);
+                DataGridView grid = (DataGridView)dialog.Controls.Find("assocView", true)[0];
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                grid.BeginEdit(false);
+                ((ComboBox)grid.EditingControl).SelectedItem = "CustomerId";
+                grid.EndEdit();
                 ((Button)dialog.AcceptButton).PerformClick();
             }
             // Both classes list the new association's navigation property at once.
@@ -317,6 +411,48 @@ public class JobsTests
             Assert.All(classes, c => Assert.Single(((ElementListCompartment)((CompartmentShape)diagram.FindShape(c)).FindCompartment("DataClassHasAssociation")).Items));
             shell.SaveDocument(frame);
             Assert.Contains(@"Member=""Customer"" Type=""Customer"" IsForeignKey=""true"" ThisKey=""CustomerId"" OtherKey=""Id""", File.ReadAllText(path));
+        }
+        finally
+        {
+            shell.Shutdown();
+        }
+    }
+
+    [Fact]
+    public void AConnectorsParticipatingKeysShowTheKeyPairsWhenTheParentListsMoreKeys()
+    {
+        string path = NewModel("nhib");
+        File.WriteAllText(path, Model.Replace("</Database>", Orders)
+            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
+      <Association Name=""Customer_Order"" Member=""Orders"" Type=""Order"" ThisKey=""Id"" OtherKey=""CustomerId"" />")
+            .Replace(@"DbType=""Int NOT NULL"" />", @"DbType=""Int NOT NULL"" />
+      <Association Name=""Customer_Order"" Member=""Customer"" Type=""Customer"" ThisKey=""CustomerId"" OtherKey=""Id"" IsForeignKey=""true"" />"));
+        VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
+        Assert.True(shell.Start());
+        try
+        {
+            WindowFrame frame = shell.OpenDocument(path);
+            Association association = ((DataContext)((ORDesignerDocData)frame.DocData).RootElement).Elements.OfType<DataClass>().First().AssociationsToAllChildren.Single();
+            // The NHibernate association editor fills the two lists apart, so the parent's side can
+            // list a key that the child's side has no partner for.
+            using (var transaction = association.Store.TransactionManager.BeginTransaction("Keys"))
+            {
+                association.FKSource = "Id,Name";
+                association.FKTarget = "CustomerId";
+                transaction.Commit();
+            }
+            object connector = ((ORDesignerDocView)frame.Pane).CurrentDiagram.FindShape(association);
+            using (PropertyGrid grid = new PropertyGrid { SelectedObject = connector })
+            {
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null)
+                {
+                    root = root.Parent;
+                }
+                GridItem keys = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>())
+                    .Single(i => i.PropertyDescriptor is LannoTo.ORDesigner.UI.ParticipatingKeysPropertyDescriptor);
+                Assert.Equal("Customer.Id -> Order.CustomerId", keys.PropertyDescriptor.Converter.ConvertToString((System.ComponentModel.ITypeDescriptorContext)keys, keys.Value));
+            }
         }
         finally
         {
