@@ -167,11 +167,11 @@ namespace LannoTo.ORDesigner.CodeGenerator
             DataContext dc = null;
             try
             {
-                bool flag;
-                dc = ORDesignerSerializationHelper.LoadObjectModelFromProjectItem(item, muMessages, CodeProvider, out flag);
+                bool loadedFromFile;
+                dc = ORDesignerSerializationHelper.LoadObjectModelFromProjectItem(item, muMessages, CodeProvider, out loadedFromFile);
                 if (dc != null)
                 {
-                    bool flag3 = true;
+                    bool enableChanges = true;
                     try
                     {
                         try
@@ -179,7 +179,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                             // The helper's current EnableChanges value is saved and restored in
                             // the outer finally, so an exception during generation cannot leave
                             // the helper with changes switched off.
-                            flag3 = dc.CodeFileHelper.EnableChanges;
+                            enableChanges = dc.CodeFileHelper.EnableChanges;
                             dc.CodeFileHelper.EnableChanges = false;
                             // The model is loaded into a live store, so every edit made here for
                             // generation (namespaces, assembly name) happens inside this
@@ -194,7 +194,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                                 // helper allowed changes on entry; error reporting is turned off
                                 // around the call so that this pass raises no messages, and
                                 // changes are turned off again before validation and generation.
-                                if (flag3)
+                                if (enableChanges)
                                 {
                                     dc.CodeFileHelper.EnableChanges = true;
                                     dc.CodeFileHelper.EnableErrorReporting = false;
@@ -229,12 +229,12 @@ namespace LannoTo.ORDesigner.CodeGenerator
                     {
                         if (dc.CodeFileHelper != null)
                         {
-                            dc.CodeFileHelper.EnableChanges = flag3;
+                            dc.CodeFileHelper.EnableChanges = enableChanges;
                         }
                         // The flag from the loader marks a model loaded only for this run; that
                         // store and context are disposed here, while a model owned by an open
                         // designer is left alone.
-                        if (flag && (dc.Store != null))
+                        if (loadedFromFile && (dc.Store != null))
                         {
                             dc.Store.Dispose();
                             dc.Dispose();
@@ -259,8 +259,8 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 }
                else if (muMessages.Count > 0)
                 {
-                    string str2 = string.Format(CultureInfo.InvariantCulture, ResourceStrings.Build_OutputWindowErrorText, new object[] { inputFileName });
-                    CodeGenUtils.AddBuildError(str2, string.Format(CultureInfo.InvariantCulture, ResourceStrings.Build_ErrorWindowErrorText, new object[] { inputFileName }), inputFileName, 1);
+                    string outputWindowText = string.Format(CultureInfo.InvariantCulture, ResourceStrings.Build_OutputWindowErrorText, new object[] { inputFileName });
+                    CodeGenUtils.AddBuildError(outputWindowText, string.Format(CultureInfo.InvariantCulture, ResourceStrings.Build_ErrorWindowErrorText, new object[] { inputFileName }), inputFileName, 1);
                 }
                 var icache = Services.IDataClassDesigners as IValidationCache;
                 if (icache != null)
@@ -286,10 +286,10 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 string path = projectItem.get_FileNames(0);
                 FileInfo info = new FileInfo(path);
-                string[] strArray2 = info.Name.ToLower().Split(new char[] { '.' });
-                if (strArray2.Length > 1)
+                string[] nameParts = info.Name.ToLower().Split(new char[] { '.' });
+                if (nameParts.Length > 1)
                 {
-                    switch (strArray2[1])
+                    switch (nameParts[1])
                     {
                         case "code":
                         case "map":
@@ -297,8 +297,8 @@ namespace LannoTo.ORDesigner.CodeGenerator
                             break;
                         case "designer":
                             {
-                                string str5 = strArray2[strArray2.Length - 1];
-                                if ((str5 == "cs") || (str5 == "vb"))
+                                string extension = nameParts[nameParts.Length - 1];
+                                if ((extension == "cs") || (extension == "vb"))
                                 {
                                     list.Add(projectItem);
                                 }
@@ -313,27 +313,27 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 o.Delete();
             });
-            byte[] buffer2 = new byte[0];
-            foreach (IResultFile file3 in codeFiles)
+            byte[] primaryContent = new byte[0];
+            foreach (IResultFile file in codeFiles)
             {
                 // Only the primary file becomes the custom tool's return value; every other file
                 // is written to disk separately. If the primary content is empty, the previous
                 // generated file is returned instead.
-                if (file3.IsPrimary)
+                if (file.IsPrimary)
                 {
-                    if (string.IsNullOrEmpty(file3.FileContent))
+                    if (string.IsNullOrEmpty(file.FileContent))
                     {
-                        buffer2 = FailWithGrace(generatedCodeFile);
+                        primaryContent = FailWithGrace(generatedCodeFile);
                         continue;
                     }
-                    buffer2 = FileUtils.StringToBytes(file3.FileContent, file3.Encoding);
+                    primaryContent = FileUtils.StringToBytes(file.FileContent, file.Encoding);
                     continue;
                 }
                 // dc is not null here, because codeFiles is only set after dc has loaded.
                 if (dc.Framework == LannoTo.CodeGenerator.Framework.NH)
                 {
                     // for hibernate use
-                    if (file3.FileName.EndsWith(".cfg.xml", StringComparison.CurrentCultureIgnoreCase) && !string.IsNullOrEmpty(dc.TargetProjects))
+                    if (file.FileName.EndsWith(".cfg.xml", StringComparison.CurrentCultureIgnoreCase) && !string.IsNullOrEmpty(dc.TargetProjects))
                     {
                         // TargetProjects holds project names separated by colons, for example
                         // "Web:Tests". Names that match no project in the solution (compared
@@ -354,7 +354,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                             Func<string, ProjectItem> findProjectItemFunc;
                             Func<string, ProjectItem> AddFileFromProjectFunc;
 
-                            resultFile = file3;
+                            resultFile = file;
                             projectPathName = project.FullName;
                             // The lambdas capture the foreach variable; each lambda is used inside
                             // its own iteration, so the per-iteration value is the one that is
@@ -372,7 +372,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                         Func<string, ProjectItem> findProjectItemFunc;
                         Func<string, ProjectItem> AddFileFromProjectFunc;
 
-                        resultFile = file3;
+                        resultFile = file;
                         // Without target projects, and for every file that is not .cfg.xml, files
                         // go beside the designer file and are nested under it.
                         projectPathName = parentItem.get_FileNames(0);
@@ -385,7 +385,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 }
                 else
                 {
-                    HandleGeneratedFile(file3, parentItem);
+                    HandleGeneratedFile(file, parentItem);
                 }
             }
             // References are added only after all files are written, and only when the generator
@@ -394,7 +394,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 AddReferenceDLLsToProject(assemblyNeedToProject);
             }
-            return buffer2;
+            return primaryContent;
         }
 
         private string GetGeneratedCodeFile(string inputFileName)
@@ -439,7 +439,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             modifiers[1] = true;
             // The call always reads rglpszRQName[0], so the array must have at least one element.
             object[] args = new object[] { rglpszRQName[0], refactorItems.OldNamespace };
-            object obj2 = typeof(RenamingHelper).InvokeMember(
+            object matched = typeof(RenamingHelper).InvokeMember(
                 "IsRootNamespaceExpression",
                 invokeAttr,
                 null,
@@ -453,7 +453,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             // Both the hierarchy check and the expression check must agree before the rename is
             // treated as a root-namespace rename; otherwise the settings-property check is tried
             // next.
-            if (RenamingHelper.IsRootNamespaceRename(pHier, cRQNames, rglpszRQName, lpszNewName) && ((bool)obj2))
+            if (RenamingHelper.IsRootNamespaceRename(pHier, cRQNames, rglpszRQName, lpszNewName) && ((bool)matched))
             {
                 return RefactorTypeEnum.RootNamespace;
             }
@@ -461,7 +461,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             modifiers[1] = true;
             modifiers[2] = true;
             args = new object[] { rglpszRQName[0], refactorItems.SettingsObject, refactorItems.SettingsProperty };
-            obj2 = typeof(RenamingHelper).InvokeMember(
+            matched = typeof(RenamingHelper).InvokeMember(
                 "GetSettingsPropertyNames",
                 invokeAttr,
                 null,
@@ -471,7 +471,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 CultureInfo.CurrentCulture,
                 null
                 );
-            if ((bool)obj2)
+            if ((bool)matched)
             {
                 refactorItems.SettingsProperty = args[2] as string;
                 // The settings object name comes from parsing the RQName, not from the second out
@@ -526,10 +526,10 @@ namespace LannoTo.ORDesigner.CodeGenerator
                     }
                     else
                     {
-                        ProjectItem item2 = FindSubordinateFile(path, parentItem);
-                        if (item2 != null)
+                        ProjectItem projectItem = FindSubordinateFile(path, parentItem);
+                        if (projectItem != null)
                         {
-                            item2.Delete();
+                            projectItem.Delete();
                         }
                     }
                 }
@@ -604,10 +604,10 @@ namespace LannoTo.ORDesigner.CodeGenerator
                     }
                     else
                     {
-                        var item2 = FindSubordinateFile(path);
-                        if (item2 != null)
+                        var projectItem = FindSubordinateFile(path);
+                        if (projectItem != null)
                         {
-                            item2.Delete();
+                            projectItem.Delete();
                         }
                     }
                 }
@@ -703,18 +703,18 @@ namespace LannoTo.ORDesigner.CodeGenerator
                     // If the designer was not already open, the model opened here is saved and
                     // closed; if it was open, the change stays in the designer for the user to
                     // save.
-                    bool flag = idataClassDesigners.IsDesignerActive(parentRootFile);
-                    if (idataClassDesigners.OpenModel(parentRootFile) is ModelBuilder builder2)
+                    bool designerActive = idataClassDesigners.IsDesignerActive(parentRootFile);
+                    if (idataClassDesigners.OpenModel(parentRootFile) is ModelBuilder builder)
                     {
-                        DataContext objectModel = builder2.ObjectModel as DataContext;
+                        DataContext objectModel = builder.ObjectModel as DataContext;
                         if (objectModel != null)
                         {
                             ChangeInMemory(objectModel, refactorType, refactorItems, lpszNewName);
                         }
-                        if (!flag)
+                        if (!designerActive)
                         {
-                            builder2.Save();
-                            builder2.Close();
+                            builder.Save();
+                            builder.Close();
                         }
                     }
                 }
@@ -742,15 +742,15 @@ namespace LannoTo.ORDesigner.CodeGenerator
 
         private void PatchNamespace(DataContext dc)
         {
-            var item2 = SiteServiceProvider.GetService(typeof(ProjectItem)) as ProjectItem;
-            if (item2 != null)
+            var projectItem = SiteServiceProvider.GetService(typeof(ProjectItem)) as ProjectItem;
+            if (projectItem != null)
             {
-                string b = null;
+                string customToolNamespace = null;
                 try
                 {
                     // Reading CustomToolNamespace can throw on project types without that
                     // property; it is then treated as empty.
-                    b = item2.Properties.Item("CustomToolNamespace").Value as string;
+                    customToolNamespace = projectItem.Properties.Item("CustomToolNamespace").Value as string;
                 }
                 catch (Exception)
                 {
@@ -758,7 +758,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 // An explicit custom tool namespace overrides both namespaces. Otherwise, only
                 // empty namespaces are filled from FileNameSpace, and they stay null when
                 // FileNameSpace is blank.
-                if (StringUtil.EmptyOrSpace(b))
+                if (StringUtil.EmptyOrSpace(customToolNamespace))
                 {
                     if (StringUtil.EmptyOrSpace(dc.ContextNamespace))
                     {
@@ -771,8 +771,8 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 }
                 else
                 {
-                    dc.ContextNamespace = b;
-                    dc.EntityNamespace = b;
+                    dc.ContextNamespace = customToolNamespace;
+                    dc.EntityNamespace = customToolNamespace;
                 }
             }
         }
