@@ -9,6 +9,7 @@ using System.Data;
 using System.ComponentModel.Design;
 using System.Runtime.InteropServices;
 using System.IO;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Modeling.Shell;
@@ -641,17 +642,16 @@ namespace LannoTo.ORDesigner.CodeGenerator
 
         public int OnAddParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParams, uint[] rgszParamIndexes, string[] rgszRQTypeNames, string[] rgszParamNames)
         {
-            // -2147467263 is E_NOTIMPL; every parameter-refactoring callback refuses with it and
-            // attaches a message.
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            // Every parameter-refactoring callback refuses with E_NOTIMPL and attaches a message.
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnBeforeAddParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParams, uint[] rgszParamIndexes, string[] rgszRQTypeNames, string[] rgszParamNames, out Array prgAdditionalCheckoutVSITEMIDs)
         {
             prgAdditionalCheckoutVSITEMIDs = null;
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnBeforeGlobalSymbolRenamed(IVsHierarchy pHier, uint itemid, uint cRQNames, string[] rglpszRQName, string lpszNewName, out Array prgAdditionalCheckoutVSITEMIDs)
@@ -664,21 +664,21 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 return 0;
             }
-            return -2147467263;
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnBeforeRemoveParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParamIndexes, uint[] rgParamIndexes, out Array prgAdditionalCheckoutVSITEMIDs)
         {
             prgAdditionalCheckoutVSITEMIDs = null;
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnBeforeReorderParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParamIndexes, uint[] rgParamIndexes, out Array prgAdditionalCheckoutVSITEMIDs)
         {
             prgAdditionalCheckoutVSITEMIDs = null;
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnGlobalSymbolRenamed(IVsHierarchy pHier, uint itemid, uint cRQNames, string[] rglpszRQName, string lpszNewName)
@@ -730,14 +730,14 @@ namespace LannoTo.ORDesigner.CodeGenerator
 
         public int OnRemoveParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParamIndexes, uint[] rgParamIndexes)
         {
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnReorderParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParamIndexes, uint[] rgParamIndexes)
         {
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         private void PatchNamespace(DataContext dc)
