@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace LannoTo.VSDesigner.Common
@@ -9,15 +10,13 @@ namespace LannoTo.VSDesigner.Common
     /// </summary>
     internal static class DTEUtil
     {
-        private const uint VSITEMID_ROOT = 0xFFFFFFFE;
-
         /// <summary>
         /// The automation project behind a hierarchy, or null when it has none.
         /// </summary>
         internal static EnvDTE.Project GetProject(IVsHierarchy hierarchy)
         {
             object extObject;
-            if (hierarchy == null || hierarchy.GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ExtObject, out extObject) != 0)
+            if (hierarchy == null || hierarchy.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ExtObject, out extObject) != 0)
             {
                 return null;
             }
