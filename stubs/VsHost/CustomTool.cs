@@ -121,7 +121,7 @@ namespace VsHost
         {
             object service = GetService(guidService);
             ppvObject = service == null ? IntPtr.Zero : Marshal.GetIUnknownForObject(service);
-            return service == null ? unchecked((int)0x80004002) : 0;
+            return service == null ? Microsoft.VisualStudio.VSConstants.E_NOINTERFACE : 0;
         }
     }
 }

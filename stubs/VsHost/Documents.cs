@@ -257,7 +257,7 @@ namespace VsHost
         int IVsSolution.GetProjectOfUniqueName(string pszUniqueName, out IVsHierarchy ppHierarchy)
         {
             ppHierarchy = pszUniqueName == Dte.Project.UniqueName ? Dte.Project.Hierarchy : null;
-            return ppHierarchy == null ? unchecked((int)0x80004005) : 0;
+            return ppHierarchy == null ? E_FAIL : 0;
         }
         int IVsSolution.GetUniqueNameOfProject(IVsHierarchy pHierarchy, out string pbstrUniqueName) => throw new NotImplementedException();
         int IVsSolution.GetProperty(int propid, out object pvar) => throw new NotImplementedException();

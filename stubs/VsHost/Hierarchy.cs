@@ -49,7 +49,7 @@ namespace VsHost
         {
             ProjectItem item = items.ElementAtOrDefault((int)itemid - 1);
             pbstrMkDocument = item == null ? null : item.Path;
-            return item == null ? unchecked((int)0x80070057) : 0;
+            return item == null ? Microsoft.VisualStudio.VSConstants.E_INVALIDARG : 0;
         }
 
         int IVsProject.OpenItem(uint itemid, ref Guid rguidLogicalView, IntPtr punkDocDataExisting, out IVsWindowFrame ppWindowFrame) => throw new NotImplementedException();

@@ -58,7 +58,7 @@ namespace VsHost
         int IVsMonitorSelection.GetCurrentElementValue(uint elementid, out object pvarValue)
         {
             pvarValue = elementid == DocumentFrameElement ? activeDocument : null;
-            return pvarValue == null ? unchecked((int)0x80004005) : 0;
+            return pvarValue == null ? E_FAIL : 0;
         }
 
         /// <summary>The project's hierarchy with the active document's item, or its root when no document of the project is active.</summary>

@@ -14,7 +14,7 @@ namespace VsHost
             Guid editorType = pguidEditorType;
             ppEF = editors.Values.Where(e => e.Key == editorType).Select(e => e.Value).FirstOrDefault();
             pbstrPhysicalView = null;
-            return ppEF == null ? unchecked((int)0x80004005) : ppEF.MapLogicalView(ref rguidLogicalView, out pbstrPhysicalView);
+            return ppEF == null ? E_FAIL : ppEF.MapLogicalView(ref rguidLogicalView, out pbstrPhysicalView);
         }
 
         int IVsUIShellOpenDocument.OpenDocumentViaProject(string pszMkDocument, ref Guid rguidLogicalView, out IServiceProvider ppSP, out IVsUIHierarchy ppHier, out uint pitemid, out IVsWindowFrame ppWindowFrame) => throw new NotImplementedException();

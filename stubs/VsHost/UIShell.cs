@@ -86,7 +86,7 @@ namespace VsHost
         {
             if (Window == null || !new System.ComponentModel.Design.CommandID(pguidCmdGroup, (int)nCmdID).Equals(System.ComponentModel.Design.StandardCommands.PropertiesWindow))
             {
-                return unchecked((int)0x80040100);
+                return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
             }
             Window.BeginInvoke((Action)Window.ShowProperties);
             return 0;
@@ -219,7 +219,7 @@ namespace VsHost
         int IVsWindowFrame.GetProperty(int propid, out object pvar)
         {
             pvar = propid == (int)__VSFPROPID.VSFPROPID_DocView ? Pane : null;
-            return pvar == null ? unchecked((int)0x80004005) : 0;
+            return pvar == null ? Microsoft.VisualStudio.VSConstants.E_FAIL : 0;
         }
 
         int IVsWindowFrame.IsVisible() => throw new NotImplementedException();
