@@ -49,13 +49,13 @@ namespace Microsoft.VisualStudio.Shell
         int IOleCommandTarget.QueryStatus(ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
         {
             IOleCommandTarget target = GetService(typeof(System.ComponentModel.Design.IMenuCommandService)) as IOleCommandTarget;
-            return target == null ? unchecked((int)0x80040100) : target.QueryStatus(ref pguidCmdGroup, cCmds, prgCmds, pCmdText);
+            return target == null ? (int)Constants.OLECMDERR_E_NOTSUPPORTED : target.QueryStatus(ref pguidCmdGroup, cCmds, prgCmds, pCmdText);
         }
 
         int IOleCommandTarget.Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
         {
             IOleCommandTarget target = GetService(typeof(System.ComponentModel.Design.IMenuCommandService)) as IOleCommandTarget;
-            return target == null ? unchecked((int)0x80040100) : target.Exec(ref pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
+            return target == null ? (int)Constants.OLECMDERR_E_NOTSUPPORTED : target.Exec(ref pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
         }
 
         public void Dispose()
