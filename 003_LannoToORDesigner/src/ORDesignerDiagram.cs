@@ -167,10 +167,10 @@ namespace LannoTo.ORDesigner
                 // A class dragged from the model tree has its shapes created in one transaction.
                 // It is positioned in a second transaction, once FixUpChildShapes has returned a
                 // shape.
-                object obj2 = e.Data.GetData(typeof(ModelElementTreeNode));
-                if (obj2 != null)
+                object data = e.Data.GetData(typeof(ModelElementTreeNode));
+                if (data != null)
                 {
-                    ModelElementTreeNode node = (ModelElementTreeNode)obj2;
+                    ModelElementTreeNode node = (ModelElementTreeNode)data;
                     DataClass dataClass = (DataClass)node.ModelElement;
                     List<ClassShape> list = new List<ClassShape>();
                     using (Transaction t = this.Store.TransactionManager.BeginTransaction("LoadDiagram", true))
@@ -418,12 +418,12 @@ namespace LannoTo.ORDesigner
 
                 // The explorer title and the toolbox text are inserted here, and
                 // InitWatermarkLinks later searches for the same strings to place the links.
-                string str2 = string.Format(CultureInfo.CurrentUICulture, format, ExplorerLink, LannoTo.ORDesigner.Resources.ResourceStrings.DesignerWatermarkToolboxLink);
+                string watermark = string.Format(CultureInfo.CurrentUICulture, format, ExplorerLink, LannoTo.ORDesigner.Resources.ResourceStrings.DesignerWatermarkToolboxLink);
 
                 // The resource holds the two characters backslash and n. They are turned into real
                 // line breaks.
-                str2 = str2.Replace("\\n", "\n");
-                return str2;
+                watermark = watermark.Replace("\\n", "\n");
+                return watermark;
             }
         }
 
@@ -630,14 +630,14 @@ namespace LannoTo.ORDesigner
                 // The EventArgs property is looked up on the first command's type and reused for
                 // all commands, so every command is assumed to be of that type. If one is not, the
                 // GetValue call throws and the catch answers false.
-                PropertyInfo info2 = list[0].GetType().GetProperty("EventArgs", bindingAttr);
-                if (info2 == null)
+                PropertyInfo eventArgsProperty = list[0].GetType().GetProperty("EventArgs", bindingAttr);
+                if (eventArgsProperty == null)
                 {
                     return false;
                 }
-                foreach (object obj2 in list)
+                foreach (object command in list)
                 {
-                    ElementEventArgs args = info2.GetValue(obj2, null) as ElementEventArgs;
+                    ElementEventArgs args = eventArgsProperty.GetValue(command, null) as ElementEventArgs;
                     // A single command that touches a non-presentation element, or has no element,
                     // means the model changed.
                     if (((args == null) || (args.ModelElement == null)) || !(args.ModelElement is PresentationElement))
