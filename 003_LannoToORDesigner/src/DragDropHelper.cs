@@ -61,7 +61,7 @@ namespace LannoTo.ORDesigner
         /// </summary>
         public static void DoDrop(DSRef rootNode, ORDesignerDiagram ME, DataClass TheClass)
         {
-            StatusBarHelper obj2 = null;
+            StatusBarHelper statusBar = null;
             try
             {
                 DataContext modelElement = ME.ModelElement;
@@ -69,9 +69,9 @@ namespace LannoTo.ORDesigner
                 {
                     IModelBuilder modelger = modelElement.ModelBuilder;
                     ITransaction trans;
-                    obj2 = new StatusBarHelper();
-                    obj2.SetLabel(ResourceStrings.ProgressBar_DragDrop);
-                    obj2.SetProgress(0);
+                    statusBar = new StatusBarHelper();
+                    statusBar.SetLabel(ResourceStrings.ProgressBar_DragDrop);
+                    statusBar.SetProgress(0);
 
                     using (new HourglassHelper())
                     {
@@ -88,9 +88,9 @@ namespace LannoTo.ORDesigner
                                 {
                                     using (trans = modelger.BeginTransaction(ResourceStrings.Trans_DragDropSE))
                                     {
-                                        rootNode.Parse(modelger, TheClass, obj2);
-                                        obj2.SetLabel(ResourceStrings.ProgressBar_UpdatingDiagram);
-                                        obj2.SetProgress(100);
+                                        rootNode.Parse(modelger, TheClass, statusBar);
+                                        statusBar.SetLabel(ResourceStrings.ProgressBar_UpdatingDiagram);
+                                        statusBar.SetProgress(100);
                                         // If Parse throws, Commit is skipped and disposing the
                                         // transaction rolls back every element created so far.
                                         trans.Commit();
@@ -125,12 +125,12 @@ namespace LannoTo.ORDesigner
             {
                 // Runs on success and failure, so the status bar never keeps a half-filled
                 // progress bar.
-                if (obj2 != null)
+                if (statusBar != null)
                 {
-                    obj2.SetProgress(100);
-                    obj2.ClearBar();
-                    obj2.Dispose();
-                    obj2 = null;
+                    statusBar.SetProgress(100);
+                    statusBar.ClearBar();
+                    statusBar.Dispose();
+                    statusBar = null;
                 }
             }
         }
