@@ -596,20 +596,20 @@ namespace LannoTo.ORDesigner
 				{
 					TextBox box = textEditor.EditorControl;
 					string text = box.SelectedText;
-					string text2 = box.Text;
+					string fullText = box.Text;
 					int selectionStart = box.SelectionStart;
 					// The number of characters after the selection; for example, text of 10
 					// characters with selection start 3 and length 4 leaves 3.
-					int num2 = box.Text.Length - box.SelectionLength - box.SelectionStart;
-					string text3 = string.Empty;
-					string text4 = string.Empty;
+					int afterLength = box.Text.Length - box.SelectionLength - box.SelectionStart;
+					string before = string.Empty;
+					string after = string.Empty;
 					// Deleting rebuilds the text from the parts before and after the selection.
 					// With no selection, this removes nothing, unlike Delete key forward deletion.
 					if (selectionStart > 0)
-						text3 = text2.Substring(0, selectionStart);
-					if (num2 > 0)
-						text4 = text2.Substring(box.SelectionStart + box.SelectionLength, num2);
-					box.Text = text3 + text4;
+						before = fullText.Substring(0, selectionStart);
+					if (afterLength > 0)
+						after = fullText.Substring(box.SelectionStart + box.SelectionLength, afterLength);
+					box.Text = before + after;
 					// Puts the caret back where the removed selection began.
 					box.SelectionStart = selectionStart;
 				}
