@@ -46,71 +46,71 @@ namespace LannoTo.VSDesigner.Data.Local
 		/// </summary>
 		private static bool IsSSEInstalledManaged(string instanceName, string sqlRoot)
 		{
-			RegistryKey registryKey = null;
+			RegistryKey sqlKey = null;
 			try
 			{
-				registryKey = Registry.LocalMachine.OpenSubKey(sqlRoot, false);
+				sqlKey = Registry.LocalMachine.OpenSubKey(sqlRoot, false);
 			}
 			catch
 			{
 			}
-			if (registryKey != null)
+			if (sqlKey != null)
 			{
-				RegistryKey registryKey2 = null;
+				RegistryKey nameKey = null;
 				try
 				{
-					registryKey2 = registryKey.OpenSubKey("Instance Names\\SQL", false);
+					nameKey = sqlKey.OpenSubKey("Instance Names\\SQL", false);
 				}
 				catch
 				{
 				}
-				if (registryKey2 == null)
+				if (nameKey == null)
 				{
 					return false;
 				}
-				string text = null;
+				string instanceId = null;
 				try
 				{
 					// The instance name maps to an internal instance key used to find the Setup
 					// subkey.
-					text = registryKey2.GetValue(instanceName) as string;
+					instanceId = nameKey.GetValue(instanceName) as string;
 				}
 				catch
 				{
 				}
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(instanceId))
 				{
 					return false;
 				}
-				RegistryKey registryKey3 = null;
+				RegistryKey setupKey = null;
 				try
 				{
-					registryKey3 = registryKey.OpenSubKey(text + "\\Setup", false);
+					setupKey = sqlKey.OpenSubKey(instanceId + "\\Setup", false);
 				}
 				catch
 				{
 				}
-				if (registryKey3 == null)
+				if (setupKey == null)
 				{
 					return false;
 				}
-				string text2 = null;
-				string text3 = null;
+				string versionText = null;
+				string edition = null;
 				try
 				{
-					text2 = registryKey3.GetValue("Version") as string;
-					text3 = registryKey3.GetValue("Edition") as string;
+					versionText = setupKey.GetValue("Version") as string;
+					edition = setupKey.GetValue("Edition") as string;
 				}
 				catch
 				{
 				}
-				if (string.IsNullOrEmpty(text2))
+				if (string.IsNullOrEmpty(versionText))
 				{
 					return false;
 				}
 				try
 				{
-					Version version = new Version(text2);
+					Version version = new Version(versionText);
 					// Only major version 9 and above count; an unparsable version also yields
 					// false.
 					if (version.Major < 9)
@@ -122,7 +122,7 @@ namespace LannoTo.VSDesigner.Data.Local
 				{
 					return false;
 				}
-				if (string.Equals(text3, "Express Edition", StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(edition, "Express Edition", StringComparison.OrdinalIgnoreCase))
 				{
 					return true;
 				}
@@ -169,79 +169,79 @@ namespace LannoTo.VSDesigner.Data.Local
 
 		private static bool IsSSEInstalledNativeInternal(string instanceName, string sqlRoot, ref UIntPtr sqlKey, ref UIntPtr nameKey, ref UIntPtr setupKey, ref IntPtr stringMem)
 		{
-			int num = 0;
+			int error = 0;
 			try
 			{
 				// 257 is passed as the access mask for every key open.
-				num = NativeMethods.RegOpenKeyEx(NativeMethods.HKEY_LOCAL_MACHINE, sqlRoot, 0, 257, out sqlKey);
+				error = NativeMethods.RegOpenKeyEx(NativeMethods.HKEY_LOCAL_MACHINE, sqlRoot, 0, 257, out sqlKey);
 			}
 			catch
 			{
 			}
-			if (num == 0 && sqlKey != UIntPtr.Zero)
+			if (error == 0 && sqlKey != UIntPtr.Zero)
 			{
 				try
 				{
-					num = NativeMethods.RegOpenKeyEx(sqlKey, "Instance Names\\SQL", 0, 257, out nameKey);
+					error = NativeMethods.RegOpenKeyEx(sqlKey, "Instance Names\\SQL", 0, 257, out nameKey);
 				}
 				catch
 				{
 				}
-				if (num != 0 || nameKey == UIntPtr.Zero)
+				if (error != 0 || nameKey == UIntPtr.Zero)
 				{
 					return false;
 				}
-				string text = null;
+				string instanceId = null;
 				uint lpType = 1u;
 				int lpcbData = 256;
 				// One 256-byte buffer is reused for all three value reads; lpcbData is reset to
 				// 256 before each.
 				stringMem = Marshal.AllocCoTaskMem(256);
-				num = NativeMethods.RegQueryValueEx(nameKey, instanceName, 0u, ref lpType, stringMem, ref lpcbData);
-				if (num == 0 && lpcbData > 0 && lpcbData <= 256)
+				error = NativeMethods.RegQueryValueEx(nameKey, instanceName, 0u, ref lpType, stringMem, ref lpcbData);
+				if (error == 0 && lpcbData > 0 && lpcbData <= 256)
 				{
 					// The byte count includes the terminator, so one is dropped, e.g. 6 bytes give
 					// a 5-character string.
-					text = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
+					instanceId = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
 				}
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(instanceId))
 				{
 					return false;
 				}
 				try
 				{
-					num = NativeMethods.RegOpenKeyEx(sqlKey, text + "\\Setup", 0, 257, out setupKey);
+					error = NativeMethods.RegOpenKeyEx(sqlKey, instanceId + "\\Setup", 0, 257, out setupKey);
 				}
 				catch
 				{
 				}
-				if (num != 0 || setupKey == UIntPtr.Zero)
+				if (error != 0 || setupKey == UIntPtr.Zero)
 				{
 					return false;
 				}
-				string text2 = null;
-				string text3 = null;
+				string versionText = null;
+				string edition = null;
 				try
 				{
 					lpcbData = 256;
 					if (NativeMethods.RegQueryValueEx(setupKey, "Version", 0u, ref lpType, stringMem, ref lpcbData) == 0 && lpcbData > 0 && lpcbData <= 256)
 					{
-						text2 = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
+						versionText = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
 					}
 					lpcbData = 256;
 					if (NativeMethods.RegQueryValueEx(setupKey, "Edition", 0u, ref lpType, stringMem, ref lpcbData) == 0 && lpcbData > 0 && lpcbData <= 256)
 					{
-						text3 = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
+						edition = Marshal.PtrToStringAnsi(stringMem, lpcbData - 1);
 					}
 				}
 				catch
 				{
 				}
-				if (!string.IsNullOrEmpty(text2))
+				if (!string.IsNullOrEmpty(versionText))
 				{
 					try
 					{
-						Version version = new Version(text2);
+						Version version = new Version(versionText);
 						if (version.Major < 9)
 						{
 							return false;
@@ -251,7 +251,7 @@ namespace LannoTo.VSDesigner.Data.Local
 					{
 						return false;
 					}
-					if (string.Equals(text3, "Express Edition", StringComparison.OrdinalIgnoreCase))
+					if (string.Equals(edition, "Express Edition", StringComparison.OrdinalIgnoreCase))
 					{
 						return true;
 					}
