@@ -120,22 +120,22 @@ namespace LannoTo.VSDesigner.Data.Schema
                 this.allTables.Clear();
                 this.allTablesByIdentifier.Clear();
 
-                T z;
+                T table;
                 // System tables go into the lookup maps, so they can still be found by name, but
                 // never into the display list.
-                foreach (IVsDataTable t in this.server.Selector.SelectMappedObjects<IVsDataTable>(new object[] { this.server.DefaultCatalog }, !server.InCachedOperation))
+                foreach (IVsDataTable dataTable in this.server.Selector.SelectMappedObjects<IVsDataTable>(new object[] { this.server.DefaultCatalog }, !server.InCachedOperation))
                 {
-                    z = (T) Activator.CreateInstance(typeof(T), server, t);
-                    this.allTables[z.IdentifierToString(IdentifierFormat.Default)] = z;
-                    this.allTables[z.IdentifierToString(IdentifierFormat.FullyQualified)] = z;
-                    this.allTablesByIdentifier.Add(z.Identifier, z);
-                    if (!t.IsSystemObject)
+                    table = (T) Activator.CreateInstance(typeof(T), server, dataTable);
+                    this.allTables[table.IdentifierToString(IdentifierFormat.Default)] = table;
+                    this.allTables[table.IdentifierToString(IdentifierFormat.FullyQualified)] = table;
+                    this.allTablesByIdentifier.Add(table.Identifier, table);
+                    if (!dataTable.IsSystemObject)
                     {
-                        this.allTablesByDisplayName.Add(z);
+                        this.allTablesByDisplayName.Add(table);
                     }
                 }
 
-                T z2;
+                T view;
                 IList<IVsDataView> views = null;
                 // Views are read only when the provider supports them; tables need no such check.
                 if (this.server.Selector.SupportsType<IVsDataView>())
@@ -145,15 +145,15 @@ namespace LannoTo.VSDesigner.Data.Schema
                 }
                 if (views != null)
                 {
-                    foreach (IVsDataView t2 in views)
+                    foreach (IVsDataView dataView in views)
                     {
-                        z2 = (T) Activator.CreateInstance(typeof(T), server, t2);
-                        this.allTables[z2.IdentifierToString(IdentifierFormat.Default)] = z2;
-                        this.allTables[z2.IdentifierToString(IdentifierFormat.FullyQualified)] = z2;
-                        this.allTablesByIdentifier.Add(z2.Identifier, z2);
-                        if (!t2.IsSystemObject)
+                        view = (T) Activator.CreateInstance(typeof(T), server, dataView);
+                        this.allTables[view.IdentifierToString(IdentifierFormat.Default)] = view;
+                        this.allTables[view.IdentifierToString(IdentifierFormat.FullyQualified)] = view;
+                        this.allTablesByIdentifier.Add(view.Identifier, view);
+                        if (!dataView.IsSystemObject)
                         {
-                            this.allTablesByDisplayName.Add(z2);
+                            this.allTablesByDisplayName.Add(view);
                         }
                     }
                 }
