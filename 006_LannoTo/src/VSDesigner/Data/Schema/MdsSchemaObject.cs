@@ -71,26 +71,26 @@ namespace LannoTo.VSDesigner.Data.Schema
 				{
 					// Only the last two identifier parts are kept, e.g. database, schema and table
 					// become schema and table.
-					object[] array = Identifier.ToArray();
-					int num = array.Length;
-					object[] array2;
-					if (num >= 2)
+					object[] parts = Identifier.ToArray();
+					int count = parts.Length;
+					object[] shortParts;
+					if (count >= 2)
 					{
-						array2 = new object[2]
+						shortParts = new object[2]
 						{
-							array[num - 2],
-							array[num - 1]
+							parts[count - 2],
+							parts[count - 1]
 						};
 					}
 					else
 					{
-						if (num != 1)
+						if (count != 1)
 						{
 							throw new InternalException("Identifier must have at least one part");
 						}
-						array2 = new object[1]
+						shortParts = new object[1]
 						{
-							array[0]
+							parts[0]
 						};
 					}
 					// The converter comes from the connection's service provider so quoting
@@ -100,7 +100,7 @@ namespace LannoTo.VSDesigner.Data.Schema
 					{
 						throw new InternalException("Cannot get identifier converter");
 					}
-					quotedShortName = vsDataObjectIdentifierConverter.ConvertToString(mdsObject.UnderlyingObject.Type.Name, array2, DataObjectIdentifierFormat.WithQuotes);
+					quotedShortName = vsDataObjectIdentifierConverter.ConvertToString(mdsObject.UnderlyingObject.Type.Name, shortParts, DataObjectIdentifierFormat.WithQuotes);
 					// The fixup runs after quoting, so it must handle a trailing "]" as well as a
 					// bare suffix.
 					quotedShortName = SQLOLEDB_Fixup(server.ConfigurationContext.InitialConnectionString, quotedShortName);
@@ -124,20 +124,20 @@ namespace LannoTo.VSDesigner.Data.Schema
 			{
 				if (shortName == null)
 				{
-					object[] array = Identifier.ToArray();
-					int num = array.Length;
-					if (num >= 2)
+					object[] parts = Identifier.ToArray();
+					int count = parts.Length;
+					if (count >= 2)
 					{
 						// Parts are joined unquoted, e.g. "dbo" and "Orders" give "dbo.Orders".
-						shortName = array[num - 2].ToString() + "." + array[num - 1].ToString();
+						shortName = parts[count - 2].ToString() + "." + parts[count - 1].ToString();
 					}
 					else
 					{
-						if (num != 1)
+						if (count != 1)
 						{
 							throw new InternalException("Identifier must have at least one part");
 						}
-						shortName = array[0].ToString();
+						shortName = parts[0].ToString();
 					}
 					shortName = SQLOLEDB_Fixup(server.ConfigurationContext.InitialConnectionString, shortName);
 				}
@@ -176,8 +176,8 @@ namespace LannoTo.VSDesigner.Data.Schema
 			}
 			// Both branches produce the same text, so the format argument has no effect on the
 			// result.
-			string text = ((format != IdentifierFormat.FullyQualified) ? ((object)identifier).ToString() : ((object)identifier).ToString());
-			return SQLOLEDB_Fixup(connectionString, text);
+			string name = ((format != IdentifierFormat.FullyQualified) ? identifier.ToString() : identifier.ToString());
+			return SQLOLEDB_Fixup(connectionString, name);
 		}
 
 		/// <summary>
@@ -186,28 +186,28 @@ namespace LannoTo.VSDesigner.Data.Schema
 		/// </summary>
 		public static string SQLOLEDB_Fixup(ConnectionString connectionString, string originalName)
 		{
-			string text = originalName;
+			string name = originalName;
 			if (StringUtil.EqualValue(connectionString.ProviderName, ManagedProviderNames.OleDb))
 			{
-				string text2 = connectionString["provider"] as string;
-				if (StringUtil.Empty(text2) || !text2.ToUpper(CultureInfo.InvariantCulture).StartsWith(KnownOleDbProviderNames.SQL_OLEDB))
+				string provider = connectionString["provider"] as string;
+				if (StringUtil.Empty(provider) || !provider.ToUpper(CultureInfo.InvariantCulture).StartsWith(KnownOleDbProviderNames.SQL_OLEDB))
 				{
-					return text;
+					return name;
 				}
 				// A quoted name such as "[Orders;0]" loses the two characters before the bracket,
 				// giving "[Orders]".
-				if (StringUtil.NotEmpty(text) && text.EndsWith(";0]"))
+				if (StringUtil.NotEmpty(name) && name.EndsWith(";0]"))
 				{
-					return text.Remove(text.Length - 3, 2);
+					return name.Remove(name.Length - 3, 2);
 				}
 				// An unquoted name such as "Orders;0" loses its last two characters, giving
 				// "Orders".
-				if (StringUtil.NotEmpty(text) && text.EndsWith(";0"))
+				if (StringUtil.NotEmpty(name) && name.EndsWith(";0"))
 				{
-					text = text.Substring(0, text.Length - 2);
+					name = name.Substring(0, name.Length - 2);
 				}
 			}
-			return text;
+			return name;
 		}
 	}
 	internal class MdsSchemaTable<C> : MdsSchemaObject, IDBSchemaTable, IDBSchemaObject, INamedObject where C : IDBSchemaColumn
