@@ -563,24 +563,24 @@ namespace LannoTo.VSDesigner.Data.Schema
                 // The last two dot-separated parts are taken as schema and name. For example,
                 // "cat.dbo.GetOrders" searches schema "dbo" for name "GetOrders". Names that
                 // themselves contain dots are split wrongly.
-                string[] text = key.Split(new char[]
+                string[] parts = key.Split(new char[]
 				{
 					'.'
 				}, StringSplitOptions.RemoveEmptyEntries);
                 P p = default(P);
-                if (text.Length > 1)
+                if (parts.Length > 1)
                 {
-                    p = FindByNameOrSchema(text[text.Length - 2], text[text.Length - 1], key);
+                    p = FindByNameOrSchema(parts[parts.Length - 2], parts[parts.Length - 1], key);
                 }
-                else if (text.Length == 1)
+                else if (parts.Length == 1)
                 {
-                    p = FindByNameOrSchema(null, text[0], key);
+                    p = FindByNameOrSchema(null, parts[0], key);
                 }
                 // A cached null entry from an earlier miss is returned as null through the
                 // ContainsKey hit above. A failed key is never queried again.
                 if (p != null)
                 {
-                    return (IDBSchemaProcedure)((object)p);
+                    return p;
                 }
                 // Targeted search is tried first, and full enumeration follows only when the
                 // collection is still Supported.
@@ -603,7 +603,7 @@ namespace LannoTo.VSDesigner.Data.Schema
                             {
                                 p = allProceduresByIdentifier[identifier];
                                 allProcedures.Add(key, p);
-                                return (IDBSchemaProcedure)((object)p);
+                                return p;
                             }
                         }
                     }
@@ -632,19 +632,19 @@ namespace LannoTo.VSDesigner.Data.Schema
                 // returned without any query.
                 if (!enumeratedEverything)
                 {
-                    object[] text = identifier.ToArray();
+                    object[] parts = identifier.ToArray();
                     P wrapper = default(P);
-                    if (text.Length > 1)
+                    if (parts.Length > 1)
                     {
-                        wrapper = FindByNameOrSchema(text[text.Length - 2].ToString(), text[text.Length - 1].ToString(), identifier);
+                        wrapper = FindByNameOrSchema(parts[parts.Length - 2].ToString(), parts[parts.Length - 1].ToString(), identifier);
                     }
-                    else if (text.Length == 1)
+                    else if (parts.Length == 1)
                     {
-                        wrapper = FindByNameOrSchema(null, text[0].ToString(), identifier);
+                        wrapper = FindByNameOrSchema(null, parts[0].ToString(), identifier);
                     }
                     if (wrapper != null)
                     {
-                        return (IDBSchemaProcedure)((object)wrapper);
+                        return wrapper;
                     }
                     if (Supported)
                     {
