@@ -159,14 +159,14 @@ namespace LannoTo.ORDesigner.UI {
                 var converter = Provider.GetConverter(type);
                 // GetValuesInternal is cached, so calling it twice costs only one GetValues, as
                 // long as the provider stays the same between the calls.
-                var val = new System.Collections.Generic.List<string>(GetValuesInternal(context).Length);
-                var objArray2 = GetValuesInternal(context);
-                foreach (var o in objArray2) {
+                var names = new System.Collections.Generic.List<string>(GetValuesInternal(context).Length);
+                var values = GetValuesInternal(context);
+                foreach (var o in values) {
                     // The names come from the language's own converter, so one value can display
                     // differently for each language the provider serves.
-                    val.Add(converter.ConvertToString(o));
+                    names.Add(converter.ConvertToString(o));
                 }
-                return val.ToArray();
+                return names.ToArray();
             }
             // Without a provider the names fall back to plain ToString. A null value in the list
             // would throw here.
@@ -174,12 +174,12 @@ namespace LannoTo.ORDesigner.UI {
         }
 
         internal string[] GetNamesFromTypeConverterNoProvider(ITypeDescriptorContext context) {
-            var val = new System.Collections.Generic.List<string>(GetValuesInternal(context).Length);
-            var objArray2 = GetValuesInternal(context);
-            foreach (var o in objArray2) {
-                val.Add(o.ToString());
+            var names = new System.Collections.Generic.List<string>(GetValuesInternal(context).Length);
+            var values = GetValuesInternal(context);
+            foreach (var o in values) {
+                names.Add(o.ToString());
             }
-            return val.ToArray();
+            return names.ToArray();
         }
 
         internal string[] GetNamesInternal(ITypeDescriptorContext context) {
