@@ -24,22 +24,22 @@ namespace LannoTo.ORDesigner.Extensibility
                 Node node = GlobalExtensibility.FileExts[extension];
                 if (node == null) return null;
 
-                string code3 = null;
+                string generatorId = null;
                 if (node.Properties.ContainsKey("DefaultCodeGenerator"))
                 {
-                    code3 = node.Properties["DefaultCodeGenerator"];
+                    generatorId = node.Properties["DefaultCodeGenerator"];
                 }
-                // When the property is absent, code3 stays null, and only an empty GUID result
+                // When the property is absent, generatorId stays null, and only an empty GUID result
                 // ends the lookup here.
-                Guid guid = RegistryUtils.GetGuid(code3);
+                Guid guid = RegistryUtils.GetGuid(generatorId);
                 if (RegistryUtils.IsEmptyGuid(guid)) return null;
 
-                Node node2 = GlobalExtensibility.CodeGen[guid];
-                if (node2 == null) return null;
+                Node generatorNode = GlobalExtensibility.CodeGen[guid];
+                if (generatorNode == null) return null;
 
                 LannoTo.ORDesigner.CodeGenerator.ServiceProvider oLEServiceProvider = Services.OLEServiceProvider;
 
-                object service = node2.GetService(oLEServiceProvider);
+                object service = generatorNode.GetService(oLEServiceProvider);
                 generator = service as IORDesignerCodeGenerator;
 
             }
