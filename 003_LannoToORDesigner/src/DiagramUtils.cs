@@ -69,9 +69,9 @@ namespace LannoTo.ORDesigner
             {
                 // Takes the first presentation that sits on a diagram; a shape on a diagram of
                 // another type yields null.
-                return (from element2 in Microsoft.VisualStudio.Modeling.Diagrams.PresentationViewsSubject.GetPresentation(element).Cast<ShapeElement>()
-                        where element2.Diagram != null
-                       select (element2.Diagram as ORDesignerDiagram)).FirstOrDefault();  
+                return (from shape in Microsoft.VisualStudio.Modeling.Diagrams.PresentationViewsSubject.GetPresentation(element).Cast<ShapeElement>()
+                        where shape.Diagram != null
+                       select (shape.Diagram as ORDesignerDiagram)).FirstOrDefault();  
                         
             }
             return null;
