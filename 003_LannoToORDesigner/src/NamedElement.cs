@@ -183,10 +183,10 @@ namespace LannoTo.ORDesigner
                 // The second argument marks this transaction as non-serializing, and the
                 // transaction name includes the element name, e.g. "CreateCustomerDocument" for an
                 // element named Customer.
-                using (Microsoft.VisualStudio.Modeling.Transaction t1 = Store.TransactionManager.BeginTransaction(string.Format("Create{0}Document", Name), false))
+                using (Microsoft.VisualStudio.Modeling.Transaction transaction = Store.TransactionManager.BeginTransaction(string.Format("Create{0}Document", Name), false))
                 {
                     this.Document = new Document(Store);
-                    t1.Commit();
+                    transaction.Commit();
                     documentCreating = false;
                 }
             }
