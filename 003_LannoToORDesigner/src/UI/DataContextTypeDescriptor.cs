@@ -56,8 +56,8 @@ namespace LannoTo.ORDesigner.UI
                                          CategoryResourceAttribute attri = new CategoryResourceAttribute(DslResources.PropertyCategory_HibernateConfig,
                                                      typeof(ORDesignerDomainModel), "LannoTo.ORDesigner.Properties.DslResources");
                                          attris.Add(attri);
-                                      PropertyDescriptorProxy p2 = new PropertyDescriptorProxy(p,attris.ToArray());
-                                         baseCollection.Add(p2);
+                                      PropertyDescriptorProxy proxy = new PropertyDescriptorProxy(p,attris.ToArray());
+                                         baseCollection.Add(proxy);
                                      }
                     );
                 //多目标
