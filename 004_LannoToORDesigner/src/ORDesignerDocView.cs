@@ -364,7 +364,7 @@ namespace LannoTo.ORDesigner
             // All returns true for an empty selection, so the help keyword is also added when
             // nothing is selected.
             bool isSelectedAllRelatedMethods =
-                SelectedElements.Cast<object>().All(obj2 => obj2 is RelatedMethod);
+                SelectedElements.Cast<object>().All(element => element is RelatedMethod);
             if (isSelectedAllRelatedMethods)
             {
                 // The flag ensures the context attribute is added and removed only once each, as
