@@ -101,10 +101,10 @@ namespace LannoTo.ORDesigner.UI
                     }
                     if (item.ProjectItems != null)
                     {
-                        foreach (object obj2 in item.ProjectItems)
+                        foreach (object child in item.ProjectItems)
                         {
-                            EnvDTE.ProjectItem item2 = (EnvDTE.ProjectItem)obj2;
-                            stack.Push(item2);
+                            EnvDTE.ProjectItem childItem = (EnvDTE.ProjectItem)child;
+                            stack.Push(childItem);
                         }
                     }
                 }
