@@ -65,12 +65,10 @@ namespace LannoTo.ORDesigner.UI {
                 // Any existing context property displays as true and a missing one (null) as
                 // false, matching the Boolean the user picks.
                 if (value is DataContextProperty) {
-                    bool val2 = true;
-                    return val2.ToString();
+                    return true.ToString();
                 }
                 if (value == null && destinationType == typeof(string)) {
-                    bool val2 = false;
-                    return val2.ToString();
+                    return false.ToString();
                 }
                 return base.ConvertTo(context, culture, value, destinationType);
             }
