@@ -67,7 +67,7 @@ namespace LannoTo.ORDesigner
                 DataContext modelElement = ME.ModelElement;
                 if ((rootNode != null) && (modelElement != null))
                 {
-                    IModelBuilder modelger = modelElement.ModelBuilder;
+                    IModelBuilder modelBuilder = modelElement.ModelBuilder;
                     ITransaction trans;
                     statusBar = new StatusBarHelper();
                     statusBar.SetLabel(ResourceStrings.ProgressBar_DragDrop);
@@ -86,9 +86,9 @@ namespace LannoTo.ORDesigner
                                 ME.SelectionHelper.Listening = false;
                                 try
                                 {
-                                    using (trans = modelger.BeginTransaction(ResourceStrings.Trans_DragDropSE))
+                                    using (trans = modelBuilder.BeginTransaction(ResourceStrings.Trans_DragDropSE))
                                     {
-                                        rootNode.Parse(modelger, TheClass, statusBar);
+                                        rootNode.Parse(modelBuilder, TheClass, statusBar);
                                         statusBar.SetLabel(ResourceStrings.ProgressBar_UpdatingDiagram);
                                         statusBar.SetProgress(100);
                                         // If Parse throws, Commit is skipped and disposing the
