@@ -207,7 +207,7 @@ namespace LannoTo.VSDesigner.Data.Local
 		{
 			try
 			{
-				ConnectionString c1 = ConnectionStringConverter.ToDesignTime(project, cs);
+				ConnectionString designTimeCS = ConnectionStringConverter.ToDesignTime(project, cs);
 				// The design-time form is computed before any check because every lookup below
 				// compares against Server Explorer connections in that form.
 				if (!LocalDataSystem.LocalDataSettings.IsLocalDataEnabled(project))
@@ -222,7 +222,7 @@ namespace LannoTo.VSDesigner.Data.Local
 				// already but not exist in the projects collection of connection
 				// strings!
 				VsConnectionManager vsConnMgr = new VsConnectionManager(serviceProvider);
-				int index = FindSEConnection(vsConnMgr, c1);
+				int index = FindSEConnection(vsConnMgr, designTimeCS);
 				// Only connections already in Server Explorer carry the flag that records a past
 				// prompt, so any other connection is left as it is.
 				if (index < 0)
@@ -239,7 +239,7 @@ namespace LannoTo.VSDesigner.Data.Local
 					return null;
 				}
 
-				string localDataFilePath = LocalDataUtil.GetLocalDbFilePath(serviceProvider, c1);
+				string localDataFilePath = LocalDataUtil.GetLocalDbFilePath(serviceProvider, designTimeCS);
 				// files on a mobile device are not converted.
 				if (LocalDataUtil.IsSqlMobileConnectionString(cs) &&
 					localDataFilePath.StartsWith("Mobile Device", StringComparison.InvariantCultureIgnoreCase))
@@ -324,7 +324,7 @@ namespace LannoTo.VSDesigner.Data.Local
 						new string[] { localDataFilePath });
 				}
 
-				EnvDTE.ProjectItem pi1 = null;
+				EnvDTE.ProjectItem fileItem = null;
 				try
 				{
 					// These listener switches are turned off only for the add and turned back on
@@ -338,7 +338,7 @@ namespace LannoTo.VSDesigner.Data.Local
 						targetProjectItemCollection = LocalDataUtil.GetDefaultCollectionForLocalDataFile(project);
 					}
 
-					pi1 = BringFileIntoProject(serviceProvider, project, targetProjectItemCollection, localDataFilePath, entryPoint);
+					fileItem = BringFileIntoProject(serviceProvider, project, targetProjectItemCollection, localDataFilePath, entryPoint);
 				}
 				finally
 				{
@@ -346,25 +346,25 @@ namespace LannoTo.VSDesigner.Data.Local
 					LocalDataSystem.LocalDataListener.AddConnectionToServerExplorer = true;
 				}
 
-				if (pi1 == null)
+				if (fileItem == null)
 				{
 					throw new Exception(SR.GetString(SR.LocalData_ErrorAddingFile, SR.GetString(SR.ERR_INTERNAL)));
 				}
 
 				// The connection is rewritten to the path the project reports for the added item,
 				// which may differ from the requested target.
-				string newPath = (string)pi1.Properties.Item("FullPath").Value;
+				string newPath = (string)fileItem.Properties.Item("FullPath").Value;
 
 				LocalDataSystem.LocalDataConnectionManager.OnLocalDataFileRemoved(project, localDataFilePath);
 				ConnectionString currentCS_RT = LocalDataUtil.RenameLocalDataFileInConnectionString(project, cs, newPath);
-				c1 = ConnectionStringConverter.ToDesignTime(project, currentCS_RT);
+				designTimeCS = ConnectionStringConverter.ToDesignTime(project, currentCS_RT);
 				// A Server Explorer entry is added only when none is equivalent to the rewritten
 				// connection, which avoids duplicates.
-				if (FindSEConnection(vsConnMgr, c1) == -1)
+				if (FindSEConnection(vsConnMgr, designTimeCS) == -1)
 				{
 					// we still want to add it, just stop referring to/listening to the
 					// connection string.
-					vsConnMgr.AddConnection(Path.GetFileName(localDataFilePath), c1.ToFullString(), c1.ProviderName, true);
+					vsConnMgr.AddConnection(Path.GetFileName(localDataFilePath), designTimeCS.ToFullString(), designTimeCS.ProviderName, true);
 				}
 				return ConnectionStringConverter.ToRunTime(project, currentCS_RT);
 			}
