@@ -414,18 +414,18 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 return null;
             }
-            ProjectItem item2 = null;
+            ProjectItem parentItem = null;
             if (item.Collection.Parent != null)
             {
-                item2 = item.Collection.Parent as ProjectItem;
+                parentItem = item.Collection.Parent as ProjectItem;
                 // Only a parent item whose name ends with ".deco" counts as a designer root; a
                 // renamed symbol in any other file produces null, so the rename is ignored.
-                if ((item2 != null) && !item2.Name.EndsWith(".deco", StringComparison.OrdinalIgnoreCase))
+                if ((parentItem != null) && !parentItem.Name.EndsWith(".deco", StringComparison.OrdinalIgnoreCase))
                 {
-                    item2 = null;
+                    parentItem = null;
                 }
             }
-            return item2;
+            return parentItem;
         }
 
         private static RefactorTypeEnum GetRefactorType(IVsHierarchy pHier, uint cRQNames, string[] rglpszRQName, string lpszNewName, out RefactorItems refactorItems)
