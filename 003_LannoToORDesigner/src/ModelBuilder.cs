@@ -111,7 +111,7 @@ namespace LannoTo.ORDesigner
 
         public void Close()
         {
-            ((IDisposable)this).Dispose();
+            Dispose();
         }
 
         public void Dispose()

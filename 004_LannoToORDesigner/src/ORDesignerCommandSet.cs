@@ -271,7 +271,7 @@ namespace LannoTo.ORDesigner
 				finally
 				{
 					if (transaction != null)
-						((IDisposable)transaction).Dispose();
+						transaction.Dispose();
 				}
 			}
 			else if (((MenuCommand)sender).CommandID == Constants.CommandMoveDown)
@@ -296,7 +296,7 @@ namespace LannoTo.ORDesigner
 				finally
 				{
 					if (transaction != null)
-						((IDisposable)transaction).Dispose();
+						transaction.Dispose();
 				}
 			}
 			else if (((MenuCommand)sender).CommandID == Constants.CommandTest)

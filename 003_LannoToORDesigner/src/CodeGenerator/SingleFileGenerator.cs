@@ -216,7 +216,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                             {
                                 if (transaction != null)
                                 {
-                                    ((IDisposable)transaction).Dispose();
+                                    transaction.Dispose();
                                 }
                             }
                         }
