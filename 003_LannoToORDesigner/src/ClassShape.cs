@@ -230,10 +230,10 @@ namespace LannoTo.ORDesigner
                 mappingArray = Style.CompartmentMapping;
                 compartmentMappings.Add(typeof(DataClass), mappingArray);
             }
-            CompartmentMapping[] mapArray2;
-            if (compartmentMappings.TryGetValue(melType, out mapArray2))
+            CompartmentMapping[] mappings;
+            if (compartmentMappings.TryGetValue(melType, out mappings))
             {
-                return mapArray2;
+                return mappings;
             }
             return new CompartmentMapping[0];
         }
