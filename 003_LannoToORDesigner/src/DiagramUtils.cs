@@ -47,10 +47,10 @@ namespace LannoTo.ORDesigner
         {
             if ((diagram != null) && (diagram is ORDesignerDiagram))
             {
-                ORDesignerDiagram diagram2 = diagram as ORDesignerDiagram;
-                if ((diagram2.SelectionManager != null) && (diagram2.SelectionManager.MainDiagramClientView != null))
+                ORDesignerDiagram orDesignerDiagram = diagram as ORDesignerDiagram;
+                if ((orDesignerDiagram.SelectionManager != null) && (orDesignerDiagram.SelectionManager.MainDiagramClientView != null))
                 {
-                    diagram2.SelectionManager.MainDiagramClientView.EnsureVisible(elements);
+                    orDesignerDiagram.SelectionManager.MainDiagramClientView.EnsureVisible(elements);
                 }
             }
         }
