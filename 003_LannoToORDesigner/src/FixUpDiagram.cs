@@ -98,17 +98,17 @@ namespace LannoTo.ORDesigner
                 if (sourceShape != null && targetShape != null)
                 {
                     ShapeElement shape = sourceShape.ParentShape;
-                    ShapeElement shape2 = targetShape.ParentShape;
+                    ShapeElement targetParent = targetShape.ParentShape;
                     // Walks up from the source's parent until it reaches an ancestor shared with
                     // the target's parent chain, which is the closest common container.
-                    while ((shape != shape2) && (shape != null))
+                    while ((shape != targetParent) && (shape != null))
                     {
-                        ShapeElement shape3 = shape2;
-                        while (shape != shape3 && shape3 != null)
+                        ShapeElement ancestor = targetParent;
+                        while (shape != ancestor && ancestor != null)
                         {
-                            shape3 = shape3.ParentShape;
+                            ancestor = ancestor.ParentShape;
                         }
-                        if (shape == shape3)
+                        if (shape == ancestor)
                         {
                             break;
                         }
