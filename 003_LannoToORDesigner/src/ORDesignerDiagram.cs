@@ -200,11 +200,11 @@ namespace LannoTo.ORDesigner
                     }
                     using (Transaction transaction2 = DiagramUtils.CurrentDiagram.Store.TransactionManager.BeginTransaction("LoadDiagram", true))
                     {
-                        foreach (ClassShape shape2 in list)
+                        foreach (ClassShape classShape in list)
                         {
                             // Only the class shape is placed at the drop point. Its connectors are
                             // left wherever the fixup put them.
-                            shape2.Location = e.MousePosition;
+                            classShape.Location = e.MousePosition;
                         }
                         if (transaction2.IsActive)
                         {
@@ -376,10 +376,10 @@ namespace LannoTo.ORDesigner
                 // An empty tool-window id, or a missing UI service, does nothing.
                 if (linkData != Guid.Empty)
                 {
-                    System.Windows.Forms.Design.IUIService service3 = Services.IUIService;
-                    if (service3 != null)
+                    System.Windows.Forms.Design.IUIService uiService = Services.IUIService;
+                    if (uiService != null)
                     {
-                        service3.ShowToolWindow(linkData);
+                        uiService.ShowToolWindow(linkData);
                     }
                 }
             }
