@@ -739,10 +739,10 @@ namespace LannoTo.ORDesigner
 			{
 				try
 				{
-					Version version2 = new Version(attribute);
-					if (version2 != version)
+					Version fileVersion = new Version(attribute);
+					if (fileVersion != version)
 					{
-						ORDesignerSerializationBehaviorSerializationMessages.VersionMismatch(serializationContext, reader, version, version2);
+						ORDesignerSerializationBehaviorSerializationMessages.VersionMismatch(serializationContext, reader, version, fileVersion);
 					}
 				}
 				catch (ArgumentException)
