@@ -141,12 +141,12 @@ namespace LannoTo.ORDesigner.Translator {
 			// Inheritance runs in its own pass after every table class exists, so FindDataClass
 			// can locate each base class; subtypes are added to typeCache here, which the
 			// association pass relies on.
-			foreach (LannoTo.CodeGenerator.ObjectModel.Table table2 in database.Tables) {
-				if ((table2.Type != null) && (table2.Type.SubTypes.Count > 0)) {
-					ObjectModel.IDataClass baseClass = TranslatorUtils.FindDataClass(this.dataContext, table2.Type.Name);
+			foreach (LannoTo.CodeGenerator.ObjectModel.Table table in database.Tables) {
+				if ((table.Type != null) && (table.Type.SubTypes.Count > 0)) {
+					ObjectModel.IDataClass baseClass = TranslatorUtils.FindDataClass(this.dataContext, table.Type.Name);
 					if (baseClass != null) {
-						baseClass.DiscriminatorValue(TranslatorUtils.DenullifyString(table2.Type.InheritanceCode));
-						this.ConvertDBMLInheritance(table2.Type, baseClass);
+						baseClass.DiscriminatorValue(TranslatorUtils.DenullifyString(table.Type.InheritanceCode));
+						this.ConvertDBMLInheritance(table.Type, baseClass);
 					}
 				}
 			}
@@ -155,27 +155,27 @@ namespace LannoTo.ORDesigner.Translator {
 			foreach (LannoTo.CodeGenerator.ObjectModel.Function function in database.Functions) {
 				this.ConvertDBMLFunction(function);
 			}
-			foreach (LannoTo.CodeGenerator.ObjectModel.Table table3 in database.Tables) {
-				if (table3.Type != null) {
-					ObjectModel.IDataClass dataClass = TranslatorUtils.FindDataClass(this.dataContext, table3.Type.Name);
+			foreach (LannoTo.CodeGenerator.ObjectModel.Table table in database.Tables) {
+				if (table.Type != null) {
+					ObjectModel.IDataClass dataClass = TranslatorUtils.FindDataClass(this.dataContext, table.Type.Name);
 					if (dataClass != null) {
-						if (table3.InsertFunction != null) {
-							this.ConvertDBMLDefaultMethod(table3.InsertFunction, dataClass, RelatedMethodType.InsertMethod);
+						if (table.InsertFunction != null) {
+							this.ConvertDBMLDefaultMethod(table.InsertFunction, dataClass, RelatedMethodType.InsertMethod);
 						}
-						if (table3.UpdateFunction != null) {
-							this.ConvertDBMLDefaultMethod(table3.UpdateFunction, dataClass, RelatedMethodType.UpdateMethod);
+						if (table.UpdateFunction != null) {
+							this.ConvertDBMLDefaultMethod(table.UpdateFunction, dataClass, RelatedMethodType.UpdateMethod);
 						}
-						if (table3.DeleteFunction != null) {
-							this.ConvertDBMLDefaultMethod(table3.DeleteFunction, dataClass, RelatedMethodType.DeleteMethod);
+						if (table.DeleteFunction != null) {
+							this.ConvertDBMLDefaultMethod(table.DeleteFunction, dataClass, RelatedMethodType.DeleteMethod);
 						}
 					}
 				}
 			}
 			// Associations are converted last: both ends must already be in typeCache and the
 			// model, including subclasses created during the inheritance pass.
-			foreach (LannoTo.CodeGenerator.ObjectModel.Table table4 in database.Tables) {
-				if (table4.Type != null) {
-					this.ConvertDBMLAssociations(table4.Type);
+			foreach (LannoTo.CodeGenerator.ObjectModel.Table table in database.Tables) {
+				if (table.Type != null) {
+					this.ConvertDBMLAssociations(table.Type);
 				}
 			}
 			return this.dataContext;
