@@ -240,29 +240,29 @@ namespace LannoTo.ORDesigner.UI {
                     oldProperties.Add(DeleteMethod);
                 }
 
-                Attribute[] atts2 = new Attribute[] {
+                Attribute[] layoutAttributes = new Attribute[] {
 					new TypeConverterAttribute(typeof(Int32Converter)),
 					new DisplayNameAttribute("Left"),
 					new CategoryAttribute("Layout"),
 					new DescriptionAttribute("The entity class left."),
 				};
-                oldProperties.Add(new DataClassLeftDescriptor(dc, atts2, clientView));
+                oldProperties.Add(new DataClassLeftDescriptor(dc, layoutAttributes, clientView));
 
-                atts2 = new Attribute[] {
+                layoutAttributes = new Attribute[] {
 					new TypeConverterAttribute(typeof(Int32Converter)),
 					new DisplayNameAttribute("Top"),
 					new CategoryAttribute("Layout"),
 					new DescriptionAttribute("The entity class top."),
 				};
-                oldProperties.Add(new DataClassTopDescriptor(dc, atts2, clientView));
+                oldProperties.Add(new DataClassTopDescriptor(dc, layoutAttributes, clientView));
 
-                atts2 = new Attribute[] {
+                layoutAttributes = new Attribute[] {
 					new TypeConverterAttribute(typeof(Int32Converter)),
 					new DisplayNameAttribute("Width"),
 					new CategoryAttribute("Layout"),
 					new DescriptionAttribute("The entity class width."),
 				};
-                oldProperties.Add(new DataClassWidthDescriptor(dc, atts2, clientView));
+                oldProperties.Add(new DataClassWidthDescriptor(dc, layoutAttributes, clientView));
                 // The DataContext setting appears only for the .NET 3.5 framework and for classes
                 // without a base class.
                 if (dc.DataContext.Framework == LannoTo.CodeGenerator.Framework.DotNet35 && dc.BaseClass == null) {
