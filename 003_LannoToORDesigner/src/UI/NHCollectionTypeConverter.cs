@@ -90,7 +90,7 @@ namespace LannoTo.ORDesigner.UI
                 LannoTo.CodeGenerator.NHibernate.CollectionType collectionType = ((AssociationProperty.CollectionTypeClass)value).CollectionType;
                 if ((collectionType == LannoTo.CodeGenerator.NHibernate.CollectionType.Map) || (collectionType == LannoTo.CodeGenerator.NHibernate.CollectionType.List))
                 {
-                    List<Attribute> attributes2 = new List<Attribute> {
+                    List<Attribute> indexColumnAttributes = new List<Attribute> {
                         new DisplayNameResourceAttribute("LannoTo.ORDesigner.AssociationProperty/CollectionIndexColumn.DisplayName", typeof(ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx"),
                         new DescriptionResourceAttribute("LannoTo.ORDesigner.AssociationProperty/CollectionIndexColumn.Description", typeof(ORDesignerDomainModel), "LannoTo.ORDesigner.GeneratedCode.DomainModelResx")
                     };
@@ -100,14 +100,14 @@ namespace LannoTo.ORDesigner.UI
                     // free text.
                     if (association.TableDataClass != null)
                     {
-                        attributes2.Add(new TypeConverterAttribute(typeof(IndexColumnTypeConverter)));
+                        indexColumnAttributes.Add(new TypeConverterAttribute(typeof(IndexColumnTypeConverter)));
                         property = typeof(AssociationProperty).GetProperty("MyCollectionIndexColumn");
                     }
                     else
                     {
                         property = typeof(AssociationProperty).GetProperty("CollectionIndexColumn");
                     }
-                    MyElementPropertyDescriptor item = new MyElementPropertyDescriptor(property, instance, attributes2.ToArray());
+                    MyElementPropertyDescriptor item = new MyElementPropertyDescriptor(property, instance, indexColumnAttributes.ToArray());
                     if (collectionType == LannoTo.CodeGenerator.NHibernate.CollectionType.Map)
                     {
                         Attribute[] attributes1 = new Attribute[2];
