@@ -42,9 +42,9 @@ namespace LannoTo.ORDesigner.UI.Diagrams
             }
             // Disposes the font after use because only its name, size, style and unit are copied
             // into the editor.
-            using (System.Drawing.Font font2 = parentShape.StyleSet.GetFont(listField.NormalFontId))
+            using (System.Drawing.Font font = parentShape.StyleSet.GetFont(listField.NormalFontId))
             {
-                InPlaceTextEditor.Instance.SetFont(font2.Name, font2.Size, font2.Style, font2.Unit, view);
+                InPlaceTextEditor.Instance.SetFont(font.Name, font.Size, font.Style, font.Unit, view);
             }
         }
         public override void EditValue(ShapeElement parentShape, ShapeField parentField, DiagramClientView view)
