@@ -985,9 +985,9 @@ namespace LannoTo.ORDesigner
 				IntPtr ptr = new IntPtr(hwnd);
 				try
 				{
-					NativeWindow window2 = new NativeWindow();
-					window2.AssignHandle(ptr);
-					window = window2;
+					NativeWindow hostWindow = new NativeWindow();
+					hostWindow.AssignHandle(ptr);
+					window = hostWindow;
 				}
 				finally
 				{
