@@ -545,14 +545,14 @@ namespace LannoTo.ORDesigner {
 										}
 									}
 								}
-								foreach (DomainRoleInfo info2 in domainRoleCollection) {
-									DomainClassInfo childDomainClass = info2.OppositeDomainRole.RolePlayer;
+								foreach (DomainRoleInfo roleInfo in domainRoleCollection) {
+									DomainClassInfo childDomainClass = roleInfo.OppositeDomainRole.RolePlayer;
 									ReadOnlyCollection<DomainClassInfo> allDescendants = childDomainClass.AllDescendants;
 									bool existLinkedElement = false;
 									// A one-cardinality role that already has a linked child
 									// offers nothing more to add.
-									if (info2.IsOne) {
-										existLinkedElement = DomainRoleInfo.GetLinkedElement(parentElement, info2.Id) != null;
+									if (roleInfo.IsOne) {
+										existLinkedElement = DomainRoleInfo.GetLinkedElement(parentElement, roleInfo.Id) != null;
 									}
 									if (existLinkedElement) continue;
 
@@ -562,7 +562,7 @@ namespace LannoTo.ORDesigner {
 									for (int i = allDescendants.Count - 1; i >= 0; i--) {
 										DomainClassInfo desInfo = allDescendants[i];
 										if (this.IncludeChildTypeUnderParentElement(elemOps, parentElement, desInfo)) {
-											associatedvalidAddTypes.Add(new ChildElementCreationInfo(allDescendants[i], info2));
+											associatedvalidAddTypes.Add(new ChildElementCreationInfo(allDescendants[i], roleInfo));
 										}
 									}
 									// If the role player's class was already added through another
@@ -571,12 +571,12 @@ namespace LannoTo.ORDesigner {
 										if (this.ExistInCurrentAssociatedTypes(childDomainClass)) {
 											foreach (ChildElementCreationInfo info in associatedvalidAddTypes) {
 												if (info.ChildDomainClassInfo == childDomainClass) {
-													info.EmbeddingRoleInfo = info2;
+													info.EmbeddingRoleInfo = roleInfo;
 													break;
 												}
 											}
 										}
-										else associatedvalidAddTypes.Add(new ChildElementCreationInfo(childDomainClass, info2));
+										else associatedvalidAddTypes.Add(new ChildElementCreationInfo(childDomainClass, roleInfo));
 									}
 								}
 								// Sorted by class name in the UI culture, case-sensitively, so the
