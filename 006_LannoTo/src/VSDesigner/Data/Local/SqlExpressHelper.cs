@@ -134,9 +134,9 @@ namespace LannoTo.VSDesigner.Data.Local {
             bool successful = false;
             if (iTools != null) {
                 try {
-                    IDBToolsOptionReaderWriter iTools2 = iTools.GetDBToolsOptionReaderWriter();
-                    if (iTools2 != null) {
-                        defaultInstanceName = iTools2.GetDBToolsOption(DEFAULT_SQLEXPRESS_INSTANCE_OPTION) as string;
+                    IDBToolsOptionReaderWriter readerWriter = iTools.GetDBToolsOptionReaderWriter();
+                    if (readerWriter != null) {
+                        defaultInstanceName = readerWriter.GetDBToolsOption(DEFAULT_SQLEXPRESS_INSTANCE_OPTION) as string;
                         // Marked successful even if the option value is null or not a string, so
                         // null can be returned from here.
                         successful = true; // no exceptions, meaning a valid, localized string should've been returned
