@@ -9,6 +9,7 @@ using System.Data;
 using System.ComponentModel.Design;
 using System.Runtime.InteropServices;
 using System.IO;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Modeling.Shell;
@@ -167,11 +168,11 @@ namespace LannoTo.ORDesigner.CodeGenerator
             DataContext dc = null;
             try
             {
-                bool flag;
-                dc = ORDesignerSerializationHelper.LoadObjectModelFromProjectItem(item, muMessages, CodeProvider, out flag);
+                bool loadedFromFile;
+                dc = ORDesignerSerializationHelper.LoadObjectModelFromProjectItem(item, muMessages, CodeProvider, out loadedFromFile);
                 if (dc != null)
                 {
-                    bool flag3 = true;
+                    bool enableChanges = true;
                     try
                     {
                         try
@@ -179,7 +180,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                             // The helper's current EnableChanges value is saved and restored in
                             // the outer finally, so an exception during generation cannot leave
                             // the helper with changes switched off.
-                            flag3 = dc.CodeFileHelper.EnableChanges;
+                            enableChanges = dc.CodeFileHelper.EnableChanges;
                             dc.CodeFileHelper.EnableChanges = false;
                             // The model is loaded into a live store, so every edit made here for
                             // generation (namespaces, assembly name) happens inside this
@@ -194,7 +195,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                                 // helper allowed changes on entry; error reporting is turned off
                                 // around the call so that this pass raises no messages, and
                                 // changes are turned off again before validation and generation.
-                                if (flag3)
+                                if (enableChanges)
                                 {
                                     dc.CodeFileHelper.EnableChanges = true;
                                     dc.CodeFileHelper.EnableErrorReporting = false;
@@ -215,7 +216,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                             {
                                 if (transaction != null)
                                 {
-                                    ((IDisposable)transaction).Dispose();
+                                    transaction.Dispose();
                                 }
                             }
                         }
@@ -229,12 +230,12 @@ namespace LannoTo.ORDesigner.CodeGenerator
                     {
                         if (dc.CodeFileHelper != null)
                         {
-                            dc.CodeFileHelper.EnableChanges = flag3;
+                            dc.CodeFileHelper.EnableChanges = enableChanges;
                         }
                         // The flag from the loader marks a model loaded only for this run; that
                         // store and context are disposed here, while a model owned by an open
                         // designer is left alone.
-                        if (flag && (dc.Store != null))
+                        if (loadedFromFile && (dc.Store != null))
                         {
                             dc.Store.Dispose();
                             dc.Dispose();
@@ -259,8 +260,8 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 }
                else if (muMessages.Count > 0)
                 {
-                    string str2 = string.Format(CultureInfo.InvariantCulture, ResourceStrings.Build_OutputWindowErrorText, new object[] { inputFileName });
-                    CodeGenUtils.AddBuildError(str2, string.Format(CultureInfo.InvariantCulture, ResourceStrings.Build_ErrorWindowErrorText, new object[] { inputFileName }), inputFileName, 1);
+                    string outputWindowText = string.Format(CultureInfo.InvariantCulture, ResourceStrings.Build_OutputWindowErrorText, new object[] { inputFileName });
+                    CodeGenUtils.AddBuildError(outputWindowText, string.Format(CultureInfo.InvariantCulture, ResourceStrings.Build_ErrorWindowErrorText, new object[] { inputFileName }), inputFileName, 1);
                 }
                 var icache = Services.IDataClassDesigners as IValidationCache;
                 if (icache != null)
@@ -286,10 +287,10 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 string path = projectItem.get_FileNames(0);
                 FileInfo info = new FileInfo(path);
-                string[] strArray2 = info.Name.ToLower().Split(new char[] { '.' });
-                if (strArray2.Length > 1)
+                string[] nameParts = info.Name.ToLower().Split(new char[] { '.' });
+                if (nameParts.Length > 1)
                 {
-                    switch (strArray2[1])
+                    switch (nameParts[1])
                     {
                         case "code":
                         case "map":
@@ -297,8 +298,8 @@ namespace LannoTo.ORDesigner.CodeGenerator
                             break;
                         case "designer":
                             {
-                                string str5 = strArray2[strArray2.Length - 1];
-                                if ((str5 == "cs") || (str5 == "vb"))
+                                string extension = nameParts[nameParts.Length - 1];
+                                if ((extension == "cs") || (extension == "vb"))
                                 {
                                     list.Add(projectItem);
                                 }
@@ -313,27 +314,27 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 o.Delete();
             });
-            byte[] buffer2 = new byte[0];
-            foreach (IResultFile file3 in codeFiles)
+            byte[] primaryContent = new byte[0];
+            foreach (IResultFile file in codeFiles)
             {
                 // Only the primary file becomes the custom tool's return value; every other file
                 // is written to disk separately. If the primary content is empty, the previous
                 // generated file is returned instead.
-                if (file3.IsPrimary)
+                if (file.IsPrimary)
                 {
-                    if (string.IsNullOrEmpty(file3.FileContent))
+                    if (string.IsNullOrEmpty(file.FileContent))
                     {
-                        buffer2 = FailWithGrace(generatedCodeFile);
+                        primaryContent = FailWithGrace(generatedCodeFile);
                         continue;
                     }
-                    buffer2 = FileUtils.StringToBytes(file3.FileContent, file3.Encoding);
+                    primaryContent = FileUtils.StringToBytes(file.FileContent, file.Encoding);
                     continue;
                 }
                 // dc is not null here, because codeFiles is only set after dc has loaded.
                 if (dc.Framework == LannoTo.CodeGenerator.Framework.NH)
                 {
                     // for hibernate use
-                    if (file3.FileName.EndsWith(".cfg.xml", StringComparison.CurrentCultureIgnoreCase) && !string.IsNullOrEmpty(dc.TargetProjects))
+                    if (file.FileName.EndsWith(".cfg.xml", StringComparison.CurrentCultureIgnoreCase) && !string.IsNullOrEmpty(dc.TargetProjects))
                     {
                         // TargetProjects holds project names separated by colons, for example
                         // "Web:Tests". Names that match no project in the solution (compared
@@ -354,7 +355,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                             Func<string, ProjectItem> findProjectItemFunc;
                             Func<string, ProjectItem> AddFileFromProjectFunc;
 
-                            resultFile = file3;
+                            resultFile = file;
                             projectPathName = project.FullName;
                             // The lambdas capture the foreach variable; each lambda is used inside
                             // its own iteration, so the per-iteration value is the one that is
@@ -372,7 +373,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                         Func<string, ProjectItem> findProjectItemFunc;
                         Func<string, ProjectItem> AddFileFromProjectFunc;
 
-                        resultFile = file3;
+                        resultFile = file;
                         // Without target projects, and for every file that is not .cfg.xml, files
                         // go beside the designer file and are nested under it.
                         projectPathName = parentItem.get_FileNames(0);
@@ -385,7 +386,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 }
                 else
                 {
-                    HandleGeneratedFile(file3, parentItem);
+                    HandleGeneratedFile(file, parentItem);
                 }
             }
             // References are added only after all files are written, and only when the generator
@@ -394,7 +395,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 AddReferenceDLLsToProject(assemblyNeedToProject);
             }
-            return buffer2;
+            return primaryContent;
         }
 
         private string GetGeneratedCodeFile(string inputFileName)
@@ -413,18 +414,18 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 return null;
             }
-            ProjectItem item2 = null;
+            ProjectItem parentItem = null;
             if (item.Collection.Parent != null)
             {
-                item2 = item.Collection.Parent as ProjectItem;
+                parentItem = item.Collection.Parent as ProjectItem;
                 // Only a parent item whose name ends with ".deco" counts as a designer root; a
                 // renamed symbol in any other file produces null, so the rename is ignored.
-                if ((item2 != null) && !item2.Name.EndsWith(".deco", StringComparison.OrdinalIgnoreCase))
+                if ((parentItem != null) && !parentItem.Name.EndsWith(".deco", StringComparison.OrdinalIgnoreCase))
                 {
-                    item2 = null;
+                    parentItem = null;
                 }
             }
-            return item2;
+            return parentItem;
         }
 
         private static RefactorTypeEnum GetRefactorType(IVsHierarchy pHier, uint cRQNames, string[] rglpszRQName, string lpszNewName, out RefactorItems refactorItems)
@@ -439,7 +440,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             modifiers[1] = true;
             // The call always reads rglpszRQName[0], so the array must have at least one element.
             object[] args = new object[] { rglpszRQName[0], refactorItems.OldNamespace };
-            object obj2 = typeof(RenamingHelper).InvokeMember(
+            object matched = typeof(RenamingHelper).InvokeMember(
                 "IsRootNamespaceExpression",
                 invokeAttr,
                 null,
@@ -453,7 +454,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             // Both the hierarchy check and the expression check must agree before the rename is
             // treated as a root-namespace rename; otherwise the settings-property check is tried
             // next.
-            if (RenamingHelper.IsRootNamespaceRename(pHier, cRQNames, rglpszRQName, lpszNewName) && ((bool)obj2))
+            if (RenamingHelper.IsRootNamespaceRename(pHier, cRQNames, rglpszRQName, lpszNewName) && ((bool)matched))
             {
                 return RefactorTypeEnum.RootNamespace;
             }
@@ -461,7 +462,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
             modifiers[1] = true;
             modifiers[2] = true;
             args = new object[] { rglpszRQName[0], refactorItems.SettingsObject, refactorItems.SettingsProperty };
-            obj2 = typeof(RenamingHelper).InvokeMember(
+            matched = typeof(RenamingHelper).InvokeMember(
                 "GetSettingsPropertyNames",
                 invokeAttr,
                 null,
@@ -471,7 +472,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 CultureInfo.CurrentCulture,
                 null
                 );
-            if ((bool)obj2)
+            if ((bool)matched)
             {
                 refactorItems.SettingsProperty = args[2] as string;
                 // The settings object name comes from parsing the RQName, not from the second out
@@ -526,10 +527,10 @@ namespace LannoTo.ORDesigner.CodeGenerator
                     }
                     else
                     {
-                        ProjectItem item2 = FindSubordinateFile(path, parentItem);
-                        if (item2 != null)
+                        ProjectItem projectItem = FindSubordinateFile(path, parentItem);
+                        if (projectItem != null)
                         {
-                            item2.Delete();
+                            projectItem.Delete();
                         }
                     }
                 }
@@ -604,10 +605,10 @@ namespace LannoTo.ORDesigner.CodeGenerator
                     }
                     else
                     {
-                        var item2 = FindSubordinateFile(path);
-                        if (item2 != null)
+                        var projectItem = FindSubordinateFile(path);
+                        if (projectItem != null)
                         {
-                            item2.Delete();
+                            projectItem.Delete();
                         }
                     }
                 }
@@ -641,17 +642,16 @@ namespace LannoTo.ORDesigner.CodeGenerator
 
         public int OnAddParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParams, uint[] rgszParamIndexes, string[] rgszRQTypeNames, string[] rgszParamNames)
         {
-            // -2147467263 is E_NOTIMPL; every parameter-refactoring callback refuses with it and
-            // attaches a message.
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            // Every parameter-refactoring callback refuses with E_NOTIMPL and attaches a message.
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnBeforeAddParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParams, uint[] rgszParamIndexes, string[] rgszRQTypeNames, string[] rgszParamNames, out Array prgAdditionalCheckoutVSITEMIDs)
         {
             prgAdditionalCheckoutVSITEMIDs = null;
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnBeforeGlobalSymbolRenamed(IVsHierarchy pHier, uint itemid, uint cRQNames, string[] rglpszRQName, string lpszNewName, out Array prgAdditionalCheckoutVSITEMIDs)
@@ -664,21 +664,21 @@ namespace LannoTo.ORDesigner.CodeGenerator
             {
                 return 0;
             }
-            return -2147467263;
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnBeforeRemoveParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParamIndexes, uint[] rgParamIndexes, out Array prgAdditionalCheckoutVSITEMIDs)
         {
             prgAdditionalCheckoutVSITEMIDs = null;
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnBeforeReorderParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParamIndexes, uint[] rgParamIndexes, out Array prgAdditionalCheckoutVSITEMIDs)
         {
             prgAdditionalCheckoutVSITEMIDs = null;
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnGlobalSymbolRenamed(IVsHierarchy pHier, uint itemid, uint cRQNames, string[] rglpszRQName, string lpszNewName)
@@ -703,18 +703,18 @@ namespace LannoTo.ORDesigner.CodeGenerator
                     // If the designer was not already open, the model opened here is saved and
                     // closed; if it was open, the change stays in the designer for the user to
                     // save.
-                    bool flag = idataClassDesigners.IsDesignerActive(parentRootFile);
-                    if (idataClassDesigners.OpenModel(parentRootFile) is ModelBuilder builder2)
+                    bool designerActive = idataClassDesigners.IsDesignerActive(parentRootFile);
+                    if (idataClassDesigners.OpenModel(parentRootFile) is ModelBuilder builder)
                     {
-                        DataContext objectModel = builder2.ObjectModel as DataContext;
+                        DataContext objectModel = builder.ObjectModel as DataContext;
                         if (objectModel != null)
                         {
                             ChangeInMemory(objectModel, refactorType, refactorItems, lpszNewName);
                         }
-                        if (!flag)
+                        if (!designerActive)
                         {
-                            builder2.Save();
-                            builder2.Close();
+                            builder.Save();
+                            builder.Close();
                         }
                     }
                 }
@@ -730,27 +730,27 @@ namespace LannoTo.ORDesigner.CodeGenerator
 
         public int OnRemoveParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParamIndexes, uint[] rgParamIndexes)
         {
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         public int OnReorderParams(IVsHierarchy pHier, uint itemid, string lpszRQName, uint cParamIndexes, uint[] rgParamIndexes)
         {
-            SetErrorInfo(-2147467263, ResourceStrings.CG_ParamModNotSupported);
-            return -2147467263;
+            SetErrorInfo(VSConstants.E_NOTIMPL, ResourceStrings.CG_ParamModNotSupported);
+            return VSConstants.E_NOTIMPL;
         }
 
         private void PatchNamespace(DataContext dc)
         {
-            var item2 = SiteServiceProvider.GetService(typeof(ProjectItem)) as ProjectItem;
-            if (item2 != null)
+            var projectItem = SiteServiceProvider.GetService(typeof(ProjectItem)) as ProjectItem;
+            if (projectItem != null)
             {
-                string b = null;
+                string customToolNamespace = null;
                 try
                 {
                     // Reading CustomToolNamespace can throw on project types without that
                     // property; it is then treated as empty.
-                    b = item2.Properties.Item("CustomToolNamespace").Value as string;
+                    customToolNamespace = projectItem.Properties.Item("CustomToolNamespace").Value as string;
                 }
                 catch (Exception)
                 {
@@ -758,7 +758,7 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 // An explicit custom tool namespace overrides both namespaces. Otherwise, only
                 // empty namespaces are filled from FileNameSpace, and they stay null when
                 // FileNameSpace is blank.
-                if (StringUtil.EmptyOrSpace(b))
+                if (StringUtil.EmptyOrSpace(customToolNamespace))
                 {
                     if (StringUtil.EmptyOrSpace(dc.ContextNamespace))
                     {
@@ -771,8 +771,8 @@ namespace LannoTo.ORDesigner.CodeGenerator
                 }
                 else
                 {
-                    dc.ContextNamespace = b;
-                    dc.EntityNamespace = b;
+                    dc.ContextNamespace = customToolNamespace;
+                    dc.EntityNamespace = customToolNamespace;
                 }
             }
         }

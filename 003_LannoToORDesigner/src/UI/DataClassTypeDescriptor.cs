@@ -65,12 +65,10 @@ namespace LannoTo.ORDesigner.UI {
                 // Any existing context property displays as true and a missing one (null) as
                 // false, matching the Boolean the user picks.
                 if (value is DataContextProperty) {
-                    bool val2 = true;
-                    return val2.ToString();
+                    return true.ToString();
                 }
                 if (value == null && destinationType == typeof(string)) {
-                    bool val2 = false;
-                    return val2.ToString();
+                    return false.ToString();
                 }
                 return base.ConvertTo(context, culture, value, destinationType);
             }
@@ -242,29 +240,29 @@ namespace LannoTo.ORDesigner.UI {
                     oldProperties.Add(DeleteMethod);
                 }
 
-                Attribute[] atts2 = new Attribute[] {
+                Attribute[] layoutAttributes = new Attribute[] {
 					new TypeConverterAttribute(typeof(Int32Converter)),
 					new DisplayNameAttribute("Left"),
 					new CategoryAttribute("Layout"),
 					new DescriptionAttribute("The entity class left."),
 				};
-                oldProperties.Add(new DataClassLeftDescriptor(dc, atts2, clientView));
+                oldProperties.Add(new DataClassLeftDescriptor(dc, layoutAttributes, clientView));
 
-                atts2 = new Attribute[] {
+                layoutAttributes = new Attribute[] {
 					new TypeConverterAttribute(typeof(Int32Converter)),
 					new DisplayNameAttribute("Top"),
 					new CategoryAttribute("Layout"),
 					new DescriptionAttribute("The entity class top."),
 				};
-                oldProperties.Add(new DataClassTopDescriptor(dc, atts2, clientView));
+                oldProperties.Add(new DataClassTopDescriptor(dc, layoutAttributes, clientView));
 
-                atts2 = new Attribute[] {
+                layoutAttributes = new Attribute[] {
 					new TypeConverterAttribute(typeof(Int32Converter)),
 					new DisplayNameAttribute("Width"),
 					new CategoryAttribute("Layout"),
 					new DescriptionAttribute("The entity class width."),
 				};
-                oldProperties.Add(new DataClassWidthDescriptor(dc, atts2, clientView));
+                oldProperties.Add(new DataClassWidthDescriptor(dc, layoutAttributes, clientView));
                 // The DataContext setting appears only for the .NET 3.5 framework and for classes
                 // without a base class.
                 if (dc.DataContext.Framework == LannoTo.CodeGenerator.Framework.DotNet35 && dc.BaseClass == null) {
