@@ -703,20 +703,10 @@ namespace LannoTo.ORDesigner
                 // The looked-up column is not used when building the statement.
                 var column = database.GetColumn(member);
 
-                if (i == 0)
-                {
-                    builder.AppendLine("ALTER TABLE " + tableName);
-                    builder.Append(string.Format(
+                builder.AppendLine("ALTER TABLE " + tableName);
+                builder.Append(string.Format(
 @"ALTER COLUMN {0} {1}"
-                         , database.GetColumnName(member), database.GetColumnDbType(member)));
-                }
-                else
-                {
-                    builder.AppendLine("ALTER TABLE " + tableName);
-                    builder.Append(string.Format(
-@"ALTER COLUMN {0} {1}"
-                         , database.GetColumnName(member), database.GetColumnDbType(member)));
-                }
+                     , database.GetColumnName(member), database.GetColumnDbType(member)));
 
                 //NOT NULL 
                 if (!member.Nullable)
@@ -724,13 +714,9 @@ namespace LannoTo.ORDesigner
                     builder.Append(" NOT NULL");
                 }
 
-                if (i < updateMembers.Length - 1)
-                    builder.AppendLine(";");
-                else
-                {
-                    builder.AppendLine(";");
+                builder.AppendLine(";");
+                if (i == updateMembers.Length - 1)
                     builder.AppendLine();
-                }
 
             }
 
