@@ -44,6 +44,16 @@ public class JobsTests
         return path;
     }
 
+    // Model with Orders and the association Customer (Id) -> Order (CustomerId) on both sides.
+    static string WithOrdersAssociation(string model, string name)
+    {
+        return model.Replace("</Database>", Orders)
+            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
+      <Association Name=""" + name + @""" Member=""Orders"" Type=""Order"" ThisKey=""Id"" OtherKey=""CustomerId"" />")
+            .Replace(@"DbType=""Int NOT NULL"" />", @"DbType=""Int NOT NULL"" />
+      <Association Name=""" + name + @""" Member=""Customer"" Type=""Customer"" ThisKey=""CustomerId"" OtherKey=""Id"" IsForeignKey=""true"" />");
+    }
+
     static void Exec(IOleCommandTarget target, CommandID id)
     {
         Guid group = id.Guid;
@@ -314,11 +324,7 @@ public class JobsTests
     public void LinqAssociationEditorKeepsTheAssociationsKeysOnOK()
     {
         string path = NewModel("l2s");
-        File.WriteAllText(path, Model.Replace(@" Framework=""NHibernate""", "").Replace("</Database>", Orders)
-            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
-      <Association Name=""FK_Order_Customer"" Member=""Orders"" Type=""Order"" ThisKey=""Id"" OtherKey=""CustomerId"" />")
-            .Replace(@"DbType=""Int NOT NULL"" />", @"DbType=""Int NOT NULL"" />
-      <Association Name=""FK_Order_Customer"" Member=""Customer"" Type=""Customer"" ThisKey=""CustomerId"" OtherKey=""Id"" IsForeignKey=""true"" />"));
+        File.WriteAllText(path, WithOrdersAssociation(Model.Replace(@" Framework=""NHibernate""", ""), "FK_Order_Customer"));
         VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
         Assert.True(shell.Start());
         try
@@ -422,11 +428,7 @@ public class JobsTests
     public void AConnectorsParticipatingKeysShowTheKeyPairsWhenTheParentListsMoreKeys()
     {
         string path = NewModel("nhib");
-        File.WriteAllText(path, Model.Replace("</Database>", Orders)
-            .Replace(@"CanBeNull=""true"" />", @"CanBeNull=""true"" />
-      <Association Name=""Customer_Order"" Member=""Orders"" Type=""Order"" ThisKey=""Id"" OtherKey=""CustomerId"" />")
-            .Replace(@"DbType=""Int NOT NULL"" />", @"DbType=""Int NOT NULL"" />
-      <Association Name=""Customer_Order"" Member=""Customer"" Type=""Customer"" ThisKey=""CustomerId"" OtherKey=""Id"" IsForeignKey=""true"" />"));
+        File.WriteAllText(path, WithOrdersAssociation(Model, "Customer_Order"));
         VsShell shell = new VsShell(Path.GetDirectoryName(path)) { Log = s => { } };
         Assert.True(shell.Start());
         try
