@@ -70,10 +70,11 @@ namespace LannoTo.ORDesigner
 
 			// Attributes are read before anything moves the reader off the start element.
 			ReadPropertiesFromAttributes(serializationContext, element, reader);
-			if (!serializationContext.Result.Failed)
+			// Unlike DefaultRead, an empty element is passed over without a dangling-link report.
+			if (!serializationContext.Result.Failed && !reader.IsEmptyElement)
 			{
-				// Unlike DefaultRead there is no step into the first child and no empty-element
-				// check, so the role-player reader starts on the link's own start element.
+				// Moves onto the first child, so the role-player reader sees the target moniker.
+				SerializationUtilities.SkipToFirstChild(reader);
 				ReadTargetRolePlayer(serializationContext, element, reader);
 				// Each pass either reads children or skips one unexpected element, so the reader
 				// always moves forward until an end tag or EOF.
@@ -102,9 +103,9 @@ namespace LannoTo.ORDesigner
 		{
 			// Unlike the default version, this reports no dangling link when no moniker is found.
 			Moniker monikerInstance = null;
-			// Uses the Association serializer to recognise the moniker, whereas
-			// DefaultReadTargetRolePlayer uses the AssociationProperty serializer.
-			DomainClassXmlSerializer targetSerializer = serializationContext.Directory.GetSerializer(global::LannoTo.ORDesigner.Association.DomainClassId);
+			// The AssociationProperty serializer recognises the moniker, since the target role
+			// player is of that class.
+			DomainClassXmlSerializer targetSerializer = serializationContext.Directory.GetSerializer(global::LannoTo.ORDesigner.AssociationProperty.DomainClassId);
 			while (!serializationContext.Result.Failed && !reader.EOF && reader.NodeType == XmlNodeType.Element)
 			{
 				monikerInstance = targetSerializer.TryCreateMonikerInstance(serializationContext, reader, ((AssociationHasForwardProperty)element).Association, global::LannoTo.ORDesigner.AssociationHasForwardProperty.DomainClassId, element.Partition);
@@ -148,10 +149,14 @@ namespace LannoTo.ORDesigner
 			// The cast throws if the serializer registered for AssociationProperty is not an
 			// AssociationPropertySerializer.
 			AssociationPropertySerializer propertySerializer = (AssociationPropertySerializer)serializationContext.Directory.GetSerializer(global::LannoTo.ORDesigner.AssociationProperty.DomainClassId);
-			// A null result, when the current element is not recognised, is still assigned below
-			// and clears the forward property.
-			AssociationProperty associationProperty = propertySerializer.TryCreateInstance(serializationContext, reader, element.Partition) as AssociationProperty;
-			((AssociationHasForwardProperty)element).AssociationProperty = associationProperty;
+			// Only an association property element is read and made the forward property; any
+			// other element is left to the caller, which reports it as unexpected.
+			if (reader.LocalName == propertySerializer.XmlTagName)
+			{
+				AssociationProperty associationProperty = propertySerializer.TryCreateInstance(serializationContext, reader, element.Partition) as AssociationProperty;
+				propertySerializer.Read(serializationContext, associationProperty, reader);
+				((AssociationHasForwardProperty)element).AssociationProperty = associationProperty;
+			}
 		}
 
 		#region Factory methods
@@ -168,9 +173,8 @@ namespace LannoTo.ORDesigner
 		/// <returns>A newly created ModelElement corresponding to the XML, or null if the element cannot be recognized.</returns>
 		private ModelElement CustomTryCreateInstance(SerializationContext serializationContext, XmlReader reader, Partition partition)
 		{
-			// Reader.Name includes any prefix, so a prefixed tag is not recognised; the tag
-			// compared is "Association", not XmlTagName.
-			if (reader.Name == "Association")
+			// The local name is compared with XmlTagName, the tag that writing uses.
+			if (reader.LocalName == XmlTagName)
 			{
 				// Derived classes are never considered here, unlike DefaultTryCreateInstance.
 				return CreateInstance(serializationContext, reader, partition);

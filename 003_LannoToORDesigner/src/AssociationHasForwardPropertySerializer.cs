@@ -124,8 +124,8 @@ namespace LannoTo.ORDesigner
 		}
 
 		/// <summary>
-		/// Not called in the shown code: CustomRead replaces it and differs by not descending into
-		/// children first and by not reporting a dangling link for an empty element.
+		/// Not called in the shown code: CustomRead replaces it and differs by not reporting a
+		/// dangling link for an empty element.
 		/// </summary>
 		private void DefaultRead(SerializationContext serializationContext, ModelElement element, XmlReader reader)
 		{
@@ -198,8 +198,8 @@ namespace LannoTo.ORDesigner
 		}
 
 		/// <summary>
-		/// Not called in the shown code; CustomReadTargetRolePlayer replaces it and looks up a
-		/// different serializer.
+		/// Not called in the shown code; CustomReadTargetRolePlayer replaces it and reports no
+		/// dangling link.
 		/// </summary>
 		private void DefaultReadTargetRolePlayer(SerializationContext serializationContext, ModelElement element, XmlReader reader)
 		{
@@ -308,8 +308,8 @@ namespace LannoTo.ORDesigner
 		}
 
 		/// <summary>
-		/// Not called in the shown code; CustomTryCreateInstance decides recognition by a different
-		/// tag.
+		/// Not called in the shown code; CustomTryCreateInstance recognises only this class's own
+		/// tag, not those of derived classes.
 		/// </summary>
 		private ModelElement DefaultTryCreateInstance(SerializationContext serializationContext, XmlReader reader, Partition partition)
 		{

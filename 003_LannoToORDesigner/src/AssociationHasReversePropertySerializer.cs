@@ -583,9 +583,8 @@ namespace LannoTo.ORDesigner
 		private Microsoft.VisualStudio.Modeling.ModelElement CustomTryCreateInstance(Microsoft.VisualStudio.Modeling.SerializationContext serializationContext, System.Xml.XmlReader reader, Microsoft.VisualStudio.Modeling.Partition partition)
 
 		{
-			// Matches the full reader name, prefix included, against "Association", not against
-			// XmlTagName, so elements written under XmlTagName are not recognised by this path.
-			if (reader.Name == "Association")
+			// Matches the local name against XmlTagName, the tag that writing uses.
+			if (reader.LocalName == XmlTagName)
 			{
 				return CreateInstance(serializationContext, reader, partition);
 			}
@@ -603,11 +602,14 @@ namespace LannoTo.ORDesigner
 		private void CustomReadElements(Microsoft.VisualStudio.Modeling.SerializationContext serializationContext, Microsoft.VisualStudio.Modeling.ModelElement element, System.Xml.XmlReader reader)
 		{
 			AssociationPropertySerializer appropSer = serializationContext.Directory.GetSerializer(AssociationProperty.DomainClassId) as AssociationPropertySerializer;
-			// Child elements are read as AssociationProperty instances; when the element is not
-			// one, the null result is still assigned to the link.
-			AssociationProperty aps = appropSer.TryCreateInstance(serializationContext, reader, element.Partition) as AssociationProperty;
-			(element as AssociationHasReverseProperty).AssociationProperty = aps;
-			
+			// Only an association property element is read and assigned to the link; any other
+			// element is left to the caller, which reports it as unexpected.
+			if (reader.LocalName == appropSer.XmlTagName)
+			{
+				AssociationProperty aps = appropSer.TryCreateInstance(serializationContext, reader, element.Partition) as AssociationProperty;
+				appropSer.Read(serializationContext, aps, reader);
+				(element as AssociationHasReverseProperty).AssociationProperty = aps;
+			}
 		}
 
 		private Microsoft.VisualStudio.Modeling.Moniker CustomTryCreateMonikerInstance(Microsoft.VisualStudio.Modeling.SerializationContext serializationContext, System.Xml.XmlReader reader, Microsoft.VisualStudio.Modeling.ModelElement sourceRolePlayer, System.Guid relDomainClassId, Microsoft.VisualStudio.Modeling.Partition partition)
