@@ -151,6 +151,41 @@ namespace Tests
         }
 
         [Fact]
+        public void AnInsertBindingWithAReturnElementLoadsItsArgument()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ModelTests" + System.Guid.NewGuid().ToString("N") + ".deco");
+            File.WriteAllText(file, @"<?xml version=""1.0"" encoding=""utf-8""?>
+<Database Name=""Shop"" Class=""ShopDataContext"" xmlns=""http://schemas.microsoft.com/linqtosql/dbml/2007"">
+  <Table Name=""dbo.Customers"" Member=""Customers"">
+    <Type Name=""Customer"">
+      <Column Name=""Id"" Type=""System.Int32"" DbType=""Int NOT NULL"" IsPrimaryKey=""true"" IsDbGenerated=""true"" />
+    </Type>
+    <InsertFunction FunctionId=""FunctionId1"">
+      <Return Member=""Id"" />
+      <Argument Parameter=""id"" Member=""Id"" />
+    </InsertFunction>
+  </Table>
+</Database>");
+            try
+            {
+                Store store = NewStore();
+                DataContext back;
+                using (Transaction t = store.TransactionManager.BeginTransaction("Load", true))
+                {
+                    back = (DataContext)ORDesignerSerializationHelper.Instance.LoadModel(new SerializationResult(), store, file, null, null);
+                    t.Commit();
+                }
+                MethodParameter argument = back.Elements.Single().RelatedMethod.Single().MethodParameters.Single();
+                Assert.Equal("id", argument.Name);
+                Assert.Same(back.Elements.Single().MemberProperty.Single(), argument.MemberProperty);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void NewClassGetsAShapeAndTheDiagramIsSavedAndReadBack()
         {
             DataContext dc = Shop(NewStore());

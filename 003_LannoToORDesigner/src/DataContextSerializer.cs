@@ -451,8 +451,8 @@ namespace LannoTo.ORDesigner
                                     if (!reader.IsEmptyElement)
                                     {
                                         SerializationUtilities.SkipToFirstChild(reader);
-                                        // Each Argument is skipped after its attributes are read.
-                                        // The Argument loop never skips any other element name.
+                                        // Each child is skipped once read; only an Argument's
+                                        // attributes are read.
                                         while (!reader.EOF && reader.NodeType == XmlNodeType.Element)
                                         {
                                             if (reader.Name == "Argument")
@@ -489,8 +489,8 @@ namespace LannoTo.ORDesigner
                                                 {
                                                     mp.Version = PropertyVersion.Original;
                                                 }
-                                                SerializationUtilities.Skip(reader);
                                             }
+                                            SerializationUtilities.Skip(reader);
                                         }
                                     }
                                     SerializationUtilities.Skip(reader);
