@@ -253,14 +253,14 @@ namespace LannoTo.ORDesigner.Translator
 
 
     /// <summary>
-    /// Lazily yields items from ChildClasses whose reference equals toMe; the object casts force
-    /// reference comparison and skip any == operator. Nothing runs until the result is enumerated.
+    /// Lazily yields items from ChildClasses whose Child reference equals toMe; the object casts
+    /// force reference comparison and skip any == operator. Nothing runs until the result is enumerated.
     /// </summary>
     public static IEnumerable<IAssociation> AssociationsToChild( this IDataClass ithis, IDataClass toMe)
     {
         foreach (IAssociation v in ithis.ChildClasses.Items)
         {
-            if ((object)v == (object)toMe )
+            if ((object)v.Child == (object)toMe )
                 yield return v;
         }
     }
