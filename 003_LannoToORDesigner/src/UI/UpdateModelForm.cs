@@ -438,9 +438,9 @@ namespace LannoTo.ORDesigner.UI
         }
 
         /// <summary>
-        /// Creates a class for each checked node under the Add tab's Tables root. It then applies
-        /// the refresh markers set in the constructor: bold columns are added, red members get the
-        /// new attributes, and struck-out members are removed.
+        /// Creates a class for each checked node under the Add tab's Tables and Views roots. It
+        /// then applies the refresh markers set in the constructor: bold columns are added, red
+        /// members get the new attributes, and struck-out members are removed.
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
@@ -467,7 +467,8 @@ namespace LannoTo.ORDesigner.UI
             using (
                 var trans = dataContext.Store.TransactionManager.BeginTransaction("UpdateModel"))
             {
-                foreach (TreeNode node in trvAdd.Nodes[(int) ImageIndex.Tables].Nodes)
+                foreach (TreeNode node in trvAdd.Nodes[(int) ImageIndex.Tables].Nodes.Cast<TreeNode>().Union(
+                    trvAdd.Nodes[(int) ImageIndex.Views].Nodes.Cast<TreeNode>()))
                 {
                     if (node.Checked)
                     {
