@@ -36,30 +36,33 @@ namespace Tests
                 Environment.SetEnvironmentVariable("VSDATA_SQLCLIENT_FACTORY", "MySqlConnector.MySqlConnectorFactory, MySqlConnector");
                 Environment.SetEnvironmentVariable("VSDATA_SQLCLIENT_CONNECTION", "Server=localhost;Database=designertest;User ID=designer;Password=designer");
             }
+            Execute(
+                "DROP VIEW IF EXISTS CustomerNames", "DROP TABLE IF EXISTS Orders", "DROP TABLE IF EXISTS Customers", "DROP PROCEDURE IF EXISTS CountOrders",
+                "CREATE TABLE Customers (CustomerID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CompanyName NVARCHAR(40) NOT NULL, Balance DECIMAL(10,2) NULL)",
+                "CREATE TABLE Orders (OrderID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CustomerID INT NULL, OrderDate DATETIME NULL, " +
+                    "CONSTRAINT FK_Orders_Customers FOREIGN KEY (CustomerID) REFERENCES Customers (CustomerID) ON DELETE CASCADE)",
+                "CREATE PROCEDURE CountOrders(IN customer INT, OUT total INT) SELECT COUNT(*) INTO total FROM Orders WHERE CustomerID = customer");
+            var services = new ServiceContainer();
+            services.AddService(typeof(IVsDataProviderManager), new DataProviderManager());
+            services.AddService(typeof(IVsDataConnectionManager), new DataConnectionManager());
+            Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider = services;
+            return new MsSchemaServer(new ConfigurationContext(DesignerConnectionString, "System.Data.SqlClient", services, false));
+        }
+
+        private static void Execute(params string[] sqls)
+        {
             var factory = (DbProviderFactory)Type.GetType(Environment.GetEnvironmentVariable("VSDATA_SQLCLIENT_FACTORY"), true).GetField("Instance").GetValue(null);
             using (DbConnection connection = factory.CreateConnection())
             {
                 connection.ConnectionString = Environment.GetEnvironmentVariable("VSDATA_SQLCLIENT_CONNECTION");
                 connection.Open();
-                foreach (string sql in new[]
-                {
-                    "DROP TABLE IF EXISTS Orders", "DROP TABLE IF EXISTS Customers", "DROP PROCEDURE IF EXISTS CountOrders",
-                    "CREATE TABLE Customers (CustomerID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CompanyName NVARCHAR(40) NOT NULL, Balance DECIMAL(10,2) NULL)",
-                    "CREATE TABLE Orders (OrderID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CustomerID INT NULL, OrderDate DATETIME NULL, " +
-                        "CONSTRAINT FK_Orders_Customers FOREIGN KEY (CustomerID) REFERENCES Customers (CustomerID) ON DELETE CASCADE)",
-                    "CREATE PROCEDURE CountOrders(IN customer INT, OUT total INT) SELECT COUNT(*) INTO total FROM Orders WHERE CustomerID = customer"
-                })
+                foreach (string sql in sqls)
                 {
                     DbCommand command = connection.CreateCommand();
                     command.CommandText = sql;
                     command.ExecuteNonQuery();
                 }
             }
-            var services = new ServiceContainer();
-            services.AddService(typeof(IVsDataProviderManager), new DataProviderManager());
-            services.AddService(typeof(IVsDataConnectionManager), new DataConnectionManager());
-            Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider = services;
-            return new MsSchemaServer(new ConfigurationContext(DesignerConnectionString, "System.Data.SqlClient", services, false));
         }
 
         [Fact]
@@ -250,12 +253,23 @@ namespace Tests
             MemberProperty orderId = context.Elements.Single().MemberProperty[0];
             orderId.ServerType = "BigInt";
             context.Store.TransactionManager.CurrentTransaction.Commit();
-            using (var form = new LannoTo.ORDesigner.UI.UpdateModelForm(context, Server, LannoTo.ORDesigner.UI.UpdateModelForm.Direction.DatabaseToModel))
+            Execute("CREATE VIEW CustomerNames AS SELECT CustomerID, CompanyName FROM Customers");
+            try
             {
-                form.Show();
-                ((System.Windows.Forms.Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+                // A server of its own, as the one shared by the tests has read the tables already.
+                var server = new MsSchemaServer(new ConfigurationContext(DesignerConnectionString, "System.Data.SqlClient", Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider, false));
+                using (var form = new LannoTo.ORDesigner.UI.UpdateModelForm(context, server, LannoTo.ORDesigner.UI.UpdateModelForm.Direction.DatabaseToModel))
+                {
+                    form.Show();
+                    ((System.Windows.Forms.Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+                }
+            }
+            finally
+            {
+                Execute("DROP VIEW CustomerNames");
             }
             Assert.Equal("Customers", context.Store.ElementDirectory.FindElements<Association>().Single().Parent.Name);
+            Assert.Contains(context.Elements, c => c.Name == "CustomerNames");
             Assert.Equal("Int", orderId.ServerType);
             Assert.True(orderId.PrimaryKey);
             Assert.True(orderId.Autogenerated);
@@ -299,6 +313,8 @@ namespace Tests
                     Assert.False(LannoTo.ORDesigner.Common.Validation.ValidateModel(model, "Shop.l2s", errors));
                 }
                 Assert.Contains(errors, m => m.Severity == Severity.Error && m.Description == "Association 'Customer_Order' refers to property 'CustomerNo', which is not in class 'Order'.");
+                // The code generator's own check points at the association, as the Error List does.
+                Assert.Contains(errors, m => m.Description.StartsWith("DBML1010:") && m.ObjectReference is Association);
                 shell.RunCustomTool(System.IO.Path.Combine(folder, "Shop.l2s"));
                 Assert.Equal("", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "Shop.designer.cs")));
             }
