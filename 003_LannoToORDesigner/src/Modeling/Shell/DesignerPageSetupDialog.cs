@@ -179,7 +179,7 @@ namespace LannoTo.ORDesigner.Modeling.Shell
 
 		private const NumberStyles MarginNumberStyle = NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowDecimalPoint;
 		private const NumberStyles PageNumberStyle = NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite;
-		private const string ValidControlChars = "";
+		private const string ValidControlChars = "\b";
 
 		private void LeftMarginTextBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
