@@ -38,10 +38,9 @@ namespace LannoTo.ORDesigner.UI {
                     if (attribute is DisplayNameAttribute) {
                         this._displayName = ((DisplayNameAttribute)attribute).DisplayName;
                     }
-                    // Any ReadOnlyAttribute marks the entry read-only, even one constructed with
-                    // false.
+                    // A ReadOnlyAttribute sets the entry's read-only flag to its own value.
                     if (attribute is ReadOnlyAttribute) {
-                        this._isReadOnly = true;
+                        this._isReadOnly = ((ReadOnlyAttribute)attribute).IsReadOnly;
                     }
                 }
             }
