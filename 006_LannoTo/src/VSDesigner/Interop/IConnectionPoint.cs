@@ -18,7 +18,7 @@ namespace LannoTo.VSDesigner.Interop
         /// check it.
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig)]
-        int GetConnectionInterface();
+        int GetConnectionInterface(out System.Guid iid);
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int GetConnectionPointContainer(ref IConnectionPointContainer pContainer);
         /// <summary>
