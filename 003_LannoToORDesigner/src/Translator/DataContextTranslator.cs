@@ -256,10 +256,9 @@ namespace LannoTo.ORDesigner.Translator {
 			TranslatorUtils.SetPropertyValue(method, "HasMultipleResults", function.HasMultipleResults);
 			if (function.Types.Count() > 1) {
 				List<LannoTo.CodeGenerator.ObjectModel.Type> list = new List<LannoTo.CodeGenerator.ObjectModel.Type>();
-				// Only the first Count-2 entries of Types are copied, so with 3 result types only
-				// Types[0] is kept, and with 2 the list stays empty; Types[0] is also used as the
-				// related class below.
-				for (int i = 0; i < (function.Types.Count() - 2); i++) {
+				// Every result type after the first is copied; Types[0] is used as the related
+				// class below.
+				for (int i = 1; i < function.Types.Count(); i++) {
 					list.Add(function.Types[i]);
 				}
 				TranslatorUtils.SetPropertyValue(method, "OtherTypes", list);
