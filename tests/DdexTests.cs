@@ -46,7 +46,13 @@ namespace Tests
             services.AddService(typeof(IVsDataProviderManager), new DataProviderManager());
             services.AddService(typeof(IVsDataConnectionManager), new DataConnectionManager());
             Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider = services;
-            return new MsSchemaServer(new ConfigurationContext(DesignerConnectionString, "System.Data.SqlClient", services, false));
+            return NewServer();
+        }
+
+        // A schema server that reads the tables afresh, on the services CreateServer set up.
+        private static IDBSchemaServer NewServer()
+        {
+            return new MsSchemaServer(new ConfigurationContext(DesignerConnectionString, "System.Data.SqlClient", Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider, false));
         }
 
         private static void Execute(params string[] sqls)
@@ -257,8 +263,7 @@ namespace Tests
             try
             {
                 // A server of its own, as the one shared by the tests has read the tables already.
-                var server = new MsSchemaServer(new ConfigurationContext(DesignerConnectionString, "System.Data.SqlClient", Microsoft.VSDesigner.VSDesignerPackage.VSDesignerPackage.ServiceProvider, false));
-                using (var form = new LannoTo.ORDesigner.UI.UpdateModelForm(context, server, LannoTo.ORDesigner.UI.UpdateModelForm.Direction.DatabaseToModel))
+                using (var form = new LannoTo.ORDesigner.UI.UpdateModelForm(context, NewServer(), LannoTo.ORDesigner.UI.UpdateModelForm.Direction.DatabaseToModel))
                 {
                     form.Show();
                     ((System.Windows.Forms.Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
